@@ -1,0 +1,151 @@
+using Elrevia.Delphi;
+using Elrevia.Eco;
+using Elrevia.Eco.Internal.Units;
+using Elrevia.Eco.UmlRt;
+using System;
+using System.Reflection;
+
+namespace Elrevia.Eco.Internal
+{
+	internal partial class AttributeExpression : IExpression
+	{
+		private TBoldAttributeRTInfo attribute;
+
+		#region Property getters
+
+		/// <summary>
+		/// Returns the attribute's initial-value text as it is stored, read fresh on each call, so
+		/// the expression follows later changes to the attribute.
+		/// </summary>
+		public string get_Body()
+		{
+			string result;
+			result = this.attribute.InternalInitialValue;
+			return result;
+		}
+
+		/// <summary>
+		/// The language is fixed: every attribute initial value is handed to the modelling layer as
+		/// OCL.
+		/// </summary>
+		public string get_Language()
+		{
+			string result;
+			result = "OCL";
+			return result;
+		}
+
+		#endregion
+
+		#region Constructors and initializers
+
+		/// <summary>
+		/// Keeps a reference to the attribute rather than copying its initial value, so one
+		/// expression stays tied to one attribute.
+		/// </summary>
+		public AttributeExpression(TBoldAttributeRTInfo Attribute) : base()
+		{
+			this.attribute = Attribute;
+		}
+
+		#endregion Constructors and initializers
+
+		#region Methods
+
+		public void Free()
+		{
+			TObjectHelper.Free(this);
+		}
+
+		[return: TAliasType(typeof(ClassReference))]
+		public ClassReference ClassType()
+		{
+			ClassReference result;
+			result = TObjectHelper.ClassType(this);
+			return result;
+		}
+
+		[TMethod(4u)]
+		public static string ClassName(AttributeExpressionFactory Self)
+		{
+			string result;
+			result = TObjectHelper.ClassName(Self);
+			return result;
+		}
+
+		[TMethod(4u)]
+		public static bool ClassNameIs(AttributeExpressionFactory Self,
+			[System.Runtime.InteropServices.In] string Name)
+		{
+			bool result;
+			result = TObjectHelper.ClassNameIs(Self, Name);
+			return result;
+		}
+
+		[TMethod(4u)]
+		[return: TAliasType(typeof(ClassReference))]
+		public static ClassReference ClassParent(AttributeExpressionFactory Self)
+		{
+			ClassReference result;
+			result = TObjectHelper.ClassParent(Self);
+			return result;
+		}
+
+		[TMethod(4u)]
+		public static global::System.Type ClassInfo(AttributeExpressionFactory Self)
+		{
+			global::System.Type result;
+			result = TObjectHelper.ClassInfo(Self);
+			return result;
+		}
+
+		[TMethod(4u)]
+		public static bool InheritsFrom(AttributeExpressionFactory Self, ClassReference AClass)
+		{
+			bool result;
+			result = TObjectHelper.InheritsFrom(Self, AClass);
+			return result;
+		}
+
+		[TMethod(4u)]
+		public static System.Reflection.MemberInfo MethodAddress(
+			 AttributeExpressionFactory Self,
+			[System.Runtime.InteropServices.In] string AName)
+		{
+			System.Reflection.MemberInfo result;
+			result = TObjectHelper.MethodAddress(Self, AName);
+			return result;
+		}
+
+		[TMethod(4u)]
+		public static string MethodName(
+			 AttributeExpressionFactory Self, System.Reflection.MemberInfo ACode)
+		{
+			string result;
+			result = TObjectHelper.MethodName(Self, ACode);
+			return result;
+		}
+
+		public object FieldAddress([System.Runtime.InteropServices.In] string AName)
+		{
+			object result = TObjectHelper.FieldAddress(this, AName);
+			return result;
+		}
+
+		public void Dispatch(ref object Message)
+		{
+			TObjectHelper.Dispatch(this, ref Message);
+		}
+
+		#endregion Methods
+
+		/// <summary>
+		/// Forces the unit's class constructor to run first, so unit-level state is set up before
+		/// any member of this class is used.
+		/// </summary>
+		static AttributeExpression()
+		{
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(BoldSystemRT).TypeHandle);
+		}
+	}
+}

@@ -1,0 +1,799 @@
+namespace Elrevia.Eco.Internal
+{
+	using System;
+	using System.Data.Common;
+	using System.ComponentModel;
+	using System.Runtime.Serialization.Formatters.Soap;
+	using Elrevia.Delphi;
+	using Elrevia.Delphi.Classes;
+	using Elrevia.Eco.Persistence;
+	using Elrevia.Eco.Impl;
+	using Elrevia.Eco.LookupUtils;
+	using Elrevia.Eco;
+	using Elrevia.Eco.SimpleTypeRTL;
+	using Elrevia.Eco.TypeInfoCollection;
+	using Elrevia.Eco.UmlRt;
+	using Elrevia.Eco.ModelCollections;
+	using Elrevia.Eco.RunToolTime;
+	using Elrevia.Eco.Ocl;
+	using Elrevia.Eco.Internal;
+	using Elrevia.Eco.ExpressionParser;
+	using Elrevia.Eco.OCLRoot;
+	using Elrevia.Eco.NUnitUtils;
+	using Elrevia.Eco.UndoRule;
+	using Elrevia.Eco.FastReflectionCalls;
+	using Elrevia.Eco.Internal.Units;
+
+
+	public abstract partial class TBoldMemberRTInfo :
+	    TBoldFeatureRTInfo, IStructuralFeature, IEcoStructuralFeature
+	{
+		
+		public int get_IndexInAllStructuralFeatures()
+		{
+			int Result;
+
+			Result = this.index;
+			return Result;
+		}
+
+		public IEcoStructuralFeature get_EcoStructuralFeature()
+		{
+			IEcoStructuralFeature Result;
+
+			Result = this;
+			return Result;
+		}
+
+		public bool IsStoredInObject
+		{
+			get
+			{
+				bool Result;
+
+				Result = this.GetElementFlag(16);
+				return Result;
+			}
+		}
+
+		public bool Persistent
+		{
+			get
+			{
+				bool Result;
+
+				Result = this.GetElementFlag(4);
+				return Result;
+			}
+		}
+
+		public bool IsDerived
+		{
+			get
+			{
+				bool Result;
+
+				Result = this.GetElementFlag(128);
+				return Result;
+			}
+		}
+
+		public bool IsReverseDerived
+		{
+			get
+			{
+				bool Result;
+
+				Result = this.GetElementFlag(256);
+				return Result;
+			}
+		}
+
+		[Browsable(false)]
+		public bool IsNonVersionedInVersionedClass
+		{
+			get
+			{
+				bool Result;
+
+				Result = this.GetElementFlag(512);
+				return Result;
+			}
+		}
+
+		public bool get_IsDelayedFetch()
+		{
+			bool Result;
+
+			Result = this.DelayedFetch;
+			return Result;
+		}
+
+		public string get_DerivationOcl()
+		{
+			string Result;
+
+			Result = this.DeriveExpression;
+			return Result;
+		}
+
+		public int LoopbackIndex
+		{
+			get
+			{
+				int Result;
+
+				Result = this.atj;
+				return Result;
+			}
+		}
+
+		public virtual bool get_CanHaveOldValue()
+		{
+			bool Result;
+
+			// Only persistent members report that they can have an old value.
+			Result = this.Persistent;
+			return Result;
+		}
+
+		public virtual bool get_EncouragesOptimisticLockingOnDeletedOnly()
+		{
+			bool Result;
+
+			Result = false;
+			return Result;
+		}
+
+		public SaveAction get_SaveAction()
+		{
+			SaveAction Result;
+
+			Result = this.atk;
+			return Result;
+		}
+
+		IMultiplicity IStructuralFeature.Multiplicity
+		{
+			get
+			{
+				IMultiplicity Result;
+
+				Result = this.fMultiplicityAdapter;
+				return Result;
+			}
+		}
+
+		protected internal virtual IClassifier get_Type_()
+		{
+			IClassifier Result;
+
+			Result = null;
+			return Result;
+		}
+
+		protected internal ChangeableKind get_Changeability()
+		{
+			ChangeableKind Result;
+
+			Result = this.ath;
+			return Result;
+		}
+
+		[BrowsableAttribute(false)]
+		public bool DelayedFetch
+		{
+			get
+			{
+				bool Result;
+
+				Result = this.GetElementFlag(8);
+				return Result;
+			}
+		}
+
+		[BrowsableAttribute(false)]
+		public int index
+		{
+			get
+			{
+				int Result;
+
+				Result = this.ati;
+				return Result;
+			}
+		}
+
+		[BrowsableAttribute(false)]
+		public string Stereotype
+		{
+			get
+			{
+				string Result;
+
+				Result = this.b;
+				return Result;
+			}
+		}
+
+		[BrowsableAttribute(false)]
+		public string DeriveExpression
+		{
+			get
+			{
+				string Result;
+
+				Result = this.a;
+				return Result;
+			}
+		}
+
+		/// <summary>
+		/// The constructor sets flags 128, 256, 4 and 8 (derived, reverse derived, persistent and
+		/// delayed fetch). It also registers the member in the class's AllMembers and loopback
+		/// index table, so constructing one has side effects on ClassTypeInfo.
+		/// </summary>
+		public TBoldMemberRTInfo(TBoldClassTypeInfo ClassTypeInfo, TMoldMember moldMember, ChangeableKind Changeability) : 
+			base(ClassTypeInfo, moldMember, moldMember.Name, ClassTypeInfo.SystemTypeInfo, moldMember.Visibility)
+		{
+			this.ath = Changeability;
+			this.b = moldMember.Stereotype;
+			this.SetElementFlag(128, moldMember.Derived);
+			this.SetElementFlag(256, moldMember.ReverseDerived);
+			this.SetElementFlag(4, moldMember.EffectivePersistent);
+			this.SetElementFlag(8, moldMember.EffectiveDelayedFetch);
+			this.atk = SaveAction.None;
+			// SaveAction is matched by exact ordinal comparison, so case or spacing variants such
+			// as "freeze" fall through and leave the default of None.
+			if (String.CompareOrdinal(moldMember["SaveAction"], "Freeze") == 0)
+				this.atk = SaveAction.Freeze;
+			else if (String.CompareOrdinal(moldMember["SaveAction"], "DbAssign") == 0)
+				this.atk = SaveAction.DbAssign;
+			// The member's index is the count of members already registered on the class, so
+			// members are numbered 0, 1, 2 in the order they are constructed. This line must stay
+			// before the Add below, or every index would be off by one.
+			this.ati = ((TBoldMetaElementList) ClassTypeInfo.AllMembers).Count;
+			// When the model's loopback indexes are not valid, a synthetic one is derived from the
+			// member index plus 3; for example, member index 5 gets loopback index 8.
+			if (moldMember.Model.LoopBackIndexesValid)
+				this.atj = moldMember.LoopbackIndex;
+			else
+				this.atj = this.ati + 3;
+			// A loopback index of -1 is never entered into the class's internal index table.
+			if (this.atj != -1)
+			{
+				// Two members of the same class may not claim one loopback index. The error
+				// message reports both member names, the class's expression name and the disputed
+				// index.
+				if (ClassTypeInfo.LookupInternalIndex(this.atj) != -1)
+					throw new EcoException(RTModelConst.sConflictingLoopBackIndexes, new object[] {
+							moldMember.Name,
+							((IModelElement) ClassTypeInfo.AllMembers[ClassTypeInfo.LookupInternalIndex(this.atj)]).Name,
+							ClassTypeInfo.ExpressionName,
+							this.atj}, 0);
+				// This maps the loopback index back to the member index, so LookupInternalIndex
+				// finds this member from then on. It runs before the Add, so if the conflict check
+				// throws, neither the table nor AllMembers has been changed.
+				ClassTypeInfo.internalIndexes[this.atj] = this.ati;
+			}
+			ClassTypeInfo.AllMembers.Add(this);
+			if (this.IsDerived)
+			{
+				// The derivation expression is taken only for derived members. For a non-derived
+				// member DeriveExpression keeps its default.
+				this.a = moldMember.DerivationOCL;
+				// An override is searched for only when the member itself declares a non-empty
+				// expression.
+				if (!String.IsNullOrEmpty(this.DeriveExpression))
+				{
+					// This walks from the class being built up through its superclasses and stops
+					// before the class that declares the member. The first class in that chain
+					// with an entry under this member's expression name supplies the expression,
+					// so the nearest subclass override wins. If none has an entry, the member's
+					// own OCL is kept.
+					for (TMoldClass c = moldMember.Model.Classes[ClassTypeInfo.TopSortedIndex]; c != null && !object.Equals(c, moldMember.MoldClass); c = c.SuperClass)
+					{
+						if (c.DerivationExpressions.ContainsKey(this.ExpressionName))
+						{
+							this.a = (string) c.DerivationExpressions[this.ExpressionName];
+							break;
+						}
+					}
+				}
+			}
+		}
+
+		public partial class MemberRTInfoFactory : 
+			TBoldFeatureRTInfo.FeatureRTInfoFactory
+		{
+			
+			public MemberRTInfoFactory() : base()
+			{
+				this.FInstanceTypeHandle = typeof(TBoldMemberRTInfo).TypeHandle;
+				// The parent factory is the feature factory's static instance, which sets up the
+				// factory chain.
+				this.FClassParent = TBoldFeatureRTInfo.FeatureRTInfoFactory.bnr;
+			}
+
+			static MemberRTInfoFactory()
+			{
+				TBoldMemberRTInfo.MemberRTInfoFactory.bnt = new TBoldMemberRTInfo.MemberRTInfoFactory();
+				// This forces the static constructor of TBoldMemberRTInfo to run once the factory
+				// singleton exists.
+				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TBoldMemberRTInfo).TypeHandle);
+			}
+
+			public override object CreateInstance(TBoldClassTypeInfo ClassTypeInfo, TMoldMember moldMember, ChangeableKind Changeability)
+			{
+				object Result;
+
+				Result = Activator.CreateInstance(typeof(TBoldMemberRTInfo), new object[] { ClassTypeInfo, moldMember, Changeability });
+				return Result;
+			}
+
+		}
+		
+		static TBoldMemberRTInfo()
+		{
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(BoldSystemRT).TypeHandle);
+		}
+
+		public bool IsSame(IModelElement Value)
+		{
+			bool Result;
+
+
+			Result = base.IsSame(Value);
+			return Result;
+		}
+
+		public int GetIsSameHashCode()
+		{
+			int Result;
+
+
+			Result = base.GetIsSameHashCode();
+			return Result;
+		}
+
+		public string get_Name()
+		{
+			string Result;
+
+
+			Result = base.get_Name();
+			return Result;
+		}
+
+		public IConstraintCollection get_Constraints()
+		{
+			IConstraintCollection Result;
+
+
+			Result = base.get_Constraints();
+			return Result;
+		}
+
+		public ITaggedValueCollection get_TaggedValues()
+		{
+			ITaggedValueCollection Result;
+
+
+			Result = base.get_TaggedValues();
+			return Result;
+		}
+
+		public ScopeKind get_OwnerScope()
+		{
+			ScopeKind Result;
+
+
+			Result = base.get_OwnerScope();
+			return Result;
+		}
+
+		VisibilityKind IFeature.Visibility
+		{
+			get
+			{
+				VisibilityKind Result;
+
+
+				Result = base.IFeature_get_Visibility();
+				return Result;
+			}
+		}
+
+		public IClassifier get_Owner()
+		{
+			IClassifier Result;
+
+
+			Result = base.get_Owner();
+			return Result;
+		}
+	}
+
+	public partial class TBoldAttributeRTInfo :
+	    TBoldMemberRTInfo, IAttribute, IEcoAttribute
+	{
+		IExpression IAttribute.InitialValue
+		{
+			get
+			{
+				IExpression Result;
+
+
+				Result = new AttributeExpression(this);
+				return Result;
+			}
+		}
+
+		public override FeatureType get_FeatureType()
+		{
+			FeatureType Result;
+
+
+			Result = FeatureType.Attribute;
+			return Result;
+		}
+
+		public IEcoAttribute get_EcoAttribute()
+		{
+			IEcoAttribute Result;
+
+
+			Result = this;
+			return Result;
+		}
+
+		public override Type get_StreamType()
+		{
+			Type Result;
+
+
+			// The field a holds the attribute's classifier in this class, but in the base class it
+			// is the derivation expression string. The cast depends on the attribute constructor
+			// having stored the type.
+			Result = ((IClassifier) this.a).ObjectType;
+			return Result;
+		}
+
+		public bool get_AllowNull()
+		{
+			bool Result;
+
+
+			Result = this.GetElementFlag(1024);
+			return Result;
+		}
+
+		public object get_InitialValueAsObject()
+		{
+			object Result;
+
+
+			Result = this.ats;
+			return Result;
+		}
+
+		public int Length
+		{
+			get
+			{
+				int Result;
+
+
+				Result = this.atq;
+				return Result;
+			}
+		}
+
+		protected internal override IClassifier get_Type_()
+		{
+			IClassifier Result;
+
+
+			Result = this.a;
+			return Result;
+		}
+
+		/// <summary>
+		/// Attributes are always constructed as Frozen and stored in the object (flag 16), with a
+		/// multiplicity of "1". Flag 1024 holds AllowNull.
+		/// </summary>
+		protected internal TBoldAttributeRTInfo(TBoldClassTypeInfo ClassTypeInfo, TMoldAttribute MoldAttribute) :
+			base(ClassTypeInfo, MoldAttribute, ChangeableKind.Frozen)
+		{
+			this.SetElementFlag(16, true);
+			this.SetElementFlag(1024, MoldAttribute.AllowNull);
+			this.atq = MoldAttribute.Length;
+			// The raw initial value string is kept as it stands for InternalInitialValue, and its
+			// converted form goes in the separate field ats.
+			this.atr = MoldAttribute.InitialValue;
+			// This multiplicity adapter comes from the system type info, and the explicit
+			// IStructuralFeature.Multiplicity implementation returns it.
+			this.fMultiplicityAdapter = this.SystemTypeInfo.cwq("1");
+			ISimpleType attributeType = ClassTypeInfo.SystemTypeInfo.GetEnsuredAttributeType(MoldAttribute.EffectiveTypeName, MoldAttribute.BoxedType, null);
+			this.a = attributeType;
+			// The comparison with "<NULL>" ignores case and uses the invariant culture, so
+			// "<null>" also gives a null initial value. This test comes before the empty check on
+			// purpose.
+			if (String.Compare(this.atr, "<NULL>", true, System.Globalization.CultureInfo.InvariantCulture) == 0)
+				this.ats = null;
+			else if (!String.IsNullOrEmpty(this.atr))
+			{
+				// Enumeration types are parsed by member name with Enum.Parse, and other types
+				// through TBoxed. An unparsable string throws here, during construction.
+				if (((IClassifier) attributeType).ClassifierType == ClassifierType.Enumeration)
+					this.ats = Enum.Parse(((IClassifier) attributeType).ObjectType, this.atr);
+				else
+					this.ats = TBoxed.CreateBoxedFromString(((IClassifier) attributeType).ObjectType, this.atr, false);
+			}
+			else
+				this.ats = attributeType.EcoSimpleType.DefaultContent;
+		}
+
+		[BrowsableAttribute(false)]
+		public bool InternalAllowNull
+		{
+			get
+			{
+				bool Result;
+
+
+				Result = this.GetElementFlag(1024);
+				return Result;
+			}
+		}
+
+		[BrowsableAttribute(false)]
+		public string InternalInitialValue
+		{
+			get
+			{
+				string Result;
+
+
+				Result = this.atr;
+				return Result;
+			}
+		}
+
+		public partial class AttributeRTInfoFactory : TBoldMemberRTInfo.MemberRTInfoFactory
+		{
+			
+			public AttributeRTInfoFactory() : base()
+			{
+				this.FInstanceTypeHandle = typeof(TBoldAttributeRTInfo).TypeHandle;
+				this.FClassParent = TBoldMemberRTInfo.MemberRTInfoFactory.bnt;
+			}
+
+		    static AttributeRTInfoFactory()
+		    {
+				TBoldAttributeRTInfo.AttributeRTInfoFactory.bod = new TBoldAttributeRTInfo.AttributeRTInfoFactory();
+				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TBoldAttributeRTInfo).TypeHandle);
+			}
+
+			protected internal override object CreateInstance(TBoldClassTypeInfo ClassTypeInfo, TMoldAttribute MoldAttribute)
+			{
+				object Result;
+
+
+				Result = new TBoldAttributeRTInfo(ClassTypeInfo, MoldAttribute);
+				return Result;
+			}
+
+		}
+		
+		static TBoldAttributeRTInfo()
+		{
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(BoldSystemRT).TypeHandle);
+		}
+
+		public bool IsSame(IModelElement Value)
+		{
+			bool Result;
+
+
+			Result = base.IsSame(Value);
+			return Result;
+		}
+
+		public int GetIsSameHashCode()
+		{
+			int Result;
+
+
+			Result = base.GetIsSameHashCode();
+			return Result;
+		}
+
+		public string get_Name()
+		{
+			string Result;
+
+
+			Result = base.get_Name();
+			return Result;
+		}
+
+		public IConstraintCollection get_Constraints()
+		{
+			IConstraintCollection Result;
+
+
+			Result = base.get_Constraints();
+			return Result;
+		}
+
+		public ITaggedValueCollection get_TaggedValues()
+		{
+			ITaggedValueCollection Result;
+
+
+			Result = base.get_TaggedValues();
+			return Result;
+		}
+
+		public ScopeKind get_OwnerScope()
+		{
+			ScopeKind Result;
+
+
+			Result = base.get_OwnerScope();
+			return Result;
+		}
+
+		VisibilityKind IFeature.Visibility
+		{
+			get
+			{
+				VisibilityKind Result;
+
+
+				Result = base.IFeature_get_Visibility();
+				return Result;
+			}
+		}
+
+		public IClassifier get_Owner()
+		{
+			IClassifier Result;
+
+
+			Result = base.get_Owner();
+			return Result;
+		}
+
+		IMultiplicity IStructuralFeature.Multiplicity
+		{
+			get
+			{
+				IMultiplicity Result;
+
+
+				Result = base.IStructuralFeature_get_Multiplicity();
+				return Result;
+			}
+		}
+
+		protected internal ChangeableKind get_Changeability()
+		{
+			ChangeableKind Result;
+
+
+			Result = base.get_Changeability();
+			return Result;
+		}
+
+		public IEcoStructuralFeature get_EcoStructuralFeature()
+		{
+			IEcoStructuralFeature Result;
+
+
+			Result = base.get_EcoStructuralFeature();
+			return Result;
+		}
+
+		public int get_IndexInAllStructuralFeatures()
+		{
+			int Result;
+
+
+			Result = base.get_IndexInAllStructuralFeatures();
+			return Result;
+		}
+
+		public bool get_IsStoredInObject()
+		{
+			bool Result;
+
+
+			Result = base.IsStoredInObject;
+			return Result;
+		}
+
+		public bool get_Persistent()
+		{
+			bool Result;
+
+
+			Result = base.Persistent;
+			return Result;
+		}
+
+		public bool get_IsDerived()
+		{
+			bool Result;
+
+
+			Result = base.IsDerived;
+			return Result;
+		}
+
+		public bool get_IsReverseDerived()
+		{
+			bool Result;
+
+
+			Result = base.IsReverseDerived;
+			return Result;
+		}
+
+		public bool get_IsDelayedFetch()
+		{
+			bool Result;
+
+
+			Result = base.get_IsDelayedFetch();
+			return Result;
+		}
+
+		public override bool get_CanHaveOldValue()
+		{
+			bool Result;
+
+
+			Result = base.get_CanHaveOldValue();
+			return Result;
+		}
+
+		public override bool get_EncouragesOptimisticLockingOnDeletedOnly()
+		{
+			bool Result;
+
+
+			Result = base.get_EncouragesOptimisticLockingOnDeletedOnly();
+			return Result;
+		}
+
+		public string get_DerivationOcl()
+		{
+			string Result;
+
+
+			Result = base.get_DerivationOcl();
+			return Result;
+		}
+
+		public int get_LoopbackIndex()
+		{
+			int Result;
+
+
+			Result = base.LoopbackIndex;
+			return Result;
+		}
+
+		public SaveAction get_SaveAction()
+		{
+			SaveAction Result;
+
+
+			Result = base.get_SaveAction();
+			return Result;
+		}
+
+	}
+}

@@ -1,0 +1,335 @@
+namespace Elrevia.Eco.Internal
+{
+    using System;
+    using System.Collections;
+    using System.Reflection;
+    using System.Runtime.InteropServices;
+    
+    using Elrevia.Delphi;
+    using Elrevia.Eco.Internal;
+    using Elrevia.Eco.Internal.CoreGate;
+    using Elrevia.Eco.Internal.Units;
+
+	[TUnitName("Elrevia.Eco.Internal.BoldLinks")]
+	public sealed partial class CacheMultilinkAdapter : IList
+	{
+		private TBoldAbstractObjectListController listController;
+		private TBoldObject owningObject;
+		
+		public CacheMultilinkAdapter(TBoldObject OwningObject, TBoldAbstractObjectListController ListController)
+		{
+			listController = ListController;
+			owningObject = OwningObject;
+		}
+		
+		public int Add(object value)
+		{
+			// Every member that would change the list throws NotSupportedException with the
+			// read-only message.
+			throw new System.NotSupportedException(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sListIsReadOnly"));
+		}
+
+		public void Clear()
+		{
+			throw new System.NotSupportedException(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sListIsReadOnly"));
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			IEnumerator b = new CacheMultilinkEnumerator(this);
+			return b;
+		}
+
+		/// <summary>
+		/// Cast to the locator type, so a value of any other type throws InvalidCastException
+		/// instead of returning false.
+		/// </summary>
+		public bool Contains(object value)
+		{
+			bool b = listController.IncludesLocator((IDefaultCacheLocatorInternal)value, owningObject);
+			return b;
+		}
+
+		public int IndexOf(object value)
+		{
+			int b = listController.IndexOfLocator((IDefaultCacheLocatorInternal)value, owningObject);
+			return b;
+		}
+
+		public void Insert(int index, object value)
+		{
+			throw new System.NotSupportedException(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sListIsReadOnly"));
+		}
+
+		public void Remove(object value)
+		{
+			throw new System.NotSupportedException(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sListIsReadOnly"));
+		}
+
+		/// <summary>
+		/// Writes Count entries into arr, from arr[index] up to arr[index + Count - 1]. For
+		/// example, with 3 links and index 2 it fills arr[2..4], so arr needs at least 5 slots. An
+		/// empty link list writes nothing.
+		/// </summary>
+		public void CopyTo(Array arr, int index)
+		{
+			int b;
+			int c;
+			
+			IList d = arr;
+			int e = 0;
+			c = Count - 1;
+			b = e;
+			if (c >= b)
+			{
+				c++;
+				do 
+				{
+					d[b + index] = this[b];
+					b++;
+				} while (b != c);
+			}
+		}
+
+		public void RemoveAt(int index)
+		{
+			throw new System.NotSupportedException(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sListIsReadOnly"));
+		}
+
+		/// <summary>
+		/// Reports false even though the list is read-only. Its size follows the controller, so it
+		/// can change between calls.
+		/// </summary>
+		public bool IsFixedSize
+		{
+			get
+			{
+				bool b = false;
+				return b;
+			}
+		}
+
+		public bool IsReadOnly
+		{
+			get
+			{
+				bool b = true;
+				return b;
+			}
+		}
+
+		/// <summary>
+		/// Returns the locator at that position, not the object itself.
+		/// </summary>
+		public object this[int index]
+		{
+			get
+			{
+				object b = listController.GetLocator(index, owningObject);
+				return b;
+			}
+	
+			set
+			{
+				throw new System.NotSupportedException(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sListIsReadOnly"));
+			}
+		}
+
+		public int Count
+		{
+			get
+			{
+				int b = listController.GetCount(owningObject);
+				return b;
+			}
+		}
+
+		/// <summary>
+		/// The controller is shared, so adapters built on the same controller lock on the same
+		/// object.
+		/// </summary>
+		public object SyncRoot
+		{
+			get
+			{
+				object b = listController;
+				return b;
+			}
+		}
+
+		public bool IsSynchronized
+		{
+			get
+			{
+				bool b = false;
+				return b;
+			}
+		}
+
+		public void Free()
+		{
+			TObjectHelper.Free(this);
+		}
+		
+		[return: TAliasType(typeof(ClassReference))]
+		public ClassReference ClassType()
+		{
+			return TObjectHelper.ClassType(this);
+		}
+	
+		[TMethod(4u)]
+		public static string ClassName(CacheMultilinkAdapterClassRef Self)
+		{
+			return TObjectHelper.ClassName((ClassReference)Self);
+		}
+		
+		[TMethod(4u)]
+		public static bool ClassNameIs(CacheMultilinkAdapterClassRef Self, [In] string Name)
+		{
+			return TObjectHelper.ClassNameIs((ClassReference)Self, Name);
+		}
+		
+		[TMethod(4u)]
+		[return: TAliasType(typeof(ClassReference))]
+		public static ClassReference ClassParent(CacheMultilinkAdapterClassRef Self)
+		{
+			return TObjectHelper.ClassParent((ClassReference)Self);
+		}
+		
+		[TMethod(4u)]
+		public static Type ClassInfo(CacheMultilinkAdapterClassRef Self)
+		{
+			return TObjectHelper.ClassInfo((ClassReference)Self);
+		}
+		
+		[TMethod(4u)]
+		public static bool InheritsFrom(CacheMultilinkAdapterClassRef Self, ClassReference AClass)
+		{
+			return TObjectHelper.InheritsFrom((ClassReference)Self, AClass);
+		}
+		
+		[TMethod(4u)]
+		public static MemberInfo MethodAddress(CacheMultilinkAdapterClassRef Self, [In] string AName)
+		{
+			return TObjectHelper.MethodAddress((ClassReference)Self, AName);
+		}
+		
+		[TMethod(4u)]
+		public static string MethodName(CacheMultilinkAdapterClassRef Self, MemberInfo ACode)
+		{
+			return TObjectHelper.MethodName((ClassReference)Self, ACode);
+		}
+		
+		public object FieldAddress([In] string AName)
+		{
+			return TObjectHelper.FieldAddress(this, AName);
+		}
+		
+		public void Dispatch(ref object Message)
+		{
+			TObjectHelper.Dispatch(this, ref Message);
+		}
+	}
+	
+	[TUnitName("Elrevia.Eco.Internal.BoldLinks")]
+	public sealed partial class CacheMultilinkEnumerator : IEnumerator
+	{
+		private CacheMultilinkAdapter adapter;
+		private int currentIndex;
+		
+		public object Current
+		{
+			get
+			{
+				object b = adapter[currentIndex];
+				return b;
+			}
+		}
+
+		/// <summary>
+		/// Starting from -1, the first call moves to position 0. Once currentIndex reaches Count it
+		/// returns false, and it keeps counting up on later calls.
+		/// </summary>
+		public bool MoveNext()
+		{
+			currentIndex++;
+			bool b = currentIndex < adapter.Count;
+			return b;
+		}
+
+		public void Reset()
+		{
+			currentIndex = -1;
+		}
+
+		public CacheMultilinkEnumerator(CacheMultilinkAdapter adapter)
+		{
+			this.adapter = adapter;
+			currentIndex = -1;
+		}
+
+		public void Free()
+		{
+			TObjectHelper.Free(this);
+		}
+		
+		[return: TAliasType(typeof(ClassReference))]
+		public ClassReference ClassType()
+		{
+			return TObjectHelper.ClassType(this);
+		}
+	
+		[TMethod(4u)]
+		public static string ClassName(CacheMultilinkEnumeratorClassRef Self)
+		{
+			return TObjectHelper.ClassName((ClassReference)Self);
+		}
+		
+		[TMethod(4u)]
+		public static bool ClassNameIs(CacheMultilinkEnumeratorClassRef Self, [In] string Name)
+		{
+			return TObjectHelper.ClassNameIs((ClassReference)Self, Name);
+		}
+		
+		[TMethod(4u)]
+		[return: TAliasType(typeof(ClassReference))]
+		public static ClassReference ClassParent(CacheMultilinkEnumeratorClassRef Self)
+		{
+			return TObjectHelper.ClassParent((ClassReference)Self);
+		}
+		
+		[TMethod(4u)]
+		public static Type ClassInfo(CacheMultilinkEnumeratorClassRef Self)
+		{
+			return TObjectHelper.ClassInfo((ClassReference)Self);
+		}
+		
+		[TMethod(4u)]
+		public static bool InheritsFrom(CacheMultilinkEnumeratorClassRef Self, ClassReference AClass)
+		{
+			return TObjectHelper.InheritsFrom((ClassReference)Self, AClass);
+		}
+		
+		[TMethod(4u)]
+		public static MemberInfo MethodAddress(CacheMultilinkEnumeratorClassRef Self, [In] string AName)
+		{
+			return TObjectHelper.MethodAddress((ClassReference)Self, AName);
+		}
+		
+		[TMethod(4u)]
+		public static string MethodName(CacheMultilinkEnumeratorClassRef Self, MemberInfo ACode)
+		{
+			return TObjectHelper.MethodName((ClassReference)Self, ACode);
+		}
+		
+		public object FieldAddress([In] string AName)
+		{
+			return TObjectHelper.FieldAddress(this, AName);
+		}
+		
+		public void Dispatch(ref object Message)
+		{
+			TObjectHelper.Dispatch(this, ref Message);
+		}
+	}
+}

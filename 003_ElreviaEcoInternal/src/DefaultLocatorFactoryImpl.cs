@@ -1,0 +1,49 @@
+namespace Elrevia.Eco.Internal
+{
+	using Elrevia.Delphi;
+	using System.Runtime.CompilerServices;
+	using Elrevia.Eco.UmlRt;
+	using Elrevia.Eco.Cache;
+	using Elrevia.Eco.Internal.CoreGate;
+	using Elrevia.Eco.Internal.Units;
+	
+	[TUnitNameAttribute("Elrevia.Eco.Internal.DefaultCacheAndFrontsideLocator")]
+	public class DefaultLocatorFactoryImpl : AbstractDefaultCacheLocatorFactory, IDefaultLocatorFactory
+	{
+		
+		internal object locatorOwner;
+		
+		public override IDefaultCacheLocatorInternal CreateLocator()
+		{
+			IDefaultCacheLocatorInternal Result;
+			Result = new TLocatorImpl(locatorOwner);
+			return Result;
+		}
+		
+		[System.Runtime.CompilerServices.SpecialName]
+		public object get_LocatorOwner()
+		{
+			object Result;
+			Result = locatorOwner;
+			return Result;
+		}
+		
+		[System.Runtime.CompilerServices.SpecialName]
+		public void set_LocatorOwner(object Value)
+		{
+			locatorOwner = Value;
+		}
+		
+		public AbstractDefaultCacheLocatorFactory get_Factory()
+		{
+			AbstractDefaultCacheLocatorFactory Result;
+			Result = this;
+			return Result;
+		}
+		
+		static DefaultLocatorFactoryImpl()
+		{
+			RuntimeHelpers.RunClassConstructor(typeof(DefaultCacheAndFrontsideLocator).TypeHandle);
+		}
+	}
+}

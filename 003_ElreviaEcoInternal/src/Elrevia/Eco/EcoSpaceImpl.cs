@@ -1,0 +1,258 @@
+namespace Elrevia.Eco{
+   using System;
+   using Elrevia.Eco.ObjectRepresentation;
+   using Elrevia.Eco.UmlRt;
+   using Elrevia.Eco.Framework;
+   using Elrevia.Eco.Subscription;
+   using Elrevia.Eco.Cache;
+   using Elrevia.Eco.Services;
+   using Elrevia.Eco.UmlCodeAttributes;
+   using Elrevia.Eco.Persistence;
+   using Elrevia.Eco.Internal;
+   using Elrevia.Eco.Persistence.Configuration;
+   using Elrevia.Eco.Internal.CoreGate;
+     
+   using Nullable = System.Nullable;
+   
+    public partial class EcoSpaceImpl : IDefaultEcoSpaceImpl {
+     /// <summary>
+     /// Set only by Activate and cleared by DeActivate; each change is announced to subscribers
+     /// after the flag is updated.
+     /// </summary>
+     private bool  isActive;
+     private TBoldSystem system;
+     private Publisher publisher;
+     private bool optimisticLocking;
+     private bool updateWholeObjects;
+     private IExternalIdService externalIdService;
+     private ICache undoCache;
+     private ITypeSystemService typeSystemService;
+     private TBoldUndoHandler undoHandler;
+     public IPersistenceHandler get_PersistenceHandler(){
+         IPersistenceHandler  result =  bdo;
+         return result;
+     }
+     public ITypeSystemService MakeTypeService(Type ecoSpaceType){
+         ITypeSystemService  result =  new EcoServiceProvider(ecoSpaceType);
+         return result;
+     }
+     public bool  GetActive(){
+         bool  result =  this.isActive;
+         return result;
+     }
+     /// <summary>
+     /// Throws before touching any state when the type system is not runnable, so a failed
+     /// activation leaves the space inactive. The type service must be an EcoServiceProvider, since
+     /// its region definitions are read here.
+     /// </summary>
+     public void  Activate(IPersistenceMapper PersistenceMapper){
+         TBoldRegionFactory factory;
+         EcoServiceProvider ts;
+         if (!typeSystemService.TypeSystem.IsRunnable) {
+             throw new EcoException(Elrevia.Eco.Internal.Units.BoldHandlesConst.sInitializationError, 					new object[] {"\n\r", typeSystemService.TypeSystem.NonRunnableReason}, ExceptionOptions.None);
+         }
+         ts = (EcoServiceProvider) (typeSystemService);
+         // Reading RegionDefinitions parses the model's lock regions on first use, so a bad region
+         // expression surfaces here as EBoldBadLockExpression.
+         factory = new TBoldRegionFactory(ts.RegionDefinitions, typeSystemService.TypeSystem);
+         system.Active = true;
+         system.SystemPersistenceHandler = bdo;
+         system.OptimisticLocking = this.OptimisticLocking;
+         system.UpdateWholeObjects = this.UpdateWholeObjects;
+         system.RegionFactory = factory;
+         // The factory receives the representation provider current at activation; a provider
+         // assigned later reaches the system and undo handler but not this factory.
+         factory.ObjectRepresentationProvider = this.ObjectRepresentationProvider;
+         bdo.PersistenceMapper = PersistenceMapper;
+         bdo.System = system;
+         // Subscribers are notified only after the system, factory and persistence handler are all
+         // wired, so a handler that reads GetActive sees true and a usable space.
+         isActive=true;
+         publisher.Send(this, EventArgs.Empty);
+     }
+     public IPersistenceMapper DeActivate(){
+         IPersistenceMapper  result;
+         // The mapper is captured before deactivation and handed back so the caller can pass it to
+         // a later Activate.
+         result=bdo.PersistenceMapper;
+         system.Active = false;
+         isActive=false;
+         publisher.Send(this, EventArgs.Empty);
+         return result;
+     }
+     public void  SubscribeToActive(ISubscriber subscriber){
+         publisher.AddSubscription(subscriber);
+     }
+     public bool  OptimisticLocking
+     {
+         get
+         {
+             bool  result =  this.optimisticLocking;
+             return result;
+         }
+         set
+         {
+             this.optimisticLocking = value;
+         }
+     }
+     
+     public bool  UpdateWholeObjects
+     {
+         get
+         {
+             bool  result =  this.updateWholeObjects;
+             return result;
+         }
+         set
+         {
+             this.updateWholeObjects = value;
+         }
+     }
+     /// <summary>
+     /// Order matters: the undo handler needs the system and its cache, the system then takes that
+     /// handler, and the undo cache wraps the system cache with the same handler.
+     /// </summary>
+     public EcoSpaceImpl(){
+         publisher = new Publisher();
+         bdo = new TBoldSystemPersistenceHandler();
+         system = new TBoldSystem();
+         // get_Cache reads the system field, so the system must be created on the line above.
+         undoHandler = new TBoldUndoHandler(system, get_Cache());
+         system.UndoHandler = undoHandler;
+         externalIdService = new TBoldExternalIdServiceImpl(system);
+         undoCache = new UndoCacheWrapper(system.AsIEcoCacheSpace, system.UndoHandler);
+     }
+     public ICache get_UndoCache(){
+         ICache  result =  undoCache;
+         return result;
+     }
+     public ICache get_Cache(){
+         ICache  result =  system.AsIEcoCacheSpace;
+         return result;
+     }
+     public IExternalIdService get_ExternalIdService(){
+         IExternalIdService  result =  this.externalIdService;
+         return result;
+     }
+     public IUndoService get_UndoService(){
+         IUndoService  result =  system.UndoHandler;
+         return result;
+     }
+     public IStateService get_StateService(){
+         IStateService  result =  system.StateService;
+         return result;
+     }
+     public IPersistenceService get_PersistenceService(){
+         IPersistenceService  result =  system;
+         return result;
+     }
+     public IVersionService get_VersionService(){
+         IVersionService  result =  system;
+         return result;
+     }
+     public IDirtyListService get_DirtyListService(){
+         IDirtyListService  result =  system.DirtyListService;
+         return result;
+     }
+     public IExtentService get_ExtentService(){
+         IExtentService  result =  system.ExtentService;
+         return result;
+     }
+     public IVariableFactoryService get_VariableFactoryService(){
+         IVariableFactoryService  result =  system.VariableFactoryService;
+         return result;
+     }
+     public IObjectRepresentationProvider ObjectRepresentationProvider
+     {
+         get
+         {
+             IObjectRepresentationProvider  result =  system.ObjectRepresentationProvider;
+             return result;
+         }
+         // The undo handler keeps its own reference, so both are set together to stay consistent.
+         set
+         {
+             system.ObjectRepresentationProvider = value;
+             undoHandler.ObjectRepresentationProvider = value;
+         }
+     }
+     
+     public IObjectFactoryService ObjectFactoryService
+     {
+         get
+         {
+             IObjectFactoryService  result =  system.ObjectFactory;
+             return result;
+         }
+         set
+         {
+             system.ObjectFactory = value;
+         }
+     }
+     
+     public AbstractDefaultCacheLocatorFactory LocatorFactory
+     {
+         get
+         {
+             AbstractDefaultCacheLocatorFactory  result =  system.LocatorFactory;
+             return result;
+         }
+         set
+         {
+             system.LocatorFactory = value;
+         }
+     }
+     
+     public ITypeSystemService TypeSystemService
+     {
+         // A non-null value must be an EcoServiceProvider or the cast throws. Null clears the type
+         // system on the system and undo handler but leaves their variable factories as they were.
+         set
+         {
+             this.typeSystemService = (ITypeSystemService) (value);
+             if (!(value == null)) {
+                 system.TypeSystem = ((EcoServiceProvider) (value)).TypeSystem;
+                 system.VariableFactoryService = ((EcoServiceProvider) (value)).VariableFactoryService;
+                 undoHandler.TypeSystem = value.TypeSystem;
+                 undoHandler.VariableFactory = system.VariableFactoryService;
+             }
+             else {
+                 system.TypeSystem = null;
+                 undoHandler.TypeSystem = null;
+             }
+         }
+         get
+         {
+             ITypeSystemService  result =  this.typeSystemService;
+             return result;
+         }
+     }
+     
+     public IEcoServiceProvider EcoServiceProvider
+     {
+         get
+         {
+             IEcoServiceProvider  result =  system.EcoServiceProvider;
+             return result;
+         }
+         set
+         {
+             system.EcoServiceProvider = value;
+         }
+     }
+     
+     public IChangeHandler ChangeHandler
+     {
+         get
+         {
+             IChangeHandler  result =  system.ChangeHandler;
+             return result;
+         }
+         set
+         {
+             system.ChangeHandler = value;
+         }
+     }
+     
+}
+}

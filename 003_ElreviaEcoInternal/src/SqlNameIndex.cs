@@ -1,0 +1,24 @@
+namespace Elrevia.Eco.Internal {
+    using Elrevia.Delphi;
+    using System.Runtime.CompilerServices;
+    using Elrevia.Eco.ObjectSpace;
+    using Elrevia.Eco.OCL;
+    using Elrevia.Eco.UMLModel;
+    
+internal class SqlNameIndex : TBoldStringHashIndex {
+    
+    static SqlNameIndex() {
+        RuntimeHelpers.RunClassConstructor(typeof(Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL).TypeHandle);
+    }
+    
+    /// <summary>
+    /// Key is the element's SQLName. A non-description item makes "as" yield null and the property
+    /// access throw NullReferenceException.
+    /// </summary>
+    protected internal override string ItemAsKeyString(object Item) {
+        string d;
+        d = ((TBoldSQLDescriptionElement) ((TBoldSQLDescriptionElement)( ((TBoldSQLDescriptionElement)( (Item as TBoldSQLDescriptionElement)))))).SQLName;
+        return d;
+    }
+}
+}

@@ -1,0 +1,23 @@
+namespace Elrevia.Eco.Internal {
+    using Elrevia.Delphi;
+    using System.Runtime.CompilerServices;
+    using Elrevia.Eco.ObjectSpace;
+    using Elrevia.Eco.OCL;
+    using Elrevia.Eco.UMLModel;
+    
+internal class StringHashIndexThree : TBoldStringHashIndex {
+    
+    static StringHashIndexThree() {
+        RuntimeHelpers.RunClassConstructor(typeof(Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL).TypeHandle);
+    }
+    
+    /// <summary>
+    /// Key is UnquotedName, so lookups here match the name as stored without quoting.
+    /// </summary>
+    protected internal override string ItemAsKeyString(object Item) {
+        string d;
+        d = ((TBoldSQLDescriptionElement) ((TBoldSQLDescriptionElement)( ((TBoldSQLDescriptionElement)( (Item as TBoldSQLDescriptionElement)))))).UnquotedName;
+        return d;
+    }
+}
+}

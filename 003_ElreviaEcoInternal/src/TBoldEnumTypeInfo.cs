@@ -1,0 +1,44 @@
+using System;
+using Elrevia.Eco.UmlRt;
+using Elrevia.Eco;
+using Elrevia.Eco.ObjectRepresentation;
+using Elrevia.Delphi;
+using Elrevia.Eco.Internal.Units;
+
+namespace Elrevia.Eco.Internal
+{
+	/// <summary>
+	/// Base for enumeration attribute types; subclasses decide where the literal list comes from,
+	/// and the classifier kind is always EnumerationType.
+	/// </summary>
+	[TUnitName("Elrevia.Eco.Internal.BoldSystemRT")]
+	public abstract class TBoldEnumTypeInfo : TBoldAttributeTypeInfo, IEnumerationType
+	{
+		#region Property getters
+
+		public abstract IEnumerationLiteralCollection get_Literals();
+		public override ClassifierType get_ClassifierType()
+		{
+			ClassifierType result = ClassifierType.EnumerationType;
+			return result;
+		}
+
+		#endregion
+
+		#region Constructors and initializers
+
+		protected internal TBoldEnumTypeInfo(string ExpressionName,
+		System.Type BoxedContentType, TBoldSystemTypeInfo SystemTypeInfo,
+		object DefaultContent)
+			: base(ExpressionName, BoxedContentType, SystemTypeInfo, DefaultContent)
+		{
+
+		}
+
+		static TBoldEnumTypeInfo()
+		{
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(BoldSystemRT).TypeHandle);
+		}
+		#endregion Constructors and initializers
+	}
+}

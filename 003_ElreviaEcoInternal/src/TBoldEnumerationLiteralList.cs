@@ -1,0 +1,149 @@
+using System;
+using Elrevia.Eco.UmlRt;
+using System.Reflection;
+using Elrevia.Delphi;
+using Elrevia.Eco.Internal.Units;
+
+namespace Elrevia.Eco.Internal
+{
+	[TUnitName("Elrevia.Eco.Internal.BoldSystemRT")]
+	public partial class TBoldEnumerationLiteralList : IEnumerationLiteralCollection
+	{
+		private TBoldEnumLiteral[] enumLiterals;
+
+		#region Property getters
+
+		/// <summary>
+		/// An absent array counts as zero literals rather than failing.
+		/// </summary>
+		public int get_Count()
+		{
+			int result;
+			TBoldEnumLiteral[] literals = this.enumLiterals;
+			result = literals != null ? literals.Length : 0;
+			return result;
+		}
+
+		public IEnumerationLiteral get_Item(int Index)
+		{
+			IEnumerationLiteral result;
+			result = this.enumLiterals[Index];
+			return result;
+		}
+
+		#endregion
+
+		#region Constructors and initializers
+
+		/// <summary>
+		/// Builds one literal per enum member, in the order reflection gives names and values.
+		/// </summary>
+		public TBoldEnumerationLiteralList(Type enumType)
+		{
+			// Names and values are paired by index, which relies on both arrays coming back in the
+			// same order; GetNames and GetValues throw if the type is not an enum.
+			string[] names = System.Enum.GetNames(enumType);
+			System.Collections.IList values = System.Enum.GetValues(enumType);
+			this.enumLiterals = new TBoldEnumLiteral[values.Count];
+			for (int LIndex = 0; LIndex < values.Count; LIndex++)
+			{
+				this.enumLiterals[LIndex] = new TBoldEnumLiteral(names[LIndex], values[LIndex]);
+			}
+		}
+
+		static TBoldEnumerationLiteralList()
+		{
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(BoldSystemRT).TypeHandle);
+		}
+		#endregion Constructors and initializers
+
+		#region Methods
+
+		public void Free()
+		{
+			TObjectHelper.Free(this);
+		}
+
+		[return: TAliasType(typeof(ClassReference))]
+		public ClassReference ClassType()
+		{
+			ClassReference result;
+			result = TObjectHelper.ClassType(this);
+			return result;
+		}
+
+		[TMethod(4u)]
+		public static string ClassName(EnumLiteralListSelf Self)
+		{
+			string result;
+			result = TObjectHelper.ClassName(Self);
+			return result;
+		}
+
+		[TMethod(4u)]
+		public static bool ClassNameIs(EnumLiteralListSelf Self,
+			[System.Runtime.InteropServices.In] string Name)
+		{
+			bool result;
+			result = TObjectHelper.ClassNameIs(Self, Name);
+			return result;
+		}
+
+		[TMethod(4u)]
+		[return: TAliasType(typeof(ClassReference))]
+		public static ClassReference ClassParent(EnumLiteralListSelf Self)
+		{
+			ClassReference result;
+			result = TObjectHelper.ClassParent(Self);
+			return result;
+		}
+
+		[TMethod(4u)]
+		public static global::System.Type ClassInfo(EnumLiteralListSelf Self)
+		{
+			global::System.Type result;
+			result = TObjectHelper.ClassInfo(Self);
+			return result;
+		}
+
+		[TMethod(4u)]
+		public static bool InheritsFrom(EnumLiteralListSelf Self, ClassReference AClass)
+		{
+			bool result;
+			result = TObjectHelper.InheritsFrom(Self, AClass);
+			return result;
+		}
+
+		[TMethod(4u)]
+		public static System.Reflection.MemberInfo MethodAddress(
+			 EnumLiteralListSelf Self,
+			[System.Runtime.InteropServices.In] string AName)
+		{
+			System.Reflection.MemberInfo result;
+			result = TObjectHelper.MethodAddress(Self, AName);
+			return result;
+		}
+
+		[TMethod(4u)]
+		public static string MethodName(
+			 EnumLiteralListSelf Self, System.Reflection.MemberInfo ACode)
+		{
+			string result;
+			result = TObjectHelper.MethodName(Self, ACode);
+			return result;
+		}
+
+		public object FieldAddress([System.Runtime.InteropServices.In] string AName)
+		{
+			object result = TObjectHelper.FieldAddress(this, AName);
+			return result;
+		}
+
+		public void Dispatch(ref object Message)
+		{
+			TObjectHelper.Dispatch(this, ref Message);
+		}
+
+		#endregion Methods
+	}
+}

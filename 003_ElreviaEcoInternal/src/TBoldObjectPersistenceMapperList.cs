@@ -1,0 +1,66 @@
+namespace Elrevia.Eco.Internal {
+    using Elrevia.Delphi;
+    using System.Runtime.CompilerServices;
+    using Elrevia.Eco.ObjectSpace;
+    using System.ComponentModel;
+    using Elrevia.Eco.OCL;
+    using Elrevia.Eco.UMLModel;
+    
+/// <summary>
+/// List of object persistence mappers with one hash index, used to find a mapper by expression
+/// name.
+/// </summary>
+[TUnitNameAttribute("Elrevia.Eco.Internal.BoldPMappers")]
+public class TBoldObjectPersistenceMapperList : TBoldIndexableList {
+    
+    /// <summary>
+    /// Uses "as", so an item that is not a TBoldObjectPersistenceMapper yields null.
+    /// </summary>
+    private TBoldObjectPersistenceMapper GetMapperAt(int d) {
+        TBoldObjectPersistenceMapper e;
+        e = (TBoldObjectPersistenceMapper) ((TBoldObjectPersistenceMapper)( (object)(base[d] as TBoldObjectPersistenceMapper)));
+        return e;
+    }
+    
+    /// <summary>
+    /// Reads the index in slot cachedIndexOther and casts its result; null comes back when no
+    /// mapper has the given expression name.
+    /// </summary>
+    private TBoldObjectPersistenceMapper FindMapperByExpressionName(string d) {
+        TBoldObjectPersistenceMapper e;
+        e = (TBoldObjectPersistenceMapper) ((TBoldObjectPersistenceMapper)( (object)((TBoldObjectMapperIndex)( (object)(base[Elrevia.Eco.Internal.Units.BoldPMappers.cachedIndexOther]))).FindByString(d)));
+        return e;
+    }
+    
+    /// <summary>
+    /// Capacity is set to 1 before adding the single mapper index; the returned slot is stored in
+    /// the shared cachedIndex variable.
+    /// </summary>
+    public TBoldObjectPersistenceMapperList() {
+        this.SetIndexCapacity(1);
+        Elrevia.Eco.Internal.Units.BoldIndexableList.SetIndexVariable(ref Elrevia.Eco.Internal.Units.BoldPMappers.cachedIndex, this.AddIndex(new TBoldObjectMapperIndex()));
+    }
+    
+    [IndexerName("Items")]
+    [System.ComponentModel.BrowsableAttribute(false)]
+    public TBoldObjectPersistenceMapper this[int index] {
+        get {
+            TBoldObjectPersistenceMapper d = this.GetMapperAt(index);
+            return d;
+        }
+    }
+    
+    [SpecialName()]
+    public TBoldObjectPersistenceMapper get_MapperByExpressionName(string ExpressionName) {
+        TBoldObjectPersistenceMapper d = this.FindMapperByExpressionName(ExpressionName);
+        return d;
+    }
+    /// <summary>
+    /// Runs the BoldPMappers unit initialisation so the shared index variables exist before first
+    /// use.
+    /// </summary>
+    static TBoldObjectPersistenceMapperList() {
+        RuntimeHelpers.RunClassConstructor(typeof(Elrevia.Eco.Internal.Units.BoldPMappers).TypeHandle);
+    }
+}
+}

@@ -1,0 +1,46 @@
+namespace Elrevia.Eco.Internal
+{
+	using Elrevia.Delphi;
+	using System.Runtime.CompilerServices;
+	using Elrevia.Eco.Cache;
+	using Elrevia.Eco.DataRepresentation;
+	using Elrevia.Eco.Framework;
+	using Elrevia.Eco.ObjectRepresentation;
+	using Elrevia.Eco.Services;
+	using Elrevia.Eco.UmlRt;
+	using Elrevia.Eco.Internal.Units;
+	
+	[TUnitNameAttribute("Elrevia.Eco.Internal.BoldLockRegions")]
+	public class TBoldOrderedRegionLookup : TBoldRegionLookup
+	{
+		
+		internal TBoldRegion GetFirstRegion()
+		{
+			TBoldRegion region;
+			region = (TBoldRegion)(((TBoldIntegerIndex)(this[BoldLockRegions.cow]))[0]);
+			return region;
+		}
+		
+		public TBoldOrderedRegionLookup(IEcoTypeSystem typeSystem) : 
+				base(typeSystem)
+		{
+			BoldIndexableList.SetIndexVariable(ref BoldLockRegions.cow, this.AddIndex(new TBoldIntegerIndex()));
+		}
+		
+		[System.ComponentModel.BrowsableAttribute(false)]
+		public TBoldRegion FirstRegion
+		{
+			get
+			{
+				TBoldRegion region;
+				region = this.GetFirstRegion();
+				return region;
+			}
+		}
+		
+		static TBoldOrderedRegionLookup()
+		{
+			RuntimeHelpers.RunClassConstructor(typeof(BoldLockRegions).TypeHandle);
+		}
+	}
+}

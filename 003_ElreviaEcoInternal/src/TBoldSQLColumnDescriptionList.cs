@@ -1,0 +1,76 @@
+namespace Elrevia.Eco.Internal {
+    using Elrevia.Delphi;
+    using System.Runtime.CompilerServices;
+    using Elrevia.Eco.ObjectSpace;
+    using System.ComponentModel;
+    using Elrevia.Eco.OCL;
+    using Elrevia.Eco.UMLModel;
+    
+/// <summary>
+/// Typed view of a description list whose items are SQL column descriptions; lookups by SQL name
+/// and unquoted name go through the base class indexes.
+/// </summary>
+[TUnitNameAttribute("Elrevia.Eco.Internal.BoldPSDescriptionsSQL")]
+public class TBoldSQLColumnDescriptionList : TBoldSQLDescriptionList {
+    
+    /// <summary>
+    /// Uses "as", so an item that is not a column description comes back as null rather than
+    /// throwing.
+    /// </summary>
+    internal TBoldSQLColumnDescription GetAt(int d) {
+        TBoldSQLColumnDescription e;
+        e = (TBoldSQLColumnDescription) ((TBoldSQLColumnDescription)( (object)(base[d] as TBoldSQLColumnDescription)));
+        return e;
+    }
+    
+    /// <summary>
+    /// Returns null when no column matches, or when the match is not a column description.
+    /// </summary>
+    internal TBoldSQLColumnDescription FindBySqlName(string d) {
+        TBoldSQLColumnDescription e;
+        e = (TBoldSQLColumnDescription) ((TBoldSQLColumnDescription)( (object)(base.FindBySqlName(d) as TBoldSQLColumnDescription)));
+        return e;
+    }
+    
+    internal TBoldSQLColumnDescription FindByUnquotedName(string d) {
+        TBoldSQLColumnDescription e;
+        e = (TBoldSQLColumnDescription) ((TBoldSQLColumnDescription)( (object)(base.FindByUnquotedName(d) as TBoldSQLColumnDescription)));
+        return e;
+    }
+    
+    [IndexerName("Items")]
+    [System.ComponentModel.BrowsableAttribute(false)]
+    public TBoldSQLColumnDescription this[int index] {
+        get {
+            TBoldSQLColumnDescription d = this.GetAt(index);
+            return d;
+        }
+    }
+    
+    /// <summary>
+    /// SpecialName getter pairs act as a named indexed property; unlike the int indexer, these take
+    /// a name.
+    /// </summary>
+    [SpecialName()]
+    public TBoldSQLColumnDescription get_ItemsBySQLName(string SQLName) {
+        TBoldSQLColumnDescription d = this.FindBySqlName(SQLName);
+        return d;
+    }
+    
+    [SpecialName()]
+    public TBoldSQLColumnDescription get_ItemsByUnquotedName(string Name) {
+        TBoldSQLColumnDescription d = this.FindByUnquotedName(Name);
+        return d;
+    }
+    /// <summary>
+    /// Runs the unit's class constructor first so its shared index variables are set up before any
+    /// list is used.
+    /// </summary>
+    static TBoldSQLColumnDescriptionList() {
+        RuntimeHelpers.RunClassConstructor(typeof(Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL).TypeHandle);
+    }
+    public TBoldSQLColumnDescriptionList(TBoldSQLSystemDescription SystemDescription) : 
+            base(SystemDescription) {
+    }
+}
+}

@@ -1,0 +1,80 @@
+namespace Elrevia.Eco.Internal {
+    using Elrevia.Delphi;
+    using System.Runtime.CompilerServices;
+    using Elrevia.Eco.ObjectSpace;
+    using System.ComponentModel;
+    using Elrevia.Eco.OCL;
+    using Elrevia.Eco.UMLModel;
+    
+/// <summary>
+/// Base list of SQL description elements, with two hash indexes: one keyed by SQLName, one by
+/// UnquotedName.
+/// </summary>
+[TUnitNameAttribute("Elrevia.Eco.Internal.BoldPSDescriptionsSQL")]
+public class TBoldSQLDescriptionList : TBoldIndexableList {
+    
+    internal TBoldSQLSystemDescription SystemDescription;
+    
+    /// <summary>
+    /// Makes sure the unit's static state, including the index slots a and b, is initialised before
+    /// use.
+    /// </summary>
+    static TBoldSQLDescriptionList() {
+        RuntimeHelpers.RunClassConstructor(typeof(Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL).TypeHandle);
+    }
+    
+    internal TBoldSQLDescriptionElement GetAt(int d) {
+        TBoldSQLDescriptionElement e;
+        e = base[d] as TBoldSQLDescriptionElement;
+        return e;
+    }
+    
+    internal TBoldSQLDescriptionElement FindBySqlName(string d) {
+        TBoldSQLDescriptionElement e;
+        // Index slot a holds the SqlNameIndex added in the constructor; returns null when the name
+        // is absent.
+        e = (((object)base[Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL.a]) as SqlNameIndex).FindByString(d) as TBoldSQLDescriptionElement;
+        return e;
+    }
+    
+    internal TBoldSQLDescriptionElement FindByUnquotedName(string d) {
+        TBoldSQLDescriptionElement e;
+        // Index slot b holds the StringHashIndexThree, keyed by UnquotedName, so a name without
+        // quoting can still be found.
+        e = (((object)base[Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL.b]) as StringHashIndexThree).FindByString(d) as TBoldSQLDescriptionElement;
+        return e;
+    }
+    
+    /// <summary>
+    /// Capacity is set to 2 before the two AddIndex calls. The slot numbers they return are written
+    /// into a and b, which the two lookups read, so adding order fixes which index each slot names.
+    /// </summary>
+    public TBoldSQLDescriptionList(TBoldSQLSystemDescription SystemDescription) {
+        this.SetIndexCapacity(2);
+        Elrevia.Eco.Internal.Units.BoldIndexableList.SetIndexVariable(ref Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL.a, this.AddIndex(new SqlNameIndex()));
+        Elrevia.Eco.Internal.Units.BoldIndexableList.SetIndexVariable(ref Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL.b, this.AddIndex(new StringHashIndexThree()));
+        this.SystemDescription = SystemDescription;
+    }
+    
+    [IndexerName("Items")]
+    [System.ComponentModel.BrowsableAttribute(false)]
+    public TBoldSQLDescriptionElement this[int index] {
+        get {
+            TBoldSQLDescriptionElement d = this.GetAt(index);
+            return d;
+        }
+    }
+    
+    [SpecialName()]
+    public TBoldSQLDescriptionElement get_ItemsBySQLName(string SQLName) {
+        TBoldSQLDescriptionElement d = this.FindBySqlName(SQLName);
+        return d;
+    }
+    
+    [SpecialName()]
+    public TBoldSQLDescriptionElement get_ItemsByUnquotedName(string Name) {
+        TBoldSQLDescriptionElement d = this.FindByUnquotedName(Name);
+        return d;
+    }
+}
+}

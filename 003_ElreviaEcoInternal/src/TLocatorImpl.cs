@@ -1,0 +1,64 @@
+namespace Elrevia.Eco.Internal
+{
+	using Elrevia.Delphi;
+	using System.Runtime.CompilerServices;
+	using Elrevia.Eco.UmlRt;
+	using Elrevia.Eco.Cache;
+	using Elrevia.Eco.Internal.CoreGate;
+	using Elrevia.Eco.Internal.Units;
+	
+	[TUnitNameAttribute("Elrevia.Eco.Internal.DefaultCacheAndFrontsideLocator")]
+	public class TLocatorImpl : DefaultFrontsideLocator, IDefaultCacheLocatorInternal
+	{
+		
+		internal object systemRef;
+		internal object objectRef;
+		internal object objectIdRef;
+		
+		public object get_System()
+		{
+			object Result;
+			Result = systemRef;
+			return Result;
+		}
+		
+		public void set_System(object value)
+		{
+			systemRef = value;
+		}
+		
+		public object get_Object_()
+		{
+			object Result;
+			Result = objectRef;
+			return Result;
+		}
+		
+		public void set_Object_(object value)
+		{
+			objectRef = value;
+		}
+		
+		public object get_ObjectId()
+		{
+			object Result;
+			Result = objectIdRef;
+			return Result;
+		}
+		
+		public void set_ObjectId(object value)
+		{
+			objectIdRef = value;
+		}
+		
+		static TLocatorImpl()
+		{
+			RuntimeHelpers.RunClassConstructor(typeof(DefaultCacheAndFrontsideLocator).TypeHandle);
+		}
+		
+		public TLocatorImpl(object owner) : 
+				base(owner)
+		{
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace Elrevia.Eco.Handles
+{
+	/// <summary>
+	/// Converter used when rendering a view in code.
+	/// </summary>
+	public sealed class ColumnConverter : AbstractColumnConverter
+	{
+		/// <summary>
+		/// The designer rebuilds the column through Column's parameterless constructor.
+		/// </summary>
+		protected override Type GetTargetType() 
+		    {
+			return typeof(Column);
+		}
+	}
+}

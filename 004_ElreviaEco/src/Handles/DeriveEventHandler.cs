@@ -1,0 +1,7 @@
+namespace Elrevia.Eco.Handles
+{
+	/// <summary>
+	/// Event handler for derive events.
+	/// </summary>
+	public delegate void DeriveEventHandler(object sender, DeriveEventArgs e);
+}

@@ -1,0 +1,11 @@
+namespace Elrevia.Eco.Internal.DefaultImpl
+{
+	using System;
+	/// <summary>
+	/// Holds the full name that is used to load the core assembly by reflection.
+	/// </summary>
+	internal class AsmInfo				// Used to do reflection on the Eco Assembly
+	{
+		internal static string FullCoreName = "Elrevia.Eco.Core, Version=9.0.1882.30496, Culture=neutral, PublicKeyToken=91d62ebb5b0d1b1b";
+	}
+}

@@ -1,0 +1,11 @@
+namespace Elrevia.Eco.Cache
+{
+	/// <summary>
+	/// Base class for locators.
+	/// </summary>
+	public abstract class Locator
+	{
+	}
+
+
+}
