@@ -8,6 +8,7 @@ using Elrevia.Eco.UmlRt;
 using Elrevia.Eco.Services;
 using Elrevia.Eco.DataRepresentation;
 using Elrevia.Eco.Globalization;
+using ExistenceState = Elrevia.Eco.Cache.ExistenceState;
 
 namespace Elrevia.Eco.Framework
 {
@@ -436,7 +437,7 @@ namespace Elrevia.Eco.Framework
 									if ((fetchedLocatorList != null) && (dbIdList != null) && (fetchedLocatorList.Count == dbIdList.Count)) 
 									{
 										done = true;
-										if ((StructuralFeature as IAssociationEnd).Ordering == Ordering.Ordered) 
+										if ((StructuralFeature as IAssociationEnd).Ordering == OrderingKind.Ordered) 
 										{
 											for (int i = 0; i < fetchedLocatorList.Count; i++) 
 											{

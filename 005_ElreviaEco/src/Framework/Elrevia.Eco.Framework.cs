@@ -1,7 +1,6 @@
 using System;
 using Elrevia.Eco.Cache;
 using Elrevia.Eco.DataRepresentation;
-using Elrevia.Eco.Impl;
 using Elrevia.Eco.ObjectRepresentation;
 using Elrevia.Eco.Services;
 using Elrevia.Eco.UmlRt;

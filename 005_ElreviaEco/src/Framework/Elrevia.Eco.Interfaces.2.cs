@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Elrevia.Eco;
-using Elrevia.Eco.Impl;
 using Elrevia.Eco.Cache;
 using Elrevia.Eco.DataRepresentation;
 using Elrevia.Eco.Ocl;

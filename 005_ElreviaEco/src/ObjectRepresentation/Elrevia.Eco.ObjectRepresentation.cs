@@ -3,7 +3,6 @@ using System.Data;
 using System.Collections;
 using Elrevia.Eco.Cache;
 using Elrevia.Eco.DataRepresentation;
-using Elrevia.Eco.Impl;
 using Elrevia.Eco.UmlRt;
 using Elrevia.Eco.Logging;
 using Elrevia.Eco.Ocl;

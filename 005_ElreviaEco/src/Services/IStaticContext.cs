@@ -1,5 +1,4 @@
 using Elrevia.Eco.UmlRt;
-using Elrevia.Eco.UmlRt.Factory;
 
 
 namespace Elrevia.Eco.Services

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Elrevia.Eco.Globalization;
 using Elrevia.Eco.UmlRt;
-using Elrevia.Eco.Utilities;
 using Elrevia.Eco.Services;
 using Elrevia.Eco.Subscription;
 

@@ -1,4 +1,3 @@
-using Elrevia.Eco.Impl;
 using Elrevia.Eco.UmlRt;
 
 namespace Elrevia.Eco.ObjectRepresentation.Impl

@@ -1,6 +1,5 @@
 using Elrevia.Eco.Cache;
 using Elrevia.Eco.DataRepresentation;
-using Elrevia.Eco.Impl;
 using Elrevia.Eco.Ocl;
 using Elrevia.Eco.UmlRt;
 using Elrevia.Eco.Services;

@@ -1,7 +1,6 @@
 using System.Collections.Specialized;
 using Elrevia.Eco.UmlRt;
 using Elrevia.Eco.Persistence.Connection;
-using Elrevia.Eco.Persistence.Interfaces;
 using Elrevia.Eco.Persistence.Configuration;
 
 namespace Elrevia.Eco.Persistence.ORMapping

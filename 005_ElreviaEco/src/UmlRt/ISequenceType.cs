@@ -1,0 +1,9 @@
+namespace Elrevia.Eco.UmlRt
+{
+	/// <summary>
+	/// The sequence kind of a collection type.
+	/// </summary>
+	public interface ISequenceType : ICollectionType
+	{
+	}
+}

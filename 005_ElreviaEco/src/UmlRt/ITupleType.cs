@@ -1,0 +1,9 @@
+namespace Elrevia.Eco.UmlRt
+{
+	/// <summary>
+	/// The type of a tuple.
+	/// </summary>
+	public interface ITupleType : IClassifier
+	{
+	}
+}
