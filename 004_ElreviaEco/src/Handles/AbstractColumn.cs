@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing.Design;
 
 using Elrevia.Eco.Globalization;
-using Elrevia.Eco.Core;
 
 namespace Elrevia.Eco.Handles
 {

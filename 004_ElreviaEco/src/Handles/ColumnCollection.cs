@@ -5,7 +5,6 @@ using System.Drawing.Design;
 using System.Runtime.CompilerServices;
 
 using Elrevia.Eco.Globalization;
-using Elrevia.Eco.Core;
 using Elrevia.Eco.Services;
 
 namespace Elrevia.Eco.Handles

@@ -461,7 +461,7 @@ namespace Elrevia.Eco.Handles
           // a value.
           m_VariablesChangedAdapter = new VariablesChangedAdapter(this);
           if (value != null)
-            value.OclVariableCollection.Subscribe(m_VariablesChangedAdapter);
+            ((IExternalVariableList) value.OclVariableCollection).Subscribe(m_VariablesChangedAdapter);
         }
       }
     }

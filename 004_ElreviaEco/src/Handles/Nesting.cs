@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing.Design;
-using Elrevia.Eco.Impl;
 using Elrevia.Eco.Persistence;
 using Elrevia.Eco.ObjectRepresentation;
 using Elrevia.Eco.Services;

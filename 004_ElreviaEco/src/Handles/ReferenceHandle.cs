@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Drawing;
 using Elrevia.Eco.ObjectRepresentation;
-using Elrevia.Eco.Impl;
 
 namespace Elrevia.Eco.Handles
 {

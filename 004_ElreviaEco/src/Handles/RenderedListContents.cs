@@ -4,11 +4,9 @@ using System.ComponentModel;
 using Elrevia.Eco.Support;
 using Elrevia.Eco.UmlRt;
 using Elrevia.Eco.Services;
-using Elrevia.Eco.AddInInterfaces.ObjectManager;
 using Elrevia.Eco.Subscription;
 using Elrevia.Eco.ObjectRepresentation;
 using Elrevia.Eco.Support.Deriver;
-using Elrevia.Eco.Support.Collections;
 using Elrevia.Eco.Globalization;
 
 namespace Elrevia.Eco.Handles

@@ -205,7 +205,7 @@ namespace Elrevia.Eco.Handles
 
 				if(StaticType != null)
 				{
-				   if(StaticType.ClassifierType == ClassifierType.Enum)
+				   if(StaticType.ClassifierType == ClassifierType.Enumeration)
 				     t = typeof(int);
                    else
 				     t = StaticType.ObjectType;

@@ -2,7 +2,6 @@ using System.ComponentModel.Design;
 using System.Drawing;
 using System.Drawing.Design;
 using Elrevia.Eco.Services;
-using Elrevia.Eco.Impl;
 using Elrevia.Eco.ObjectRepresentation;
 using Elrevia.Eco.UmlRt;
 

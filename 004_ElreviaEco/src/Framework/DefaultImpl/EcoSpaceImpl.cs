@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel.Design;
 
 using Elrevia.Eco.Internal.CoreGate;
-using Elrevia.Eco.Internal.DefaultImpl.CoreGate;
+using static Elrevia.Eco.Internal.DefaultImpl.CoreGate;
 using Elrevia.Eco.Cache;
 using Elrevia.Eco.ObjectRepresentation;
 using Elrevia.Eco.Persistence;

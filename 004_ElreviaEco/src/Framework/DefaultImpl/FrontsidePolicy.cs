@@ -2,14 +2,12 @@ using System;
 
 using Elrevia.Eco.Cache;
 using Elrevia.Eco.Internal.CoreGate;
-using Elrevia.Eco.Internal.DefaultImpl.CoreGate;
+using static Elrevia.Eco.Internal.DefaultImpl.CoreGate;
 using Elrevia.Eco.ObjectRepresentation;
 using Elrevia.Eco.ObjectImplementation;
-using Elrevia.Eco.ObjectSpace;
 using Elrevia.Eco.Persistence;
 using Elrevia.Eco.Services;
 using Elrevia.Eco.UmlRt;
-using Elrevia.Eco.Util;
 
 namespace Elrevia.Eco.Framework.DefaultImpl
 {

@@ -1,6 +1,6 @@
 using System;
 using Elrevia.Eco.Internal.CoreGate;
-using Elrevia.Eco.Internal.DefaultImpl.CoreGate;
+using static Elrevia.Eco.Internal.DefaultImpl.CoreGate;
 
 namespace Elrevia.Eco.Framework.DefaultImpl
 {

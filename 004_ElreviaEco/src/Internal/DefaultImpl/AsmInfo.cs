@@ -6,6 +6,6 @@ namespace Elrevia.Eco.Internal.DefaultImpl
 	/// </summary>
 	internal class AsmInfo				// Used to do reflection on the Eco Assembly
 	{
-		internal static string FullCoreName = "Elrevia.Eco.Core, Version=9.0.1882.30496, Culture=neutral, PublicKeyToken=91d62ebb5b0d1b1b";
+		internal static string FullCoreName = "Elrevia.Eco.Core";
 	}
 }
