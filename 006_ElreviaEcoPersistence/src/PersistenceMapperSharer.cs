@@ -100,6 +100,22 @@ namespace Elrevia.Eco.Persistence
 		private readonly ConnectionPool pool;
 		private IPersistenceHandleDbImpl persistenceHandleDb;
 
+		/// <summary>
+		/// Sets up what every database mapper needs: the sync handler, the connection pool, the
+		/// persistence implementation from the core, the database settings and the default
+		/// mapping providers used when none is set.
+		/// </summary>
+		protected PersistenceMapperDb()
+		{
+			syncHandler = new SyncHandler();
+			pool = new ConnectionPool(this);
+			persistenceHandleDb = CoreGate.CreatePersistenceHandleDbImpl();
+			sqlDatabaseConfig = new SqlDatabaseConfig();
+			effectiveRunTimeMappingProvider = new DefaultORMappingBuilder();
+			effectiveOldMappingProvider = new DefaultORMappingBuilder();
+			effectiveNewMappingProvider = new DefaultORMappingBuilder();
+		}
+
 	    internal SyncHandler SyncHandler
 	    {
 	        get
@@ -140,8 +156,7 @@ namespace Elrevia.Eco.Persistence
 	    {
 	        get
 	        {
-	            // Falls back to the effective* field when nothing is set. That field is not
-	            // assigned anywhere in this class, so here the fallback is null.
+	            // Falls back to the default provider made in the constructor when nothing is set.
 	            if (RunTimeMappingProvider == null)
 	                return effectiveRunTimeMappingProvider;
 	            else
@@ -761,7 +776,7 @@ namespace Elrevia.Eco.Persistence
         {
             get
             {
-                return Owner.SyncHandler.CurrentSyncVersion;
+                return Owner.SyncHandler.FetchFullSyncUpdate();
             }
         }
             

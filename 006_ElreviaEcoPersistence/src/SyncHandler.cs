@@ -204,7 +204,7 @@ namespace Elrevia.Eco.Persistence
         foreach (ObjectContents oc in cb.Changes)
         {
           DBChange change = result[oc.ObjectId];
-          if (oc.ExistenceState == ExistenceState.Created)
+          if (oc.ExistenceState == ExistenceState.New)
           {
             change.ObjectCreated();
           }

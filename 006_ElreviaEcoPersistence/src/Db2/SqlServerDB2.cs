@@ -6,7 +6,6 @@ namespace Elrevia.Eco.Persistence.Db2
   using Elrevia.Data.Common;
   using Elrevia.Eco.Persistence.Configuration;
   using Elrevia.Eco.Persistence.Default;
-  using Elrevia.Eco.Persistence.SqlAdo;
 
   public sealed class DecimalAsDecimal : AbstractNumericSingleColumnAttribute, ISingleColumnAttributemapping
   {

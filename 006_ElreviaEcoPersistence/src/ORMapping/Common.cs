@@ -23,7 +23,7 @@ namespace Elrevia.Eco.Persistence.ORMapping
 			Elrevia.Eco.Persistence.Configuration.SqlDatabaseConfig config)
 		{
 			if (config.IdentifierCharacterMode == 
-				Elrevia.Eco.Persistence.Configuration.IdentifierCharacterMode.SimpleDiacriticsRemoval)
+				Elrevia.Eco.Persistence.Configuration.IdentifierCharacterMode.MapNationalChars)
 			{
 				char c = illegalCharacter;
 				switch (c)
@@ -108,7 +108,7 @@ namespace Elrevia.Eco.Persistence.ORMapping
 				}
 			}
 			// Characters without a mapping, and every character when the mode is not
-			// SimpleDiacriticsRemoval, become an underscore.
+			// MapNationalChars, become an underscore.
 			return '_';
 		}
 
@@ -130,12 +130,12 @@ namespace Elrevia.Eco.Persistence.ORMapping
 			tableName = tableName.Replace("<Name>", name);
 			tableName = tableName.Replace("<Prefix>", config.SystemTablePrefix);
 
-			if (config.IdentifierCharacterMode != Elrevia.Eco.Persistence.Configuration.IdentifierCharacterMode.None)
+			if (config.IdentifierCharacterMode != Elrevia.Eco.Persistence.Configuration.IdentifierCharacterMode.AllowUnicode)
 			{
 				System.Text.StringBuilder builder = new System.Text.StringBuilder();
 				for (int i = 0; i < tableName.Length; i++)
 				{
-					// Only runs when IdentifierCharacterMode is not None; each disallowed
+					// Only runs when IdentifierCharacterMode is not AllowUnicode; each disallowed
 					// character is replaced by exactly one character, so the length stays the
 					// same.
 					if (!ValidIdentifierCharacter(tableName[i]))

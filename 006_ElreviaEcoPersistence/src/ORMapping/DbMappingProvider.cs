@@ -13,8 +13,6 @@ namespace Elrevia.Eco.Persistence.ORMapping
 	using Elrevia.Eco.Persistence.Configuration;
 
 	using Elrevia.Eco.UmlRt;
-	using Elrevia.Eco.OclRt;
-	using Elrevia.Eco.RuntimeInterfaces;
 	using Elrevia.Data.Common;
 	using System.Data;
 

@@ -270,12 +270,12 @@ namespace Elrevia.Eco.Persistence.ORMapping
 			// The name goes through the same prefix and reserved-word handling as class tables, so
 			// queries, the drop list and CREATE use one spelling. Config must be set first, by
 			// Initialize.
-			get { return Common.GetTableName(TypeTableName, "", Config, ReservedWordTableSuffix); }
+			get { return Common.GenerateDbIdentifier(TypeTableName, "", Config, ReservedWordTableSuffix); }
 		}
 
 		private string TablesTableFullName
 		{
-			get { return Common.GetTableName(TablesTableName, "", Config, ReservedWordTableSuffix); }
+			get { return Common.GenerateDbIdentifier(TablesTableName, "", Config, ReservedWordTableSuffix); }
 		}
 		
 		#endregion //Non-public properties
@@ -354,7 +354,7 @@ namespace Elrevia.Eco.Persistence.ORMapping
 			// into this class's alias, because such ancestors have no table of their own.
 			IClass dbSuper = dbClass.EcoClass.SuperClass;
 			if ( dbSuper != null &&
-				Common.GetThirdColumnValueIgnoreCase( dbSuper, "TableMapping" ) == "Children" )
+				Common.GetConfigTagValue( dbSuper, "TableMapping" ) == "Children" )
 			{
 				//if an ancestor is child-mapped recurse to ITS ancestors
 				FillFeatures( dbSuper, modelClass, prefix );
@@ -371,7 +371,7 @@ namespace Elrevia.Eco.Persistence.ORMapping
 
 			//go through all ancestors untill we reach one that is not parent-mapped
 			while (dbSuper != null &&
-				Common.GetThirdColumnValueIgnoreCase( dbSuper, "TableMapping" ) == "Parent")
+				Common.GetConfigTagValue( dbSuper, "TableMapping" ) == "Parent")
 			{
 				dbSuper = dbSuper.EcoClass.SuperClass;
 			}
@@ -399,7 +399,7 @@ namespace Elrevia.Eco.Persistence.ORMapping
 			while ( iAncestor != null && allAncestorsChildMapped != false)
 			{
 				allAncestorsChildMapped = allAncestorsChildMapped &&
-					Common.GetThirdColumnValueIgnoreCase(iAncestor, "TableMapping") == "Children";
+					Common.GetConfigTagValue(iAncestor, "TableMapping") == "Children";
 
 				iAncestor = iAncestor.EcoClass.SuperClass;
 			}
@@ -417,11 +417,11 @@ namespace Elrevia.Eco.Persistence.ORMapping
 			modelClass.Name = dbClass.Name;
 
 			// Only abstract classes may be child-mapped
-			if ( Common.GetThirdColumnValueIgnoreCase( dbClass, "TableMapping" ) == "Children" && !dbClass.EcoClass.IsAbstract )
+			if ( Common.GetConfigTagValue( dbClass, "TableMapping" ) == "Children" && !dbClass.EcoClass.IsAbstract )
 				Mapping.Error("sChildMappedConcreteClass", dbClass.Name);
 
 			//Construct id key
-			if (Common.GetBaseClass(dbClass) == null)
+			if (Common.GetBase(dbClass) == null)
 			{
 				KeyDefinition idKey = new KeyDefinition();
 				idKey.Name = idKeyName;
@@ -433,11 +433,11 @@ namespace Elrevia.Eco.Persistence.ORMapping
 			}
 			
 			//handle 'own' tablemapping 
-			if ( Common.GetThirdColumnValueIgnoreCase( dbClass, "TableMapping" ) == "Own") 
+			if ( Common.GetConfigTagValue( dbClass, "TableMapping" ) == "Own") 
 			{
 
 				// Specify alias name and table name.
-				string tableName = Common.GetThirdColumnValueIgnoreCase( dbClass, "TableName" );
+				string tableName = Common.GetConfigTagValue( dbClass, "TableName" );
 				
                 // Use general setting if this is a root class
                 if ( dbClass.EcoClass.SuperClass == null && RootTableName != "<Default>" )
@@ -447,7 +447,7 @@ namespace Elrevia.Eco.Persistence.ORMapping
                 }
 
                 // Replace <Name> with this class' name and make an alias name from the table name
-				tableName = Common.GetTableName(tableName, dbClass.Name, config, ReservedWordTableSuffix);
+				tableName = Common.GenerateDbIdentifier(tableName, dbClass.Name, config, ReservedWordTableSuffix);
 				// The alias is derived from the table name. For example, the table PERSON gets the
 				// alias PERSON_ALIAS.
 				string aliasName = tableName + "_ALIAS";
@@ -509,7 +509,7 @@ namespace Elrevia.Eco.Persistence.ORMapping
 				// Walks every base class up to the top. Whichever ancestor with an alias is
 				// visited last becomes rootAlias. A null result means this class is the top
 				// own-mapped class, which needs the discriminator and timestamp.
-				for (IClass prnt = Common.GetBaseClass(dbClass); prnt != null; prnt = Common.GetBaseClass(prnt))
+				for (IClass prnt = Common.GetBase(dbClass); prnt != null; prnt = Common.GetBase(prnt))
 				{
 					ClassDefinition ancModelClass = mapping.Classes[prnt.Name];
 					if (ancModelClass != null && ancModelClass.Aliases.Count > 0)
@@ -542,7 +542,7 @@ namespace Elrevia.Eco.Persistence.ORMapping
 
 				FillFeatures( dbClass, modelClass, aliasName );
 			}
-			else if ( Common.GetThirdColumnValueIgnoreCase( dbClass, "TableMapping" ) == "Parent" )
+			else if ( Common.GetConfigTagValue( dbClass, "TableMapping" ) == "Parent" )
 			{
 				// The features are stored in the table of the closest ancestor
 				// that is not parent-mapped
@@ -559,7 +559,7 @@ namespace Elrevia.Eco.Persistence.ORMapping
 				// When the current name is not found, each comma-separated former name is tried in
 				// order, and the first one that matches wins. For example, "A, B" checks "A" and
 				// then "B". Blank entries are skipped after trimming.
-				string formerNames = Common.GetThirdColumnValueIgnoreCase(dbClass, "FormerNames");
+				string formerNames = Common.GetConfigTagValue(dbClass, "FormerNames");
 				foreach(string name in formerNames.Split(new char[] {','}))
 				{
 					if (classOldDiscr == null && name.Trim().Length > 0)
@@ -615,26 +615,26 @@ namespace Elrevia.Eco.Persistence.ORMapping
 			modelAttribute.AliasName = prefix;
 
 			// Assign  AttributeMapper
-			string pMapperName = Common.GetThirdColumnValueIgnoreCase(dbAttribute, "PMapper");
+			string pMapperName = Common.GetConfigTagValue(dbAttribute, "PMapper");
 			// An empty value or "<Default>" leaves the mapper unset, so the mapping's own default
 			// applies.
 			if (pMapperName.Length > 0 && pMapperName != "<Default>")
-				modelAttribute.AttributeMapper = Common.GetThirdColumnValueIgnoreCase(dbAttribute, "PMapper");
+				modelAttribute.AttributeMapper = Common.GetConfigTagValue(dbAttribute, "PMapper");
 
 			// Assign columns
-			modelAttribute.Columns.Add(Common.GetColumnName(
-				Common.GetThirdColumnValueIgnoreCase(dbAttribute, "ColumnName"),
+			modelAttribute.Columns.Add(Common.GenerateDbIdentifier(
+				Common.GetConfigTagValue(dbAttribute, "ColumnName"),
 				dbAttribute.Name, config, ReservedWordColumnSuffix));
 
 			// Only the exact text "True" allows null. Any other value, including "true", gives
 			// false.
-			modelAttribute.AllowNull = Common.GetThirdColumnValueIgnoreCase(dbAttribute, "AllowNULL") == "True";
+			modelAttribute.AllowNull = Common.GetConfigTagValue(dbAttribute, "AllowNULL") == "True";
 
 			// 255 is used when Length is missing, is not a number, or does not fit in an int.
 			modelAttribute.Length = 255;
 			try
 			{
-				modelAttribute.Length = Int32.Parse(Common.GetThirdColumnValueIgnoreCase(dbAttribute, "Length"));
+				modelAttribute.Length = Int32.Parse(Common.GetConfigTagValue(dbAttribute, "Length"));
 			}
 			catch (ArgumentNullException)
 			{
@@ -658,11 +658,11 @@ namespace Elrevia.Eco.Persistence.ORMapping
 		/// <param name="prefix">the prefix for which the association should be mapped.</param>
 		private void CopyFeature( ClassDefinition modelClass, IAssociationEnd dbRelation, string prefix )
 		{
-			// Only single-valued ends that are referenced or contained become columns.
+			// Only single-valued ends that are normal or inner links become columns.
 			// Multi-valued ends and others add nothing here.
 			if ( dbRelation.Multiplicity.Upper == 1 &&
-				( dbRelation.AssociationEndKind == AssociationEndKind.Referenced || 
-				dbRelation.AssociationEndKind == AssociationEndKind.Contained ) )
+				( dbRelation.AssociationEndKind == AssociationEndKind.Normal || 
+				dbRelation.AssociationEndKind == AssociationEndKind.InnerLink ) )
 			{
 				if ( dbRelation.EcoAssociationEnd.Persistent && 
 					dbRelation.EcoAssociationEnd.IsStoredInObject )
@@ -673,18 +673,18 @@ namespace Elrevia.Eco.Persistence.ORMapping
                 // Assign alias name
 					modelSingleLink.AliasName = prefix;
 					// Assign columns
-					modelSingleLink.Columns.Add( Common.GetColumnName(
-						Common.GetThirdColumnValueIgnoreCase( dbRelation, "ColumnName" ), dbRelation.Name,
+					modelSingleLink.Columns.Add( Common.GenerateDbIdentifier(
+						Common.GetConfigTagValue( dbRelation, "ColumnName" ), dbRelation.Name,
 						config, ReservedWordColumnSuffix) );
 
 					// Assign class
 					modelSingleLink.ClassName = dbRelation.Type_.Name;
 					modelSingleLink.KeyName = idKeyName;
-					// A sequential order on the opposite end needs a column holding the position.
+					// An ordered opposite end needs a column holding the position.
 					// Its name is the column name with "_O" appended.
-					if ( dbRelation.OppositeEnd.Ordering == OrderingKind.Sequential )
-						modelSingleLink.OrderColumn = Common.GetColumnName(
-							Common.GetThirdColumnValueIgnoreCase( dbRelation, "ColumnName" ) + "_O", dbRelation.Name,
+					if ( dbRelation.OppositeEnd.Ordering == OrderingKind.Ordered )
+						modelSingleLink.OrderColumn = Common.GenerateDbIdentifier(
+							Common.GetConfigTagValue( dbRelation, "ColumnName" ) + "_O", dbRelation.Name,
 							config, ReservedWordColumnSuffix);
 
 					modelClass.Features.Add(modelSingleLink);

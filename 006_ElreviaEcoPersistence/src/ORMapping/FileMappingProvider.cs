@@ -7,12 +7,9 @@ namespace Elrevia.Eco.Persistence.ORMapping
 	using System.Drawing.Design;
 
 	using Elrevia.Eco.UmlRt;
-	using Elrevia.Eco.OclRt;
-	using Elrevia.Eco.RuntimeInterfaces;
 	using Elrevia.Eco.Persistence;
 	using Elrevia.Eco.Persistence.Connection;
 	using Elrevia.Eco.Persistence.Configuration;
-	using Elrevia.Eco.ObjectSpace;
 
 	[ToolboxBitmap(typeof(Elrevia.Eco.Persistence.ORMapping.FileMappingProvider), "Elrevia.Eco.Persistence.ORMapping.FileMappingProvider.bmp")]
 	[ToolboxItem(true)]

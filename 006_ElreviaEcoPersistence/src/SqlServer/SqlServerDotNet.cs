@@ -10,8 +10,6 @@ namespace Elrevia.Eco.Persistence.SqlServer
   using Elrevia.Eco.Persistence.Configuration;
   using Elrevia.Eco.Persistence.Connection;
   using Elrevia.Eco.Persistence.Default;
-  using Elrevia.Eco.Persistence.SqlAdo;
-  using Elrevia.Eco.Persistence.Utility;
 
   /// <summary>
   /// Keeps a Single in a FLOAT column. It is written as a double and narrowed back to Single when

@@ -7,7 +7,6 @@ namespace Elrevia.Eco.Persistence.SqlServer.Renverel
   using Elrevia.Eco.Globalization;
   using Elrevia.Eco.Persistence.Configuration;
   using Elrevia.Eco.Persistence.Default;
-  using Elrevia.Eco.Persistence.SqlAdo;
 
 
   /// <summary>
