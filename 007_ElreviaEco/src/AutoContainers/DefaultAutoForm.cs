@@ -1,0 +1,85 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using Elrevia.Eco.Handles;
+using Elrevia.Eco.ObjectRepresentation;
+using Elrevia.Eco.UmlRt;
+
+namespace Elrevia.Eco.AutoContainers
+{
+  /// <summary>
+  /// Form that shows an element in a grid: one row for an object, one row per item for a
+  /// list. The columns are the members of the item class that the member visibility allows.
+  /// </summary>
+  public class DefaultAutoForm : Form, IAutoContainer
+  {
+    private ReferenceHandle rhElement;
+    private DataGrid dgElement;
+
+    public DefaultAutoForm()
+    {
+      rhElement = new ReferenceHandle();
+      dgElement = new DataGrid();
+      dgElement.Dock = DockStyle.Fill;
+      dgElement.CaptionVisible = false;
+      ClientSize = new Size(400, 240);
+      Controls.Add(dgElement);
+      Name = "DefaultAutoForm";
+    }
+
+    private static bool IsVisible(IFeature feature, AutoContainerMemberVisibility memberVisibility)
+    {
+      switch (memberVisibility)
+      {
+        case AutoContainerMemberVisibility.PublicOnly:
+          return feature.Visibility == VisibilityKind.Public_;
+        case AutoContainerMemberVisibility.ProtectedOrHigher:
+          return feature.Visibility != VisibilityKind.Private_;
+        default:
+          return true;
+      }
+    }
+
+    #region IAutoContainer Members
+
+    public void BuildControls(IElement element, AutoContainerArgs autoContainerArgs)
+    {
+      Text = element.UmlType.Name;
+      rhElement.StaticValueTypeName = element.UmlType.Name;
+      rhElement.AddDefaultProperties = false;
+      rhElement.Columns.Clear();
+      IClass cls = HandleUtils.ItemType(element.UmlType) as IClass;
+      if (cls != null)
+      {
+        for (int i = 0; i < cls.EcoClass.AllStructuralFeatures.Count; i++)
+        {
+          IStructuralFeature sf = cls.EcoClass.AllStructuralFeatures[i];
+          if (!IsVisible(sf, autoContainerArgs.MemberVisibility))
+            continue;
+          if (sf is IAssociationEnd && (sf.Name.Length == 0 || !((IAssociationEnd)sf).IsNavigable))
+            continue;
+          OclColumn column = new OclColumn();
+          column.Expression = "self." + sf.Name;
+          column.Name = sf.Name;
+          column.Nested = sf is IAssociationEnd;
+          rhElement.Columns.Add(column);
+        }
+      }
+      dgElement.ReadOnly = autoContainerArgs.ForceReadOnly;
+    }
+
+    public void HookUpGUI(EcoSpace ecoSpace, IElement element)
+    {
+      rhElement.EcoSpace = ecoSpace;
+      rhElement.SetElement(element);
+      dgElement.DataSource = rhElement;
+    }
+
+    public EcoSpace EcoSpace
+    {
+      set { rhElement.EcoSpace = value; }
+    }
+
+    #endregion
+  }
+}
