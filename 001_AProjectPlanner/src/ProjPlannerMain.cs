@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using Elrevia.Eco.WinForm;
 using Elrevia.Eco.Windows.Forms;
-using Elrevia.Eco.UserInterface;
 using Elrevia.Eco.ObjectRepresentation;
 using Elrevia.Eco.Handles;
 using PlexityHide.GTP;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using PlexityHide.GTP;
 
-using Elrevia.Eco.Interfaces;
 using Elrevia.Eco.Handles;
 using Elrevia.Eco.Persistence;
 
