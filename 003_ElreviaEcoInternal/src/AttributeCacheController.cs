@@ -47,7 +47,7 @@ namespace Elrevia.Eco.Internal
 		{
 			// Writes only when the value differs or the member was never loaded, so a refetch of
 			// an equal value raises no change notice. No old value is recorded here.
-			if (OwningObject.GetMemberPersistenceState(attribute) == PersistenceState.psNonExistent || !object.Equals(Value, OwningObject[attribute]))
+			if (OwningObject.GetMemberPersistenceState(attribute) == PersistenceState.Invalid || !object.Equals(Value, OwningObject[attribute]))
 			{
 				CheckValueType(Value);
 				OwningObject[attribute] = Value;

@@ -9,6 +9,9 @@ namespace Elrevia.Eco.Internal
 {
 	internal partial class AttributeExpression : IExpression
 	{
+		// Interface members over the get_/set_ methods of this class.
+		string IExpression.Body { get => get_Body(); }
+		string IExpression.Language { get => get_Language(); }
 		private TBoldAttributeRTInfo attribute;
 
 		#region Property getters
@@ -56,6 +59,8 @@ namespace Elrevia.Eco.Internal
 		{
 			TObjectHelper.Free(this);
 		}
+
+		public class AttributeExpressionFactory : ClassReference {}
 
 		[return: TAliasType(typeof(ClassReference))]
 		public ClassReference ClassType()

@@ -72,7 +72,7 @@ namespace Elrevia.Eco.Internal {
       int memberIndex = this.Feature.EcoStructuralFeature.IndexInAllStructuralFeatures;
       // Only an Unloaded member triggers a fetch; Modified, Uptodate and other states are left as
       // they are, so a pending local change is never overwritten here.
-      if (GetCache().GetMemberPersistenceState(locator, memberIndex) == PersistenceState.Unloaded)
+      if (GetCache().GetMemberPersistenceState(locator, memberIndex) == PersistenceState.Invalid)
         MakeDbCurrent(locator);
     }
 
@@ -122,7 +122,7 @@ namespace Elrevia.Eco.Internal {
         State = cache.GetMemberPersistenceState(locator, MemberIndex);
         // Only Uptodate or Unloaded are moved to Modified; a member already in any other state
         // keeps it.
-        if ((State == PersistenceState.Uptodate) || (State == PersistenceState.Unloaded))
+        if ((State == PersistenceState.Current) || (State == PersistenceState.Invalid))
           cache.SetMemberPersistenceState(locator, MemberIndex, PersistenceState.Modified);
       }
     }
@@ -145,9 +145,9 @@ namespace Elrevia.Eco.Internal {
       // read-only, and saDefault does so once the whole object is Uptodate.
       return ((GetCache().GetIdByLocator(locator).Timestamp != int.MaxValue) ||
         (Feature.EcoStructuralFeature.IsDerived && !Feature.EcoStructuralFeature.IsReverseDerived) ||
-        (Feature.EcoStructuralFeature.SaveAction == SaveAction.saStoreInDatabase) ||
-        ((Feature.EcoStructuralFeature.SaveAction == SaveAction.saDefault) &&
-        (GetCache().GetPersistenceState(locator) == PersistenceState.Uptodate))
+        (Feature.EcoStructuralFeature.SaveAction == SaveAction.DbAssign) ||
+        ((Feature.EcoStructuralFeature.SaveAction == SaveAction.Freeze) &&
+        (GetCache().GetPersistenceState(locator) == PersistenceState.Current))
       );
     }
 
@@ -167,6 +167,8 @@ namespace Elrevia.Eco.Internal {
     {
       TObjectHelper.Free(this);
     }
+
+    public class MemberFrontsidePolicyCreator : ClassReference {}
 
     [return: TAliasType(typeof(ClassReference))]
     public ClassReference ClassType()

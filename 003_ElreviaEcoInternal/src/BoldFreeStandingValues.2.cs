@@ -42,7 +42,7 @@ namespace Elrevia.Eco.Internal
             // nilValue is one shared instance: New state and a link to a null target with order
             // number -1. Callers that change it change it for every caller.
             nilValue = TBoldFreeStandingValue.CreateFSObjectId();
-            nilValue.BoldPersistenceState = PersistenceState.@New;
+            nilValue.BoldPersistenceState = PersistenceState.Modified;
             // The -1 order number matches the value AssignContent stores for links whose opposite
             // end has a non-zero Ordering.
             nilValue.set_BoxedContent(new DirectSingleLink(null, -1));
@@ -54,7 +54,7 @@ namespace Elrevia.Eco.Internal
         /// </summary>
         public TBoldFreeStandingValue()
         {
-            this.BoldPersistenceState = PersistenceState.Dirty;
+            this.BoldPersistenceState = PersistenceState.Modified;
             return;
         }
 
@@ -97,7 +97,7 @@ namespace Elrevia.Eco.Internal
             IStructuralFeature feature = umlClass.EcoClass.AllStructuralFeatures[MemberIndex];
             // Attributes are boxed as the cache's current value as they stand. Everything else is
             // treated as an association end by the cast below.
-            if (feature.FeatureType == FeatureType.btAttribute)
+            if (feature.FeatureType == FeatureType.Attribute)
             {
                 this.set_BoxedContent(Cache.GetCurrentValue(Loc, MemberIndex));
             }
@@ -131,6 +131,8 @@ namespace Elrevia.Eco.Internal
         {
             TObjectHelper.Free(this);
         }
+
+        public class TBoldFreeStandingValueMeta : ClassReference {}
 
         [return: TAliasType(typeof(ClassReference))]
         public ClassReference ClassType()
@@ -232,6 +234,8 @@ namespace Elrevia.Eco.Internal
         {
             TObjectHelper.Free(this);
         }
+
+        public class DirectSingleLinkFactory : ClassReference {}
 
         [return: TAliasType(typeof(ClassReference))]
         public ClassReference ClassType()

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using Elrevia.Eco.Cache;
+using ExistenceState = Elrevia.Eco.Cache.ExistenceState;
 using Elrevia.Eco.UmlRt;
 using Elrevia.Eco.DataRepresentation;
 
@@ -140,7 +141,7 @@ namespace Elrevia.Eco.Internal
     public TBoldFreeStandingObjectContents()
       : base()
     {
-      existenceState = ExistenceState.NonExistent;
+      existenceState = ExistenceState.NotCreated;
 
       timeStamp = -1;
     }

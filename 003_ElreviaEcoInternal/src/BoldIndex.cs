@@ -23,6 +23,7 @@ public partial class TBoldHashIndexItemEntry {
 	public void Free() {
 		TObjectHelper.Free(this);
 	}
+	public class HashEntrySelf : ClassReference {}
 	public ClassReference ClassType() {
 		return TObjectHelper.ClassType(this);
 	}
@@ -93,6 +94,7 @@ public abstract partial class TBoldIndexTraverser {
 	public void Free() {
 		TObjectHelper.Free(this);
 	}
+	public class IndexTraverserFactory : ClassReference {}
 	public ClassReference ClassType() {
 		return TObjectHelper.ClassType(this);
 	}
@@ -233,6 +235,7 @@ public abstract partial class TBoldIndex {
 	public void Free() {
 		TObjectHelper.Free(this);
 	}
+	public class IndexFactory : ClassReference {}
 	public ClassReference ClassType() {
 		return TObjectHelper.ClassType(this);
 	}
@@ -525,6 +528,7 @@ public partial class TBoxed {
 	public void Free() {
 		TObjectHelper.Free(this);
 	}
+	public class BoxedFactory : ClassReference {}
 	public ClassReference ClassType() {
 		return TObjectHelper.ClassType(this);
 	}

@@ -6,8 +6,6 @@ using Elrevia.Eco.Exceptions;
 using Elrevia.Eco.Ocl;
 using Elrevia.Eco.UmlRt;
 using Elrevia.Eco.DataRepresentation;
-using Elrevia.Eco.TranslationRule;
-using Elrevia.Eco.PersistenceInterfaces;
 using Elrevia.Eco.Internal.CoreGate;
 using Elrevia.Delphi;
 using Elrevia.Delphi.Units;
@@ -44,7 +42,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public void MarkPossiblyOutOfOrder(TBoldObject OwningObject)
 		{
-			if ((AssociationEnd.Ordering == Elrevia.Eco.UmlRt.Ordering.Unordered) && (!GetMayBeOutOfOrder(OwningObject)))
+			if ((AssociationEnd.Ordering == Elrevia.Eco.UmlRt.OrderingKind.Unordered) && (!GetMayBeOutOfOrder(OwningObject)))
 			{
 				SetMayBeOutOfOrder(OwningObject, true);
 				Changed(OwningObject);
@@ -137,7 +135,7 @@ namespace Elrevia.Eco.Internal
 			// With no ids the limit is -1, so the loop is skipped and an empty list is returned.
 			for (limit = ids.Count - 1; limit >= count; )
 			{
-				result.Add((object)ClassCachePolicy.Owner[ids[count].ToInt64()]);
+				result.Add((object)ClassCachePolicy.Owner[ids[count]]);
 				if (count == limit) break; // this type of loop is used in order to handle high(int) as limit correctly.
 				count++;
 			}

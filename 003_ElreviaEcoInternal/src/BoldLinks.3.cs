@@ -462,7 +462,7 @@ namespace Elrevia.Eco.Internal
     // Throws only when the referred list has no members index and the end declares no qualifiers.
     // Otherwise the result is null.
     if ( !GetEnsuredReferedLocatorList(OwningObject).HasMembersIndex && AssociationEnd.Qualifiers.Count <= 0 )
-      throw new EcoException(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sRoleNotQualified"), new object[] {GetType().Name, "GetLocatorByQualifiers"}, ExceptionOptions.None);
+      throw new EcoException(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sRoleNotQualified"), new object[] {GetType().Name, "GetLocatorByQualifiers"}, ExceptionOptions.Default);
     return IObjectResult;
   }
 

@@ -12,10 +12,8 @@ using Elrevia.Eco.Internal.CoreGate;
 using Elrevia.Eco.Internal;
 using Elrevia.Eco.Internal.Units;
 using Elrevia.Eco.Ocl;
-using Elrevia.Eco.Querying;
 using Elrevia.Eco.UmlRt;
 using System.Reflection;
-using Elrevia.Eco.PersistenceExtensionLayer;
 namespace Elrevia.Eco.Internal
 {
 	[TUnitNameAttribute("Elrevia.Eco.Internal.BoldLinks")]
@@ -42,6 +40,8 @@ namespace Elrevia.Eco.Internal
 			TObjectHelper.Free(this);
 		}
 		
+		public class SingleLinkContentsClassRef : ClassReference {}
+
 		[return: TAliasTypeAttribute(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{
@@ -130,6 +130,8 @@ namespace Elrevia.Eco.Internal
 			TObjectHelper.Free(this);
 		}
 		
+		public class TimeStampHolderClassRef : ClassReference {}
+
 		[return: TAliasTypeAttribute(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{

@@ -14,11 +14,7 @@ namespace Elrevia.Eco.Internal
   using Elrevia.Eco.UmlRt;
   using Elrevia.Eco.Services;
   using Elrevia.Eco.ObjectRepresentation;
-  using Elrevia.Eco.EcoObjects;
-  using Elrevia.Eco.ModelAccess;
-  using Elrevia.Eco.Ocl.Interfaces;
   using Elrevia.Eco.Ocl.Support;
-  using Elrevia.Eco.PropertyAccess;
   using Elrevia.Eco.Subscription;
 
   [TUnitName("Elrevia.Eco.Internal.BoldOclClasses")]
@@ -757,6 +753,8 @@ namespace Elrevia.Eco.Internal
       return Result;
     }
     
+    public class SymbolHelpFactory : ClassReference {}
+
     /// <summary>
     /// This and the following static members are class-level methods taking a class reference as
     /// Self. Each forwards to TObjectHelper after casting Self to ClassReference.
@@ -931,6 +929,8 @@ namespace Elrevia.Eco.Internal
       TObjectHelper.Free(this);
     }
     
+    public class SymbolParametersFactory : ClassReference {}
+
     [TMethod(4u)]
     public static string ClassName(SymbolParametersFactory Self)
     {

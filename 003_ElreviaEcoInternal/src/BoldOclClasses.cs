@@ -4,12 +4,10 @@ namespace Elrevia.Eco.Internal
   using System.Diagnostics.CodeAnalysis;
   using Elrevia.Delphi;
   using Elrevia.Delphi.Units;
-  using Elrevia.Eco.Ocl.ParserCore;
   using Elrevia.Eco;
   using Elrevia.Eco.Collections;
   using Elrevia.Eco.DataRepresentation;
   using Elrevia.Eco.ObjectRepresentation;
-  using Elrevia.Eco.SystemModel;
   using Elrevia.Eco.UmlRt;
   using Elrevia.Eco.Ocl.Support;
 

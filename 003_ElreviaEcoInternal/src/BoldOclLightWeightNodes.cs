@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Elrevia.Eco.DataRepresentation;
-using Elrevia.Eco.Expression;
 using Elrevia.Eco.Framework;
 using Elrevia.Eco.ObjectRepresentation;
 using Elrevia.Eco.Persistence;
@@ -36,20 +35,20 @@ namespace Elrevia.Eco.Internal
 		// Only the context element is used, top level environments are currently not used in query evaluation
 		public void AddToContext(IElement Element, ICache cache, IObjectRepresentationProvider objRepProv)
 		{
-			ar e;
+			CacheContext e;
 			e.objRepProv = objRepProv;
 			e.cache = cache;
 
 			// A null element adds nothing to the context.
 			if ((Element != null))
 			{
-				if (Element.ContentType == ContentType.ctObjectRepresentationNode)
+				if (Element.ContentType == ContentType.Object)
 				{
 					ObjectId ObjId = FindObjectId(ref e, (IObject) Element);
 					if (ObjId != null)
 						Context.Add(ObjId);
 				}
-				else if (Element.ContentType == ContentType.ctElementCollection)
+				else if (Element.ContentType == ContentType.ObjectList)
 				{
 					// This is a bit crude but we need to be sure that all elements are available
 					IElementCollection ElemColl = (IElementCollection) Element;
@@ -137,7 +136,7 @@ namespace Elrevia.Eco.Internal
 		/// Returns null for a null object or one with Count 0. Otherwise the id is found through
 		/// the cache from the object's locator.
 		/// </summary>
-		private static ObjectId FindObjectId(ref ar e, IObject f)
+		private static ObjectId FindObjectId(ref CacheContext e, IObject f)
 		{
 			ObjectId Result;
 			if ((f != null))
@@ -179,6 +178,8 @@ namespace Elrevia.Eco.Internal
 		{
 			TObjectHelper.Free(this);
 		}
+
+		public class LightWeightNodeFactory : ClassReference {}
 
 		public ClassReference ClassType()
 		{
@@ -302,6 +303,8 @@ namespace Elrevia.Eco.Internal
 		{
 			TObjectHelper.Free(this);
 		}
+
+		public class LightWeightNodeVisitorFactory : ClassReference {}
 
 		public ClassReference ClassType()
 		{

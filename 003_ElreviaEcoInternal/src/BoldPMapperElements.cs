@@ -89,6 +89,8 @@ namespace Elrevia.Eco.Internal
 			TObjectHelper.Free(this);
 		}
 		
+		public class TypeConditionClassRef : ClassReference {}
+
 		[return: TAliasType(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{
@@ -333,6 +335,8 @@ namespace Elrevia.Eco.Internal
 			TObjectHelper.Free(this);
 		}
 		
+		public class KeyJoinPairClassRef : ClassReference {}
+
 		[return: TAliasType(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{

@@ -5,11 +5,9 @@ using System.Reflection;
 using Elrevia.Delphi;
 using Elrevia.Delphi.Classes;
 using Elrevia.Eco.DataRepresentation;
-using Elrevia.Eco.Expression;
 using Elrevia.Eco.ObjectRepresentation;
 using Elrevia.Eco.Persistence;
 using Elrevia.Eco.Persistence.Connection;
-using Elrevia.Eco.Proxy;
 using Elrevia.Eco.UmlRt;
 
 namespace Elrevia.Eco.Internal
@@ -59,13 +57,13 @@ namespace Elrevia.Eco.Internal
 		}
 
 		/// <summary>
-		/// The timestamp is loaded with the object only under lock-all optimistic locking and is
+		/// The timestamp is loaded with the object only under timestamp optimistic locking and is
 		/// fetched on demand otherwise. A database default of "0" gives existing rows a start
 		/// value.
 		/// </summary>
 		protected internal override void Init3fields(TMoldMember MoldMember, TMoldClass MoldClass, out bool DelayedFetch, out bool IsStoredInObject, out Type ContentType)
 		{
-			DelayedFetch = MoldClass.EffectiveOptimisticLocking != OptimisticLockingMode.lockAll;
+			DelayedFetch = MoldClass.EffectiveOptimisticLocking != OptimisticLockingMode.TimeStamp;
 			ContentType = null;
 			IsStoredInObject = true;
 			modeledDefaultDbValue = "0";
@@ -87,7 +85,7 @@ namespace Elrevia.Eco.Internal
 
 		public override bool ShouldFetch(ObjectContents ObjContents)
 		{
-			bool Result = ObjectPersistenceMapper.optimisticLockingMode == OptimisticLockingMode.lockAll;
+			bool Result = ObjectPersistenceMapper.optimisticLockingMode == OptimisticLockingMode.TimeStamp;
 			return Result;
 		}
 
@@ -228,6 +226,8 @@ namespace Elrevia.Eco.Internal
     {
       TObjectHelper.Free(this);
     }
+
+    public class MemberListMapperFactory : ClassReference {}
 
     public ClassReference ClassType()
     {

@@ -7,8 +7,6 @@ using System.Runtime.InteropServices;
 using Elrevia.Eco.DataRepresentation;
 using Elrevia.Eco.Persistence.Connection;
 using Elrevia.Eco.Persistence;
-using Elrevia.Eco.Persistence.NamespaceBuilder;
-using Elrevia.Eco.Persistence.NamespaceInformation;
 using Elrevia.Eco.UmlRt;
 using Elrevia.Eco.Internal.Units;
 namespace Elrevia.Eco.Internal
@@ -518,6 +516,8 @@ namespace Elrevia.Eco.Internal
 			TObjectHelper.Free(this);
 		}
 
+		public class DefaultInstanceFactory : ClassReference {}
+
 		[return: TAliasTypeAttribute(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{
@@ -608,6 +608,8 @@ namespace Elrevia.Eco.Internal
 		{
 			TObjectHelper.Free(this);
 		}
+
+		public class ComparerFactory : ClassReference {}
 
 		[return: TAliasTypeAttribute(typeof(ClassReference))]
 		public ClassReference ClassType()

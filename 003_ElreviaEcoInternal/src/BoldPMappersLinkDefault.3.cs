@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using Elrevia.Eco.DataRepresentation;
-using Elrevia.Eco.Expression;
 using Elrevia.Eco.ObjectRepresentation;
 using Elrevia.Eco.Persistence;
 using Elrevia.Eco.Persistence.Connection;

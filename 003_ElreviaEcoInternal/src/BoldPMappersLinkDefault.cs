@@ -2,8 +2,6 @@ using System;
 using Elrevia.Eco.Persistence;
 using Elrevia.Eco.UmlRt;
 using Elrevia.Eco.Exceptions;
-using Elrevia.Eco.ObjectSpaceInterfaces;
-using Elrevia.Eco.Servers;
 using Elrevia.Eco.Internal.Units;
 using Elrevia.Eco.DataRepresentation;
 

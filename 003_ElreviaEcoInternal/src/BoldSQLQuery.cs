@@ -2,15 +2,10 @@ using System;
 using System.ComponentModel;
 using System.Collections.Specialized;
 using Elrevia.Delphi.Units;
-using Elrevia.Eco.Delphi.Internals;
 using Elrevia.Eco.Persistence.Connection;
 using Elrevia.Eco.DataRepresentation;
 using Elrevia.Eco.Internal.Units;
-using Elrevia.Eco.PersistenceInterfaces;
 using Elrevia.Eco.Persistence;
-using Elrevia.Eco.CbldInterface;
-using Elrevia.Eco.Interfaces;
-using Elrevia.Eco.Interfaces.Shared;
 using Elrevia.Eco.UmlRt;
 
 namespace Elrevia.Eco.Internal

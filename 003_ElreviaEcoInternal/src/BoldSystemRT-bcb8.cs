@@ -12,6 +12,30 @@ namespace Elrevia.Eco.Internal
 	[TUnitName("Elrevia.Eco.Internal.BoldSystemRT")]
 	public class TBoldClassTypeInfo : TModelElementWithSystem, IClassifier, IEcoClassifier, IClass, IEcoClass, IModelElement
 	{
+		// Interface members over the get_/set_ methods of this class.
+		IFeatureCollection IClassifier.Features { get => get_Features(); }
+		IClassifierCollection IClassifier.SuperTypes { get => get_SuperTypes(); }
+		IClassifierCollection IClassifier.SubTypes { get => get_SubTypes(); }
+		IStructuralFeatureCollection IEcoClass.AllStructuralFeatures { get => get_AllStructuralFeatures(); }
+		IEcoClass IClass.EcoClass { get => get_EcoClass(); }
+		bool IEcoClass.Persistent { get => get_Persistent(); }
+		bool IEcoClassifier.IsAbstract { get => get_IsAbstract(); }
+		IEcoClassifier IClassifier.EcoClassifier { get => get_EcoClassifier(); }
+		string IEcoClass.DefaultStringRepresentation { get => get_DefaultStringRepresentation(); }
+		bool IEcoClass.Versioned { get => get_Versioned(); }
+		IEcoTypeSystem IEcoClassifier.TypeSystem { get => get_TypeSystem(); }
+		int IEcoClass.FirstOwnStructuralFeatureIndex { get => get_FirstOwnStructuralFeatureIndex(); }
+		IClass IEcoClass.SuperClass { get => get_SuperClass(); }
+		ClassifierType IClassifier.ClassifierType { get => get_ClassifierType(); }
+		ICollectionType IClassifier.CollectionType { get => get_CollectionType(); }
+		Type IClassifier.ObjectType { get => get_ObjectType(); }
+		int IEcoClass.InternalIndex { get => get_InternalIndex(); }
+		bool IEcoClass.GenerateDefaultRegion { get => get_GenerateDefaultRegion(); }
+		bool IClass.IsAssociationClass { get => get_IsAssociationClass(); }
+		OptimisticLockingMode IEcoClass.OptimisticLockingMode { get => get_OptimisticLockingMode(); }
+		string IModelElement.Name { get => get_Name(); }
+		IConstraintCollection IModelElement.Constraints { get => get_Constraints(); }
+		ITaggedValueCollection IModelElement.TaggedValues { get => get_TaggedValues(); }
 TBoldMemberRTInfoList memberRtInfos;
 int ownMemberStartIndex;
 System.Type mappedObjectType = null;
@@ -55,6 +79,13 @@ else
 		{
 			memberRtInfos = new TBoldMemberRTInfoList();;
 			classIndex = -1;
+		}
+
+		public TBoldClassTypeInfo (TBoldSystemTypeInfo SystemTypeInfo, TMoldClass MoldClass, bool SkipMembers) : base(MoldClass, MoldClass.Name, SystemTypeInfo)
+		{
+			memberRtInfos = new TBoldMemberRTInfoList();
+			stereotypeName = MoldClass.Stereotype;
+			Initialize(MoldClass, SkipMembers);
 		}
 
 		[Browsable(false)]
@@ -310,7 +341,7 @@ for (int i = TopSortedIndex + 1, _stop1 = SystemTypeInfo.TopSortedClasses.Count 
 		public ClassifierType get_ClassifierType()
 		{
 			ClassifierType Result = default(ClassifierType);
-			Result = ClassifierType.ctClass;
+			Result = ClassifierType.Class;
 			return Result;
 ;
 		}
@@ -437,13 +468,13 @@ if (!SkipMembers)
       // part, destination or source builds nothing.
       switch (((TMoldRole)(MoldClass.AllBoldMembers[i])).RoleType)
       {
-        case AssociationEndKind.aePart:
+        case AssociationEndKind.Normal:
           new TBoldRoleRTInfo(this, (TMoldRole)(MoldClass.AllBoldMembers[i]));
           break;
-        case AssociationEndKind.aeDestination:
+        case AssociationEndKind.ToLinkObject:
           new TBoldRoleRTInfo(this, (TMoldRole)(MoldClass.AllBoldMembers[i]));
           break;
-        case AssociationEndKind.aeSource:
+        case AssociationEndKind.InnerLink:
           // Source ends use the constructor overload with the extra 0 argument. Part and
           // destination ends share the plain one.
           new TBoldRoleRTInfo(this, (TMoldRole)(MoldClass.AllBoldMembers[i]), 0);
@@ -607,7 +638,7 @@ Result = base.GetIsSameHashCode();
 		public string get_Name()
 		{
 			string Result = null;
-Result = base.get_Name();
+Result = base.Name;
 			return Result;
 			;
 		}
@@ -618,7 +649,7 @@ Result = base.get_Name();
 		public IConstraintCollection get_Constraints()
 		{
 			IConstraintCollection Result = null;
-Result = base.get_Constraints();
+Result = base.Constraints;
 			return Result;
 ;
 		}
@@ -635,7 +666,7 @@ Result = base.get_Constraints();
 		public ITaggedValueCollection get_TaggedValues()
 		{
 			ITaggedValueCollection Result = null;
-Result = base.get_TaggedValues();
+Result = base.TaggedValues;
 			return Result;
 ;
 		}
@@ -678,6 +709,11 @@ typeSystem = SystemTypeInfo;
 	[TUnitName("Elrevia.Eco.Internal.BoldSystemRT")]
 	public class TBoldConstraintRTInfo : TSimpleModelElementImpl, IConstraint, IModelElement
 	{
+		// Interface members over the get_/set_ methods of this class.
+		IExpression IConstraint.Body { get => get_Body(); }
+		string IModelElement.Name { get => get_Name(); }
+		IConstraintCollection IModelElement.Constraints { get => get_Constraints(); }
+		ITaggedValueCollection IModelElement.TaggedValues { get => get_TaggedValues(); }
 string expressionText;
 string descriptionText;
 		public IExpression get_Body()
@@ -801,6 +837,10 @@ Result = base.get_TaggedValues();
 	[TUnitName("Elrevia.Eco.Internal.BoldSystemRT")]
 	public class TSimpleModelElementImpl : IModelElement
 	{
+		// Interface members over the get_/set_ methods of this class.
+		IConstraintCollection IModelElement.Constraints { get => get_Constraints(); }
+		ITaggedValueCollection IModelElement.TaggedValues { get => get_TaggedValues(); }
+		string IModelElement.Name { get => get_Name(); }
 string elementName;
 		/// <summary>
 		/// A collection of <see cref="IConstraint">Constraints</see> that applies to this object.
@@ -975,6 +1015,9 @@ public object FieldAddress([In] string AName)
 
 	internal class ConstraintBodyExpression : IExpression
 	{
+		// Interface members over the get_/set_ methods of this class.
+		string IExpression.Body { get => get_Body(); }
+		string IExpression.Language { get => get_Language(); }
 TBoldConstraintRTInfo constraint;
 		public string get_Body()
 		{
@@ -1074,6 +1117,9 @@ public object FieldAddress([In] string AName)
 	[TUnitName("Elrevia.Eco.Internal.BoldSystemRT")]
 	public class TBoldFeatureRTInfoList : TBoldMetaElementList, IFeatureCollection
 	{
+		// Interface members over the get_/set_ methods of this class.
+		IFeature IFeatureCollection.this[int Index] { get => get_Item(Index); }
+		int IFeatureCollection.Count { get => get_Count(); }
 		/// <summary>
 		/// Returns the object at the specified index in the collection.
 		/// </summary>
@@ -1128,6 +1174,51 @@ Result = Count;
 	[TUnitName("Elrevia.Eco.Internal.BoldSystemRT")]
 	public abstract class TBoldFeatureRTInfo : TModelElementWithSystem, IModelElement, IFeature
 	{
+		// Interface members over the get_/set_ methods of this class.
+		FeatureType IFeature.FeatureType { get => get_FeatureType(); }
+		ScopeKind IFeature.OwnerScope { get => get_OwnerScope(); }
+		IClassifier IFeature.Owner { get => get_Owner(); }
+		string IModelElement.Name { get => get_Name(); }
+		IConstraintCollection IModelElement.Constraints { get => get_Constraints(); }
+		ITaggedValueCollection IModelElement.TaggedValues { get => get_TaggedValues(); }
+		[ComVisible(false)]
+		[CLSCompliant(false)]
+		public class FeatureRTInfoFactory : ClassReference
+		{
+			public static FeatureRTInfoFactory bnr;
+
+			static FeatureRTInfoFactory()
+			{
+				bnr = new FeatureRTInfoFactory();
+				RuntimeHelpers.RunClassConstructor(typeof(TBoldFeatureRTInfo).TypeHandle);
+			}
+
+			public FeatureRTInfoFactory() 
+			{
+				FInstanceTypeHandle = typeof(TBoldFeatureRTInfo).TypeHandle;
+			}
+
+			public virtual object CreateInstance(TBoldClassTypeInfo ClassTypeInfo, TMoldMember moldMember, ChangeableKind Changeability)
+			{
+				return Activator.CreateInstance(Type.GetTypeFromHandle(FInstanceTypeHandle), new object[] { ClassTypeInfo, moldMember, Changeability });
+			}
+
+			public virtual object CreateInstance(TBoldClassTypeInfo ClassTypeInfo, TMoldRole MoldRole)
+			{
+				return Activator.CreateInstance(Type.GetTypeFromHandle(FInstanceTypeHandle), new object[] { ClassTypeInfo, MoldRole });
+			}
+
+			public virtual object CreateInstance(TBoldClassTypeInfo ClassTypeInfo, TMoldRole MoldRole, short InnerLinkDummy)
+			{
+				return Activator.CreateInstance(Type.GetTypeFromHandle(FInstanceTypeHandle), new object[] { ClassTypeInfo, MoldRole, InnerLinkDummy });
+			}
+
+			protected internal virtual object CreateInstance(TBoldClassTypeInfo ClassTypeInfo, TMoldAttribute MoldAttribute)
+			{
+				return Activator.CreateInstance(Type.GetTypeFromHandle(FInstanceTypeHandle), new object[] { ClassTypeInfo, MoldAttribute });
+			}
+		} /*class TBoldFeatureRTInfo.FeatureRTInfoFactory*/
+
 		private VisibilityKind visibilityKind;
 		private TBoldClassTypeInfo ownerClassInfo;
 		private ScopeKind scopeKind;
@@ -1161,6 +1252,11 @@ Result = ownerClassInfo;
 			{
 				return visibilityKind;
 			}
+		}
+
+		public VisibilityKind IFeature_get_Visibility()
+		{
+			return visibilityKind;
 		}
 
 		/// <summary>

@@ -19,6 +19,15 @@ namespace Elrevia.Eco.Internal
 	[TUnitName("Elrevia.Eco.Internal.BoldSystemRT")]
 	public class TBoldSystemTypeInfo : TModelElementImpl, Elrevia.Eco.UmlRt.IEcoTypeSystem, Elrevia.Eco.UmlRt.IModelElement
 	{
+		// Interface members over the get_/set_ methods of this class.
+		bool IEcoTypeSystem.IsRunnable { get => get_IsRunnable(); }
+		string IEcoTypeSystem.NonRunnableReason { get => get_NonRunnableReason(); }
+		Elrevia.Eco.UmlRt.IClassifierCollection IEcoTypeSystem.AllClasses { get => get_AllClasses(); }
+		Elrevia.Eco.UmlRt.IEcoPredefinedTypes IEcoTypeSystem.PredefinedTypes { get => get_PredefinedTypes(); }
+		bool IEcoTypeSystem.GenerateDefaultRegions { get => get_GenerateDefaultRegions(); }
+		string IModelElement.Name { get => get_Name(); }
+		Elrevia.Eco.UmlRt.IConstraintCollection IModelElement.Constraints { get => get_Constraints(); }
+		Elrevia.Eco.UmlRt.ITaggedValueCollection IModelElement.TaggedValues { get => get_TaggedValues(); }
 		private const int IsRunnableFlag = 8;
 		private const int GenerateDefaultRegionsFlag = 64;
 
@@ -323,12 +332,12 @@ namespace Elrevia.Eco.Internal
 			// missing name.
 			if (!(FromType is Elrevia.Eco.Internal.TBoldPrimitiveTypeInfo))
 				throw new EcoException(RTModelConst.sTypeNotFound,
-					new object[] { GetType().Name, "InstallAssignConverter", FromExpressionName }, ExceptionOptions.None);
+					new object[] { GetType().Name, "InstallAssignConverter", FromExpressionName }, ExceptionOptions.Default);
 
 			TBoldAttributeTypeInfo ToType = this[ToExpressionName];
 			if (ToType == null)
 				throw new EcoException(RTModelConst.sTypeNotFound,
-					new object[] { GetType().Name, "InstallAssignConverter", ToExpressionName }, ExceptionOptions.None);
+					new object[] { GetType().Name, "InstallAssignConverter", ToExpressionName }, ExceptionOptions.Default);
 
 			((TBoldPrimitiveTypeInfo)FromType).AddAssignConversion(ToType, Converter);
 		}
@@ -340,12 +349,12 @@ namespace Elrevia.Eco.Internal
 			TBoldAttributeTypeInfo FromType = this[FromExpressionName];
 			if (FromType == null)
 				throw new EcoException(RTModelConst.sTypeNotFound,
-					new object[] { GetType().Name, "InstallConverter", FromExpressionName }, ExceptionOptions.None);
+					new object[] { GetType().Name, "InstallConverter", FromExpressionName }, ExceptionOptions.Default);
 
 			TBoldAttributeTypeInfo ToType = this[ToExpressionName];
 			if (ToType == null)
 				throw new EcoException(RTModelConst.sTypeNotFound,
-					new object[] { GetType().Name, "InstallConverter", ToExpressionName }, ExceptionOptions.None);
+					new object[] { GetType().Name, "InstallConverter", ToExpressionName }, ExceptionOptions.Default);
 
 			FromType.AddConversion(ToType, Converter);
 		}
@@ -506,6 +515,9 @@ namespace Elrevia.Eco.Internal
 	[TUnitName("Elrevia.Eco.Internal.BoldSystemRT")]
 	public class TBoldClassTypeInfoList: TBoldMetaElementList, Elrevia.Eco.UmlRt.IClassifierCollection
 	{
+		// Interface members over the get_/set_ methods of this class.
+		Elrevia.Eco.UmlRt.IClassifier IClassifierCollection.this[int Index] { get => get_Item(Index); }
+		int IClassifierCollection.Count { get => get_Count(); }
 		#region IModelElementCollection
 		/// <summary />
 		public Elrevia.Eco.UmlRt.IClassifier get_Item(int Index)

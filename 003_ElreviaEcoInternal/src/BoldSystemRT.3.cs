@@ -7,27 +7,45 @@ namespace Elrevia.Eco.Internal
 	using Elrevia.Delphi;
 	using Elrevia.Delphi.Classes;
 	using Elrevia.Eco.Persistence;
-	using Elrevia.Eco.Impl;
-	using Elrevia.Eco.LookupUtils;
 	using Elrevia.Eco;
-	using Elrevia.Eco.SimpleTypeRTL;
-	using Elrevia.Eco.TypeInfoCollection;
 	using Elrevia.Eco.UmlRt;
-	using Elrevia.Eco.ModelCollections;
-	using Elrevia.Eco.RunToolTime;
 	using Elrevia.Eco.Ocl;
 	using Elrevia.Eco.Internal;
-	using Elrevia.Eco.ExpressionParser;
-	using Elrevia.Eco.OCLRoot;
-	using Elrevia.Eco.NUnitUtils;
-	using Elrevia.Eco.UndoRule;
-	using Elrevia.Eco.FastReflectionCalls;
 	using Elrevia.Eco.Internal.Units;
 
 
 	public abstract partial class TBoldMemberRTInfo :
 	    TBoldFeatureRTInfo, IStructuralFeature, IEcoStructuralFeature
 	{
+		// Interface members over the get_/set_ methods of this class.
+		IClassifier IStructuralFeature.Type_ { get => get_Type_(); }
+		ChangeableKind IStructuralFeature.Changeability { get => get_Changeability(); }
+		bool IEcoStructuralFeature.IsDelayedFetch { get => get_IsDelayedFetch(); }
+		string IEcoStructuralFeature.DerivationOcl { get => get_DerivationOcl(); }
+		bool IEcoStructuralFeature.CanHaveOldValue { get => get_CanHaveOldValue(); }
+		bool IEcoStructuralFeature.EncouragesOptimisticLockingOnDeletedOnly { get => get_EncouragesOptimisticLockingOnDeletedOnly(); }
+		SaveAction IEcoStructuralFeature.SaveAction { get => get_SaveAction(); }
+		int IEcoStructuralFeature.IndexInAllStructuralFeatures { get => get_IndexInAllStructuralFeatures(); }
+		IEcoStructuralFeature IStructuralFeature.EcoStructuralFeature { get => get_EcoStructuralFeature(); }
+		string IModelElement.Name { get => get_Name(); }
+		IConstraintCollection IModelElement.Constraints { get => get_Constraints(); }
+		ITaggedValueCollection IModelElement.TaggedValues { get => get_TaggedValues(); }
+		ScopeKind IFeature.OwnerScope { get => get_OwnerScope(); }
+		IClassifier IFeature.Owner { get => get_Owner(); }
+		private int ati;
+		private int atj;
+		private SaveAction atk;
+		private ChangeableKind ath;
+		private string b;
+		private string a;
+		protected TBoldMultiplicityAdapter fMultiplicityAdapter;
+
+		public abstract Type get_StreamType();
+
+		protected IMultiplicity IStructuralFeature_get_Multiplicity()
+		{
+			return this.fMultiplicityAdapter;
+		}
 		
 		public int get_IndexInAllStructuralFeatures()
 		{
@@ -306,6 +324,15 @@ namespace Elrevia.Eco.Internal
 		public partial class MemberRTInfoFactory : 
 			TBoldFeatureRTInfo.FeatureRTInfoFactory
 		{
+			public static MemberRTInfoFactory bnt;
+
+			public static new MemberRTInfoFactory Instance
+			{
+				get
+				{
+					return bnt;
+				}
+			}
 			
 			public MemberRTInfoFactory() : base()
 			{
@@ -417,6 +444,33 @@ namespace Elrevia.Eco.Internal
 	public partial class TBoldAttributeRTInfo :
 	    TBoldMemberRTInfo, IAttribute, IEcoAttribute
 	{
+		// Interface members over the get_/set_ methods of this class.
+		FeatureType IFeature.FeatureType { get => get_FeatureType(); }
+		bool IEcoStructuralFeature.CanHaveOldValue { get => get_CanHaveOldValue(); }
+		bool IEcoStructuralFeature.EncouragesOptimisticLockingOnDeletedOnly { get => get_EncouragesOptimisticLockingOnDeletedOnly(); }
+		IEcoAttribute IAttribute.EcoAttribute { get => get_EcoAttribute(); }
+		bool IEcoAttribute.AllowNull { get => get_AllowNull(); }
+		object IEcoAttribute.InitialValueAsObject { get => get_InitialValueAsObject(); }
+		bool IEcoStructuralFeature.IsStoredInObject { get => get_IsStoredInObject(); }
+		bool IEcoStructuralFeature.Persistent { get => get_Persistent(); }
+		bool IEcoStructuralFeature.IsDerived { get => get_IsDerived(); }
+		bool IEcoStructuralFeature.IsReverseDerived { get => get_IsReverseDerived(); }
+		int IEcoStructuralFeature.LoopbackIndex { get => get_LoopbackIndex(); }
+		string IModelElement.Name { get => get_Name(); }
+		IConstraintCollection IModelElement.Constraints { get => get_Constraints(); }
+		ITaggedValueCollection IModelElement.TaggedValues { get => get_TaggedValues(); }
+		ScopeKind IFeature.OwnerScope { get => get_OwnerScope(); }
+		IClassifier IFeature.Owner { get => get_Owner(); }
+		IEcoStructuralFeature IStructuralFeature.EcoStructuralFeature { get => get_EcoStructuralFeature(); }
+		int IEcoStructuralFeature.IndexInAllStructuralFeatures { get => get_IndexInAllStructuralFeatures(); }
+		bool IEcoStructuralFeature.IsDelayedFetch { get => get_IsDelayedFetch(); }
+		string IEcoStructuralFeature.DerivationOcl { get => get_DerivationOcl(); }
+		SaveAction IEcoStructuralFeature.SaveAction { get => get_SaveAction(); }
+		private ISimpleType a;
+		private int atq;
+		private string atr;
+		private object ats;
+
 		IExpression IAttribute.InitialValue
 		{
 			get
@@ -513,7 +567,7 @@ namespace Elrevia.Eco.Internal
 			this.atr = MoldAttribute.InitialValue;
 			// This multiplicity adapter comes from the system type info, and the explicit
 			// IStructuralFeature.Multiplicity implementation returns it.
-			this.fMultiplicityAdapter = this.SystemTypeInfo.cwq("1");
+			this.fMultiplicityAdapter = this.SystemTypeInfo.GetMultiplicityAdapter("1");
 			ISimpleType attributeType = ClassTypeInfo.SystemTypeInfo.GetEnsuredAttributeType(MoldAttribute.EffectiveTypeName, MoldAttribute.BoxedType, null);
 			this.a = attributeType;
 			// The comparison with "<NULL>" ignores case and uses the invariant culture, so
@@ -562,6 +616,7 @@ namespace Elrevia.Eco.Internal
 
 		public partial class AttributeRTInfoFactory : TBoldMemberRTInfo.MemberRTInfoFactory
 		{
+			public static AttributeRTInfoFactory bod;
 			
 			public AttributeRTInfoFactory() : base()
 			{

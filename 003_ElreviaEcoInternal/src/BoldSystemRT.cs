@@ -68,6 +68,7 @@ namespace Elrevia.Eco.Internal {
         public void Free() {
             Elrevia.Delphi.TObjectHelper.Free(this);
         }
+        public class MultiplicityAdapterFactory : ClassReference {}
         [return: Elrevia.Delphi.TAliasTypeAttribute(typeof(Elrevia.Delphi.ClassReference))]public Elrevia.Delphi.ClassReference ClassType() {
             return Elrevia.Delphi.TObjectHelper.ClassType(this);
         }
@@ -327,6 +328,7 @@ namespace Elrevia.Eco.Internal {
         public void Free() {
             Elrevia.Delphi.TObjectHelper.Free(this);
         }
+        public class MetaElementListFactory : ClassReference {}
         [return: Elrevia.Delphi.TAliasTypeAttribute(typeof(Elrevia.Delphi.ClassReference))]public Elrevia.Delphi.ClassReference ClassType() {
             return Elrevia.Delphi.TObjectHelper.ClassType(this);
         }

@@ -11,6 +11,38 @@ namespace Elrevia.Eco.Internal
 	[TUnitNameAttribute("Elrevia.Eco.Internal.BoldSystemRT")]
 	public class TBoldRoleRTInfo : TBoldMemberRTInfo, IAssociationEnd, IEcoAssociationEnd, IEcoStructuralFeature, IStructuralFeature, IFeature, IModelElement
 	{
+		// Interface members over the get_/set_ methods of this class.
+		FeatureType IFeature.FeatureType { get => get_FeatureType(); }
+		bool IEcoStructuralFeature.CanHaveOldValue { get => get_CanHaveOldValue(); }
+		bool IEcoStructuralFeature.EncouragesOptimisticLockingOnDeletedOnly { get => get_EncouragesOptimisticLockingOnDeletedOnly(); }
+		bool IAssociationEnd.IsNavigable { get => get_IsNavigable(); }
+		OrderingKind IAssociationEnd.Ordering { get => get_Ordering(); }
+		IAssociationEnd IAssociationEnd.OppositeEnd { get => get_OppositeEnd(); }
+		AssociationEndKind IAssociationEnd.AssociationEndKind { get => get_AssociationEndKind(); }
+		IClass IEcoAssociationEnd.Class_ { get => get_Class_(); }
+		bool IEcoStructuralFeature.IsStoredInObject { get => get_IsStoredInObject(); }
+		bool IEcoStructuralFeature.Persistent { get => get_Persistent(); }
+		bool IEcoStructuralFeature.IsDerived { get => get_IsDerived(); }
+		bool IEcoStructuralFeature.IsReverseDerived { get => get_IsReverseDerived(); }
+		int IEcoStructuralFeature.LoopbackIndex { get => get_LoopbackIndex(); }
+		IEcoAssociationEnd IAssociationEnd.EcoAssociationEnd { get => get_EcoAssociationEnd(); }
+		IClass IEcoAssociationEnd.AssociationClass { get => get_AssociationClass(); }
+		IAssociationEnd IEcoAssociationEnd.AssociationClassEndPointingHere { get => get_AssociationClassEndPointingHere(); }
+		IAssociationEnd IEcoAssociationEnd.AssociationClassEndPointingAway { get => get_AssociationClassEndPointingAway(); }
+		IAssociationEnd IEcoAssociationEnd.EndPointingToAssociationClass { get => get_EndPointingToAssociationClass(); }
+		DeleteAction IEcoAssociationEnd.DeleteAction { get => get_DeleteAction(); }
+		AssociationEndDefaultRegionMode IEcoAssociationEnd.DefaultRegionMode { get => get_DefaultRegionMode(); }
+		IAssociationEnd IEcoAssociationEnd.MainAssociationEnd { get => get_MainAssociationEnd(); }
+		string IModelElement.Name { get => get_Name(); }
+		IConstraintCollection IModelElement.Constraints { get => get_Constraints(); }
+		ITaggedValueCollection IModelElement.TaggedValues { get => get_TaggedValues(); }
+		ScopeKind IFeature.OwnerScope { get => get_OwnerScope(); }
+		IClassifier IFeature.Owner { get => get_Owner(); }
+		IEcoStructuralFeature IStructuralFeature.EcoStructuralFeature { get => get_EcoStructuralFeature(); }
+		int IEcoStructuralFeature.IndexInAllStructuralFeatures { get => get_IndexInAllStructuralFeatures(); }
+		bool IEcoStructuralFeature.IsDelayedFetch { get => get_IsDelayedFetch(); }
+		string IEcoStructuralFeature.DerivationOcl { get => get_DerivationOcl(); }
+		SaveAction IEcoStructuralFeature.SaveAction { get => get_SaveAction(); }
 		[ComVisible(false)]
 		[CLSCompliant(false)]
 		public class RoleFactory : TBoldMemberRTInfo.MemberRTInfoFactory
@@ -125,11 +157,11 @@ namespace Elrevia.Eco.Internal
 			OrderingKind result;
 			if (IsOrdered)
 			{
-				result = OrderingKind.ordered;
+				result = OrderingKind.Ordered;
 			}
 			else
 			{
-				result = OrderingKind.unordered;
+				result = OrderingKind.Unordered;
 			}
 			return result;
 		}
@@ -177,7 +209,7 @@ namespace Elrevia.Eco.Internal
 			SetElementFlag(16, (MoldRole.EffectiveEmbedded && !MoldRole.Multi));
 			SetElementFlag(4096, MoldRole.EffectiveOrdered);
 			SetElementFlag(2048, MoldRole.Navigable);
-			SetElementFlag(1024, (MoldRole.Association.LinkClass != null && (MoldRole.RoleType == AssociationEndKind.naRole)));
+			SetElementFlag(1024, (MoldRole.Association.LinkClass != null && (MoldRole.RoleType == AssociationEndKind.Normal)));
 			FDefaultRegionMode = MoldRole.EffectiveDefaultRegionMode;
 			TMoldRole endRole;
 			if (MoldRole.HasLinkRole)
@@ -195,15 +227,15 @@ namespace Elrevia.Eco.Internal
 			switch (MoldRole.EffectiveDeleteAction)
 			{
 				case TDeleteAction.daAllow:
-					FDeleteAction = DeleteAction.daAllow;
+					FDeleteAction = DeleteAction.Allow;
 					break;
 					
 				case TDeleteAction.daProhibit:
-					FDeleteAction = DeleteAction.daProhibit;
+					FDeleteAction = DeleteAction.Prohibit;
 					break;
 
 				case TDeleteAction.daCascade:
-					FDeleteAction = DeleteAction.daCascade;
+					FDeleteAction = DeleteAction.Cascade;
 					break;
 
 			}
@@ -214,14 +246,14 @@ namespace Elrevia.Eco.Internal
 		public TBoldRoleRTInfo(TBoldClassTypeInfo ClassTypeInfo, TMoldRole MoldRole, short InnerLinkDummy) : base(ClassTypeInfo, MoldRole, ChangeableKind.Changeable)
 		{
 			fMultiplicityAdapter = SystemTypeInfo.GetMultiplicityAdapter("1");
-			FAssociationEndKind = AssociationEndKind.naInnerLinkRole;
+			FAssociationEndKind = AssociationEndKind.InnerLink;
 			SetElementFlag(16, true);
 			SetElementFlag(4096, false);
 			SetElementFlag(1024, false);
 			SetElementFlag(2048, MoldRole.Navigable);
 			FDefaultRegionMode = MoldRole.EffectiveDefaultRegionMode;
-			FAggregationKind = AggregationKind.akNone;
-			FDeleteAction = DeleteAction.daAllow;
+			FAggregationKind = AggregationKind.None;
+			FDeleteAction = DeleteAction.Allow;
 			fBoxedType = MoldRole.BoxedType;
 		}
 
@@ -372,8 +404,8 @@ namespace Elrevia.Eco.Internal
 			{
 				switch (get_AssociationEndKind())
 				{
-					case AssociationEndKind.naRole:
-					case AssociationEndKind.naInnerLinkRole:
+					case AssociationEndKind.Normal:
+					case AssociationEndKind.InnerLink:
 						result = true;
 						break;
 				}
@@ -384,7 +416,7 @@ namespace Elrevia.Eco.Internal
 		public override bool get_EncouragesOptimisticLockingOnDeletedOnly()
 		{
 			bool result = false;
-			result = !base.IsStoredInObject && base.Persistent && get_AssociationEndKind() == AssociationEndKind.naRole;
+			result = !base.IsStoredInObject && base.Persistent && get_AssociationEndKind() == AssociationEndKind.Normal;
 			return result;
 		}
 
@@ -447,7 +479,7 @@ namespace Elrevia.Eco.Internal
 		public IAssociationEnd get_MainAssociationEnd()
 		{
 			IAssociationEnd result = null;
-			if (get_AssociationEndKind() == AssociationEndKind.naIndirectRealRole)
+			if (get_AssociationEndKind() == AssociationEndKind.ToLinkObject)
 			{
 				result = (TBoldRoleRTInfo)ClassTypeInfo.AllMembers[index - 1];
 			}
@@ -491,7 +523,7 @@ namespace Elrevia.Eco.Internal
 
 		internal static void LinkAssociation(TBoldSystemTypeInfo ASystemTypeInfo, TMoldAssociation AMoldAssociation)
 		{
-			LinkContext Context = new LinkContext();
+			SystemTypeHolder Context = new SystemTypeHolder();
 			Context.SystemTypeInfo = ASystemTypeInfo;
 
 			TBoldRoleRTInfo SuperRole, RoleTypeInfoA, RoleTypeInfoB, RoleTypeInfoA2, RoleTypeInfoB2;
@@ -606,7 +638,7 @@ namespace Elrevia.Eco.Internal
 			}
 		}
 
-		private static void SetupAssociationIndirectRecursively([In] ref LinkContext AContext, TBoldRoleRTInfo RoleInfoNotInLinkClass,
+		private static void SetupAssociationIndirectRecursively([In] ref SystemTypeHolder AContext, TBoldRoleRTInfo RoleInfoNotInLinkClass,
 			TBoldRoleRTInfo RoleInfoInLinkClass, TMoldClass AMoldClass)
 		{
 			if (RoleInfoNotInLinkClass != null)

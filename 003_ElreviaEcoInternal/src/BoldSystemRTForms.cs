@@ -84,6 +84,8 @@ namespace Elrevia.Eco.Internal {
       TObjectHelper.Free(this);
     }
 
+    public class QualifierFactory : ClassReference {}
+
     [return: TAliasType(typeof(ClassReference))]
     public ClassReference ClassType() {
 
@@ -155,6 +157,8 @@ namespace Elrevia.Eco.Internal {
 
       TObjectHelper.Free(this);
     }
+
+    public class EmptyTypeConverterClassRef : ClassReference {}
 
     [return: TAliasType(typeof(ClassReference))]
     public ClassReference ClassType() {
@@ -243,6 +247,8 @@ namespace Elrevia.Eco.Internal {
       TObjectHelper.Free(this);
     }
 
+    public class StringToShortStringConverterClassRef : ClassReference {}
+
     [return: TAliasType(typeof(ClassReference))]
     public ClassReference ClassType() {
 
@@ -321,6 +327,8 @@ namespace Elrevia.Eco.Internal {
 
       TObjectHelper.Free(this);
     }
+
+    public class ByteBoolToBoolConverterClassRef : ClassReference {}
 
     [return: TAliasType(typeof(ClassReference))]
     public ClassReference ClassType() {
@@ -401,6 +409,8 @@ namespace Elrevia.Eco.Internal {
       TObjectHelper.Free(this);
     }
 
+    public class BoolToByteBoolConverterClassRef : ClassReference {}
+
     [return: TAliasType(typeof(ClassReference))]
     public ClassReference ClassType() {
 
@@ -478,6 +488,8 @@ namespace Elrevia.Eco.Internal {
 
       TObjectHelper.Free(this);
     }
+
+    public class TypeConverter05Factory : ClassReference {}
 
     [return: TAliasType(typeof(ClassReference))]
     public ClassReference ClassType() {
@@ -557,6 +569,8 @@ namespace Elrevia.Eco.Internal {
       TObjectHelper.Free(this);
     }
 
+    public class BoolToWordBoolConverterClassRef : ClassReference {}
+
     [return: TAliasType(typeof(ClassReference))]
     public ClassReference ClassType() {
 
@@ -634,6 +648,8 @@ namespace Elrevia.Eco.Internal {
 
       TObjectHelper.Free(this);
     }
+
+    public class LongBoolToBoolConverterClassRef : ClassReference {}
 
     [return: TAliasType(typeof(ClassReference))]
     public ClassReference ClassType() {

@@ -9,14 +9,12 @@ using Elrevia.Delphi.Old;
 using Elrevia.Delphi.Units;
 using Elrevia.Eco;
 using Elrevia.Eco.Cache;
+using ExistenceState = Elrevia.Eco.Cache.ExistenceState;
 using Elrevia.Eco.DataRepresentation;
-using Elrevia.Eco.Expressions;
 using Elrevia.Eco.Internal.CoreGate;
 using Elrevia.Eco.Internal;
 using Elrevia.Eco.Internal.Units;
 using Elrevia.Eco.Ocl;
-using Elrevia.Eco.PersistenceExtensionLayer;
-using Elrevia.Eco.Querying;
 using Elrevia.Eco.UmlRt;
 namespace Elrevia.Eco.Internal
 {
@@ -25,6 +23,10 @@ namespace Elrevia.Eco.Internal
 	/// </summary>
 	internal sealed partial class CacheAdapter : ICache
 	{
+		// Interface members over the get_/set_ methods of this class.
+		event ValueChangedDelegate ICache.ValueChanged { add => add_ValueChanged(value); remove => remove_ValueChanged(value); }
+		event ExistenceChangedDelegate ICache.ExistenceChanged { add => add_ExistenceChanged(value); remove => remove_ExistenceChanged(value); }
+		event CanDestroyDelegate ICache.CanDestroy { add => add_CanDestroy(value); remove => remove_CanDestroy(value); }
 		/// <summary>
 		/// Copies the locators into a new array, so changes to the result do not reach the store.
 		/// </summary>
@@ -153,7 +155,7 @@ namespace Elrevia.Eco.Internal
 			IDefaultCacheLocatorInternal ersatzLocator = locator as IDefaultCacheLocatorInternal;
 			TBoldObject ersatzBold = TLocatorHelper.GetEnsuredBoldObjectWithoutFetching(ersatzLocator);
 			UmlRt.IStructuralFeature feature = ersatzBold.BoldClassTypeInfo.EcoClass.AllStructuralFeatures[memberIndex];
-			if(feature.FeatureType != UmlRt.FeatureType.ftReference || !feature.Multiplicity.IsSingle)
+			if(feature.FeatureType != UmlRt.FeatureType.AssociationEnd || !feature.Multiplicity.IsSingle)
 				throw new InvalidOperationException(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Units.BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sCannotSetOrderNo_NotAReference"));
 			(GetCacheControllerForMember(ersatzLocator, memberIndex) as TBoldAbstractObjectReferenceController).SetOrderNo_fcache(orderNo, ersatzBold);
 		}
@@ -166,7 +168,7 @@ namespace Elrevia.Eco.Internal
 			IDefaultCacheLocatorInternal ersatzLocator = locator as IDefaultCacheLocatorInternal;
 			TBoldObject bo = TLocatorHelper.GetEnsuredBoldObjectWithoutFetching(ersatzLocator);
 			UmlRt.IStructuralFeature feature = bo.BoldClassTypeInfo.EcoClass.AllStructuralFeatures[memberIndex];
-			if (feature.FeatureType != UmlRt.FeatureType.ftReference || !feature.Multiplicity.IsSingle)
+			if (feature.FeatureType != UmlRt.FeatureType.AssociationEnd || !feature.Multiplicity.IsSingle)
 				throw new InvalidOperationException(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Units.BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sCannotSetOrderNo_NotAReference"));
 			(GetCacheControllerForMember(ersatzLocator, memberIndex) as TBoldAbstractObjectReferenceController).SetOrderNo_cache(orderNo, bo);
 		}
@@ -180,7 +182,7 @@ namespace Elrevia.Eco.Internal
 			IDefaultCacheLocatorInternal ersatzLocator = locator as IDefaultCacheLocatorInternal;
 			TBoldObject ersatzBold = TLocatorHelper.GetEnsuredBoldObjectWithoutFetching(ersatzLocator);
 			UmlRt.IStructuralFeature feature = ersatzBold.BoldClassTypeInfo.EcoClass.AllStructuralFeatures[memberIndex];
-			if (feature.FeatureType != UmlRt.FeatureType.ftReference || !feature.Multiplicity.IsSingle)
+			if (feature.FeatureType != UmlRt.FeatureType.AssociationEnd || !feature.Multiplicity.IsSingle)
 				throw new InvalidOperationException(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Units.BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sCannotSetOrderNo_NotAReference"));
 			int val = (GetCacheControllerForMember(ersatzLocator, memberIndex) as TBoldAbstractObjectReferenceController).GetOrderNo_fcache(ersatzBold);
 			return val;
@@ -322,6 +324,8 @@ namespace Elrevia.Eco.Internal
 			TObjectHelper.Free(this);
 		}
 		
+		public class CacheAdapterClassRef : ClassReference {}
+
 		[return: TAliasTypeAttribute(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{

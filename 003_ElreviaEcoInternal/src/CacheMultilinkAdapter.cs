@@ -171,6 +171,8 @@ namespace Elrevia.Eco.Internal
 			TObjectHelper.Free(this);
 		}
 		
+		public class CacheMultilinkAdapterClassRef : ClassReference {}
+
 		[return: TAliasType(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{
@@ -273,6 +275,8 @@ namespace Elrevia.Eco.Internal
 			TObjectHelper.Free(this);
 		}
 		
+		public class CacheMultilinkEnumeratorClassRef : ClassReference {}
+
 		[return: TAliasType(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{

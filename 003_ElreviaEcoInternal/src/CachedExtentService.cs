@@ -6,17 +6,14 @@ namespace Elrevia.Eco.Internal
 	using Elrevia.Delphi;
 	using Elrevia.Eco.Cache;
 	using Elrevia.Eco.Exceptions;
-	using Elrevia.Eco.ExtentDefinition;
 	using Elrevia.Eco.Handles;
 	using Elrevia.Eco.Internal.CoreGate;
 	using Elrevia.Eco.Internal.Units;
 	using Elrevia.Eco.ObjectRepresentation;
 	using Elrevia.Eco.Persistence;
-	using Elrevia.Eco.PersistenceMapper;
 	using Elrevia.Eco.Services;
 	using Elrevia.Eco.Services.Impl;
 	using Elrevia.Eco.UmlRt;
-	using Elrevia.Eco.UmlRtInternal;
 	
 	internal sealed class CachedExtentService : AbstractExtentServiceImpl
 	{
@@ -40,7 +37,7 @@ namespace Elrevia.Eco.Internal
 			while (c < ((g != null)?g.Length:0))
 			{
 				d = g[(int)c];
-				if ((cache.GetExistenceState(d) == ExistenceState.esExistent) && cache.GetUmlClass(d).EcoClass.IsA(b))
+				if ((cache.GetExistenceState(d) == ExistenceState.Existing) && cache.GetUmlClass(d).EcoClass.IsA(b))
 				{
 					e.Add(d);
 				}
@@ -65,7 +62,7 @@ namespace Elrevia.Eco.Internal
 			foreach (Object g in dirtyListService.AllDirtyObjects())
 			{
 				c = g as IObject;
-				if (c.UmlClass.EcoClass.IsA(b) && (cache.GetExistenceState(boldSystem.ObjectRepresentationProvider.LocatorForIObject(c)) == ExistenceState.esExistent) && !d.Contains(c))
+				if (c.UmlClass.EcoClass.IsA(b) && (cache.GetExistenceState(boldSystem.ObjectRepresentationProvider.LocatorForIObject(c)) == ExistenceState.Existing) && !d.Contains(c))
 				{
 					d.Add(c);
 				}

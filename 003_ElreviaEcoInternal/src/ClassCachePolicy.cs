@@ -52,7 +52,7 @@ namespace Elrevia.Eco.Internal
 				// callers must expect null here.
 				if (structuralFeature.EcoStructuralFeature.IsDerived)
 					this.controllers[i] = null;
-				else if (structuralFeature.FeatureType == FeatureType.ftAttribute)
+				else if (structuralFeature.FeatureType == FeatureType.Attribute)
 					this.controllers[i] = new AttributeCacheController(this, (IAttribute)structuralFeature);
 				else
 				{
@@ -66,16 +66,16 @@ namespace Elrevia.Eco.Internal
 						// Order matters: the akPart and akAssociation kinds win over
 						// AssociationClassEndPointingHere, which only decides between the indirect
 						// and direct controllers.
-						if (iAssociationEnd.AssociationEndKind == AssociationEndKind.akPart)
+						if (iAssociationEnd.AssociationEndKind == AssociationEndKind.InnerLink)
 							this.controllers[i] = new TBoldLinkObjectSingleLinkController(this, iAssociationEnd);
-						else if (iAssociationEnd.AssociationEndKind == AssociationEndKind.akAssociation)
+						else if (iAssociationEnd.AssociationEndKind == AssociationEndKind.ToLinkObject)
 							this.controllers[i] = new TBoldLinkObjectReferenceController(this, iAssociationEnd);
 						else if (iAssociationEnd.EcoAssociationEnd.AssociationClassEndPointingHere != null)
 							this.controllers[i] = new TBoldIndirectSingleLinkController(this, iAssociationEnd);
 						else
 							this.controllers[i] = new TBoldDirectSingleLinkController(this, iAssociationEnd);
 					}
-					else if (iAssociationEnd.AssociationEndKind == AssociationEndKind.akAssociation)
+					else if (iAssociationEnd.AssociationEndKind == AssociationEndKind.ToLinkObject)
 						this.controllers[i] = new TBoldLinkObjectListController(this, iAssociationEnd);
 					else if (iAssociationEnd.EcoAssociationEnd.AssociationClassEndPointingHere != null)
 						this.controllers[i] = new TBoldIndirectMultiLinkController(this, iAssociationEnd);
@@ -86,6 +86,8 @@ namespace Elrevia.Eco.Internal
 		}
 
 		public void Free() => global::Elrevia.Delphi.TObjectHelper.Free((object)this);
+
+		public class ClassCachePolicyClassRef : ClassReference {}
 
 		[return: TAliasType(typeof(ClassReference))]
 		public ClassReference ClassType() => global::Elrevia.Delphi.TObjectHelper.ClassType((object)this);

@@ -60,7 +60,7 @@ namespace Elrevia.Eco.Internal
                 // The order of these checks matters. Derived wins over all else, then inner ends,
                 // then inner links, then multiplicity and link class. An end counts as multi when
                 // its upper bound is above 1.
-                if (sf.FeatureType == FeatureType.Association)
+                if (sf.FeatureType == FeatureType.AssociationEnd)
                 {
                     var ae = (IAssociationEnd)sf;
                     bool isMulti = ae.Multiplicity.Upper > 1;
@@ -78,7 +78,7 @@ namespace Elrevia.Eco.Internal
                             memberPolicies[i] = new DerivedMemberFrontsidePolicy(ae, this);
                         }
                     }
-                    else if (ae.AssociationEndKind == AssociationEndKind.INNER)
+                    else if (ae.AssociationEndKind == AssociationEndKind.ToLinkObject)
                     {
                         if (isMulti)
                         {
@@ -89,7 +89,7 @@ namespace Elrevia.Eco.Internal
                             memberPolicies[i] = new ToInnerSingleFrontsidePolicy(ae, this);
                         }
                     }
-                    else if (ae.AssociationEndKind == AssociationEndKind.INNERLINK)
+                    else if (ae.AssociationEndKind == AssociationEndKind.InnerLink)
                     {
                         memberPolicies[i] = new InnerLinkFrontsidePolicy(ae, this);
                     }
@@ -184,8 +184,8 @@ namespace Elrevia.Eco.Internal
             result = cache.CreateNewObject((IClass)end1.Owner);
             // The link object is made existent and new before it is modified, in the same way as
             // in CreateContent.
-            cache.SetExistenceState(result, ExistenceState.Existent);
-            cache.SetPersistenceState(result, PersistenceState.New);
+            cache.SetExistenceState(result, ExistenceState.Existing);
+            cache.SetPersistenceState(result, PersistenceState.Modified);
             // Both member policies must agree to the change before any value is written. A refusal
             // throws, and the link object already created is left in the cache.
             if (!policy1.StartModify(result))

@@ -113,6 +113,7 @@ namespace Elrevia.Eco.Internal {
     public void Free() {
 	TObjectHelper.Free(this);
     }
+    public class EquivalenceGroupClassRef : ClassReference {}
    [return:TAliasType(typeof(ClassReference))]
     public ClassReference ClassType() {
 	return TObjectHelper.ClassType(this);

@@ -72,6 +72,7 @@ namespace Elrevia.Eco.Internal {
     public void Free() {
 	TObjectHelper.Free(this);
     }
+    public class InexactIdClassRef : ClassReference {}
    [return:TAliasType(typeof(ClassReference))]
     public ClassReference ClassType() {
 	return TObjectHelper.ClassType(this);

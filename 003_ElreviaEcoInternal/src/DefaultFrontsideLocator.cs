@@ -30,7 +30,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				ContentType result = ContentType.ContentType__kObject;
+				ContentType result = ContentType.Object;
 				return result;
 			}
 		}
@@ -112,7 +112,7 @@ namespace Elrevia.Eco.Internal
 		public bool IsEqual(IElement Element)
 		{
 			bool result;
-			if (Element.ContentType == ContentType.ContentType__kObject)
+			if (Element.ContentType == ContentType.Object)
 			{
 				// Two elements are equal only when they resolve to this same locator instance.
 				// Non-object elements are never equal.
@@ -178,7 +178,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = this.GetCache().GetExistenceState(this) == ExistenceState.ExistenceState__kDeleted;
+				bool result = this.GetCache().GetExistenceState(this) == ExistenceState.Deleted;
 				return result;
 			}
 		}
@@ -258,7 +258,7 @@ namespace Elrevia.Eco.Internal
 			get
 			{
 				IProperty result;
-				if (((IFeature)feature).FeatureType == FeatureType.FeatureType__kAttribute)
+				if (((IFeature)feature).FeatureType == FeatureType.Attribute)
 				{
 					result = new TBoldAttributePropertyAdapter(this, feature);
 				}
@@ -371,16 +371,16 @@ namespace Elrevia.Eco.Internal
 				for (int lastIndex = this.Properties.Count - 1; I <= lastIndex; ++I)
 				{
 					IStructuralFeature MemberRtInfo = this.UMLClass.EcoClass.AllStructuralFeatures[I];
-					if (((IFeature)MemberRtInfo).FeatureType == FeatureType.FeatureType__kAssociationEnd)
+					if (((IFeature)MemberRtInfo).FeatureType == FeatureType.AssociationEnd)
 					{
 						IAssociationEnd AssociationEndRtInfo = MemberRtInfo as IAssociationEnd;
 						// Only non-derived role ends follow the model's delete action. Derived
 						// ends, and delete actions other than the two below, are ignored.
-						if (!((IStructuralFeature)AssociationEndRtInfo).EcoStructuralFeature.IsDerived && AssociationEndRtInfo.AssociationEndKind == AssociationEndKind.AssociationEndKind__kRole)
+						if (!((IStructuralFeature)AssociationEndRtInfo).EcoStructuralFeature.IsDerived && AssociationEndRtInfo.AssociationEndKind == AssociationEndKind.Normal)
 						{
 							switch (AssociationEndRtInfo.EcoAssociationEnd.DeleteAction)
 							{
-								case DeleteAction.DeleteAction__kCascade:
+								case DeleteAction.Cascade:
 									// Cascade targets are checked recursively only when Cascade is
 									// true. With false, a Cascade end never blocks deletion.
 									if (context.Cascade)
@@ -391,7 +391,7 @@ namespace Elrevia.Eco.Internal
 										}
 									}
 									break;
-								case DeleteAction.DeleteAction__kCascadeAndDeny:
+								case DeleteAction.Prohibit:
 									// With CascadeAndDeny, any linked object blocks the delete. A
 									// property that is not an IObjectContainer also counts as
 									// non-empty and blocks it.
@@ -405,7 +405,7 @@ namespace Elrevia.Eco.Internal
 						else
 						{
 							// Composite ends are checked recursively whatever the Cascade flag is.
-							if (AssociationEndRtInfo.AssociationEndKind == AssociationEndKind.AssociationEndKind__kComposite)
+							if (AssociationEndRtInfo.AssociationEndKind == AssociationEndKind.ToLinkObject)
 							{
 								if (result)
 								{
@@ -453,18 +453,18 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		private void MarkDeleted()
 		{
-			this.GetCache().SetExistenceState(this, ExistenceState.ExistenceState__kDeleted);
+			this.GetCache().SetExistenceState(this, ExistenceState.Deleted);
 			PersistenceState state = this.GetCache().GetPersistenceState(this);
-			if (state == PersistenceState.PersistenceState__kCurrent)
+			if (state == PersistenceState.Current)
 			{
-				this.GetCache().SetPersistenceState(this, PersistenceState.PersistenceState__kModified);
+				this.GetCache().SetPersistenceState(this, PersistenceState.Modified);
 			}
 			else
 			{
-				if (state == PersistenceState.PersistenceState__kModified)
-					this.GetCache().SetPersistenceState(this, PersistenceState.PersistenceState__kCurrent);
+				if (state == PersistenceState.Modified)
+					this.GetCache().SetPersistenceState(this, PersistenceState.Current);
 			}
-			if (this.GetCache().GetPersistenceState(this) != PersistenceState.PersistenceState__kModified)
+			if (this.GetCache().GetPersistenceState(this) != PersistenceState.Modified)
 			{
 				this.GetCache().DestroyObject(this);
 			}
@@ -512,7 +512,7 @@ namespace Elrevia.Eco.Internal
 
 		static void DeleteOwnedContent(IProperty prop)
 		{
-			if (prop.ContentType == ContentType.ContentType__kObjectList)
+			if (prop.ContentType == ContentType.ObjectList)
 			{
 				// Clear a list of objects.
 				IObjectList List = prop as IObjectList;
@@ -537,7 +537,7 @@ namespace Elrevia.Eco.Internal
 			}
 			else
 			{
-				if (prop.ContentType == ContentType.ContentType__kObject)
+				if (prop.ContentType == ContentType.Object)
 				{
 					// Delete a contained object.
 					IObject containedObject = (IObject)prop.CloneValue(true);
@@ -560,20 +560,20 @@ namespace Elrevia.Eco.Internal
 			for (int lastIndex = mbr.Properties.Count - 1; I <= lastIndex; ++I)
 			{
 				IStructuralFeature MemberRtInfo = mbr.UMLClass.EcoClass.AllStructuralFeatures[I];
-				if (((IFeature)MemberRtInfo).FeatureType == FeatureType.FeatureType__kAssociationEnd)
+				if (((IFeature)MemberRtInfo).FeatureType == FeatureType.AssociationEnd)
 				{
 					IAssociationEnd AssociationEndRtInfo = MemberRtInfo as IAssociationEnd;
 					if (!((IStructuralFeature)AssociationEndRtInfo).EcoStructuralFeature.IsDerived)
 					{
 						AssociationEndKind endKind = AssociationEndRtInfo.AssociationEndKind;
-						if (endKind == AssociationEndKind.AssociationEndKind__kRole || endKind == AssociationEndKind.AssociationEndKind__kSimple)
+						if (endKind == AssociationEndKind.Normal || endKind == AssociationEndKind.InnerLink)
 						{
 							switch (AssociationEndRtInfo.EcoAssociationEnd.DeleteAction)
 							{
-								case DeleteAction.DeleteAction__kCascade:
+								case DeleteAction.Cascade:
 									DeleteOwnedContent(mbr.Properties[I]);
 									break;
-								case DeleteAction.DeleteAction__kClear:
+								case DeleteAction.Allow:
 									((IObjectContainer)mbr.Properties[MemberRtInfo.EcoStructuralFeature.IndexInAllStructuralFeatures]).Clear();
 									break;
 							}

@@ -71,8 +71,8 @@ namespace Elrevia.Eco.Internal
             fslocator.loopBack = (ILoopBack)dotNetObject;
             // The entry is marked existent and new, so it counts as a fresh object that has not
             // been persisted.
-            Cache.SetExistenceState(fslocator, ExistenceState.Existent);
-            Cache.SetPersistenceState(fslocator, PersistenceState.New);
+            Cache.SetExistenceState(fslocator, ExistenceState.Existing);
+            Cache.SetPersistenceState(fslocator, PersistenceState.Modified);
             result = fslocator;
             return result;
         }

@@ -10,6 +10,9 @@ namespace Elrevia.Eco.Internal
 	[TUnitNameAttribute("Elrevia.Eco.Internal.DefaultCacheAndFrontsideLocator")]
 	public class DefaultLocatorFactoryImpl : AbstractDefaultCacheLocatorFactory, IDefaultLocatorFactory
 	{
+		// Interface members over the get_/set_ methods of this class.
+		object IDefaultLocatorFactory.LocatorOwner { get => get_LocatorOwner(); set => set_LocatorOwner(value); }
+		AbstractDefaultCacheLocatorFactory IDefaultLocatorFactory.Factory { get => get_Factory(); }
 		
 		internal object locatorOwner;
 		

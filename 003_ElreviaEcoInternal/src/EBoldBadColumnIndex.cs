@@ -1,5 +1,4 @@
 using System;
-using Elrevia.Eco.Delphi.Internals;
 using Elrevia.Eco.Internal.Units;
 
 namespace Elrevia.Eco.Internal

@@ -33,7 +33,7 @@ namespace Elrevia.Eco.Internal
   	/// Formats msg with args; options defaults to the enum's zero value.
   	/// </summary>
   	[Elrevia.Delphi.TIdentifierAttribute("CreateFmt")]
-  	public EBoldInternal([In] string msg, object[] args, [In, DefaultParameterValue(default(ExceptionOptions))] ExceptionOptions options) : base(msg, args, options)
+  	public EBoldInternal([In] string msg, object[] args, [In, Optional, DefaultParameterValue(default(ExceptionOptions))] ExceptionOptions options) : base(msg, args, options)
   	{
   	}
   	

@@ -1,18 +1,5 @@
-using Elrevia.Eco.ObjectPersistence.EcoSpaceObjectSpaces;
-using Elrevia.Eco.ObjectPersistenceCore;
-using Elrevia.Eco.ObjectSpace.Core;
-using Elrevia.Eco.OCL.SQLBuilder;
-using Elrevia.Eco.ObjectManager;
-using Elrevia.Eco.Expressions;
 using Elrevia.Eco.Persistence;
-using Elrevia.Eco.ObjectSpaceInterfaces;
-using Elrevia.Eco.ObjectAccess;
-using Elrevia.Eco.Persistence.Common;
-using Elrevia.Eco.Utilities;
-using Elrevia.Eco.MetaInfoInternal;
-using Elrevia.Eco.ApplicableMetaInfoInternal;
-using Elrevia.Eco.AttributeExpression;
-using Elrevia.Eco.ObjectSpace;
+using Elrevia.Eco.Internal.Units;
 
 
 namespace Elrevia.Eco.Internal
@@ -82,6 +69,27 @@ namespace Elrevia.Eco.Internal
 	}
 	public class TBSS_UnarySymbol : TBSS_Symbol
 	{
+		public class UnarySymbolFactory : Elrevia.Delphi.ClassReference
+		{
+			public static new UnarySymbolFactory Instance;
+
+			static UnarySymbolFactory()
+			{
+				Instance = new UnarySymbolFactory();
+				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TBSS_UnarySymbol).TypeHandle);
+			}
+
+			public UnarySymbolFactory()
+			{
+				FInstanceTypeHandle = typeof(TBSS_UnarySymbol).TypeHandle;
+			}
+
+			public virtual object CreateInstance()
+			{
+				return new TBSS_UnarySymbol();
+			}
+		}
+
 		public override void BuildWCFOrQuery(TBoldSqlOperation OperationNode, TBoldSQLNameSpace NameSpace)
 		{
 			OperationNode.WCF = new TBoldSQLWCFUnaryPrefix(OperationNode.Args[0].RelinquishWCF(), this.SQLName);

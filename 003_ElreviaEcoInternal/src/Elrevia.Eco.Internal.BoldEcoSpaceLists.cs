@@ -202,6 +202,7 @@ namespace Elrevia.Eco.Internal
 		{
 			TObjectHelper.Free(this);
 		}
+		public class ObjectLocatorListCreator : ClassReference {}
 		[return: TAliasType(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{

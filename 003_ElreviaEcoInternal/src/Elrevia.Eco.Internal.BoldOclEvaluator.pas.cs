@@ -170,8 +170,8 @@ namespace Elrevia.Eco.Internal
                 case TBoldOCLIteratorSpecifier.OclAny:
                 case TBoldOCLIteratorSpecifier.OclCollect:
                 case TBoldOCLIteratorSpecifier.OclOne:
-                case TBoldOCLIteratorSpecifier.OclCollectNested:
-                case TBoldOCLIteratorSpecifier.OclSortedBy:
+                case TBoldOCLIteratorSpecifier.OclOrderDescending:
+                case TBoldOCLIteratorSpecifier.OclOrderBy:
                     // For the list-producing iterators, RemoveDeletedObjects is turned off on the
                     // result list when it is an object list.
                     if (N.Element is IObjectList)
@@ -202,13 +202,13 @@ namespace Elrevia.Eco.Internal
             // on every pass, after the body has been visited again.
             SymbolParameters.Values[0] = N.Args[1];
             SymbolParameters.Values[1] = N.LoopVar;
-            if (N.IteratorSpecifier == TBoldOCLIteratorSpecifier.OclCollectNested || N.IteratorSpecifier == TBoldOCLIteratorSpecifier.OclSortedBy)
+            if (N.IteratorSpecifier == TBoldOCLIteratorSpecifier.OclOrderDescending || N.IteratorSpecifier == TBoldOCLIteratorSpecifier.OclOrderBy)
             {
                 TBoldOclNode returnNode;
                 returnNode = new TBoldOclNode();
                 IElementCollection ReturnCollection;
-                // collectNested and sortedBy gather each pass into a separate untyped collection.
-                // This temporary node is handed to BoldOclEvaluator.a together with the source
+                // orderdescending and orderby gather each pass into a separate untyped collection.
+                // This temporary node is handed to BoldOclEvaluator.SortIteration together with the source
                 // elements, and it is freed after the call.
                 ReturnCollection = SymbolHelp.VariableFactory.CreateUntypedElementCollection(true);
                 returnNode.SetOwnedElement(ReturnCollection);
@@ -226,7 +226,7 @@ namespace Elrevia.Eco.Internal
                     SymbolParameters.Values[1] = N.LoopVar;
                     N.Symbol.Evaluate(SymbolParameters);
                 }
-                BoldOclEvaluator.a(N, elements, returnNode, N.IteratorSpecifier);
+                BoldOclEvaluator.SortIteration(N, elements, returnNode, N.IteratorSpecifier);
                 returnNode.Free();
             }
             else
@@ -259,45 +259,45 @@ namespace Elrevia.Eco.Internal
         {
             MemberEvaluationState State = default;
 
-            State.N = N;
+            State.OclMember = N;
             // The owner expression is evaluated first. A null owner gives a null member without
             // subscribing.
-            State.N.MemberOf.AcceptVisitor(this);
-            if (State.N.MemberOf.Element == null)
+            State.OclMember.MemberOf.AcceptVisitor(this);
+            if (State.OclMember.MemberOf.Element == null)
             {
-                State.N.SetReferenceElement(null);
+                State.OclMember.SetReferenceElement(null);
             }
             else
             {
-                switch (State.N.MemberOf.Element.UmlType.ClassifierType)
+                switch (State.OclMember.MemberOf.Element.UmlType.ClassifierType)
                 {
                     case ClassifierType.Class:
                         {
                             IObject SourceObject;
                             SourceObject = null;
-                            if (State.N.MemberOf.Element.ContentType == ContentType.Object)
-                                SourceObject = ((IObject)State.N.MemberOf.Element);
-                            else if (State.N.MemberOf.Element != null)
-                                throw new EcoException(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(BoldOclConst), "Elrevia.Eco.Internal.BoldOclConst:sUnknownTypeOfMemberOf"), new object[] { State.N.MemberOf.Element.UmlType.Name }, default(ExceptionOptions));
+                            if (State.OclMember.MemberOf.Element.ContentType == ContentType.Object)
+                                SourceObject = ((IObject)State.OclMember.MemberOf.Element);
+                            else if (State.OclMember.MemberOf.Element != null)
+                                throw new EcoException(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(BoldOclConst), "Elrevia.Eco.Internal.BoldOclConst:sUnknownTypeOfMemberOf"), new object[] { State.OclMember.MemberOf.Element.UmlType.Name }, default(ExceptionOptions));
                             // A source object with Count of zero produces an owned fresh variable
                             // when its type is a DataType, and null otherwise.
                             if (SourceObject != null && ((SourceObject.Count > 0)))
                             {
-                                if (State.N.Qualifier != null)
+                                if (State.OclMember.Qualifier != null)
                                 {
                                     // Qualifier expressions are evaluated before lookup, because
                                     // GetQualifiedObject reads their already-computed elements.
-                                    for (int TempIdx = 0, TempCount = State.N.Qualifier.Count() - 1; TempIdx <= TempCount; TempIdx++)
-                                        State.N.Qualifier[TempIdx].AcceptVisitor(this);
-                                    State.N.SetReferenceElement(GetQualifiedObject(this, ref State, SourceObject));
+                                    for (int TempIdx = 0, TempCount = State.OclMember.Qualifier.Count() - 1; TempIdx <= TempCount; TempIdx++)
+                                        State.OclMember.Qualifier[TempIdx].AcceptVisitor(this);
+                                    State.OclMember.SetReferenceElement(GetQualifiedObject(this, ref State, SourceObject));
                                 }
                                 else
-                                    State.N.SetReferenceElement(SourceObject.Properties[State.N.MemberMeta]);
+                                    State.OclMember.SetReferenceElement(SourceObject.Properties[State.OclMember.MemberMeta]);
                             }
-                            else if (State.N.MemberOf.Element.UmlType.ClassifierType == ClassifierType.DataType)
-                                State.N.SetOwnedElement(SymbolHelp.CreateNewVariable(State.N.OclType));
+                            else if (State.OclMember.MemberOf.Element.UmlType.ClassifierType == ClassifierType.Tuple)
+                                State.OclMember.SetOwnedElement(SymbolHelp.CreateNewVariable(State.OclMember.OclType));
                             else
-                                State.N.SetReferenceElement(null);
+                                State.OclMember.SetReferenceElement(null);
                             break;
                         }
                     default:
@@ -306,28 +306,28 @@ namespace Elrevia.Eco.Internal
                             // types. The result collects the member from every list entry, with
                             // the collection method chosen by whether the member is primitive, an
                             // object or a list.
-                            if (State.N.MemberOf.OclType.IsListType())
+                            if (State.OclMember.MemberOf.OclType.IsListType())
                             {
-                                State.OldObjectList = (IObjectList)State.N.MemberOf.Element;
+                                State.OldObjectList = (IObjectList)State.OclMember.MemberOf.Element;
                                 State.OldObjectList.EnsureRange(0, State.OldObjectList.Count - 1);
-                                if (State.N.MemberType.IsPrimitiveType())
-                                    State.N.SetOwnedElement(CollectPrimitiveValues(ref State, this));
-                                else if (State.N.MemberType.IsObjectType())
-                                    State.N.SetOwnedElement(CollectObjectValues(this, ref State));
-                                else if (State.N.MemberType.IsListType())
-                                    State.N.SetOwnedElement(CollectListValues(this, ref State));
+                                if (State.OclMember.MemberType.IsPrimitiveType())
+                                    State.OclMember.SetOwnedElement(CollectPrimitiveValues(ref State, this));
+                                else if (State.OclMember.MemberType.IsObjectType())
+                                    State.OclMember.SetOwnedElement(CollectObjectValues(this, ref State));
+                                else if (State.OclMember.MemberType.IsListType())
+                                    State.OclMember.SetOwnedElement(CollectListValues(this, ref State));
                                 else
-                                    throw new EcoException(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(BoldOclConst), "Elrevia.Eco.Internal.BoldOclConst:sUnknownTypeOfMember"), new object[] { State.N.MemberType.GetType().Name() }, default(ExceptionOptions));
+                                    throw new EcoException(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(BoldOclConst), "Elrevia.Eco.Internal.BoldOclConst:sUnknownTypeOfMember"), new object[] { State.OclMember.MemberType.GetType().Name }, default(ExceptionOptions));
 
                             }
                             else
-                                throw new EcoException(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(BoldOclConst), "Elrevia.Eco.Internal.BoldOclConst:sUnknownTypeOfMember"), new object[] { State.N.MemberOf.Element.UmlType.Name }, default(ExceptionOptions));
+                                throw new EcoException(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(BoldOclConst), "Elrevia.Eco.Internal.BoldOclConst:sUnknownTypeOfMember"), new object[] { State.OclMember.MemberOf.Element.UmlType.Name }, default(ExceptionOptions));
                             break;
                         }
                 }
 
                 // This is reached only when the owner element is non-null.
-                SubScribeToElem(State.N);
+                SubScribeToElem(State.OclMember);
             }
         }
 
@@ -477,10 +477,10 @@ namespace Elrevia.Eco.Internal
         {
             IElement[] QualifierValues;
             IElement Property;
-            QualifierValues = new IElement[State.N.Qualifier.Count()];
-            for (int i = 0, TempCount = State.N.Qualifier.Count() - 1; i <= TempCount; i++)
-                QualifierValues[i] = State.N.Qualifier[i].Element;
-            Property = SourceObject.Properties[State.N.MemberMeta];
+            QualifierValues = new IElement[State.OclMember.Qualifier.Count()];
+            for (int i = 0, TempCount = State.OclMember.Qualifier.Count() - 1; i <= TempCount; i++)
+                QualifierValues[i] = State.OclMember.Qualifier[i].Element;
+            Property = SourceObject.Properties[State.OclMember.MemberMeta];
             // The whole qualified association is subscribed with resubscribe, so any change to it
             // re-runs the expression. The lookup itself also subscribes through the current block.
             Visitor.SubscribeToIElement(Property, true);
@@ -491,13 +491,13 @@ namespace Elrevia.Eco.Internal
         {
             IElementCollection Result;
             IProperty Property;
-            Result = (IElementCollection)Visitor.SymbolHelp.CreateNewVariable(State.N.OclType);
+            Result = (IElementCollection)Visitor.SymbolHelp.CreateNewVariable(State.OclMember.OclType);
             for (int i = 0, TempCount = State.OldObjectList.Count - 1; i <= TempCount; i++)
             {
                 State.LoopObject = State.OldObjectList[i];
-                Property = State.LoopObject.Properties[State.N.MemberMeta];
+                Property = State.LoopObject.Properties[State.OclMember.MemberMeta];
                 Result.Add(Property);
-                Visitor.SubscribeToIElement(Property, State.N.Resubscribe);
+                Visitor.SubscribeToIElement(Property, State.OclMember.Resubscribe);
             }
             return Result;
         }
@@ -507,27 +507,27 @@ namespace Elrevia.Eco.Internal
             IElementCollection Result;
             // EnsureRelatedObjects is only called on a non-empty list.
             if (State.OldObjectList.Count > 0)
-                State.OldObjectList.EnsureRelatedObjects(State.N.MemberName);
+                State.OldObjectList.EnsureRelatedObjects(State.OclMember.MemberName);
             // We have to do this check because of the sometimes strange behaviour of
             // EnsureRelated... (see EnsureRelated.. for more info)
-            Result = (IElementCollection)Visitor.SymbolHelp.CreateNewVariable(State.N.OclType);
+            Result = (IElementCollection)Visitor.SymbolHelp.CreateNewVariable(State.OclMember.OclType);
             IElementCollection ResultObjectList;
-            if (State.N.Qualifier != null)
+            if (State.OclMember.Qualifier != null)
             {
                 // Qualifiers are evaluated once, before the loop, and shared by every object in
                 // the list.
-                for (int TempIdx = 0, TempCount = State.N.Qualifier.Count() - 1; TempIdx <= TempCount; TempIdx++)
-                    State.N.Qualifier[TempIdx].AcceptVisitor(Visitor);
+                for (int TempIdx = 0, TempCount = State.OclMember.Qualifier.Count() - 1; TempIdx <= TempCount; TempIdx++)
+                    State.OclMember.Qualifier[TempIdx].AcceptVisitor(Visitor);
             }
             for (int TempIdx = 0, TempCount = State.OldObjectList.Count - 1; TempIdx <= TempCount; TempIdx++)
             {
                 State.LoopObject = State.OldObjectList[TempIdx];
-                if (State.N.Qualifier != null)
+                if (State.OclMember.Qualifier != null)
                     Result.Add(GetQualifiedObject(Visitor, ref State, State.LoopObject));
                 else
                 {
-                    ResultObjectList = (IElementCollection)State.LoopObject.Properties[State.N.MemberMeta];
-                    Visitor.SubscribeToIElement(ResultObjectList, State.N.Resubscribe);
+                    ResultObjectList = (IElementCollection)State.LoopObject.Properties[State.OclMember.MemberMeta];
+                    Visitor.SubscribeToIElement(ResultObjectList, State.OclMember.Resubscribe);
                     // Related lists are flattened into a single result. For example, lists of 2
                     // and 3 items give a result of 5 entries.
                     for (int j = 0, TempCount1 = ResultObjectList.Count - 1; j <= TempCount1; j++)
@@ -542,15 +542,15 @@ namespace Elrevia.Eco.Internal
             IElementCollection Result;
             IObject RelatedObject;
             if (State.OldObjectList.Count > 0)
-                State.OldObjectList.EnsureRelatedObjects(State.N.MemberName);
+                State.OldObjectList.EnsureRelatedObjects(State.OclMember.MemberName);
             // We have to do this check because of the sometimes strange behaviour of
             // EnsureRelated... (see EnsureRelated.. for more info)
-            Result = (IElementCollection)Visitor.SymbolHelp.CreateNewVariable(State.N.OclType);
+            Result = (IElementCollection)Visitor.SymbolHelp.CreateNewVariable(State.OclMember.OclType);
             for (int i = 0, TempCount = State.OldObjectList.Count - 1; i <= TempCount; i++)
             {
                 State.LoopObject = State.OldObjectList[i];
-                RelatedObject = (IObject)State.LoopObject.Properties[State.N.MemberMeta];
-                Visitor.SubscribeToIElement(RelatedObject, State.N.Resubscribe);
+                RelatedObject = (IObject)State.LoopObject.Properties[State.OclMember.MemberMeta];
+                Visitor.SubscribeToIElement(RelatedObject, State.OclMember.Resubscribe);
                 // Single links with no related object (Count of zero) are still subscribed but are
                 // left out of the result. The result can therefore be shorter than the source
                 // list.

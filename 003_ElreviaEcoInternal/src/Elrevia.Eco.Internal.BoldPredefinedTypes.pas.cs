@@ -85,6 +85,24 @@ internal class TypeConverter30 : ITypeConverter
 }
 public class TBoldPredefinedTypes : IEcoPredefinedTypes
 {
+    // Interface members over the get_/set_ methods of this class.
+    IDataType IEcoPredefinedTypes.Byte { get => get_Byte(); }
+    IDataType IEcoPredefinedTypes.SByte { get => get_SByte(); }
+    IDataType IEcoPredefinedTypes.Int16 { get => get_Int16(); }
+    IDataType IEcoPredefinedTypes.UInt16 { get => get_UInt16(); }
+    IDataType IEcoPredefinedTypes.Int32 { get => get_Int32(); }
+    IDataType IEcoPredefinedTypes.Int64 { get => get_Int64(); }
+    IDataType IEcoPredefinedTypes.Single { get => get_Single(); }
+    IDataType IEcoPredefinedTypes.Double { get => get_Double(); }
+    IDataType IEcoPredefinedTypes.Boolean { get => get_Boolean(); }
+    IDataType IEcoPredefinedTypes.Char { get => get_Char(); }
+    IDataType IEcoPredefinedTypes.Decimal { get => get_Decimal(); }
+    IDataType IEcoPredefinedTypes.String_ { get => get_String_(); }
+    IDataType IEcoPredefinedTypes.DateTime { get => get_DateTime(); }
+    IDataType IEcoPredefinedTypes.TimeSpan { get => get_TimeSpan(); }
+    IClass IEcoPredefinedTypes.NullType { get => get_NullType(); }
+    IClass IEcoPredefinedTypes.RootClassType { get => get_RootClassType(); }
+    ICollectionType IEcoPredefinedTypes.GenericCollectionType { get => get_GenericCollectionType(); }
     private IDataType byteType;
     private IDataType sByteType;
     private IDataType int16Type;
@@ -264,7 +282,7 @@ public class TBoldNilTypeInfo : TBoldClassTypeInfo
     public override bool IsA(IClassifier C2)
     {
         // Reference equality is used, so an equal but separate type system does not match.
-        var SX000D_1 = ((C2.ClassifierType == Elrevia.Eco.UmlRt.ClassifierType.ekClass) && object.ReferenceEquals((C2.EcoClassifier.TypeSystem), (TypeSystem))) ? true : false;
+        var SX000D_1 = ((C2.ClassifierType == Elrevia.Eco.UmlRt.ClassifierType.Class) && object.ReferenceEquals((C2.EcoClassifier.TypeSystem), (get_TypeSystem()))) ? true : false;
         var Result = SX000D_1;
         return Result;
     }

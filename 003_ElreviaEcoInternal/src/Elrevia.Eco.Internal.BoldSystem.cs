@@ -12,19 +12,10 @@ using Elrevia.Delphi.ActiveX;
 using Elrevia.Delphi.Variants;
 using Elrevia.Delphi.Math;
 using Elrevia.Eco;
-using Elrevia.Eco.Views;
 using Elrevia.Eco.Persistence;
 using Elrevia.Eco.UmlRt;
 using Elrevia.Eco.ObjectRepresentation;
-using Elrevia.Eco.RTLAdditions;
 using Elrevia.Eco.DataRepresentation;
-using Elrevia.Eco.TranslationService;
-using Elrevia.Eco.ComVisibleMarshalling;
-using Elrevia.Eco.PersistenceMapper;
-using Elrevia.Eco.JavaInterfaces;
-using Elrevia.Eco.UpgradeService;
-using Elrevia.Eco.ClassBuilder;
-using Elrevia.Eco.IntfObjectSpace;
 using Elrevia.Eco.Ocl;
 
 namespace Elrevia.Eco.Internal

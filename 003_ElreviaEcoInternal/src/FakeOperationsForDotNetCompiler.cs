@@ -15,9 +15,9 @@ namespace Elrevia.Eco.Internal
 { 
   internal class AllInstancesOperation : OclOperationBase
   {
-    protected internal override void Init()
+    protected override void Init()
     {
-      this.InternalInit("allInstances", (new IOclType[]{Support.TypeType}), Elrevia.Eco.Ocl.Support.OclResultTypeDeduceMethod.dmFirstArrgument);
+      this.InternalInit("allInstances", (new IOclType[]{Support.TypeType}), Elrevia.Eco.Ocl.Support.OclResultTypeDeduceMethod.ObjectListFromSourceType);
     }
     /// <summary>
     /// The instance list returned is not read-only to the evaluator.
@@ -36,7 +36,7 @@ namespace Elrevia.Eco.Internal
       object[] values = new object[]{};
       // A class gives a reference to the extent's list. An enumeration gives an owned constant
       // collection of its literal values. Any other classifier type sets nothing on the result.
-      if (@Params.Values[0].ClassifierValue.ClassifierType == ClassifierType.ctClass)
+      if (@Params.Values[0].ClassifierValue.ClassifierType == ClassifierType.Class)
       {
         iClass = (Elrevia.Eco.UmlRt.IClass)@Params.Values[0].ClassifierValue;
         // Without an extent service no instances can be listed, so this raises a runtime OCL error
@@ -47,7 +47,7 @@ namespace Elrevia.Eco.Internal
           throw new EBoldOclRunTimeError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BoldOclError), "Elrevia.Eco.Internal.BoldOclError:boertCantGetAllInstances"));
       }
       else
-        if (@Params.Values[0].ClassifierValue.ClassifierType == ClassifierType.ctEnumeration)
+        if (@Params.Values[0].ClassifierValue.ClassifierType == ClassifierType.Enumeration)
         {
           iClassifier = @Params.Values[0].ClassifierValue;
           IOclType iOclType = @Support.GetOclTypeFor(iClassifier);
@@ -73,9 +73,9 @@ namespace Elrevia.Eco.Internal
 }
   internal class AllLoadedObjectsOperation : OclOperationBase
   {
-    protected internal override void Init()
+    protected override void Init()
     {
-      this.InternalInit("allLoadedObjects", (new IOclType[]{Support.TypeType}), Elrevia.Eco.Ocl.Support.OclResultTypeDeduceMethod.dmFirstArrgument);
+      this.InternalInit("allLoadedObjects", (new IOclType[]{Support.TypeType}), Elrevia.Eco.Ocl.Support.OclResultTypeDeduceMethod.ObjectListFromSourceType);
     }
     public override void Evaluate(IOclOperationParameters Params)
     {
@@ -96,9 +96,9 @@ namespace Elrevia.Eco.Internal
 }
   internal class EmptyListOperation : OclOperationBase
   {
-    protected internal override void Init()
+    protected override void Init()
     {
-      this.InternalInit("emptyList", (new IOclType[]{Support.TypeType}), Elrevia.Eco.Ocl.Support.OclResultTypeDeduceMethod.dmFirstArrgument);
+      this.InternalInit("emptyList", (new IOclType[]{Support.TypeType}), Elrevia.Eco.Ocl.Support.OclResultTypeDeduceMethod.ObjectListFromSourceType);
     }
     public override void Evaluate(IOclOperationParameters Params)
     {
@@ -114,7 +114,7 @@ namespace Elrevia.Eco.Internal
 }
   internal class OclOperation47 : OclOperationBase
   {
-    protected internal override void Init()
+    protected override void Init()
     {
       this.@InternalInit("oclType", (new IOclType[]{null}), @Support.TypeType);
     }
@@ -134,7 +134,7 @@ namespace Elrevia.Eco.Internal
 }
   internal class OclIsKindOfOperation : OclOperationBase
   {
-    protected internal override void Init()
+    protected override void Init()
     {
       this.@InternalInit("oclIsKindOf", (new IOclType[]{null, Support.TypeType}), Support.BooleanType);
     }
@@ -156,7 +156,7 @@ namespace Elrevia.Eco.Internal
 }
   internal class OclIsTypeOfOperation : OclOperationBase
   {
-    protected internal override void Init()
+    protected override void Init()
     {
       this.@InternalInit("oclIsTypeOf", (new IOclType[]{null, Support.TypeType}), Support.BooleanType);
     }
@@ -176,9 +176,9 @@ namespace Elrevia.Eco.Internal
 }
   internal class ObjectOclOperation : OclOperationBase
   {
-    protected internal override void Init()
+    protected override void Init()
     {
-      this.InternalInit("oclAsType", (new IOclType[]{null, Support.TypeType}), Elrevia.Eco.Ocl.Support.OclResultTypeDeduceMethod.dmSecondArgument);
+      this.InternalInit("oclAsType", (new IOclType[]{null, Support.TypeType}), Elrevia.Eco.Ocl.Support.OclResultTypeDeduceMethod.TypeCast);
     }
     public override void Evaluate(IOclOperationParameters Params)
     {
@@ -200,9 +200,9 @@ namespace Elrevia.Eco.Internal
 }
   internal class CollectionOclOperation : OclOperationBase
   {
-    protected internal override void Init()
+    protected override void Init()
     {
-      this.InternalInit("safeCast", (new IOclType[]{null, Support.TypeType}), Elrevia.Eco.Ocl.Support.OclResultTypeDeduceMethod.dmSecondArgument);
+      this.InternalInit("safeCast", (new IOclType[]{null, Support.TypeType}), Elrevia.Eco.Ocl.Support.OclResultTypeDeduceMethod.TypeCast);
     }
     public override void Evaluate(IOclOperationParameters Params)
     {
@@ -235,9 +235,9 @@ namespace Elrevia.Eco.Internal
       ArrayList arrayList = new ArrayList();
       // Only a value whose content type is peObject collects constraints. Any other content type
       // yields an empty list rather than an error.
-      if (state.@Params.Values[0].@Element.@ContentType != ContentType.peOrdinaryValue)
+      if (state.@Params.Values[0].@Element.@ContentType != ContentType.Primitive)
       {
-        if (state.@Params.Values[0].@Element.@ContentType == ContentType.peObject)
+        if (state.@Params.Values[0].@Element.@ContentType == ContentType.Object)
           TBOS_Constraints.CollectConstraints(ref state, arrayList, (Elrevia.Eco.UmlRt.IClass)state.@Params.Values[0].@Element.@UmlType, @Support.@OclService);
       }
       // The list is owned by the result and typed as a Boolean collection, since each check
@@ -271,12 +271,12 @@ namespace Elrevia.Eco.Internal
   public class ConstraintCheckElement : DerivedElement, IConstraintCheck, IElement
   {
     private IConstraint constraint;
-    public override ContentType @ContentType
+    public ContentType @ContentType
     {
       get
       {
         {
-          ContentType result = ContentType.peInvariantCheck;
+          ContentType result = ContentType.ConstraintCheck;
           return result;
         }
       }
@@ -508,7 +508,7 @@ namespace Elrevia.Eco.Internal
       get
       {
         {
-          ContentType result = ContentType.peOrdinaryValue;
+          ContentType result = ContentType.Primitive;
           return result;
         }
       }
@@ -627,7 +627,7 @@ namespace Elrevia.Eco.Internal
 }
   internal class ElementOclOperation : OclOperationBase
   {
-    protected internal override void Init()
+    protected override void Init()
     {
       this.InternalInit("formatNumeric", (new IOclType[]{Support.RealType, Support.StringType}), Support.StringType);
     }
@@ -644,7 +644,7 @@ namespace Elrevia.Eco.Internal
 }
   internal class FormatDateTimeOperation : OclOperationBase
   {
-    protected internal override void Init()
+    protected override void Init()
     {
       this.InternalInit("formatDateTime", (new IOclType[]{Support.DateTimeType, Support.StringType}), Support.StringType);
     }

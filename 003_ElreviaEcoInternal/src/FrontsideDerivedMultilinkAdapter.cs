@@ -115,6 +115,8 @@ namespace Elrevia.Eco.Internal {
       TObjectHelper.Free(this);
     }
 
+    public class AdapterClassRef : ClassReference {}
+
     [return: TAliasType(typeof(ClassReference))]
     public ClassReference ClassType()
     {

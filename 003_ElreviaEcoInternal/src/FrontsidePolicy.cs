@@ -145,6 +145,8 @@ namespace Elrevia.Eco.Internal
 			TObjectHelper.Free(this);
 		}
 		
+		public class AdapterHandle : ClassReference {}
+
 		[return:TAliasTypeAttribute(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{
@@ -268,6 +270,8 @@ namespace Elrevia.Eco.Internal
 			TObjectHelper.Free(this);
 		}
 		
+		public class AdapterEnumeratorCreator : ClassReference {}
+
 		[return:TAliasTypeAttribute(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{

@@ -65,6 +65,8 @@ namespace Elrevia.Eco.Internal
 
 		public void Free() => global::Elrevia.Delphi.TObjectHelper.Free((object)this);
 
+		public class MemberCacheControllerClassRef : ClassReference {}
+
 		[return: TAliasType(typeof(ClassReference))]
 		public ClassReference ClassType() => global::Elrevia.Delphi.TObjectHelper.ClassType((object)this);
 

@@ -5,9 +5,9 @@ namespace Elrevia.Eco.Internal
 {
     internal class OclOperation21 : OclOperationBase
     {
-        protected internal override void Init()
+        protected override void Init()
         {
-            this.InternalInit("reject", new IOclType[] {this.Support.ListType,this.Support.BooleanType}, OclResultTypeDeduceMethod.FromListElement);
+            this.InternalInit("reject", new IOclType[] {this.Support.ListType,this.Support.BooleanType}, OclResultTypeDeduceMethod.TypeOfSource);
         }
 
         /// <summary>
@@ -25,9 +25,9 @@ namespace Elrevia.Eco.Internal
     }
     internal class CollectOperation : OclOperationBase
     {
-        protected internal override void Init()
+        protected override void Init()
         {
-            this.InternalInit("collect", new IOclType[] {this.Support.ListType,null}, OclResultTypeDeduceMethod.FromAllElements);
+            this.InternalInit("collect", new IOclType[] {this.Support.ListType,null}, OclResultTypeDeduceMethod.FirstParamAsSequence);
         }
 
         /// <summary>
@@ -55,9 +55,9 @@ namespace Elrevia.Eco.Internal
     }
     internal class AsSequenceOperation : Elrevia.Eco.Internal.AssignOperationBase
     {
-        protected internal override void Init()
+        protected override void Init()
         {
-            this.InternalInit("asSequence", new IOclType[] {this.Support.ListType}, OclResultTypeDeduceMethod.FromListElementsAsSequence);
+            this.InternalInit("asSequence", new IOclType[] {this.Support.ListType}, OclResultTypeDeduceMethod.SourceAsSequence);
         }
     }
     internal abstract class AssignOperationBase : OclOperationBase
@@ -78,23 +78,23 @@ namespace Elrevia.Eco.Internal
     }
     internal class AsBagOperation : Elrevia.Eco.Internal.AssignOperationBase
     {
-        protected internal override void Init()
+        protected override void Init()
         {
-            this.InternalInit("asBag", new IOclType[] {this.Support.ListType}, OclResultTypeDeduceMethod.FromListElementsAsBag);
+            this.InternalInit("asBag", new IOclType[] {this.Support.ListType}, OclResultTypeDeduceMethod.SourceAsBag);
         }
     }
     internal class AsSetOperation : Elrevia.Eco.Internal.AssignOperationBase
     {
-        protected internal override void Init()
+        protected override void Init()
         {
-            this.InternalInit("asSet", new IOclType[] {this.Support.ListType}, OclResultTypeDeduceMethod.FromListElementsAsSet);
+            this.InternalInit("asSet", new IOclType[] {this.Support.ListType}, OclResultTypeDeduceMethod.SourceAsSet);
         }
     }
     internal class AppendOperation : OclOperationBase
     {
-        protected internal override void Init()
+        protected override void Init()
         {
-            this.InternalInit("append", new IOclType[] {this.Support.ListType,this.Support.ObjectType}, OclResultTypeDeduceMethod.FromListAndElement);
+            this.InternalInit("append", new IOclType[] {this.Support.ListType,this.Support.ObjectType}, OclResultTypeDeduceMethod.LeastCommonType_SourceAndFirstParam);
         }
 
         public override void  Evaluate(IOclOperationParameters Params)
@@ -108,9 +108,9 @@ namespace Elrevia.Eco.Internal
     }
     internal class OclOperation28 : OclOperationBase
     {
-        protected internal override void Init()
+        protected override void Init()
         {
-            this.InternalInit("prepend", new IOclType[] {this.Support.ListType,this.Support.ObjectType}, OclResultTypeDeduceMethod.FromListAndElement);
+            this.InternalInit("prepend", new IOclType[] {this.Support.ListType,this.Support.ObjectType}, OclResultTypeDeduceMethod.LeastCommonType_SourceAndFirstParam);
         }
 
         public override void  Evaluate(IOclOperationParameters Params)
@@ -122,9 +122,9 @@ namespace Elrevia.Eco.Internal
     }
     internal class OclOperation29 : OclOperationBase
     {
-        protected internal override void Init()
+        protected override void Init()
         {
-            this.InternalInit("subSequence", new IOclType[] {this.Support.ListType,this.Support.IntegerType,this.Support.IntegerType}, OclResultTypeDeduceMethod.FromListElement);
+            this.InternalInit("subSequence", new IOclType[] {this.Support.ListType,this.Support.IntegerType,this.Support.IntegerType}, OclResultTypeDeduceMethod.TypeOfSource);
         }
 
         public override void  Evaluate(IOclOperationParameters Params)
@@ -135,7 +135,7 @@ namespace Elrevia.Eco.Internal
             Elrevia.Eco.ObjectRepresentation.IElementCollection resultList;
             Elrevia.Eco.ObjectRepresentation.IElementCollection sourceList;
             if (this.Support.GetAsList(Params.Values[0]) == null)
-                throw new EBoldOclRunTimeError(Elrevia.Delphi.Units.System.LoadResourceString(typeof(Elrevia.Eco.Internal.Units.BoldOclError), "Elrevia.Eco.Internal.BoldOclError:boeArgrtIsNotList"), new object[] {(byte)0, "->subSequence"}, BoldOclExceptionKind.RuntimeError);
+                throw new EBoldOclRunTimeError(Elrevia.Delphi.Units.System.LoadResourceString(typeof(Elrevia.Eco.Internal.Units.BoldOclError), "Elrevia.Eco.Internal.BoldOclError:boeArgrtIsNotList"), new object[] {(byte)0, "->subSequence"}, BoldOclExceptionKind.Default);
             sourceList = this.Support.GetAsList(Params.Values[0]);
             // OCL indexes are 1-based; both bounds are shifted to 0-based. Example:
             // subSequence(2,4) on a list of 5 copies items at 0-based 1..3.
@@ -156,9 +156,9 @@ namespace Elrevia.Eco.Internal
     }
     internal class AtOperation : OclOperationBase
     {
-        protected internal override void Init()
+        protected override void Init()
         {
-            this.InternalInit("at", new IOclType[] {this.Support.ListType,this.Support.IntegerType}, OclResultTypeDeduceMethod.FromListSource);
+            this.InternalInit("at", new IOclType[] {this.Support.ListType,this.Support.IntegerType}, OclResultTypeDeduceMethod.ListElementTypeOfSource);
         }
 
         public override void  Evaluate(IOclOperationParameters Params)
@@ -194,9 +194,9 @@ namespace Elrevia.Eco.Internal
     }
     internal class FirstOperation : OclOperationBase
     {
-        protected internal override void Init()
+        protected override void Init()
         {
-            this.InternalInit("first", new IOclType[] {this.Support.ListType}, OclResultTypeDeduceMethod.FromListSource);
+            this.InternalInit("first", new IOclType[] {this.Support.ListType}, OclResultTypeDeduceMethod.ListElementTypeOfSource);
         }
 
         public override void  Evaluate(IOclOperationParameters Params)
@@ -222,9 +222,9 @@ namespace Elrevia.Eco.Internal
     }
     internal class LastOperation : OclOperationBase
     {
-        protected internal override void Init()
+        protected override void Init()
         {
-            this.InternalInit("last", new IOclType[] {this.Support.ListType}, OclResultTypeDeduceMethod.FromListSource);
+            this.InternalInit("last", new IOclType[] {this.Support.ListType}, OclResultTypeDeduceMethod.ListElementTypeOfSource);
         }
 
         public override void  Evaluate(IOclOperationParameters Params)
@@ -249,9 +249,9 @@ namespace Elrevia.Eco.Internal
     }
     internal class OclOperation33 : Elrevia.Eco.Internal.OclOperationSecondFamilyBase
     {
-        protected internal override void Init()
+        protected override void Init()
         {
-            this.InternalInit("orderby", new IOclType[] {this.Support.ListType,null}, OclResultTypeDeduceMethod.FromListElement);
+            this.InternalInit("orderby", new IOclType[] {this.Support.ListType,null}, OclResultTypeDeduceMethod.TypeOfSource);
         }
     }
     internal abstract class OclOperationSecondFamilyBase : OclOperationBase
@@ -282,14 +282,14 @@ namespace Elrevia.Eco.Internal
     }
     internal class OclOperation35 : Elrevia.Eco.Internal.OclOperationSecondFamilyBase
     {
-        protected internal override void Init()
+        protected override void Init()
         {
-            this.InternalInit("orderdescending", new IOclType[] {this.Support.ListType,null}, OclResultTypeDeduceMethod.FromListElement);
+            this.InternalInit("orderdescending", new IOclType[] {this.Support.ListType,null}, OclResultTypeDeduceMethod.TypeOfSource);
         }
     }
     internal class AsStringOperation : OclOperationBase
     {
-        protected internal override void Init()
+        protected override void Init()
         {
             this.InternalInit("asString", new IOclType[] {null}, this.Support.StringType);
         }
@@ -323,7 +323,7 @@ namespace Elrevia.Eco.Internal
                             break;
                         // Collections are shown as type name plus item count, for example
                         // TypeName(3), not as their contents.
-                        case Elrevia.Eco.ObjectRepresentation.ContentType.List:
+                        case Elrevia.Eco.ObjectRepresentation.ContentType.Collection:
                             tempString = ((IModelElement)tempParam.UmlType).Name + "(" + ((Elrevia.Eco.ObjectRepresentation.IElementCollection) (tempParam as Elrevia.Eco.ObjectRepresentation.IElementCollection)).Count.ToString() + ")";
                             break;
                         case Elrevia.Eco.ObjectRepresentation.ContentType.ObjectList:
@@ -360,7 +360,7 @@ namespace Elrevia.Eco.Internal
     }
     internal class OclOperation37 : OclOperationBase
     {
-        protected internal override void Init()
+        protected override void Init()
         {
             this.InternalInit("taggedValue", new IOclType[] {this.Support.ObjectType,this.Support.StringType}, this.Support.StringType);
         }
@@ -385,7 +385,7 @@ namespace Elrevia.Eco.Internal
     }
     internal class OclOperation38 : OclOperationBase
     {
-        protected internal override void Init()
+        protected override void Init()
         {
             this.InternalInit("typename", new IOclType[] {this.Support.TypeType}, this.Support.StringType);
         }
@@ -401,7 +401,7 @@ namespace Elrevia.Eco.Internal
     }
     internal class AttributesOperation : OclOperationBase
     {
-        protected internal override void Init()
+        protected override void Init()
         {
             this.InternalInit("attributes", new IOclType[] {this.Support.TypeType}, this.Support.StringListType);
         }
@@ -433,13 +433,13 @@ namespace Elrevia.Eco.Internal
             }
             else
             {
-            	throw new EBoldOclRunTimeError(Elrevia.Delphi.Units.System.LoadResourceString(typeof(Elrevia.Eco.Internal.Units.BoldOclError), "Elrevia.Eco.Internal.BoldOclError:borteNonClassAttribute"), new object[] {(byte)0, ((IModelElement)Params.Values[0].ClassifierValue).Name}, BoldOclExceptionKind.RuntimeError);
+            	throw new EBoldOclRunTimeError(Elrevia.Delphi.Units.System.LoadResourceString(typeof(Elrevia.Eco.Internal.Units.BoldOclError), "Elrevia.Eco.Internal.BoldOclError:borteNonClassAttribute"), new object[] {(byte)0, ((IModelElement)Params.Values[0].ClassifierValue).Name}, BoldOclExceptionKind.Default);
             }
         }
     }
     internal class AssociationEndsOperation : OclOperationBase
     {
-        protected internal override void Init()
+        protected override void Init()
         {
             this.InternalInit("associationEnds", new IOclType[] {this.Support.TypeType}, this.Support.StringListType);
         }
@@ -469,13 +469,13 @@ namespace Elrevia.Eco.Internal
             }
             else
             {
-            	throw new EBoldOclRunTimeError(Elrevia.Delphi.Units.System.LoadResourceString(typeof(Elrevia.Eco.Internal.Units.BoldOclError), "Elrevia.Eco.Internal.BoldOclError:borteNonClassAttribute"), new object[] {(byte)0, ((IModelElement)Params.Values[0].ClassifierValue).Name}, BoldOclExceptionKind.RuntimeError);
+            	throw new EBoldOclRunTimeError(Elrevia.Delphi.Units.System.LoadResourceString(typeof(Elrevia.Eco.Internal.Units.BoldOclError), "Elrevia.Eco.Internal.BoldOclError:borteNonClassAttribute"), new object[] {(byte)0, ((IModelElement)Params.Values[0].ClassifierValue).Name}, BoldOclExceptionKind.Default);
             }
         }
     }
     internal class OclOperation41 : OclOperationBase
     {
-        protected internal override void Init()
+        protected override void Init()
         {
             this.InternalInit("superTypes", new IOclType[] {this.Support.TypeType}, this.Support.StringListType);
         }
@@ -502,7 +502,7 @@ namespace Elrevia.Eco.Internal
     internal class AllSuperTypesOperation : OclOperationBase
     {
         
-        protected internal override void Init()
+        protected override void Init()
         {
             this.InternalInit("allSuperTypes", new IOclType[] {this.Support.TypeType}, this.Support.StringListType);
         }
@@ -537,7 +537,7 @@ namespace Elrevia.Eco.Internal
     internal class AllSubClassesOperation : OclOperationBase
     {
         
-        protected internal override void Init()
+        protected override void Init()
         {
             this.InternalInit("allSubClasses", new IOclType[] {this.Support.TypeType}, this.Support.StringListType);
         }

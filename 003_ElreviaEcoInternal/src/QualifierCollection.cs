@@ -9,6 +9,9 @@ namespace Elrevia.Eco.Internal
 {
 	internal partial class QualifierCollection : IQualifierCollection
 	{
+		// Interface members over the get_/set_ methods of this class.
+		IQualifier IQualifierCollection.this[int Index] { get => get_Item(Index); }
+		int IQualifierCollection.Count { get => get_Count(); }
 		/// <summary>
 		/// Qualifier members are wrapped on demand against the owning association end instead of
 		/// being stored as qualifier objects.
@@ -59,6 +62,8 @@ namespace Elrevia.Eco.Internal
 		{
 			TObjectHelper.Free(this);
 		}
+
+		public class QualifierCollectionFactory : ClassReference {}
 
 		[return: TAliasType(typeof(ClassReference))]
 		public ClassReference ClassType()

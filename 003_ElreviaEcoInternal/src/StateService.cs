@@ -6,6 +6,7 @@ namespace Elrevia.Eco.Internal
 	using System.Runtime.CompilerServices;
 	using System.Runtime.InteropServices;
 	using Elrevia.Eco.Cache;
+	using ExistenceState = Elrevia.Eco.Cache.ExistenceState;
 	using Elrevia.Eco.DataRepresentation;
 	using Elrevia.Eco.Framework;
 	using Elrevia.Eco.ObjectRepresentation;
@@ -61,7 +62,7 @@ namespace Elrevia.Eco.Internal
 			locator = (IDefaultCacheLocatorInternal)(representationProvider.LocatorForIObject(obj));
 			boldObject = TLocatorHelper.GetBoldObject(locator);
 			if (((boldObject == null)  
-						|| ((boldObject.BoldExistenceState != ExistenceState.NotYetStored)  
+						|| ((boldObject.BoldExistenceState != ExistenceState.NotCreated)  
 						|| (boldObject.BoldPersistenceState != PersistenceState.Transient))))
 			{
 				flag = 0;
@@ -84,6 +85,8 @@ namespace Elrevia.Eco.Internal
 			TObjectHelper.Free(this);
 		}
 		
+		public class StateServiceCreator : ClassReference {}
+
 		[return: TAliasTypeAttribute(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{

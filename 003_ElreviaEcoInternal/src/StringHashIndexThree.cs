@@ -1,9 +1,6 @@
 namespace Elrevia.Eco.Internal {
     using Elrevia.Delphi;
     using System.Runtime.CompilerServices;
-    using Elrevia.Eco.ObjectSpace;
-    using Elrevia.Eco.OCL;
-    using Elrevia.Eco.UMLModel;
     
 internal class StringHashIndexThree : TBoldStringHashIndex {
     

@@ -8,10 +8,6 @@ using Elrevia.Eco.Persistence.Connection;
 using Elrevia.Eco.DataRepresentation;
 using Elrevia.Eco.Persistence;
 using Elrevia.Eco.Collections;
-using Elrevia.Eco.LocaleSupport;
-using Elrevia.Eco.Util;
-using Elrevia.Eco.Filter;
-using Elrevia.Eco.ObjectSpace;
 
 namespace Elrevia.Eco.Internal
 {

@@ -1,21 +1,9 @@
 using Elrevia.Delphi;
-using Elrevia.Eco.DataAccess;
-using Elrevia.Eco.DataAccess.Internal;
-using Elrevia.Eco.DataAccess.Internal.ModelImpl;
 using Elrevia.Eco.DataRepresentation;
 using Elrevia.Eco.Internal.CoreGate;
 using Elrevia.Eco.Internal.Units;
-using Elrevia.Eco.InternalInterfaces;
-using Elrevia.Eco.OCL;
-using Elrevia.Eco.ReflectionRoot;
-using Elrevia.Eco.Stream;
 using Elrevia.Eco.Subscription;
-using Elrevia.Eco.UmlModel;
 using Elrevia.Eco.UmlRt;
-using Elrevia.Eco.UtilityClasses;
-using Elrevia.Ocl.BuiltInData;
-using Elrevia.Ocl.Runtime;
-using Elrevia.Ocl.Types;
 using System;
 using System.Runtime.CompilerServices;
 

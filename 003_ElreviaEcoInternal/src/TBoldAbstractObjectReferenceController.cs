@@ -36,7 +36,7 @@ namespace Elrevia.Eco.Internal {
                     OtherObjectId = ((Elrevia.Eco.DataRepresentation.SingleAssociationEnd) OwningObject.GetMemberOldBoxedValue(AssociationEnd)).Id;
                     ObjectContents = OldValues.GetObjectContents(OtherObjectId);
                     if (((ObjectContents != null)) && ObjectContents.IsMemberAssigned(EndInOppositeClassIdx)) {
-                        RemoveFromAssociationEnd(((Elrevia.Eco.Internal.CoreGate.TLocatorHelper.GetBoldObjectId(OwningObject.BoldObjectLocator))), ((Elrevia.Eco.DataRepresentation.AssociationEnd) ObjectContents.GetMember(EndInOppositeClassIdx)));
+                        RemoveFromAssociationEnd(((Elrevia.Eco.Internal.TLocatorHelper.GetBoldObjectId(OwningObject.BoldObjectLocator))), ((Elrevia.Eco.DataRepresentation.AssociationEnd) ObjectContents.GetMember(EndInOppositeClassIdx)));
                     }
                 }
                 if (OldId != null) {

@@ -5,17 +5,18 @@ namespace Elrevia.Eco.Internal
     using System.Runtime.CompilerServices;
     using Elrevia.Delphi;
     using Elrevia.Delphi.System;
-    using Elrevia.Eco.Core;
     using Elrevia.Eco.Internal.Units;
-    using Elrevia.Eco.PersistenceMapper;
-    using Elrevia.Eco.PersistentStates;
-    using Elrevia.Eco.RTLInterfaces;
-    using Elrevia.Eco.Runtime;
     using Elrevia.Eco.Subscription;
     using Elrevia.Eco.UmlRt;
     [Elrevia.Delphi.TUnitNameAttribute("Elrevia.Eco.Internal.AttributePropertyAdapter")]
     public partial class TBoldAttributePropertyAdapter : TBoldMemberPropertyAdapter, Elrevia.Eco.ObjectRepresentation.IPrimitive, Elrevia.Eco.ObjectRepresentation.IElement
     {
+        // Interface members over the get_/set_ methods of this class.
+        object Elrevia.Eco.ObjectRepresentation.IElement.AsObject { get => get_AsObject(); set => set_AsObject(value); }
+        Elrevia.Eco.ObjectRepresentation.ContentType Elrevia.Eco.ObjectRepresentation.IElement.ContentType { get => get_ContentType(); }
+        bool Elrevia.Eco.ObjectRepresentation.IElement.Mutable { get => get_Mutable(); }
+        bool Elrevia.Eco.ObjectRepresentation.IElement.ReadOnly { get => get_ReadOnly(); }
+        bool Elrevia.Eco.ObjectRepresentation.IElement.IsProperty { get => get_IsProperty(); }
 
         /// <summary>
         /// Forces the unit-level class constructor to run first, so unit initialization is done
@@ -213,6 +214,7 @@ namespace Elrevia.Eco.Internal
         [System.CLSCompliantAttribute(false)]
         public partial class AttributePropertyAdapterClass : TBoldMemberPropertyAdapter.MemberPropertyAdapterClass
         {
+            public static new AttributePropertyAdapterClass Instance;
 
             /// <summary>
             /// Class-reference factory: builds an attribute adapter for the given locator and

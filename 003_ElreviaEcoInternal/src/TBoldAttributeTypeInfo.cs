@@ -15,6 +15,18 @@ namespace Elrevia.Eco.Internal
 	[TUnitName("Elrevia.Eco.Internal.BoldSystemRT")]
 	public abstract class TBoldAttributeTypeInfo : TBoldMemberTypeInfo, ISimpleType, IEcoSimpleType, IEcoClassifier
 	{
+		// Interface members over the get_/set_ methods of this class.
+		object IEcoSimpleType.DefaultContent { get => get_DefaultContent(); }
+		IFeatureCollection IClassifier.Features { get => get_Features(); }
+		IEcoClassifier IClassifier.EcoClassifier { get => get_EcoClassifier(); }
+		IEcoSimpleType ISimpleType.EcoSimpleType { get => get_EcoSimpleType(); }
+		bool IEcoClassifier.IsAbstract { get => get_IsAbstract(); }
+		IEcoTypeSystem IEcoClassifier.TypeSystem { get => get_TypeSystem(); }
+		ICollectionType IClassifier.CollectionType { get => get_CollectionType(); }
+		ClassifierType IClassifier.ClassifierType { get => get_ClassifierType(); }
+		System.Type IClassifier.ObjectType { get => get_ObjectType(); }
+		IClassifierCollection IClassifier.SubTypes { get => get_SubTypes(); }
+		IClassifierCollection IClassifier.SuperTypes { get => get_SuperTypes(); }
 		private System.Type contentType;
 		private object defaultContent;
 		private ICollectionType collectionType;

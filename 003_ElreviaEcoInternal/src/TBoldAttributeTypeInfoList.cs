@@ -12,6 +12,9 @@ namespace Elrevia.Eco.Internal
 	[TUnitName("Elrevia.Eco.Internal.BoldSystemRT")]
 	public class TBoldAttributeTypeInfoList : TBoldMetaElementList, IClassifierCollection
 	{
+		// Interface members over the get_/set_ methods of this class.
+		IClassifier IClassifierCollection.this[int Index] { get => get_Item(Index); }
+		int IClassifierCollection.Count { get => get_Count(); }
 		#region Property getters
 
 		public IClassifier get_Item(int Index)

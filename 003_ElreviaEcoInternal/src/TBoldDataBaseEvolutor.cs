@@ -708,6 +708,7 @@ namespace Elrevia.Eco.Internal
 		{
 			TObjectHelper.Free(this);
 		}
+		public class BoldDataBaseEvolutorFactory : ClassReference {}
 		[return: TAliasType(typeof(ClassReference))]
 		public ClassReference ClassType()  
 		{

@@ -135,6 +135,8 @@ namespace Elrevia.Eco.Internal
             TObjectHelper.Free((object)this);
         }
 
+        public class DbValidatorFactory : ClassReference {}
+
         [return: TAliasType(typeof(ClassReference))]
         public ClassReference ClassType()
         {

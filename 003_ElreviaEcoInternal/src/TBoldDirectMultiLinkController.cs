@@ -41,7 +41,7 @@ namespace Elrevia.Eco.Internal {
             // the previous last link plus one, or 0 if it is the only link. Example: after adding
             // to a list whose last link has order number 7, count is now 4, index 2 is read, and
             // index 3 gets 8.
-            if ((this.AssociationEnd.Ordering == Elrevia.Eco.UmlRt.OrderingKind.ordered)) {
+            if ((this.AssociationEnd.Ordering == Elrevia.Eco.UmlRt.OrderingKind.Ordered)) {
                 int count = this.GetCount(OwningObject);
                 int index;
                 // count includes the locator just added, so count - 2 is the previous last entry.
@@ -116,7 +116,7 @@ namespace Elrevia.Eco.Internal {
             int listCount;
             listCount = this.GetCount(OwningObject);
             if (((listCount >= 2) 
-                        && (this.AssociationEnd.Ordering == Elrevia.Eco.UmlRt.OrderingKind.ordered))) {
+                        && (this.AssociationEnd.Ordering == Elrevia.Eco.UmlRt.OrderingKind.Ordered))) {
                 lastOrderNo = this.GetOtherEndOrderNo(0, OwningObject);
                 int _my_stc_min = 1;
                 int _my_stc_max = (listCount - 1);
@@ -217,7 +217,7 @@ namespace Elrevia.Eco.Internal {
                         && (this.AssociationEnd.Qualifiers.Count <= 0))) {
                 throw new Elrevia.Eco.EcoException(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sRoleNotQualified"), new object[] {
                                 this.GetType().Name, 
-                                "GetLocatorByQualifiersAndSubscribe"}, ExceptionOptions.None);
+                                "GetLocatorByQualifiersAndSubscribe"}, ExceptionOptions.Default);
             }
             return result;
         }

@@ -101,7 +101,7 @@ namespace Elrevia.Eco.Internal {
 
         private Elrevia.Eco.Internal.TBoldObject GetOtherObject(Elrevia.Eco.Internal.TBoldObject OwningObject) {
             Elrevia.Eco.Internal.TBoldObject result;
-            Elrevia.Eco.Internal.CoreGate.IDefaultCacheLocatorInternal LocalLocator = GetfLocator(OwningObject); if (LocalLocator == null) result = null; else result = Elrevia.Eco.Internal.CoreGate.TLocatorHelper.GetEnsuredBoldObjectWithoutFetching(LocalLocator);
+            Elrevia.Eco.Internal.CoreGate.IDefaultCacheLocatorInternal LocalLocator = GetfLocator(OwningObject); if (LocalLocator == null) result = null; else result = Elrevia.Eco.Internal.TLocatorHelper.GetEnsuredBoldObjectWithoutFetching(LocalLocator);
             return result;
         }
 

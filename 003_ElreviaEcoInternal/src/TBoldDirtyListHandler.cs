@@ -11,7 +11,6 @@ namespace Elrevia.Eco.Internal
 	using Elrevia.Eco.Internal.Units;
 	using Elrevia.Eco.Ocl;
 	using Elrevia.Eco.ObjectRepresentation;
-	using Elrevia.Eco.Ocl.OclStdLibTypes;
 	using Elrevia.Eco.Persistence;
 	using Elrevia.Eco.Services;
 	using Elrevia.Eco.Subscription;
@@ -165,6 +164,8 @@ namespace Elrevia.Eco.Internal
 			TObjectHelper.Free(this);
 		}
 		
+		public class DirtyListHandlerClassRef : ClassReference {}
+
 		[return: TAliasType(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{

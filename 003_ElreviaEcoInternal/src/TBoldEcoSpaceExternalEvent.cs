@@ -7,12 +7,9 @@ namespace Elrevia.Eco.Internal
   using Elrevia.Eco;
   using Elrevia.Eco.Collections;
   using Elrevia.Eco.DataRepresentation;
-  using Elrevia.Eco.ObjectSpaceManagement;
   using Elrevia.Eco.ObjectRepresentation;
   using Elrevia.Eco.Persistence;
-  using Elrevia.Eco.SystemModel;
   using Elrevia.Eco.Internal.DefaultImpl;
-  using Elrevia.Eco.Utils;
 
   public class TBoldEcoSpaceExternalEvent
   {

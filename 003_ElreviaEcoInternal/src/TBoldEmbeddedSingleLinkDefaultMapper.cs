@@ -118,7 +118,7 @@ namespace Elrevia.Eco.Internal
         Result = OrderColumn.Column.SQLType;
       }
       else
-        throw new EBoldBadColumnIndex(Elrevia.Delphi.Units.System.LoadResString(typeof(BoldPMConsts), "Elrevia.Eco.Internal.BoldPMConsts:sUnknownColumn"), new System.Object[] {this.GetType().Name, "GetColumnTypeAsSQL", ColumnIndex}, ExceptionOptions.None);
+        throw new EBoldBadColumnIndex(Elrevia.Delphi.Units.System.LoadResString(typeof(BoldPMConsts), "Elrevia.Eco.Internal.BoldPMConsts:sUnknownColumn"), new System.Object[] {this.GetType().Name, "GetColumnTypeAsSQL", ColumnIndex}, ExceptionOptions.Default);
       return Result;
     }
     
@@ -148,7 +148,7 @@ namespace Elrevia.Eco.Internal
           result = InitialColumnRootName + "_O";
           break;
         default:
-          throw new EBoldBadColumnIndex(Elrevia.Delphi.Units.System.LoadResString(typeof(BoldPMConsts), "Elrevia.Eco.Internal.BoldPMConsts:sUnknownColumn"), new System.Object[] {this.GetType().Name, "GetInitialColumnName", ColumnIndex}, ExceptionOptions.None);
+          throw new EBoldBadColumnIndex(Elrevia.Delphi.Units.System.LoadResString(typeof(BoldPMConsts), "Elrevia.Eco.Internal.BoldPMConsts:sUnknownColumn"), new System.Object[] {this.GetType().Name, "GetInitialColumnName", ColumnIndex}, ExceptionOptions.Default);
       }
       return result;
     }

@@ -12,6 +12,9 @@ namespace Elrevia.Eco.Internal
 	[TUnitName("Elrevia.Eco.Internal.BoldSystemRT")]
 	public class TBoldEnumLiteral : TSimpleModelElementImpl, IEnumerationLiteral, IEcoEnumerationLiteral
 	{
+		// Interface members over the get_/set_ methods of this class.
+		IEcoEnumerationLiteral IEnumerationLiteral.EcoEnumerationLiteral { get => get_EcoEnumerationLiteral(); }
+		object IEcoEnumerationLiteral.EnumValue { get => get_EnumValue(); }
 		private int intValue;
 		private System.Object enumValue;
 

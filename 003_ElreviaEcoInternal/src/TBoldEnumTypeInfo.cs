@@ -14,12 +14,15 @@ namespace Elrevia.Eco.Internal
 	[TUnitName("Elrevia.Eco.Internal.BoldSystemRT")]
 	public abstract class TBoldEnumTypeInfo : TBoldAttributeTypeInfo, IEnumerationType
 	{
+		// Interface members over the get_/set_ methods of this class.
+		ClassifierType IClassifier.ClassifierType { get => get_ClassifierType(); }
+		IEnumerationLiteralCollection IEnumerationType.Literals { get => get_Literals(); }
 		#region Property getters
 
 		public abstract IEnumerationLiteralCollection get_Literals();
 		public override ClassifierType get_ClassifierType()
 		{
-			ClassifierType result = ClassifierType.EnumerationType;
+			ClassifierType result = ClassifierType.Enumeration;
 			return result;
 		}
 

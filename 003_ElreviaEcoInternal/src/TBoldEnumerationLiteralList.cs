@@ -9,6 +9,9 @@ namespace Elrevia.Eco.Internal
 	[TUnitName("Elrevia.Eco.Internal.BoldSystemRT")]
 	public partial class TBoldEnumerationLiteralList : IEnumerationLiteralCollection
 	{
+		// Interface members over the get_/set_ methods of this class.
+		int IEnumerationLiteralCollection.Count { get => get_Count(); }
+		IEnumerationLiteral IEnumerationLiteralCollection.this[int Index] { get => get_Item(Index); }
 		private TBoldEnumLiteral[] enumLiterals;
 
 		#region Property getters
@@ -63,6 +66,8 @@ namespace Elrevia.Eco.Internal
 		{
 			TObjectHelper.Free(this);
 		}
+
+		public class EnumLiteralListSelf : ClassReference {}
 
 		[return: TAliasType(typeof(ClassReference))]
 		public ClassReference ClassType()

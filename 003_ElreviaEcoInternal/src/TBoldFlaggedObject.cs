@@ -41,6 +41,7 @@ namespace Elrevia.Eco.Internal {
         public void Free() {
             Elrevia.Delphi.TObjectHelper.Free(this);
         }
+        public class BoldFlaggedObjectFactory : ClassReference {}
         [return: Elrevia.Delphi.TAliasTypeAttribute(typeof(Elrevia.Delphi.ClassReference))]public Elrevia.Delphi.ClassReference ClassType() {
             return Elrevia.Delphi.TObjectHelper.ClassType(this);
         }

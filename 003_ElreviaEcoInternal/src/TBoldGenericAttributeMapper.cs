@@ -4,15 +4,11 @@ using Elrevia.Eco.Persistence;
 using Elrevia.Eco.Persistence.ORMapping;
 using Elrevia.Eco.DataRepresentation;
 using Elrevia.Delphi.Units;
-using Elrevia.Eco.CbldInterface;
 using Elrevia.Eco.Handles;
-using Elrevia.Eco.Interfaces;
 using Elrevia.Eco.UmlRt;
 using Elrevia.Eco.Internal.Units;
 using Elrevia.Eco.Exceptions;
 using Elrevia.Eco.Persistence.Connection;
-using Elrevia.Eco.PersistenceInterfaces;
-using Elrevia.Eco.Interfaces.Shared;
 
 namespace Elrevia.Eco.Internal
 {
@@ -208,18 +204,21 @@ namespace Elrevia.Eco.Internal
 		/// <summary>
 		/// Empty unless the mapping stores booleans as a non-boolean value.
 		/// </summary>
-		public override string get_BooleanTrueString()
+		public override string BooleanTrueString
 		{
-			string result;
-			if (attributeMapping is INonBooleanBooleanMapping)
+			get
 			{
-				result = ((INonBooleanBooleanMapping) attributeMapping).TrueString;
+				string result;
+				if (attributeMapping is INonBooleanBooleanMapping)
+				{
+					result = ((INonBooleanBooleanMapping) attributeMapping).TrueString;
+				}
+				else
+				{
+					result = "";
+				}
+				return result;
 			}
-			else
-			{
-				result = "";
-			}
-			return result;
 		}
 
 		#region .ctor

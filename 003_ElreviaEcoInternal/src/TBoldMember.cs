@@ -22,16 +22,16 @@ namespace Elrevia.Eco.Internal
 			bool Result;
 			int flag;
 			IAssociationEnd associationEnd;
-			if ((StructuralFeature.FeatureType == FeatureType.stAttribute))
+			if ((StructuralFeature.FeatureType == FeatureType.Attribute))
 			{
 				Result = true;
 			}
 			else
 			{
 				associationEnd = ((IAssociationEnd)(StructuralFeature));
-				if ((((associationEnd.AssociationEndKind == AssociationEndKind.Required)  
+				if ((((associationEnd.AssociationEndKind == AssociationEndKind.Normal)  
 								&& associationEnd.EcoAssociationEnd.IsStoredInObject)  
-								|| (associationEnd.AssociationEndKind == AssociationEndKind.Desired)))
+								|| (associationEnd.AssociationEndKind == AssociationEndKind.InnerLink)))
 				{
 					flag = 1;
 				}
@@ -49,6 +49,8 @@ namespace Elrevia.Eco.Internal
 			TObjectHelper.Free(this);
 		}
 		
+		public class MemberCreator : ClassReference {}
+
 		[return: TAliasTypeAttribute(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{

@@ -1,13 +1,10 @@
 using Elrevia.Delphi;
 using Elrevia.Eco.Internal.Units;
-using Elrevia.Eco.LocaleSupport;
 using Elrevia.Eco;
-using Elrevia.Eco.Util;
 using Elrevia.Eco.Persistence;
 using Elrevia.Eco.DataRepresentation;
 using Elrevia.Eco.Collections;
 using Elrevia.Eco.Persistence.Connection;
-using Elrevia.Eco.ObjectSpace;
 using Elrevia.Eco.Persistence.Configuration;
 
 namespace Elrevia.Eco.Internal

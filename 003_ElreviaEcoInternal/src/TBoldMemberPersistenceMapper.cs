@@ -10,6 +10,7 @@ namespace Elrevia.Eco.Internal
 	using Elrevia.Delphi;
 	using Elrevia.Eco.DataRepresentation;
 	using Elrevia.Eco.Exceptions;
+	using EcoException = Elrevia.Eco.EcoException;
 	using Elrevia.Eco.Persistence;
 	using Elrevia.Eco.Persistence.Connection;
 	using Elrevia.Eco.Persistence.ORMapping;
@@ -295,7 +296,7 @@ namespace Elrevia.Eco.Internal
 			}
 			// StructuralFeature is optional; without it the member is neither db-assigned nor
 			// frozen.
-			if (!(StructuralFeature == null) && (StructuralFeature.EcoStructuralFeature.SaveAction == SaveAction.DbAssigned)) {
+			if (!(StructuralFeature == null) && (StructuralFeature.EcoStructuralFeature.SaveAction == SaveAction.DbAssign)) {
 				isDbAssigned = true;
 			}
 			if (!(StructuralFeature == null) && (StructuralFeature.EcoStructuralFeature.SaveAction == SaveAction.Freeze)) {
@@ -720,6 +721,8 @@ namespace Elrevia.Eco.Internal
 		{
 			TObjectHelper.Free(this);
 		}
+
+		public class BoldMemberPersistenceMapperFactory : ClassReference {}
 
 		[return: TAliasTypeAttribute(typeof(ClassReference))]
 		public ClassReference ClassType()

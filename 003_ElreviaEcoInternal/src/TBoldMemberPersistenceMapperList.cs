@@ -23,7 +23,7 @@ namespace Elrevia.Eco.Internal
         /// </summary>
         private TBoldMemberPersistenceMapper FindMapperByName(string d)
         {
-            return (TBoldMemberPersistenceMapper)((TBoldMemberMapperIndex)base[BoldPMappers.cachedIndex]).FindByString(d);
+            return (TBoldMemberPersistenceMapper)((TBoldMemberMapperIndex)base.get_Indexes(BoldPMappers.cachedIndex)).FindByString(d);
         }
 
         /// <summary>

@@ -10,13 +10,26 @@ namespace Elrevia.Eco.Internal
     using Elrevia.Eco.Internal;
     using Elrevia.Eco.ObjectRepresentation;
     using Elrevia.Eco.ObjectRepresentation.Impl;
-    using Elrevia.Eco.PersistenceMapper;
-    using Elrevia.Eco.PersistentStates;
     using Elrevia.Eco.Subscription;
     using Elrevia.Eco.UmlRt;
     [Elrevia.Delphi.TUnitNameAttribute("Elrevia.Eco.Internal.MemberPropertyAdapter")]
     public abstract partial class TBoldMemberPropertyAdapter : Elrevia.Eco.ObjectRepresentation.IProperty, Elrevia.Eco.ObjectRepresentation.IElement
     {
+        // Interface members over the get_/set_ methods of this class.
+        bool IElement.Mutable { get => get_Mutable(); }
+        Elrevia.Eco.ObjectRepresentation.IFeatured IProperty.Owner { get => get_Owner(); }
+        Elrevia.Eco.UmlRt.IStructuralFeature IProperty.StructuralFeature { get => get_StructuralFeature(); }
+        bool IElement.IsProperty { get => get_IsProperty(); }
+        object IElement.AsObject { get => get_AsObject(); set => set_AsObject(value); }
+        bool IElement.ReadOnly { get => get_ReadOnly(); }
+        protected DefaultFrontsideLocator fBoldObjectLocator;
+        protected Elrevia.Eco.UmlRt.IStructuralFeature fRtInfo;
+
+        public abstract Elrevia.Eco.ObjectRepresentation.IElement CloneValue(bool ReadOnly);
+        public abstract Elrevia.Eco.ObjectRepresentation.IElementCollection GetAsCollection();
+        public abstract bool IsEqual(Elrevia.Eco.ObjectRepresentation.IElement Element);
+        public abstract int GetIsEqualHashCode();
+        public abstract void Assign(Elrevia.Eco.ObjectRepresentation.IElement Element);
 
         /// <summary>
         /// Forces the unit-level class constructor to run before any member adapter is used.
@@ -206,6 +219,7 @@ namespace Elrevia.Eco.Internal
         [System.CLSCompliantAttribute(false)]
         public partial class MemberPropertyAdapterClass : Elrevia.Delphi.ClassReference
         {
+            public static new MemberPropertyAdapterClass Instance;
 
             public virtual object CreateInstance(Elrevia.Eco.Cache.Locator Locator, Elrevia.Eco.UmlRt.IStructuralFeature RtInfo)
             {

@@ -262,7 +262,7 @@ public class TBoldOLWNodeMaker : TBoldOclVisitor
                 {
                     ObjectId objId;
                     Elrevia.Eco.Cache.Locator loc;
-                    if ((N.Element != null) && N.Element.ContentType == ContentType.CT_IObject)
+                    if ((N.Element != null) && N.Element.ContentType == ContentType.Object)
                     {
                         loc = objRepProvider.LocatorForIObject((IObject)N.Element);
                         if (loc != null)
@@ -289,7 +289,7 @@ public class TBoldOLWNodeMaker : TBoldOclVisitor
                         O.ExternalVarvalue = TBoxedString.Box("-1");
                     }
                 }
-                else if (N.Element.ContentType == ContentType.CT_Simple)
+                else if (N.Element.ContentType == ContentType.Primitive)
                 {
                     O.ExternalVarvalue = N.Element.AsObject;
                 }
@@ -326,7 +326,7 @@ public class TBoldOLWNodeMaker : TBoldOclVisitor
         {
             // Only class types have a class index the storage layer can use; other classifier
             // types fail.
-            if (N.ClassifierValue.ClassifierType == ClassifierType.clUmlClass)
+            if (N.ClassifierValue.ClassifierType == ClassifierType.Class)
             {
                 currentNode = new TBoldOLWTypeNode(N.Position, N.typeName, ((IClass)(N.ClassifierValue)).EcoClass.InternalIndex);
             }

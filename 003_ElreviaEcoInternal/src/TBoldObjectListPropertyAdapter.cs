@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Elrevia.Eco.Cache;
 using Elrevia.Eco.ObjectRepresentation;
-using Elrevia.Eco.Ocl.Values;
 using Elrevia.Eco.Subscription;
 using Elrevia.Eco.UmlRt;
 using Elrevia.Eco.ObjectRepresentation.Impl;
@@ -15,8 +14,24 @@ namespace Elrevia.Eco.Internal
     /// through GetObjectList(), the member's current value read through get_AsObject(), so no
     /// element state is cached in the adapter.
     /// </summary>
-    public class TBoldObjectListPropertyAdapter : TBoldMemberPropertyAdapter, IObjectList
+    public class TBoldObjectListPropertyAdapter : TBoldMemberPropertyAdapter, IObjectList, IElementCollection
     {
+        // Interface members over the get_/set_ methods of this class.
+        bool IElementCollection.SupportsAddNew { get => get_SupportsAddNew(); }
+        bool IElementCollection.SupportsRemoveAt { get => get_SupportsRemoveAt(); }
+        int ICollection.Count { get => get_Count(); }
+        bool ICollection.IsSynchronized { get => get_IsSynchronized(); }
+        object ICollection.SyncRoot { get => get_SyncRoot(); }
+        object Elrevia.Eco.ObjectRepresentation.IElement.AsObject { get => get_AsObject(); set => set_AsObject(value); }
+        ContentType IElement.ContentType { get => get_ContentType(); }
+        IObject IObjectList.this[int index] { get => get_Item(index); set => set_Item(index, value); }
+        bool IObjectList.RemoveDeletedObjects { get => get_RemoveDeletedObjects(); set => set_RemoveDeletedObjects(value); }
+        bool IObjectList.SupportsAddNew { get => get_SupportsAddNew(); }
+        bool IObjectList.SupportsRemoveAt { get => get_SupportsRemoveAt(); }
+        int IObjectContainer.Count { get => get_Count(); }
+        bool IElement.Mutable { get => get_Mutable(); }
+        bool IElement.ReadOnly { get => get_ReadOnly(); }
+        bool IElement.IsProperty { get => get_IsProperty(); }
         public TBoldObjectListPropertyAdapter(Locator Locator, IStructuralFeature RtInfo)
             : base(Locator, RtInfo)
         {
@@ -126,7 +141,7 @@ namespace Elrevia.Eco.Internal
 
         public override ContentType get_ContentType()
         {
-            ContentType Result = ContentType.TypeCollection;
+            ContentType Result = ContentType.ObjectList;
             return Result;
         }
 
@@ -370,7 +385,7 @@ namespace Elrevia.Eco.Internal
             int Result;
             // A non-object element is reported as absent instead of being rejected. Unlike
             // IndexOf, a null value throws here.
-            if ((value.ContentType != ContentType.TypeObject) || !Contains((IObject)value))
+            if ((value.ContentType != ContentType.Object) || !Contains((IObject)value))
             {
                 Result = 0;
             }
@@ -391,7 +406,7 @@ namespace Elrevia.Eco.Internal
         {
             int Result;
             // Null and non-object values give -1 rather than throwing.
-            if ((value != null) && (value.ContentType == ContentType.TypeObject))
+            if ((value != null) && (value.ContentType == ContentType.Object))
             {
                 Result = IndexOf((IObject)value);
             }
@@ -421,7 +436,7 @@ namespace Elrevia.Eco.Internal
         public void IElementCollection_Remove(IElement value)
         {
             // Removing a non-object element is silently ignored.
-            if (value.ContentType == ContentType.TypeObject)
+            if (value.ContentType == ContentType.Object)
             {
                 Remove((IObject)value);
             }
@@ -459,7 +474,7 @@ namespace Elrevia.Eco.Internal
 
         internal void CheckObjectElement(IElement b)
         {
-            if (b.ContentType != ContentType.TypeObject)
+            if (b.ContentType != ContentType.Object)
             {
                 throw new Exception(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sElementNotObject"));
             }

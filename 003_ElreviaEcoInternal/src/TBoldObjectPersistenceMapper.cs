@@ -577,7 +577,7 @@ namespace Elrevia.Eco.Internal
 									if (inexact == null)
 									{
 										object[] arguments = new object[]{GetType().Name, transId.InnerId.Key.ToString()};
-										throw new EBoldInternal("%s.ExactifyByExtent: Database returned object we didn\'t ask for (ID: %s)", arguments, ExceptionOptions.None);
+										throw new EBoldInternal("%s.ExactifyByExtent: Database returned object we didn\'t ask for (ID: %s)", arguments, ExceptionOptions.Default);
 									}
 									TranslationList.AddTranslation(inexact.InnerId, transId.InnerId);
 									// A hit in a table of its own proves only this extending
@@ -753,7 +753,7 @@ namespace Elrevia.Eco.Internal
 							if (inexact == null)
 							{
 								object[] arguments = new object[]{GetType().Name, transId.InnerId.Key.ToString()};
-								throw new EBoldInternal("%s.Exactify: Database returned object we didn\'t ask for (ID: %s)", arguments, ExceptionOptions.None);
+								throw new EBoldInternal("%s.Exactify: Database returned object we didn\'t ask for (ID: %s)", arguments, ExceptionOptions.Default);
 							} 
 							TranslationList.AddTranslation(inexact.InnerId, transId.InnerId);
 							newInexacts.Remove(inexact);
@@ -1269,7 +1269,7 @@ namespace Elrevia.Eco.Internal
 								if (foundId == null)
 								{
 									object[] arguments = new object[]{GetType().Name, Id.Key.ToString()};
-									throw new EBoldInternal("%s.PMMultiPurposeRetrieveExactIdList: Database returned object we didn\'t ask for (ID: %s)", arguments, ExceptionOptions.None);
+									throw new EBoldInternal("%s.PMMultiPurposeRetrieveExactIdList: Database returned object we didn\'t ask for (ID: %s)", arguments, ExceptionOptions.Default);
 								} 
 								RestIDList.Remove(foundId);
 								// Mode 2 compares the fetched columns with the values already
@@ -1484,7 +1484,7 @@ namespace Elrevia.Eco.Internal
 			}
 			else
 			{
-				throw new EcoException(LoadResString("sUnknownConditionType"), new System.Object[]{((System.Object)Condition).GetType().Name}, ExceptionOptions.None);
+				throw new EcoException(LoadResString("sUnknownConditionType"), new System.Object[]{((System.Object)Condition).GetType().Name}, ExceptionOptions.Default);
 			}
 		}
 		
@@ -1524,7 +1524,7 @@ namespace Elrevia.Eco.Internal
 			// carry history as well.
 			if (MoldClass.Versioned && (MoldClass.SuperClass != null) && (!MoldClass.SuperClass.Versioned))
 			{
-				throw new EcoException(LoadResString("sSuperClassNotVersioned"), new System.Object[]{MoldClass.Name, MoldClass.SuperClass.Name}, ExceptionOptions.None);
+				throw new EcoException(LoadResString("sSuperClassNotVersioned"), new System.Object[]{MoldClass.Name, MoldClass.SuperClass.Name}, ExceptionOptions.Default);
 			}
 			if (MoldClass.SuperClass != null)
 			{
@@ -1534,7 +1534,7 @@ namespace Elrevia.Eco.Internal
 				superClass = SystemPersistenceMapper.ObjectPersistenceMappers[MoldClass.SuperClass.TopSortedIndex];
 				if (superClass == null)
 				{
-					throw new EcoException(LoadResString("sSuperClassNotPersistent"), new System.Object[]{MoldClass.Name, MoldClass.SuperClass.Name}, ExceptionOptions.None);
+					throw new EcoException(LoadResString("sSuperClassNotPersistent"), new System.Object[]{MoldClass.Name, MoldClass.SuperClass.Name}, ExceptionOptions.Default);
 				}
 				SuperClass.hasSubClasses = true;
 				SuperClass.DirectSubClasses.Add(this);
@@ -1546,7 +1546,7 @@ namespace Elrevia.Eco.Internal
 			optimisticLockingMode = MoldClass.EffectiveOptimisticLocking;
 			if (((optimisticLockingMode == Elrevia.Eco.UmlRt.OptimisticLockingMode.TimeStamp) && !(SystemPersistenceMapper.UseTimestamp)))
 			{
-				throw new EcoException(LoadResString("sInvalidLockingModeTimeStamp"), new System.Object[]{ExpressionName}, ExceptionOptions.None);
+				throw new EcoException(LoadResString("sInvalidLockingModeTimeStamp"), new System.Object[]{ExpressionName}, ExceptionOptions.Default);
 			}
 			if (SystemPersistenceMapper.UseTimestamp)
 			{

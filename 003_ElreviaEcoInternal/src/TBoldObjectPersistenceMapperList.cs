@@ -1,10 +1,7 @@
 namespace Elrevia.Eco.Internal {
     using Elrevia.Delphi;
     using System.Runtime.CompilerServices;
-    using Elrevia.Eco.ObjectSpace;
     using System.ComponentModel;
-    using Elrevia.Eco.OCL;
-    using Elrevia.Eco.UMLModel;
     
 /// <summary>
 /// List of object persistence mappers with one hash index, used to find a mapper by expression
@@ -28,7 +25,7 @@ public class TBoldObjectPersistenceMapperList : TBoldIndexableList {
     /// </summary>
     private TBoldObjectPersistenceMapper FindMapperByExpressionName(string d) {
         TBoldObjectPersistenceMapper e;
-        e = (TBoldObjectPersistenceMapper) ((TBoldObjectPersistenceMapper)( (object)((TBoldObjectMapperIndex)( (object)(base[Elrevia.Eco.Internal.Units.BoldPMappers.cachedIndexOther]))).FindByString(d)));
+        e = (TBoldObjectPersistenceMapper) ((TBoldObjectPersistenceMapper)( (object)((TBoldObjectMapperIndex)( (object)(base.get_Indexes(Elrevia.Eco.Internal.Units.BoldPMappers.cachedIndexOther)))).FindByString(d)));
         return e;
     }
     

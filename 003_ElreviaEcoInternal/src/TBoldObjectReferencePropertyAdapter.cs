@@ -5,16 +5,23 @@ namespace Elrevia.Eco.Internal
     using System.Runtime.CompilerServices;
     using Elrevia.Delphi;
     using Elrevia.Delphi.System;
-    using Elrevia.Eco.Core;
     using Elrevia.Eco.Internal.Units;
-    using Elrevia.Eco.PersistenceMapper;
-    using Elrevia.Eco.PersistentStates;
-    using Elrevia.Eco.Runtime;
     using Elrevia.Eco.Subscription;
     using Elrevia.Eco.UmlRt;
     [Elrevia.Delphi.TUnitNameAttribute("Elrevia.Eco.Internal.ObjectReferencePropertyAdapter")]
     public partial class TBoldObjectReferencePropertyAdapter : TBoldMemberPropertyAdapter, Elrevia.Eco.ObjectRepresentation.IObject, Elrevia.Eco.ObjectRepresentation.IFeatured, Elrevia.Eco.ObjectRepresentation.IElement, Elrevia.Eco.ObjectRepresentation.IObjectContainer
     {
+        // Interface members over the get_/set_ methods of this class.
+        object Elrevia.Eco.ObjectRepresentation.IElement.AsObject { get => get_AsObject(); set => set_AsObject(value); }
+        Elrevia.Eco.ObjectRepresentation.IPropertyCollection Elrevia.Eco.ObjectRepresentation.IFeatured.Properties { get => get_Properties(); }
+        int Elrevia.Eco.ObjectRepresentation.IObjectContainer.Count { get => get_Count(); }
+        Elrevia.Eco.ObjectRepresentation.IEcoServiceProvider Elrevia.Eco.ObjectRepresentation.IObject.ServiceProvider { get => get_ServiceProvider(); }
+        bool Elrevia.Eco.ObjectRepresentation.IObject.Deleted { get => get_Deleted(); }
+        bool Elrevia.Eco.ObjectRepresentation.IObject.IsDeletable { get => get_IsDeletable(); }
+        Elrevia.Eco.ObjectRepresentation.ContentType Elrevia.Eco.ObjectRepresentation.IElement.ContentType { get => get_ContentType(); }
+        bool Elrevia.Eco.ObjectRepresentation.IElement.Mutable { get => get_Mutable(); }
+        bool Elrevia.Eco.ObjectRepresentation.IElement.ReadOnly { get => get_ReadOnly(); }
+        bool Elrevia.Eco.ObjectRepresentation.IElement.IsProperty { get => get_IsProperty(); }
 
         /// <summary>
         /// A link-object end is always written through the member policy, bypassing the loopback
@@ -167,7 +174,7 @@ namespace Elrevia.Eco.Internal
             Result = this.GetLocator();
             if (Result == null)
             {
-                throw new EcoException(Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Eco.Internal.Units.BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sObjectNotAssigned"), new object[] { this.GetType().Name }, ExceptionOptions.None);
+                throw new EcoException(Elrevia.Delphi.Units.System.LoadResString(typeof(Elrevia.Eco.Internal.Units.BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sObjectNotAssigned"), new object[] { this.GetType().Name }, ExceptionOptions.Default);
             }
             return Result;
         }
@@ -347,6 +354,7 @@ namespace Elrevia.Eco.Internal
         [System.Runtime.InteropServices.ComVisibleAttribute(false)]
         public partial class ObjectReferencePropertyAdapterClass : TBoldMemberPropertyAdapter.MemberPropertyAdapterClass
         {
+            public static new ObjectReferencePropertyAdapterClass Instance;
 
             /// <summary>
             /// Class-reference factory: builds a reference adapter for the given locator and

@@ -5,7 +5,6 @@ using Elrevia.Eco.Internal.CoreGate;
 using Elrevia.Eco.Internal.Units;
 using Elrevia.Eco.ObjectRepresentation;
 using Elrevia.Eco.ObjectRepresentation.Impl;
-using Elrevia.Eco.Ocl.ParserCore;
 using Elrevia.Eco.Ocl.Support;
 using Elrevia.Eco.Persistence;
 using Elrevia.Eco.Services;
@@ -301,7 +300,7 @@ namespace Elrevia.Eco.Internal
 			BoldOcl.BoldOclLog(expression);
 			try
 			{
-				BoldOcl.EvaluationCount++;
+				BoldOcl.LogCounter++;
 				if (root != null)
 				{
 					context = root.UmlType;
@@ -709,7 +708,7 @@ namespace Elrevia.Eco.Internal
 			BoldOcl.BoldOclLog(Ocl);
 			try
 			{
-				BoldOcl.EvaluationCount++;
+				BoldOcl.LogCounter++;
 				// An explicit Context takes priority. An empty multi-link has no element to give a
 				// type, so the declared type of its structural feature is used instead.
 				if (Context != null)
@@ -718,7 +717,7 @@ namespace Elrevia.Eco.Internal
 				}
 				else if (RootElement != null)
 				{
-					if ((RootElement.ContentType == ContentType.MultiLink) && (((IObject) RootElement).Count == 0))
+					if ((RootElement.ContentType == ContentType.ObjectList) && (((IObject) RootElement).Count == 0))
 					{
 						context = ((IProperty) RootElement).StructuralFeature.Type_;
 					}
@@ -800,6 +799,7 @@ namespace Elrevia.Eco.Internal
 		{
 			TObjectHelper.Free((object) this);
 		}
+		public class OclClassHandle : ClassReference {}
 		[return: TAliasType(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{

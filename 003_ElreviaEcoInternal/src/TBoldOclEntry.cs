@@ -4,7 +4,6 @@ namespace Elrevia.Eco.Internal
   using Elrevia.Delphi;
   using Elrevia.Delphi.Units;
   using Elrevia.Eco.Collections;
-  using Elrevia.Eco.SystemModel;
   using Elrevia.Eco.UmlRt;
   using Elrevia.Eco.Ocl.Support;
 
@@ -37,6 +36,11 @@ namespace Elrevia.Eco.Internal
     {
       SelfVar.ClearReferencedValues();
       Ocl.ClearReferencedValues();
+    }
+
+    public void Free()
+    {
+      TObjectHelper.Free(this);
     }
   }
 }

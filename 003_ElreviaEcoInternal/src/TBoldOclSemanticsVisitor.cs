@@ -89,54 +89,54 @@ namespace Elrevia.Eco.Internal
       IOclType Type1, Type2;
       switch (N.Symbol.DeduceMethod)
       {
-        case OclResultTypeDeduceMethod.None:
+        case OclResultTypeDeduceMethod.ExplicitType:
           N.OclType = N.Symbol.ResultType;
           break;
-        case OclResultTypeDeduceMethod.CopyArg1:
+        case OclResultTypeDeduceMethod.TypeOfSource:
           N.OclType = N.Args[0].OclType;
           break;
-        case OclResultTypeDeduceMethod.CopyArg2:
+        case OclResultTypeDeduceMethod.TypeOfFirstParam:
           N.OclType = N.Args[1].OclType;
           break;
-        case OclResultTypeDeduceMethod.CopyArg3:
+        case OclResultTypeDeduceMethod.TypeOfSecondParam:
           N.OclType = N.Args[2].OclType;
           break;
-        case OclResultTypeDeduceMethod.BagOfArg1:
+        case OclResultTypeDeduceMethod.SourceAsBag:
           if (N.Args[0].OclType.IsListType())
             N.OclType = N.Args[0].OclType.BagType();
           else
             N.OclType = N.Args[0].OclType.CollectionType.BagType();
           break;
-        case OclResultTypeDeduceMethod.SetOfArg1:
+        case OclResultTypeDeduceMethod.SourceAsSet:
           if (N.Args[0].OclType.IsListType())
             N.OclType = N.Args[0].OclType.SetType();
           else
             N.OclType = N.Args[0].OclType.CollectionType.SetType();
           break;
-        case OclResultTypeDeduceMethod.SequenceOfArg1:
+        case OclResultTypeDeduceMethod.SourceAsSequence:
           if (N.Args[0].OclType.IsListType())
             N.OclType = N.Args[0].OclType.SequenceType();
           else
             N.OclType = N.Args[0].OclType.CollectionType.SequenceType();
           break;
-        case OclResultTypeDeduceMethod.OrderedSetOfArg1:
+        case OclResultTypeDeduceMethod.SourceAsOrderedSet:
           if (N.Args[0].OclType.IsListType())
             N.OclType = N.Args[0].OclType.OrderedSetType();
           else
             N.OclType = N.Args[0].OclType.CollectionType.OrderedSetType();
           break;
-        case OclResultTypeDeduceMethod.SequenceOfArg2:
+        case OclResultTypeDeduceMethod.FirstParamAsSequence:
           if (N.Args[1].OclType.IsListType())
             N.OclType = N.Args[1].OclType.SequenceType();
           else
             N.OclType = N.Args[1].OclType.CollectionType.SequenceType();
           break;
-        case OclResultTypeDeduceMethod.CopyArg1Elem:
+        case OclResultTypeDeduceMethod.ListElementTypeOfSource:
           if (!N.Args[0].OclType.IsListType())
             throw new EBoldOCLAbort(ErrorText("boeNonListArgumentToCopyArg1Elem"), new object[] { N.Position }, default(BoldOclExceptionKind));
           N.OclType = N.Args[0].OclType.ElementType;
           break;
-        case OclResultTypeDeduceMethod.CopyLoopVar:
+        case OclResultTypeDeduceMethod.LoopVariableType:
           if (!(N is TBoldOclIteration))
             throw new EBoldOCLInternalError(ErrorText("boeOperationWithLoopvar"), new object[] { N.Position, N.Symbol.Name }, default(BoldOclExceptionKind));
           N.OclType = ((TBoldOclIteration)N).LoopVar.OclType;
@@ -146,9 +146,9 @@ namespace Elrevia.Eco.Internal
         // scalar side is flagged for coercion, and the result becomes a collection. For example,
         // Integer with Real gives Real, and a collection of Integer with Integer gives a
         // collection of Integer.
-        case OclResultTypeDeduceMethod.Lcc:
-        case OclResultTypeDeduceMethod.Lcc23:
-          if (N.Symbol.DeduceMethod == OclResultTypeDeduceMethod.Lcc)
+        case OclResultTypeDeduceMethod.LeastCommonType_SourceAndFirstParam:
+        case OclResultTypeDeduceMethod.LeastCommonType_FirstAndSecondParam:
+          if (N.Symbol.DeduceMethod == OclResultTypeDeduceMethod.LeastCommonType_SourceAndFirstParam)
             First = 0;
           else
             First = 1;
@@ -186,22 +186,22 @@ namespace Elrevia.Eco.Internal
           if (MadeList)
             N.OclType = N.OclType.CollectionType;
           break;
-        case OclResultTypeDeduceMethod.CopyArg1Type:
+        case OclResultTypeDeduceMethod.MetaType:
           N.OclType = N.Args[0].OclType;
           break;
         case OclResultTypeDeduceMethod.TypeCast:
           N.OclType = new TOclType(N.Args[1].ClassifierValue);
           break;
-        case OclResultTypeDeduceMethod.ObjectList:
+        case OclResultTypeDeduceMethod.ObjectListFromSourceType:
           if (N.Args[0].ClassifierValue != null)
             N.OclType = new TOclType((IClassifier)N.Args[0].ClassifierValue.CollectionType);
           break;
-        case OclResultTypeDeduceMethod.ListOfArg2Type:
+        case OclResultTypeDeduceMethod.ObjectListFromFirstParamType:
           N.OclType = new TOclType((IClassifier)N.Args[1].ClassifierValue.CollectionType);
           break;
         // Only type/type, object/object and simple/simple pairs give Boolean. Any other pairing
         // leaves the type unset and ends in the error below.
-        case OclResultTypeDeduceMethod.Comparison:
+        case OclResultTypeDeduceMethod.Boolean_TypesMustShareDomain:
           Type1 = N.Args[0].OclType;
           Type2 = N.Args[1].OclType;
           if (Type1.IsSameType(TOclType.TypeType()) && Type2.IsSameType(TOclType.TypeType()))
@@ -219,7 +219,7 @@ namespace Elrevia.Eco.Internal
           ArgTypes.Add(BoldUtils.Format("Arg %s: %s", new object[] { (i + 1).ToString(), N.Args[i].OclType.Name() }));
         string ArgList = BoldUtils.BoldSeparateStringCollection(ArgTypes, ", ", "", "");
         Elrevia.Delphi.TObjectHelper.Free(ArgTypes);
-        throw new EBoldOCLError(ErrorText("boeunknownExprtypeinDeduce"), new object[] { N.Position, N.OperationName, ArgList, BoldOclSemantics.DeduceMethodNames[(int)N.Symbol.DeduceMethod] }, default(BoldOclExceptionKind));
+        throw new EBoldOCLError(ErrorText("boeunknownExprtypeinDeduce"), new object[] { N.Position, N.OperationName, ArgList, BoldOclSemantics.ConstraintMessageKeys[(int)N.Symbol.DeduceMethod] }, default(BoldOclExceptionKind));
       }
     }
 
@@ -499,7 +499,7 @@ namespace Elrevia.Eco.Internal
             }
           }
           else if (!N.MemberType.IsListType() && OclType.IsListType())
-            N.OclType = N.MemberType.CollectionType();
+            N.OclType = N.MemberType.CollectionType;
           else
             N.OclType = N.MemberType;
         }

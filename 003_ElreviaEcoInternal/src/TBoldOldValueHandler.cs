@@ -31,15 +31,15 @@ namespace Elrevia.Eco.Internal
 			if (content is null)
 			{
 				content = OldValues.GetEnsuredObjectContents(objectId);
-				if (obj.BoldPersistenceState == PersistenceState.psModified)
+				if (obj.BoldPersistenceState == PersistenceState.Modified)
 				{
-					if (obj.BoldExistenceState == Elrevia.Eco.Cache.ExistenceState.esDeleted)
-						content.ExistenceState = DataRepresentation.ExistenceState.esDeleted;
+					if (obj.BoldExistenceState == Elrevia.Eco.Cache.ExistenceState.Deleted)
+						content.ExistenceState = DataRepresentation.ExistenceState.Deleted;
 					else
-						content.ExistenceState = DataRepresentation.ExistenceState.esExists;
+						content.ExistenceState = DataRepresentation.ExistenceState.Existing;
 				}
 				else
-					content.ExistenceState = DataRepresentation.ExistenceState.esNonExistent;
+					content.ExistenceState = DataRepresentation.ExistenceState.New;
 			}
 			// Members are addressed by their index in AllStructuralFeatures, the same index the
 			// class policy uses for its controllers.
@@ -50,7 +50,7 @@ namespace Elrevia.Eco.Internal
 		{
 			// Only members already loaded on persisted objects that can have old values are
 			// captured; new objects and unloaded members have nothing to roll back to.
-			if (!OwningObject.BoldObjectIsNew && OwningObject.GetMemberPersistenceState(StructuralFeature) == PersistenceState.psHollow && StructuralFeature.EcoStructuralFeature.CanHaveOldValue)
+			if (!OwningObject.BoldObjectIsNew && OwningObject.GetMemberPersistenceState(StructuralFeature) == PersistenceState.Invalid && StructuralFeature.EcoStructuralFeature.CanHaveOldValue)
 			{
 				ObjectContents content;
 				ObjectId objectId = TLocatorHelper.GetBoldObjectId(OwningObject.BoldObjectLocator);
@@ -59,15 +59,15 @@ namespace Elrevia.Eco.Internal
 				if (content is null)
 				{
 					content = OldValues.GetEnsuredObjectContents(objectId);
-					if (OwningObject.BoldPersistenceState == PersistenceState.psModified)
+					if (OwningObject.BoldPersistenceState == PersistenceState.Modified)
 					{
-						if (OwningObject.BoldExistenceState == Elrevia.Eco.Cache.ExistenceState.esDeleted)
-							content.ExistenceState = DataRepresentation.ExistenceState.esDeleted;
+						if (OwningObject.BoldExistenceState == Elrevia.Eco.Cache.ExistenceState.Deleted)
+							content.ExistenceState = DataRepresentation.ExistenceState.Deleted;
 						else
-							content.ExistenceState = DataRepresentation.ExistenceState.esExists;
+							content.ExistenceState = DataRepresentation.ExistenceState.Existing;
 					}
 					else
-						content.ExistenceState = DataRepresentation.ExistenceState.esNonExistent;
+						content.ExistenceState = DataRepresentation.ExistenceState.New;
 				}
 				// Only the first change keeps its value; later changes before saving must not
 				// replace the original.
@@ -82,7 +82,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public override void MemberPersistenceStatePreChange(TBoldObject OwningObject, IStructuralFeature StructuralFeature, PersistenceState NewState)
 		{
-			if (OwningObject.GetMemberPersistenceState(StructuralFeature) == PersistenceState.psModified && (NewState == PersistenceState.psHollow || NewState == PersistenceState.psNonExistent))
+			if (OwningObject.GetMemberPersistenceState(StructuralFeature) == PersistenceState.Modified && (NewState == PersistenceState.Invalid || NewState == PersistenceState.Invalid))
 			{
 				ObjectContents contents = oldValues.GetObjectContents(TLocatorHelper.GetBoldObjectId(OwningObject.BoldObjectLocator));
 				// An object without recorded old values needs no cleanup.

@@ -111,13 +111,13 @@ namespace Elrevia.Eco.Internal
 				if (obj != null) {
 					// A unidirectional end has no feature of its own on the far class, so its
 					// index is taken from the main association end.
-					if (associationEnd.AssociationEndKind == AssociationEndKind.aekUnidirectional) {
+					if (associationEnd.AssociationEndKind == AssociationEndKind.InnerLink) {
 						oppositeFeature = obj.BoldClassTypeInfo.EcoClass.AllStructuralFeatures[((IEcoStructuralFeature)(associationEnd.OppositeEnd.EcoAssociationEnd.MainAssociationEnd.EcoAssociationEnd)).IndexInAllStructuralFeatures];
 					}
 					else {
 						oppositeFeature = obj.BoldClassTypeInfo.EcoClass.AllStructuralFeatures[((IEcoStructuralFeature)(associationEnd.OppositeEnd.EcoAssociationEnd)).IndexInAllStructuralFeatures];
 					}
-					if (obj.GetMemberPersistenceState(oppositeFeature) != PersistenceState.psTransient) {
+					if (obj.GetMemberPersistenceState(oppositeFeature) != PersistenceState.Transient) {
 						AddMemberRegions(obj, (IStructuralFeature)(associationEnd.OppositeEnd), regions);
 					}
 				}
@@ -137,7 +137,7 @@ namespace Elrevia.Eco.Internal
 				obj = TLocatorHelper.GetBoldObject((IDefaultCacheLocatorInternal)(BoldSystem.ObjectRepresentationProvider.LocatorForIObject(objects[objectIndex])));
 				for (int memberIndex = 0; memberIndex < obj.BoldMemberCount; memberIndex++) {
 					member = obj.BoldClassTypeInfo.EcoClass.AllStructuralFeatures[memberIndex];
-					if (obj.GetMemberDirty(member) && member.FeatureType == FeatureType.ftAssociation && member.Multiplicity.IsSingle) {
+					if (obj.GetMemberDirty(member) && member.FeatureType == FeatureType.AssociationEnd && member.Multiplicity.IsSingle) {
 						if (obj.GetMemberHasOldValue(member)) {
 							oldId = GetAssociationEndId((DataRepresentation.AssociationEnd)(obj.GetMemberOldBoxedValue(member)));
 							ExpandOppositeEndRegions(oldId, regions, (IAssociationEnd)(member));
@@ -187,7 +187,7 @@ namespace Elrevia.Eco.Internal
 				}
 				// This range check relies on the declared order of the locking mode values; the
 				// old-value modes and short optimistic locking must stay between these bounds.
-				if (!obj.BoldObjectIsNew && (mode >= OptimisticLockingMode.olmOldValueIfDeleted && mode <= OptimisticLockingMode.olmShortOptimisticLocking)) {
+				if (!obj.BoldObjectIsNew && (mode >= OptimisticLockingMode.ModifiedMembers && mode <= OptimisticLockingMode.TimeStamp)) {
 					for (int memberIndex = 0; memberIndex < obj.BoldMemberCount; memberIndex++) {
 						member = obj.BoldClassTypeInfo.EcoClass.AllStructuralFeatures[memberIndex];
 						if (member.EcoStructuralFeature.CanHaveOldValue) {
@@ -195,7 +195,7 @@ namespace Elrevia.Eco.Internal
 							if (oldContents != null) {
 								// Under old-value modes, or for members that lock only on delete,
 								// the recorded old value takes priority over the current one.
-								if ((mode >= OptimisticLockingMode.olmOldValueIfDeleted && mode <= OptimisticLockingMode.olmOldValueAlways) || member.EcoStructuralFeature.EncouragesOptimisticLockingOnDeletedOnly) {
+								if ((mode >= OptimisticLockingMode.ModifiedMembers && mode <= OptimisticLockingMode.AllMembers) || member.EcoStructuralFeature.EncouragesOptimisticLockingOnDeletedOnly) {
 									if (oldContents.IsMemberAssigned(memberIndex)) {
 										value = oldContents.GetMember(memberIndex);
 									}
@@ -203,8 +203,8 @@ namespace Elrevia.Eco.Internal
 							}
 							// The current content is used only when it is loaded and unchanged
 							// (psCurrent), so it still matches the database.
-							if (value == null && obj.GetMemberPersistenceState(member) == PersistenceState.psCurrent) {
-								if (((mode == OptimisticLockingMode.olmOldValueIfDeleted && obj.BoldObjectIsDeleted) || ((mode == OptimisticLockingMode.olmOldValueAlways || member.EcoStructuralFeature.EncouragesOptimisticLockingOnDeletedOnly)))) {
+							if (value == null && obj.GetMemberPersistenceState(member) == PersistenceState.Current) {
+								if (((mode == OptimisticLockingMode.ModifiedMembers && obj.BoldObjectIsDeleted) || ((mode == OptimisticLockingMode.AllMembers || member.EcoStructuralFeature.EncouragesOptimisticLockingOnDeletedOnly)))) {
 									value = obj.GetMemberBoxedContent(member);
 								}
 							}
@@ -216,7 +216,7 @@ namespace Elrevia.Eco.Internal
 							// A unidirectional single link is not stored as a member value here;
 							// it only ensures the object's contents entry, which acts as an
 							// existence check.
-							if (value != null && member.FeatureType == FeatureType.ftAssociation && member.Multiplicity.IsSingle && ((IAssociationEnd)(member)).AssociationEndKind == AssociationEndKind.aekUnidirectional) {
+							if (value != null && member.FeatureType == FeatureType.AssociationEnd && member.Multiplicity.IsSingle && ((IAssociationEnd)(member)).AssociationEndKind == AssociationEndKind.InnerLink) {
 								contents = precondition.Datablock.GetEnsuredObjectContents(id);
 								value = null;
 							}
@@ -226,9 +226,9 @@ namespace Elrevia.Eco.Internal
 								}
 								contents.SetMember(memberIndex, value);
 							}
-							if (member.FeatureType == FeatureType.ftAssociation && member.Multiplicity.IsSingle && member.EcoStructuralFeature.IsStoredInObject) {
+							if (member.FeatureType == FeatureType.AssociationEnd && member.Multiplicity.IsSingle && member.EcoStructuralFeature.IsStoredInObject) {
 								associationEnd = (IAssociationEnd)(member);
-								if (associationEnd.AssociationEndKind == AssociationEndKind.aekBidirectional && obj.GetMemberDirty(member)) {
+								if (associationEnd.AssociationEndKind == AssociationEndKind.Normal && obj.GetMemberDirty(member)) {
 									linkedLocator = TBoldSingleLinkSupport.GetLocatorx(obj, associationEnd);
 									if (linkedLocator != null && !TLocatorHelper.GetEnsuredBoldObjectWithoutFetching(linkedLocator).BoldObjectIsNew) {
 										oppositeContents = precondition.Datablock.GetEnsuredObjectContents(TLocatorHelper.GetBoldObjectId(linkedLocator));
@@ -247,7 +247,7 @@ namespace Elrevia.Eco.Internal
 					}
 					// Short optimistic locking compares the whole object by its timestamp instead
 					// of by each member value.
-					if (!obj.BoldObjectIsNew && mode == OptimisticLockingMode.olmShortOptimisticLocking) {
+					if (!obj.BoldObjectIsNew && mode == OptimisticLockingMode.TimeStamp) {
 						if (contents == null) {
 							contents = precondition.Datablock.GetEnsuredObjectContents(id);
 						}
@@ -296,11 +296,11 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		internal void CollectRegionsForObject(TBoldObject obj, TBoldRegionLookup regions)
 		{
-			if (obj.BoldPersistenceState == PersistenceState.psUpdated) {
+			if (obj.BoldPersistenceState == PersistenceState.Modified) {
 				AddObjectRegions(obj, regions);
 			}
 			for (int i = 0; i < obj.BoldMemberCount; i++) {
-				if (obj.GetMemberPersistenceState(obj.BoldClassTypeInfo.EcoClass.AllStructuralFeatures[i]) == PersistenceState.psUpdated) {
+				if (obj.GetMemberPersistenceState(obj.BoldClassTypeInfo.EcoClass.AllStructuralFeatures[i]) == PersistenceState.Modified) {
 					AddObjectRegions(obj, regions);
 				}
 			}
@@ -342,10 +342,10 @@ namespace Elrevia.Eco.Internal
 				for (int memberIndex = 0; memberIndex < (members == null ? 0 : members.Length); memberIndex++)
 				{
 					member = members[memberIndex];
-					if (!obj.BoldObjectIsNew && member.EcoStructuralFeature.CanHaveOldValue && obj.GetMemberPersistenceState(member) != PersistenceState.psTransient)
+					if (!obj.BoldObjectIsNew && member.EcoStructuralFeature.CanHaveOldValue && obj.GetMemberPersistenceState(member) != PersistenceState.Transient)
 					{
 						id = TLocatorHelper.GetBoldObjectId(obj.BoldObjectLocator);
-						if (member.EcoStructuralFeature.IsStoredInObject && obj.BoldClassTypeInfo.EcoClass.OptimisticLockingMode == OptimisticLockingMode.olmShortOptimisticLocking)
+						if (member.EcoStructuralFeature.IsStoredInObject && obj.BoldClassTypeInfo.EcoClass.OptimisticLockingMode == OptimisticLockingMode.TimeStamp)
 						{
 							precondition.Datablock.GetEnsuredObjectContents(id).Timestamp = obj.GetTimeStamp();
 						}
@@ -353,7 +353,7 @@ namespace Elrevia.Eco.Internal
 						{
 							precondition.Datablock.GetEnsuredObjectContents(id).SetMember(member.EcoStructuralFeature.IndexInAllStructuralFeatures, obj.GetMemberOldBoxedValue(member));
 						}
-						else if (obj.GetMemberPersistenceState(member) == PersistenceState.psCurrent)
+						else if (obj.GetMemberPersistenceState(member) == PersistenceState.Current)
 						{
 							precondition.Datablock.GetEnsuredObjectContents(id).SetMember(member.EcoStructuralFeature.IndexInAllStructuralFeatures, obj.GetMemberBoxedContent(member));
 						}

@@ -17,7 +17,7 @@ namespace Elrevia.Eco.Internal
 		internal TBoldRegion GetFirstRegion()
 		{
 			TBoldRegion region;
-			region = (TBoldRegion)(((TBoldIntegerIndex)(this[BoldLockRegions.cow]))[0]);
+			region = (TBoldRegion)(((TBoldIntegerIndex)(this.get_Indexes(BoldLockRegions.cow)))[0]);
 			return region;
 		}
 		

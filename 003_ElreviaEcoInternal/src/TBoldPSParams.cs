@@ -2,12 +2,9 @@
     using System;
     using Elrevia.Delphi;
     using System.Runtime.CompilerServices;
-    using Elrevia.Eco.ObjectSpace;
     using System.Reflection;
     using System.ComponentModel;
     using System.Runtime.InteropServices;
-    using Elrevia.Eco.OCL;
-    using Elrevia.Eco.UMLModel;
     
 [TUnitNameAttribute("Elrevia.Eco.Internal.BoldPSParams")]
 public partial class TBoldPSParams {
@@ -59,6 +56,8 @@ public partial class TBoldPSParams {
         TObjectHelper.Free(this);
     }
     
+    public class PSParamsClassType : ClassReference {}
+
     [return: TAliasType(typeof(ClassReference))]
     public ClassReference ClassType() {
         return TObjectHelper.ClassType(this);

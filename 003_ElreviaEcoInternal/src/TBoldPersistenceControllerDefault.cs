@@ -10,17 +10,12 @@ namespace Elrevia.Eco.Internal
   using Elrevia.Eco.Collections;
   using Elrevia.Eco.DataRepresentation;
   using Elrevia.Eco.Internal.DefaultImpl;
-  using Elrevia.Eco.ObjectSpaceManagement;
   using Elrevia.Eco.ObjectRepresentation;
   using Elrevia.Eco.Persistence;
   using Elrevia.Eco.Persistence.Configuration;
   using Elrevia.Eco.Persistence.Connection;
   using Elrevia.Eco.Persistence.ORMapping;
-  using Elrevia.Eco.Persistence.RDB;
-  using Elrevia.Eco.Persistence.RDB.Evaluation;
-  using Elrevia.Eco.Persistence.SQL;
   using Elrevia.Eco.Services;
-  using Elrevia.Eco.SystemModel;
   using Elrevia.Eco.UmlRt;
 
   /// <summary>

@@ -15,6 +15,9 @@ namespace Elrevia.Eco.Internal
 	[TUnitName("Elrevia.Eco.Internal.BoldSystemRT")]
 	public class TBoldPrimitiveTypeInfo : TBoldAttributeTypeInfo, IPrimitiveType, IEcoPrimitiveType
 	{
+		// Interface members over the get_/set_ methods of this class.
+		ClassifierType IClassifier.ClassifierType { get => get_ClassifierType(); }
+		IEcoPrimitiveType IPrimitiveType.EcoPrimitiveType { get => get_EcoPrimitiveType(); }
 		private Hashtable assignConverters;
 
 		#region Property getters
@@ -90,7 +93,7 @@ namespace Elrevia.Eco.Internal
 
 		public override ClassifierType get_ClassifierType()
 		{
-			ClassifierType result = ClassifierType.PrimitiveType; return result;
+			ClassifierType result = ClassifierType.Primitive; return result;
 		}
 
 		/// <summary>

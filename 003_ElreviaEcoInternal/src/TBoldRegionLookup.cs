@@ -34,7 +34,7 @@ namespace Elrevia.Eco.Internal
 		public TBoldRegion FindByID(string RegionId)
 		{
 			TBoldRegion Result;
-			Result = (TBoldRegion)(((DefaultStringHashIndex)(this[BoldLockRegions.cov])).FindByString(RegionId));
+			Result = (TBoldRegion)(((DefaultStringHashIndex)(this.get_Indexes(BoldLockRegions.cov))).FindByString(RegionId));
 			return Result;
 		}
 
@@ -200,7 +200,7 @@ namespace Elrevia.Eco.Internal
 				IDefaultCacheLocatorInternal locator = (IDefaultCacheLocatorInternal)(system.ObjectRepresentationProvider.LocatorForIObject(rootObjects[i]));
 				// Once one root is found whose object is missing or whose member is transient, the
 				// flag stays true for the rest of the loop. Its name is inverted from its meaning.
-				SubRegionRootMemberDirty = !(!SubRegionRootMemberDirty && TLocatorHelper.GetBoldObject(locator) != null && TLocatorHelper.GetBoldObject(locator).GetMemberPersistenceState(navigation) != PersistenceState.psTransient);
+				SubRegionRootMemberDirty = !(!SubRegionRootMemberDirty && TLocatorHelper.GetBoldObject(locator) != null && TLocatorHelper.GetBoldObject(locator).GetMemberPersistenceState(navigation) != PersistenceState.Transient);
 			}
 			if (SubRegionRootMemberDirty) {
 				ParentRegionRootClass = (IClass)(((IFeature)(navigation)).Owner);
@@ -234,7 +234,7 @@ namespace Elrevia.Eco.Internal
 		{
 			TBoldRegion SubRegion;
 			int previousCount;
-			IObjectList BranchRootObjects = Elrevia.Eco.Internal.Units.BoldLockRegions.b(region.Factory.ObjectRepresentationProvider.IObjectForLocator((Locator)(region.RootLocator)), args.Navigation, region.bav);
+			IObjectList BranchRootObjects = Elrevia.Eco.Internal.Units.BoldLockRegions.GetObjectList(region.Factory.ObjectRepresentationProvider.IObjectForLocator((Locator)(region.RootLocator)), args.Navigation, region.bav);
 			if (BranchRootObjects != null) {
 				previousCount = args.Regions.Count;
 				for (int i = 0; i < ((IObjectContainer)(BranchRootObjects)).Count; i++) {

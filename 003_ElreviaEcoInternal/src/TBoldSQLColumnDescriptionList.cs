@@ -1,10 +1,7 @@
 namespace Elrevia.Eco.Internal {
     using Elrevia.Delphi;
     using System.Runtime.CompilerServices;
-    using Elrevia.Eco.ObjectSpace;
     using System.ComponentModel;
-    using Elrevia.Eco.OCL;
-    using Elrevia.Eco.UMLModel;
     
 /// <summary>
 /// Typed view of a description list whose items are SQL column descriptions; lookups by SQL name

@@ -1,10 +1,7 @@
 namespace Elrevia.Eco.Internal {
     using Elrevia.Delphi;
     using System.Runtime.CompilerServices;
-    using Elrevia.Eco.ObjectSpace;
     using System.ComponentModel;
-    using Elrevia.Eco.OCL;
-    using Elrevia.Eco.UMLModel;
     
 /// <summary>
 /// Base list of SQL description elements, with two hash indexes: one keyed by SQLName, one by
@@ -33,7 +30,7 @@ public class TBoldSQLDescriptionList : TBoldIndexableList {
         TBoldSQLDescriptionElement e;
         // Index slot a holds the SqlNameIndex added in the constructor; returns null when the name
         // is absent.
-        e = (((object)base[Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL.a]) as SqlNameIndex).FindByString(d) as TBoldSQLDescriptionElement;
+        e = (((object)base.get_Indexes(Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL.a)) as SqlNameIndex).FindByString(d) as TBoldSQLDescriptionElement;
         return e;
     }
     
@@ -41,7 +38,7 @@ public class TBoldSQLDescriptionList : TBoldIndexableList {
         TBoldSQLDescriptionElement e;
         // Index slot b holds the StringHashIndexThree, keyed by UnquotedName, so a name without
         // quoting can still be found.
-        e = (((object)base[Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL.b]) as StringHashIndexThree).FindByString(d) as TBoldSQLDescriptionElement;
+        e = (((object)base.get_Indexes(Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL.b)) as StringHashIndexThree).FindByString(d) as TBoldSQLDescriptionElement;
         return e;
     }
     

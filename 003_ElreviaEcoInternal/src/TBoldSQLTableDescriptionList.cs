@@ -2,10 +2,7 @@ namespace Elrevia.Eco.Internal {
     using Elrevia.Delphi;
     using System.Runtime.CompilerServices;
     using System.Collections.Specialized;
-    using Elrevia.Eco.ObjectSpace;
     using System.ComponentModel;
-    using Elrevia.Eco.OCL;
-    using Elrevia.Eco.UMLModel;
     
 /// <summary>
 /// Typed list of SQL table descriptions built on the shared two-index description list.

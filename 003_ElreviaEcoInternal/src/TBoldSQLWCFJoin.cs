@@ -6,15 +6,9 @@ namespace Elrevia.Eco.Internal
   using Elrevia.Eco;
   using Elrevia.Eco.Collections;
   using Elrevia.Eco.DataRepresentation;
-  using Elrevia.Eco.ObjectSpaceManagement;
   using Elrevia.Eco.ObjectRepresentation;
-  using Elrevia.Eco.SystemModel;
   using Elrevia.Eco.Persistence;
-  using Elrevia.Eco.Persistence.RDB;
   using Elrevia.Eco.Persistence.Connection;
-  using Elrevia.Eco.Persistence.RDB.Evaluation;
-  using Elrevia.Eco.Persistence.SQL;
-  using Elrevia.Eco.Persistence.StatementBuilders;
   using Elrevia.Eco.Services;
 
   /// <summary>

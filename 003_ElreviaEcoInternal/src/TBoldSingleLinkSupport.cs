@@ -1,12 +1,7 @@
 using Elrevia.Delphi;
 using Elrevia.Eco.Internal.CoreGate;
 using Elrevia.Eco.Internal.Units;
-using Elrevia.Eco.InternalInterfaces;
-using Elrevia.Eco.OCL;
-using Elrevia.Eco.RawDataAccess;
-using Elrevia.Eco.UmlModel;
 using Elrevia.Eco.UmlRt;
-using Elrevia.Eco.UtilityClasses;
 using System;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -36,6 +31,7 @@ namespace Elrevia.Eco.Internal
 		{
 			TObjectHelper.Free(this);
 		}
+		public class SingleLinkSupportCreator : ClassReference {}
 		[return: TAliasType(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{

@@ -8,6 +8,8 @@ namespace Elrevia.Eco.Internal
 	using System.ComponentModel;
 	using Elrevia.Delphi;
 	using Elrevia.Eco.Cache;
+	using ExistenceState = Elrevia.Eco.Cache.ExistenceState;
+	using ValueChangedDelegate = Elrevia.Eco.Cache.ValueChangedDelegate;
 	using Elrevia.Eco.DataRepresentation;
 	using Elrevia.Eco.Framework;
 	using Elrevia.Eco.Internal.CoreGate;
@@ -146,11 +148,11 @@ namespace Elrevia.Eco.Internal
 				{
 					if (ReadNewValues)
 					{
-						tempChange.Action = ChangeActionKind.RejectChange;
+						tempChange.Action = ChangeActionKind.Discard;
 					}
 					else
 					{
-						tempChange.Action = ChangeActionKind.KeepChange;
+						tempChange.Action = ChangeActionKind.Keep;
 					}
 				}
 			}
@@ -461,12 +463,12 @@ namespace Elrevia.Eco.Internal
 			IDefaultCacheLocatorInternal tempLocator;
 			// New or never-created objects cannot be destroyed through this path and raise an
 			// exception before the handler is consulted.
-			if (BoldObject.BoldPersistenceState == PersistenceState.New || BoldObject.BoldExistenceState == ExistenceState.NotCreated)
+			if (BoldObject.BoldPersistenceState == PersistenceState.Modified || BoldObject.BoldExistenceState == ExistenceState.NotCreated)
 			{
 				string tempString = Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sObjectNotDestroyable");
 				object[] tempArr = new object[1];
 				tempArr[0] = ((MemberInfo)GetType()).Name;
-				throw new EcoException(tempString, tempArr, ExceptionOptions.None);
+				throw new EcoException(tempString, tempArr, ExceptionOptions.Default);
 			}
 
 			tempCanDestroy = new CanDestroyResult();
@@ -549,7 +551,7 @@ namespace Elrevia.Eco.Internal
 				string tempString = Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sAllowObjectDestructionMatchingCallMissing");
 				object[] tempArr = new object[1];
 				tempArr[0] = ((MemberInfo)GetType()).Name;
-				throw new EcoException(tempString, tempArr, ExceptionOptions.None);
+				throw new EcoException(tempString, tempArr, ExceptionOptions.Default);
 			}
 			else
 			{
@@ -571,7 +573,7 @@ namespace Elrevia.Eco.Internal
 						// An object queued while destruction was delayed may have become New or
 						// NotCreated since; DestroyObjectIfAllowed would throw for it, so such
 						// entries are skipped.
-						if (tempTarget.BoldPersistenceState != PersistenceState.New && tempTarget.BoldExistenceState != ExistenceState.NotCreated)
+						if (tempTarget.BoldPersistenceState != PersistenceState.Modified && tempTarget.BoldExistenceState != ExistenceState.NotCreated)
 							DestroyObjectIfAllowed(tempTarget);
 						tempInd3++;
 					}
@@ -1088,6 +1090,8 @@ namespace Elrevia.Eco.Internal
 		{
 			TObjectHelper.Free(this);
 		}
+
+		public class BoldSystemFactory : ClassReference {}
 
 		/// <summary>
 		///  ClassType.

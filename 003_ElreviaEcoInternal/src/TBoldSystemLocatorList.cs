@@ -2,8 +2,6 @@ using Elrevia.Delphi;
 using Elrevia.Eco.DataRepresentation;
 using Elrevia.Eco.Internal.CoreGate;
 using Elrevia.Eco.Internal.Units;
-using Elrevia.Eco.InternalInterfaces;
-using Elrevia.Eco.OCL;
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -76,7 +74,7 @@ namespace Elrevia.Eco.Internal
 				string c = "%s.UpdateId: Tried to update ID to an internal ID";
 				object[] b = new object[] { ((MemberInfo)GetType()).Name };
 				// The message is formatted with this list's type name in place of %s.
-				throw new EBoldInternal(c, b, ExceptionOptions.None);
+				throw new EBoldInternal(c, b, ExceptionOptions.Default);
 			}
 		}
 
@@ -95,6 +93,7 @@ namespace Elrevia.Eco.Internal
 		{
 			TObjectHelper.Free(this);
 		}
+		public class LocatorListCreator : ClassReference {}
 		[return: TAliasType(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{

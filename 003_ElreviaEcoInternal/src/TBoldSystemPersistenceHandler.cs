@@ -36,6 +36,15 @@ namespace Elrevia.Eco.Internal
 		}
 		#endregion
 
+		private Elrevia.Eco.Persistence.IPersistenceMapper persistenceMapper;
+		private Elrevia.Eco.Persistence.SyncVersion lastSyncVersion;
+		private ArrayList ownSyncVersions;
+		private int latestUpdateTimestamp;
+		private Elrevia.Eco.Internal.TBoldTimeMappingCache timestampToTimeCache;
+		private Elrevia.Eco.Internal.TBoldTimeMappingCache timeToTimestampCache;
+		private bool syncSupportKnown;
+		private bool syncSupported;
+
 		/// <summary>
 		/// True when any persistent, not delayed, member is still hollow, meaning a plain fetch of
 		/// this object would load something.
@@ -47,7 +56,7 @@ namespace Elrevia.Eco.Internal
 			for (int Loop = 0; Loop < cls.EcoClass.AllStructuralFeatures.Count; Loop++)
 			{
 				FeatureAlias = cls.EcoClass.AllStructuralFeatures[Loop];
-				if (!FeatureAlias.EcoStructuralFeature.IsDelayedFetch && FeatureAlias.EcoStructuralFeature.Persistent && (this.Cache.GetMemberPersistenceState(locator, Loop) == Elrevia.Eco.Cache.PersistenceState.psHollow))
+				if (!FeatureAlias.EcoStructuralFeature.IsDelayedFetch && FeatureAlias.EcoStructuralFeature.Persistent && (this.Cache.GetMemberPersistenceState(locator, Loop) == Elrevia.Eco.Cache.PersistenceState.Invalid))
 				{
 					return true;
 				}
@@ -74,20 +83,20 @@ namespace Elrevia.Eco.Internal
 				BoldObject = item as Elrevia.Eco.Cache.Locator;
 				ObjectId = this.Cache.GetIdByLocator(BoldObject);
 				Objectcontents = Result.GetEnsuredObjectContents(ObjectId);
-				if (this.Cache.GetPersistenceState(BoldObject) == Elrevia.Eco.Cache.PersistenceState.psDirty)
+				if (this.Cache.GetPersistenceState(BoldObject) == Elrevia.Eco.Cache.PersistenceState.Modified)
 				{
-					if (this.Cache.GetExistenceState(BoldObject) == Elrevia.Eco.Cache.ExistenceState.esDeleted)
+					if (this.Cache.GetExistenceState(BoldObject) == Elrevia.Eco.Cache.ExistenceState.Deleted)
 					{
-						Objectcontents.ExistenceState = Elrevia.Eco.DataRepresentation.ExistenceState.esDeleted;
+						Objectcontents.ExistenceState = Elrevia.Eco.DataRepresentation.ExistenceState.Deleted;
 					}
 					else
 					{
-						Objectcontents.ExistenceState = Elrevia.Eco.DataRepresentation.ExistenceState.esExisting;
+						Objectcontents.ExistenceState = Elrevia.Eco.DataRepresentation.ExistenceState.Existing;
 					}
 				}
 				else
 				{
-					Objectcontents.ExistenceState = Elrevia.Eco.DataRepresentation.ExistenceState.esNonExisting;
+					Objectcontents.ExistenceState = Elrevia.Eco.DataRepresentation.ExistenceState.New;
 				}
 				structuralFeatures = this.Cache.GetUmlClass(BoldObject).EcoClass.AllStructuralFeatures;
 				for (int Loop = 0; Loop < structuralFeatures.Count; Loop++)
@@ -99,13 +108,13 @@ namespace Elrevia.Eco.Internal
 					{
 						// With UpdateWholeObjects set, every stored member is sent, not only the
 						// dirty ones.
-						if ((this.Cache.GetMemberPersistenceState(BoldObject, Loop) == Elrevia.Eco.Cache.PersistenceState.psDirty) || this.System.UpdateWholeObjects)
+						if ((this.Cache.GetMemberPersistenceState(BoldObject, Loop) == Elrevia.Eco.Cache.PersistenceState.Modified) || this.System.UpdateWholeObjects)
 						{
 							// A frozen member is only sent for an object that is written as
 							// existing.
-							if ((featureAlias.EcoStructuralFeature.SaveAction != Elrevia.Eco.UmlRt.SaveAction.Freeze) || ((Objectcontents.ExistenceState == Elrevia.Eco.DataRepresentation.ExistenceState.esExisting)))
+							if ((featureAlias.EcoStructuralFeature.SaveAction != Elrevia.Eco.UmlRt.SaveAction.Freeze) || ((Objectcontents.ExistenceState == Elrevia.Eco.DataRepresentation.ExistenceState.Existing)))
 							{
-								if ((featureAlias.FeatureType == Elrevia.Eco.UmlRt.FeatureType.ftAssociationEnd))
+								if ((featureAlias.FeatureType == Elrevia.Eco.UmlRt.FeatureType.AssociationEnd))
 								{
 									relatedBoldObject = (Elrevia.Eco.Cache.Locator)(this.Cache.GetCurrentValue(BoldObject,Loop));
 									if (relatedBoldObject != null)
@@ -159,15 +168,15 @@ namespace Elrevia.Eco.Internal
 					}
 					// Existence state is not changed for a dirty object, so a local delete or
 					// create still wins over the fetched state.
-					if ((this.Cache.GetPersistenceState(boldObject) != Elrevia.Eco.Cache.PersistenceState.psDirty))
+					if ((this.Cache.GetPersistenceState(boldObject) != Elrevia.Eco.Cache.PersistenceState.Modified))
 					{
-						if (objectcontentsAlias.ExistenceState == Elrevia.Eco.DataRepresentation.ExistenceState.esDeleted)
+						if (objectcontentsAlias.ExistenceState == Elrevia.Eco.DataRepresentation.ExistenceState.Deleted)
 						{
-							this.Cache.SetExistenceState(boldObject,Elrevia.Eco.Cache.ExistenceState.esDeleted);
+							this.Cache.SetExistenceState(boldObject,Elrevia.Eco.Cache.ExistenceState.Deleted);
 						}
 						else
 						{
-							this.Cache.SetExistenceState(boldObject,Elrevia.Eco.Cache.ExistenceState.esExisting);
+							this.Cache.SetExistenceState(boldObject,Elrevia.Eco.Cache.ExistenceState.Existing);
 						}
 					}
 					for (int Loop = 0; Loop < objectcontentsAlias.MemberCount; Loop++)
@@ -175,7 +184,7 @@ namespace Elrevia.Eco.Internal
 						if (objectcontentsAlias.IsMemberAssigned(Loop))
 						{
 							valueAlias = objectcontentsAlias.GetMember(Loop);
-							if (this.Cache.GetMemberPersistenceState(boldObject,Loop) == Elrevia.Eco.Cache.PersistenceState.psHollow)
+							if (this.Cache.GetMemberPersistenceState(boldObject,Loop) == Elrevia.Eco.Cache.PersistenceState.Invalid)
 							{
 								if (valueAlias is Elrevia.Eco.DataRepresentation.MultiAssociationEnd)
 								{
@@ -223,7 +232,7 @@ namespace Elrevia.Eco.Internal
 				relatedBoldObject = this.Cache.GetEnsuredLocatorById(idAlias);
 				this.SetLinkedMember(relatedBoldObject, IndexInPartner, locator, Loop);
 			}
-			this.Cache.SetMemberPersistenceState(locator,memberIndex,Elrevia.Eco.Cache.PersistenceState.psUptodate);
+			this.Cache.SetMemberPersistenceState(locator,memberIndex,Elrevia.Eco.Cache.PersistenceState.Current);
 		}
 
 		/// <summary>
@@ -249,7 +258,7 @@ namespace Elrevia.Eco.Internal
 				this.SetLinkedMember(linklocator, pointHereIndex, locator, Loop);
 				this.SetLinkedMember(linklocator, pointAwayIndex, relatedObjectLocator, -1);
 			}
-			this.Cache.SetMemberPersistenceState(locator,memberIndex,Elrevia.Eco.Cache.PersistenceState.psUptodate);
+			this.Cache.SetMemberPersistenceState(locator,memberIndex,Elrevia.Eco.Cache.PersistenceState.Current);
 		}
 
 		internal void ApplyIndirectSingleAssociationEnd(Elrevia.Eco.DataRepresentation.IndirectSingleAssociationEnd endValue, Elrevia.Eco.Cache.Locator locator, int memberIndex)
@@ -272,7 +281,7 @@ namespace Elrevia.Eco.Internal
 				this.SetLinkedMember(linklocator, pointHereIndex, locator, -1);
 				this.SetLinkedMember(linklocator, pointAwayIndex, relatedObjectLocator, -1);
 			}
-			this.Cache.SetMemberPersistenceState(locator, memberIndex, Elrevia.Eco.Cache.PersistenceState.psUptodate);
+			this.Cache.SetMemberPersistenceState(locator, memberIndex, Elrevia.Eco.Cache.PersistenceState.Current);
 		}
 
 		/// <summary>
@@ -309,7 +318,7 @@ namespace Elrevia.Eco.Internal
 							relatedBoldObject = null;
 						}
 					}
-					else if (this.Cache.GetMemberPersistenceState(relatedBoldObject, oppositeIndex) != Elrevia.Eco.Cache.PersistenceState.psHollow)
+					else if (this.Cache.GetMemberPersistenceState(relatedBoldObject, oppositeIndex) != Elrevia.Eco.Cache.PersistenceState.Invalid)
 					{
 						oldOid = this.Cache.GetCurrentValue(relatedBoldObject, oppositeIndex);
 						if (!((IList)oldOid).Contains(locator))
@@ -322,7 +331,7 @@ namespace Elrevia.Eco.Internal
 					// one may be incomplete with just this one link.
 					if ((relatedBoldObject != null) && ((oppositeEnd.Multiplicity.IsSingle)))
 					{
-						this.Cache.SetMemberPersistenceState(relatedBoldObject, oppositeIndex, Elrevia.Eco.Cache.PersistenceState.psUptodate);
+						this.Cache.SetMemberPersistenceState(relatedBoldObject, oppositeIndex, Elrevia.Eco.Cache.PersistenceState.Current);
 					}
 				}
 				this.Cache.SetCurrentAndFetchedValue(locator, memberIndex, relatedBoldObject);
@@ -342,16 +351,16 @@ namespace Elrevia.Eco.Internal
 		internal void SetLinkedMember(Elrevia.Eco.Cache.Locator locator, int memberIndex, Elrevia.Eco.Cache.Locator linkedLocator, int orderNo)
 		{
 			Elrevia.Eco.Cache.PersistenceState state = this.Cache.GetMemberPersistenceState(locator, memberIndex);
-			if (state == Elrevia.Eco.Cache.PersistenceState.psHollow)
+			if (state == Elrevia.Eco.Cache.PersistenceState.Invalid)
 			{
 				this.Cache.SetCurrentAndFetchedValue(locator, memberIndex, linkedLocator);
 				this.Cache.SetCurrentAndFetchedOrderNo(locator, memberIndex, orderNo);
-				this.Cache.SetMemberPersistenceState(locator, memberIndex, Elrevia.Eco.Cache.PersistenceState.psUptodate);
+				this.Cache.SetMemberPersistenceState(locator, memberIndex, Elrevia.Eco.Cache.PersistenceState.Current);
 			}
-			else if (state == Elrevia.Eco.Cache.PersistenceState.psDirty)
+			else if (state == Elrevia.Eco.Cache.PersistenceState.Modified)
 			{
 			}
-			else if (state == Elrevia.Eco.Cache.PersistenceState.psUptodate)
+			else if (state == Elrevia.Eco.Cache.PersistenceState.Current)
 			{
 				((object)this.Cache.GetCurrentValue(locator, memberIndex)).Equals(linkedLocator);
 			}
@@ -411,12 +420,12 @@ namespace Elrevia.Eco.Internal
 					for (Memberloop = 0; Memberloop < featureCount; Memberloop++)
 					{
 						Elrevia.Eco.UmlRt.IStructuralFeature feature = allFeatures[Memberloop];
-						if ((feature.FeatureType == Elrevia.Eco.UmlRt.FeatureType.ftAssociationEnd))
+						if ((feature.FeatureType == Elrevia.Eco.UmlRt.FeatureType.AssociationEnd))
 						{
 							Elrevia.Eco.UmlRt.IAssociationEnd assocEnd = ((Elrevia.Eco.UmlRt.IAssociationEnd)(feature));
 							// Only a dirty single-valued end that is stored in this object can
 							// move a foreign key, so only such ends pull in partners.
-							if (assocEnd.Multiplicity.IsSingle && assocEnd.EcoStructuralFeature.Persistent && assocEnd.EcoStructuralFeature.IsStoredInObject && (this.Cache.GetMemberPersistenceState(BoldObject, Memberloop) == Elrevia.Eco.Cache.PersistenceState.psDirty))
+							if (assocEnd.Multiplicity.IsSingle && assocEnd.EcoStructuralFeature.Persistent && assocEnd.EcoStructuralFeature.IsStoredInObject && (this.Cache.GetMemberPersistenceState(BoldObject, Memberloop) == Elrevia.Eco.Cache.PersistenceState.Modified))
 							{
 								int oppositeIndex;
 								object partnerLocator;
@@ -451,7 +460,7 @@ namespace Elrevia.Eco.Internal
 							// A deleted object must drag in every partner it was fetched with,
 							// whether or not this end is dirty, so their keys back to it are
 							// cleared in the same update.
-							if ((this.Cache.GetExistenceState(BoldObject) == Elrevia.Eco.Cache.ExistenceState.esDeleted) && assocEnd.EcoStructuralFeature.Persistent)
+							if ((this.Cache.GetExistenceState(BoldObject) == Elrevia.Eco.Cache.ExistenceState.Deleted) && assocEnd.EcoStructuralFeature.Persistent)
 							{
 								AddFetchedPartners(ref scope, this, BoldObject, Memberloop, assocEnd);
 							}
@@ -493,24 +502,24 @@ namespace Elrevia.Eco.Internal
 					{
 						string infoString = Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sNoCommonSuperClass");
 						object[] extraInfo = new object[]{this.GetType().Name};
-						throw new EcoException(infoString, extraInfo, ExceptionOptions.None);
+						throw new EcoException(infoString, extraInfo, ExceptionOptions.Default);
 					}
 					feature = cls.EcoClass.AllStructuralFeatures.GetItemByName(LinkName);
 					if (!(feature is Elrevia.Eco.UmlRt.IAssociationEnd))
 					{
 						string infoString = Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sNoSuchRoleInClass");
 						object[] extraInfo = new object[]{this.GetType().Name,cls.Name,LinkName};
-						throw new EcoException(infoString, extraInfo, ExceptionOptions.None);
+						throw new EcoException(infoString, extraInfo, ExceptionOptions.Default);
 					}
 					assocEnd = ((Elrevia.Eco.UmlRt.IAssociationEnd)(feature));
 					index = assocEnd.EcoAssociationEnd.IndexInAllStructuralFeatures;
 					// An aggregate part end not stored in the object is loaded first, but only for
 					// objects where it is still hollow.
-					if ((!(assocEnd.EcoStructuralFeature.IsStoredInObject)) && (assocEnd.EcoStructuralFeature.Persistent) && (assocEnd.AssociationEndKind == Elrevia.Eco.UmlRt.AssociationEndKind.aeeAggregatePart))
+					if ((!(assocEnd.EcoStructuralFeature.IsStoredInObject)) && (assocEnd.EcoStructuralFeature.Persistent) && (assocEnd.AssociationEndKind == Elrevia.Eco.UmlRt.AssociationEndKind.Normal))
 					{
 						for (Loop = 0; Loop < objects.Length; Loop++)
 						{
-							if (this.Cache.GetMemberPersistenceState(objects[Loop], index) == Elrevia.Eco.Cache.PersistenceState.psHollow)
+							if (this.Cache.GetMemberPersistenceState(objects[Loop], index) == Elrevia.Eco.Cache.PersistenceState.Invalid)
 							{
 								scope.FetchList.Add(objects[Loop]);
 							}
@@ -573,7 +582,7 @@ namespace Elrevia.Eco.Internal
 			{
 				IdAlias = item as Elrevia.Eco.DataRepresentation.ObjectId;
 				Locator = this.Cache.GetEnsuredLocatorById(IdAlias);
-				if (this.Cache.GetExistenceState(Locator) != Elrevia.Eco.Cache.ExistenceState.esDeleted)
+				if (this.Cache.GetExistenceState(Locator) != Elrevia.Eco.Cache.ExistenceState.Deleted)
 				{
 					Result.Add(Locator);
 				}
@@ -679,7 +688,7 @@ namespace Elrevia.Eco.Internal
 								// deleted object; any other conflict marks every loaded persistent
 								// member as changed, since the mapper does not say which member
 								// differs.
-								if (contents.ExistenceState == Elrevia.Eco.DataRepresentation.ExistenceState.esDeleted)
+								if (contents.ExistenceState == Elrevia.Eco.DataRepresentation.ExistenceState.Deleted)
 								{
 									this.ChangeHandler.AddObjectDeleted(boldObject);
 								}
@@ -689,7 +698,7 @@ namespace Elrevia.Eco.Internal
 									int featureCount = cls.EcoClass.AllStructuralFeatures.Count;
 									for (int i = 0; i < featureCount; i++)
 									{
-										if (cls.EcoClass.AllStructuralFeatures[i].EcoStructuralFeature.Persistent && this.Cache.GetMemberPersistenceState(boldObject, i) != Elrevia.Eco.Cache.PersistenceState.psHollow)
+										if (cls.EcoClass.AllStructuralFeatures[i].EcoStructuralFeature.Persistent && this.Cache.GetMemberPersistenceState(boldObject, i) != Elrevia.Eco.Cache.PersistenceState.Invalid)
 										{
 											this.ChangeHandler.AddMemberChanged(boldObject, cls.EcoClass.AllStructuralFeatures[i]);
 										}
@@ -738,10 +747,13 @@ namespace Elrevia.Eco.Internal
 			}
 		}
 
-		public override bool get_Persistent()
+		public override bool Persistent
 		{
+			get
+			{
 			bool Result = (PersistenceMapper != null);
 			return Result;
+			}
 		}
 
 		[BrowsableAttribute(false)]
@@ -767,8 +779,10 @@ namespace Elrevia.Eco.Internal
 		/// <summary>
 		/// The mapper's answer is read once and cached; a mapper assigned later does not change it.
 		/// </summary>
-		public override bool get_SupportsSync()
+		public override bool SupportsSync
 		{
+			get
+			{
 			if (!syncSupportKnown)
 			{
 				syncSupported = (this.PersistenceMapper != null) && this.PersistenceMapper.SupportsSync;
@@ -776,6 +790,7 @@ namespace Elrevia.Eco.Internal
 			}
 			bool Result = syncSupported;
 			return Result;
+			}
 		}
 
 		/// <summary>
@@ -805,7 +820,7 @@ namespace Elrevia.Eco.Internal
 			{
 				change = item as Elrevia.Eco.Persistence.DBChange;
 				locator = this.Cache.GetLocatorById(change.ObjectId);
-				if (change.Kind == Elrevia.Eco.Persistence.DBChange.ChangeKind.dbcDirty)
+				if (change.Kind == Elrevia.Eco.Persistence.DBChange.ChangeKind.EmbeddedMembersChanged)
 				{
 					if (locator != null)
 					{
@@ -813,7 +828,7 @@ namespace Elrevia.Eco.Internal
 						NotifyStoredMembersChanged(this, locator, cls);
 					}
 				}
-				else if (change.Kind == Elrevia.Eco.Persistence.DBChange.ChangeKind.dbcUpdate || change.Kind == Elrevia.Eco.Persistence.DBChange.ChangeKind.dbcNew)
+				else if (change.Kind == Elrevia.Eco.Persistence.DBChange.ChangeKind.MembersChanged || change.Kind == Elrevia.Eco.Persistence.DBChange.ChangeKind.ObjectCreated)
 				{
 					if (locator != null)
 					{
@@ -829,18 +844,18 @@ namespace Elrevia.Eco.Internal
 							{
 								NotifyStoredMembersChanged(this, locator, cls);
 							}
-							else if (this.Cache.GetMemberPersistenceState(locator, memberId) != Elrevia.Eco.Cache.PersistenceState.psHollow)
+							else if (this.Cache.GetMemberPersistenceState(locator, memberId) != Elrevia.Eco.Cache.PersistenceState.Invalid)
 							{
 								this.ChangeHandler.AddMemberChanged(locator, cls.EcoClass.AllStructuralFeatures[memberId]);
 							}
 						}
 					}
-					else if (change.Kind == Elrevia.Eco.Persistence.DBChange.ChangeKind.dbcNew)
+					else if (change.Kind == Elrevia.Eco.Persistence.DBChange.ChangeKind.ObjectCreated)
 					{
 						this.ChangeHandler.AddObjectCreated(change.ObjectId);
 					}
 				}
-				else if (change.Kind == Elrevia.Eco.Persistence.DBChange.ChangeKind.dbcDelete)
+				else if (change.Kind == Elrevia.Eco.Persistence.DBChange.ChangeKind.ObjectDeleted)
 				{
 					if (locator != null)
 					{
@@ -867,13 +882,13 @@ namespace Elrevia.Eco.Internal
 				if (locator != null)
 				{
 					created = false;
-					if (this.Cache.GetPersistenceState(locator) == Elrevia.Eco.Cache.PersistenceState.psDirty)
+					if (this.Cache.GetPersistenceState(locator) == Elrevia.Eco.Cache.PersistenceState.Modified)
 					{
-						created = this.Cache.GetExistenceState(locator) == Elrevia.Eco.Cache.ExistenceState.esExisting;
-						this.Cache.SetPersistenceState(locator, Elrevia.Eco.Cache.PersistenceState.psUptodate);
+						created = this.Cache.GetExistenceState(locator) == Elrevia.Eco.Cache.ExistenceState.Existing;
+						this.Cache.SetPersistenceState(locator, Elrevia.Eco.Cache.PersistenceState.Current);
 					}
 					EndUpdateMembers(this, locator, created);
-					if (this.Cache.GetExistenceState(locator) == Elrevia.Eco.Cache.ExistenceState.esDeleted)
+					if (this.Cache.GetExistenceState(locator) == Elrevia.Eco.Cache.ExistenceState.Deleted)
 					{
 						// Deleted objects leave the cache only once their deletion is saved.
 						this.Cache.DestroyObject(locator);
@@ -1015,7 +1030,7 @@ namespace Elrevia.Eco.Internal
 			int featureCount = cls.EcoClass.AllStructuralFeatures.Count;
 			for (int i = 0; i < featureCount; i++)
 			{
-				if (((cls.EcoClass.AllStructuralFeatures[i].EcoStructuralFeature.IsStoredInObject) && (cls.EcoClass.AllStructuralFeatures[i].EcoStructuralFeature.Persistent)) && (handler.Cache.GetMemberPersistenceState(locator, i) != Elrevia.Eco.Cache.PersistenceState.psHollow))
+				if (((cls.EcoClass.AllStructuralFeatures[i].EcoStructuralFeature.IsStoredInObject) && (cls.EcoClass.AllStructuralFeatures[i].EcoStructuralFeature.Persistent)) && (handler.Cache.GetMemberPersistenceState(locator, i) != Elrevia.Eco.Cache.PersistenceState.Invalid))
 				{
 					handler.ChangeHandler.AddMemberChanged(locator, cls.EcoClass.AllStructuralFeatures[i]);
 				}
@@ -1034,17 +1049,17 @@ namespace Elrevia.Eco.Internal
 			for (int Counter = 0; Counter < featureCount; Counter++)
 			{
 				featureAlias = clsAlias1.EcoClass.AllStructuralFeatures[Counter];
-				if (featureAlias.EcoStructuralFeature.Persistent && (handler.Cache.GetMemberPersistenceState(locator, Counter) == Elrevia.Eco.Cache.PersistenceState.psDirty))
+				if (featureAlias.EcoStructuralFeature.Persistent && (handler.Cache.GetMemberPersistenceState(locator, Counter) == Elrevia.Eco.Cache.PersistenceState.Modified))
 				{
 					if (featureAlias.EcoStructuralFeature.IsStoredInObject)
 					{
 						handler.Cache.SetFetchedValue(locator, Counter, handler.Cache.GetCurrentValue(locator, Counter));
 					}
-					handler.Cache.SetMemberPersistenceState(locator, Counter, Elrevia.Eco.Cache.PersistenceState.psUptodate);
+					handler.Cache.SetMemberPersistenceState(locator, Counter, Elrevia.Eco.Cache.PersistenceState.Current);
 				}
 				if (created && featureAlias.EcoStructuralFeature.SaveAction == Elrevia.Eco.UmlRt.SaveAction.DbAssign)
 				{
-					handler.Cache.SetMemberPersistenceState(locator, Counter, Elrevia.Eco.Cache.PersistenceState.psHollow);
+					handler.Cache.SetMemberPersistenceState(locator, Counter, Elrevia.Eco.Cache.PersistenceState.Invalid);
 				}
 			}
 		}

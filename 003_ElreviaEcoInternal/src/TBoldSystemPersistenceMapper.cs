@@ -295,7 +295,7 @@ namespace Elrevia.Eco.Internal
                     // Every non-id, non-auto-inc key, and the id key when ids are allocated
                     // normally, must be backed by attributes. Normal allocation derives the id
                     // from those attribute values in GenerateNewIds.
-                    if ((!keyDefinition.IsId && !keyDefinition.IsAutoInc) || (keyDefinition.IsId && objectMapper.IdMapper.GetIdAllocationMode() == IdAllocationMode.Normal))
+                    if ((!keyDefinition.IsId && !keyDefinition.IsAutoInc) || (keyDefinition.IsId && objectMapper.IdMapper.GetIdAllocationMode() == IdAllocationMode.FromAttributes))
                     {
                         if (!objectMapper.memberIndexListsByKeyDefinition.ContainsKey(keyDefinition))
                             throw new InvalidMappingException(BoldUtils.Format(BoldPMConsts.sKeyHasNoImplementationMappedToAttributes, new object[] {keyDefinition.Name, objectMapper.ExpressionName}));
@@ -625,7 +625,7 @@ namespace Elrevia.Eco.Internal
                         if (targetId != null)
                         {
                             ObjectContents targetContents = valueSpace.GetObjectContents(targetId);
-                            if (targetContents != null && targetContents.ExistenceState == ExistenceState.NotStored)
+                            if (targetContents != null && targetContents.ExistenceState == ExistenceState.New)
                                 referencesUnstored = true;
                         }
                     }
@@ -776,7 +776,7 @@ namespace Elrevia.Eco.Internal
                     ObjectContents targetContents = valueSpace.GetObjectContents(associationEnd.Id);
                     // Persistent targets are read from fetchedTargets because their key attributes
                     // may be missing from the value space.
-                    if (targetContents == null || targetContents.ExistenceState == ExistenceState.Persistent)
+                    if (targetContents == null || targetContents.ExistenceState == ExistenceState.Existing)
                         targetContents = fetchedTargets.GetObjectContents(associationEnd.Id);
                     if (targetContents != null)
                     {
@@ -1040,7 +1040,7 @@ namespace Elrevia.Eco.Internal
             IdList = new ObjectIdList();
             if (BoldCondition is TBoldOclCondition)
             {
-                QueryContext context = default(QueryContext);
+                OclConditionHolder context = default(OclConditionHolder);
                 IQuery query = Database.GetQuery();
                 StringCollection sqlText = new StringCollection();
                 context.OclCondition = (TBoldOclCondition) BoldCondition;
@@ -1146,7 +1146,7 @@ namespace Elrevia.Eco.Internal
         {
             aResult = null;
             aSyncVersion = default(SyncVersion);
-            UpdateContext context = default(UpdateContext);
+            ObjectIdLists context = default(ObjectIdLists);
             context.TranslationList = TranslationList;
             // An empty id list returns early with aResult still null and the timestamp untouched.
             // No transaction is opened.
@@ -1220,11 +1220,11 @@ namespace Elrevia.Eco.Internal
                     {
                         ObjectId id = item as ObjectId;
                         ObjectContents contents = ValueSpace.GetObjectContents(id);
-                        if (contents.ExistenceState == ExistenceState.DeletedPersistent)
+                        if (contents.ExistenceState == ExistenceState.Deleted)
                         {
                             context.DeletedObjectIDList.Add(id);
                         }
-                        else if (contents.ExistenceState == ExistenceState.NotStored)
+                        else if (contents.ExistenceState == ExistenceState.New)
                         {
                             context.NewObjectIDList.Add(id);
                         }
@@ -1357,7 +1357,7 @@ namespace Elrevia.Eco.Internal
                 if (!id.IsStorable)
                 {
                     IKeyMapper keyMapper = ObjectPersistenceMappers[id.ClassId].IdMapper;
-                    if (keyMapper.GetIdAllocationMode() == IdAllocationMode.UsingReservedArea)
+                    if (keyMapper.GetIdAllocationMode() == IdAllocationMode.PreUpdate)
                     {
                         keyMapper.ReserveId();
                     }
@@ -1370,7 +1370,7 @@ namespace Elrevia.Eco.Internal
                 {
                     TBoldObjectPersistenceMapper objectMapper = ObjectPersistenceMappers[id.ClassId];
                     IKeyMapper keyMapper = objectMapper.IdMapper;
-                    if (keyMapper.GetIdAllocationMode() == IdAllocationMode.UsingReservedArea)
+                    if (keyMapper.GetIdAllocationMode() == IdAllocationMode.PreUpdate)
                     {
                         ObjectId newId = keyMapper.NewIdPreUpdate(Database, id);
                         TranslationList.AddTranslation(id, newId);
@@ -1391,7 +1391,7 @@ namespace Elrevia.Eco.Internal
                 {
                     TBoldObjectPersistenceMapper objectMapper = ObjectPersistenceMappers[id.ClassId];
                     IKeyMapper keyMapper = objectMapper.IdMapper;
-                    if (keyMapper.GetIdAllocationMode() == IdAllocationMode.Normal)
+                    if (keyMapper.GetIdAllocationMode() == IdAllocationMode.FromAttributes)
                     {
                         ObjectContents contents = ValueSpace.GetObjectContents(id);
                         ObjectId newId = keyMapper.NewIdFromAttributes(contents, objectMapper.MemberIndexListForKeyDefinition(objectMapper.IdKey), TranslationList);
@@ -1791,7 +1791,7 @@ namespace Elrevia.Eco.Internal
         /// alias must have a single-column id key, because the id list filter is built on one
         /// column.
         /// </summary>
-        static void RestrictToSelfId(ref QueryContext context, TBoldSqlVariableBinding binding, ObjectIdList contextIds, TBoldSQLNameSpace nameSpace)
+        static void RestrictToSelfId(ref OclConditionHolder context, TBoldSqlVariableBinding binding, ObjectIdList contextIds, TBoldSQLNameSpace nameSpace)
         {
             if (binding.VariableName.ToUpper() == "SELF")
             {
@@ -1810,7 +1810,7 @@ namespace Elrevia.Eco.Internal
         /// attributes. If that id is queued for deletion, the delete is cancelled and the object is
         /// handled as a modification instead of a second insert.
         /// </summary>
-        static void ReconcileDeletedObjects(ref UpdateContext context, ObjectIdCollection ids)
+        static void ReconcileDeletedObjects(ref ObjectIdLists context, ObjectIdCollection ids)
         {
             foreach (object item in ids)
             {

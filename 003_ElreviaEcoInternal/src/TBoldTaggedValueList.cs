@@ -16,6 +16,9 @@ namespace Elrevia.Eco.Internal
 	[TUnitName("Elrevia.Eco.Internal.BoldTaggedValueList")]
 	public partial class TBoldTaggedValueList : Elrevia.Eco.UmlRt.ITaggedValueCollection
 		{
+		// Interface members over the get_/set_ methods of this class.
+		Elrevia.Eco.UmlRt.ITaggedValue Elrevia.Eco.UmlRt.ITaggedValueCollection.this[int index] { get => get_Item(index); }
+		int Elrevia.Eco.UmlRt.ITaggedValueCollection.Count { get => get_Count(); }
 
 		/// <summary>
 		/// Tagged values in insertion order; get_Item and get_Count index into this list, so its
@@ -102,6 +105,8 @@ namespace Elrevia.Eco.Internal
 			TObjectHelper.Free( this);
 			}
 
+		public class TBoldTaggedValueListFactory : ClassReference {}
+
 		[return: TAliasTypeAttribute(typeof(ClassReference))]
 		public ClassReference ClassType()
 			{
@@ -177,6 +182,9 @@ namespace Elrevia.Eco.Internal
 	[TUnitName("Elrevia.Eco.Internal.BoldTaggedValueList")]
 	public partial class TBoldTaggedValueDefinition : Elrevia.Eco.UmlRt.ITaggedValue
 		{
+		// Interface members over the get_/set_ methods of this class.
+		System.String Elrevia.Eco.UmlRt.ITaggedValue.Value { get => get_Value(); }
+		System.String Elrevia.Eco.UmlRt.ITaggedValue.Tag { get => get_Tag(); }
 
 		internal System.String tagName;
 		internal System.String defaultValue;
@@ -243,6 +251,8 @@ namespace Elrevia.Eco.Internal
 			{
 			TObjectHelper.Free( this);
 			}
+
+		public class TBoldTaggedValueDefinitionFactory : ClassReference {}
 
 		[return: TAliasTypeAttribute(typeof(ClassReference))]
 		public ClassReference ClassType()

@@ -170,35 +170,35 @@ namespace Elrevia.Eco.Internal
 			// Compares S1 and S2 and returns 0 if they are equal
 			if ((System.String.Compare(value, "Default")== 0) )
 				{
-				__result = Elrevia.Eco.UmlRt.AssociationEndDefaultRegionMode.adrmDefault;
+				__result = Elrevia.Eco.UmlRt.AssociationEndDefaultRegionMode.Default;
 				}
 			else
 				{
 				if ((System.String.Compare(value, "None")== 0) )
 					{
-					__result = Elrevia.Eco.UmlRt.AssociationEndDefaultRegionMode.adrmNone;
+					__result = Elrevia.Eco.UmlRt.AssociationEndDefaultRegionMode.None;
 					}
 				else
 					{
 					if ((System.String.Compare(value, "Existence")== 0) )
 						{
-						__result = Elrevia.Eco.UmlRt.AssociationEndDefaultRegionMode.adrmExistence;
+						__result = Elrevia.Eco.UmlRt.AssociationEndDefaultRegionMode.Existence;
 						}
 					else
 						{
 						if ((System.String.Compare(value, "IndependentCascade")== 0) )
 							{
-							__result = Elrevia.Eco.UmlRt.AssociationEndDefaultRegionMode.adrmIndependentCascade;
+							__result = Elrevia.Eco.UmlRt.AssociationEndDefaultRegionMode.IndependentCascade;
 							}
 						else
 							{
 							if ((System.String.Compare(value, "Cascade")== 0) )
 								{
-								__result = Elrevia.Eco.UmlRt.AssociationEndDefaultRegionMode.adrmCascade;
+								__result = Elrevia.Eco.UmlRt.AssociationEndDefaultRegionMode.Cascade;
 								}
 							else
 								{
-								__result = Elrevia.Eco.UmlRt.AssociationEndDefaultRegionMode.adrmDefault;
+								__result = Elrevia.Eco.UmlRt.AssociationEndDefaultRegionMode.Default;
 								}
 							}
 						}
@@ -242,6 +242,8 @@ namespace Elrevia.Eco.Internal
 			{
 			TObjectHelper.Free( this);
 			}
+
+		public class TBoldTaggedValueSupportFactory : ClassReference {}
 
 		[return: TAliasTypeAttribute(typeof(ClassReference))]
 		public ClassReference ClassType()

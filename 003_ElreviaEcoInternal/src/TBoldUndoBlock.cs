@@ -13,6 +13,8 @@ namespace Elrevia.Eco.Internal
   /// </summary>
   public sealed class TBoldUndoBlock : IUndoBlock
   {
+      // Interface members over the get_/set_ methods of this class.
+      string IUndoBlock.Name { get => get_Name(); }
     private TBoldFreeStandingValueSpace ownValueSpace;
     private bool containsChanges;
     private TBoldUndoBlockList owningList;
@@ -115,8 +117,8 @@ namespace Elrevia.Eco.Internal
         {
           // When NonexistentMember is set, the snapshot is recorded as not existing, whatever the
           // cache reported.
-          FSObjectContents.BoldPersistenceState = PersistenceState.Unknown;
-          FSObjectContents.BoldExistenceState = ExistenceState.NonExistent;
+          FSObjectContents.BoldPersistenceState = PersistenceState.Invalid;
+          FSObjectContents.BoldExistenceState = ExistenceState.NotCreated;
         }
       }
     }
@@ -177,7 +179,7 @@ namespace Elrevia.Eco.Internal
       {
         aLocator = tempLocLoopVar_aLocator;
         if (Cache.GetExistenceState(aLocator) == ExistenceState.Deleted
-          && Cache.GetPersistenceState(aLocator) != PersistenceState.New)
+          && Cache.GetPersistenceState(aLocator) != PersistenceState.Modified)
           Cache.DestroyObject(aLocator);
       }
     }

@@ -14,6 +14,10 @@ namespace Elrevia.Eco.Internal
     [TUnitName("Elrevia.Eco.Internal.BoldUndoHandler")]
     public sealed partial class TBoldUndoBlockList : IUndoBlockList
     {
+        // Interface members over the get_/set_ methods of this class.
+        IUndoBlock IUndoBlockList.this[int index] { get => get_Item(index); }
+        IUndoBlock IUndoBlockList.this[string Name] { get => get_Item(Name); }
+        IUndoBlock IUndoBlockList.TopBlock { get => get_TopBlock(); }
         private ArrayList blocks;
         internal TBoldUndoHandler handler;
 
@@ -554,6 +558,8 @@ namespace Elrevia.Eco.Internal
         {
             TObjectHelper.Free(this);
         }
+
+        public class TBoldUndoBlockListMeta : ClassReference {}
 
         [return: TAliasType(typeof(ClassReference))]
         public ClassReference ClassType()

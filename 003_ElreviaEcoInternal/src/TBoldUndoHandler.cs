@@ -6,11 +6,10 @@ using System.Runtime.InteropServices;
 using Elrevia.Delphi;
 using Elrevia.Delphi.System;
 using Elrevia.Eco.Cache;
+using ExistenceState = Elrevia.Eco.Cache.ExistenceState;
 using Elrevia.Eco.DataRepresentation;
 using Elrevia.Eco.Exceptions;
 using Elrevia.Eco.Framework;
-using Elrevia.Eco.Impl;
-using Elrevia.Eco.Unisex;
 using Elrevia.Eco.Services;
 using Elrevia.Eco.UmlRt;
 
@@ -24,6 +23,9 @@ using Elrevia.Eco.UmlRt;
 [TUnitName("Elrevia.Eco.Internal.BoldUndoHandler")]
 public sealed class TBoldUndoHandler : TBoldAbstractUndoHandler, IUndoService
 {
+    // Interface members over the get_/set_ methods of this class.
+    IUndoBlockList IUndoService.UndoList { get => get_UndoList(); }
+    IUndoBlockList IUndoService.RedoList { get => get_RedoList(); }
   internal ICache cache;
   private int     transactionDepth;
   private bool    subtransactionRolledBack = false;
@@ -124,13 +126,13 @@ public sealed class TBoldUndoHandler : TBoldAbstractUndoHandler, IUndoService
     {
       locator = context.ObjectIds[index];
       contents = context.UnDoValueSpace.GetFSObjectContentsByObjectId(locator);
-      if (  locator != null  &&  cache.GetExistenceState(locator) == ExistenceState.esExisting  &&  DetermineObjectAction(contents, locator) == ObjectAction.oaDelete )
+      if (  locator != null  &&  cache.GetExistenceState(locator) == ExistenceState.Existing  &&  DetermineObjectAction(contents, locator) == ObjectAction.oaDelete )
       {
-        cache.SetExistenceState(locator, ExistenceState.esDeleted);
+        cache.SetExistenceState(locator, ExistenceState.Deleted);
         cache.SetPersistenceState(locator, contents.BoldPersistenceState);
         // A dirty object has to stay in the cache as a pending delete. Objects in any other state
         // are destroyed outright.
-        if (contents.BoldPersistenceState != PersistenceState.psDirty)
+        if (contents.BoldPersistenceState != PersistenceState.Modified)
         {
           cache.DestroyObject(locator);
         }
@@ -505,7 +507,7 @@ public sealed class TBoldUndoHandler : TBoldAbstractUndoHandler, IUndoService
     for (last = features.Count - 1, index = 0; index <= last; index++)
     {
       feature = features[index];
-      if (((IFeature)feature).FeatureType == FeatureType.ftRole  &&  ((IAssociationEnd)feature).AssociationEndKind == AssociationEndKind.aekComposite)
+      if (((IFeature)feature).FeatureType == FeatureType.AssociationEnd  &&  ((IAssociationEnd)feature).AssociationEndKind == AssociationEndKind.InnerLink)
       {
         if (firstEnd == null)
         {
@@ -573,7 +575,7 @@ public sealed class TBoldUndoHandler : TBoldAbstractUndoHandler, IUndoService
     IAssociationEnd firstEnd = null;
     IAssociationEnd secondEnd = null;
     FindAssociationEnds(handler, locator, ref firstEnd, ref secondEnd);
-    if (contents.BoldExistenceState == ExistenceState.esExisting)
+    if (contents.BoldExistenceState == ExistenceState.Existing)
     {
       firstValue = contents[((IStructuralFeature)firstEnd).EcoStructuralFeature.IndexInAllStructuralFeatures];
       secondValue = contents[((IStructuralFeature)secondEnd).EcoStructuralFeature.IndexInAllStructuralFeatures];
@@ -623,7 +625,7 @@ public sealed class TBoldUndoHandler : TBoldAbstractUndoHandler, IUndoService
     for (last = umlClass.EcoClass.AllStructuralFeatures.Count - 1, index = 0; index <= last; index++)
     {
       value = contents[index];
-      if (  value != null  &&  ((IFeature)umlClass.EcoClass.AllStructuralFeatures[index]).FeatureType == FeatureType.ftAttribute )
+      if (  value != null  &&  ((IFeature)umlClass.EcoClass.AllStructuralFeatures[index]).FeatureType == FeatureType.Attribute )
       {
         handler.cache.SetCurrentValue(locator, index, value.get_BoxedContent());
         handler.cache.SetMemberPersistenceState(locator, index, value.BoldPersistenceState);
@@ -646,7 +648,7 @@ public sealed class TBoldUndoHandler : TBoldAbstractUndoHandler, IUndoService
         associationEnd = umlClass.EcoClass.AllStructuralFeatures[index] as IAssociationEnd;
         // Only simple ends stored in the object itself are restored here. Composite ends belong to
         // association classes and are handled separately.
-        if (associationEnd != null  &&  associationEnd.AssociationEndKind == AssociationEndKind.aekSimple  &&  ((IEcoStructuralFeature)associationEnd.EcoAssociationEnd).IsStoredInObject )
+        if (associationEnd != null  &&  associationEnd.AssociationEndKind == AssociationEndKind.Normal  &&  ((IEcoStructuralFeature)associationEnd.EcoAssociationEnd).IsStoredInObject )
         {
           RestoreLinkEnd(handler, locator, associationEnd, value);
         }
@@ -681,7 +683,7 @@ public sealed class TBoldUndoHandler : TBoldAbstractUndoHandler, IUndoService
         // If the object existed in the recorded state, the redo contents are built from that
         // recorded contents and then refreshed from the cache. Otherwise the cache's object state
         // is copied, along with every member that is valid and marked for storing in undo.
-        if (contents.BoldExistenceState == ExistenceState.esExisting)
+        if (contents.BoldExistenceState == ExistenceState.Existing)
         {
           context.RedoValueSpace.GetFSObjectContentsByObjectId(locator).ApplyObjectContents(contents, true, false);
           context.RedoValueSpace.GetFSObjectContentsByObjectId(locator).UpdateObjectContentsFrom(handler.cache, locator);
@@ -693,7 +695,7 @@ public sealed class TBoldUndoHandler : TBoldAbstractUndoHandler, IUndoService
           int memberCount = umlClass.EcoClass.AllStructuralFeatures.Count;
           for (memberIndex = 0; memberIndex <= memberCount - 1; memberIndex++)
           {
-            if (handler.cache.GetMemberPersistenceState(locator, memberIndex) != PersistenceState.psInvalid  &&  TBoldMember.StoreInUndo(umlClass.EcoClass.AllStructuralFeatures[memberIndex]) )
+            if (handler.cache.GetMemberPersistenceState(locator, memberIndex) != PersistenceState.Invalid  &&  TBoldMember.StoreInUndo(umlClass.EcoClass.AllStructuralFeatures[memberIndex]) )
             {
               context.RedoValueSpace.GetFSObjectContentsByObjectId(locator).EnsureMemberByType(memberIndex).AssignContent(handler.cache, locator, memberIndex);
             }
@@ -703,8 +705,8 @@ public sealed class TBoldUndoHandler : TBoldAbstractUndoHandler, IUndoService
       else
       {
         // A null locator is recorded as a nonexistent persistent object.
-        context.RedoValueSpace.GetFSObjectContentsByObjectId(locator).BoldExistenceState = ExistenceState.esNonExistent;
-        context.RedoValueSpace.GetFSObjectContentsByObjectId(locator).BoldPersistenceState = PersistenceState.psPersistent;
+        context.RedoValueSpace.GetFSObjectContentsByObjectId(locator).BoldExistenceState = ExistenceState.NotCreated;
+        context.RedoValueSpace.GetFSObjectContentsByObjectId(locator).BoldPersistenceState = PersistenceState.Current;
       }
     }
   }
@@ -721,7 +723,7 @@ public sealed class TBoldUndoHandler : TBoldAbstractUndoHandler, IUndoService
 
     if ( locator != null )
     {
-      if (contents.BoldExistenceState == ExistenceState.esExisting)
+      if (contents.BoldExistenceState == ExistenceState.Existing)
       {
         result = ObjectAction.oaUse;
       }
@@ -734,17 +736,17 @@ public sealed class TBoldUndoHandler : TBoldAbstractUndoHandler, IUndoService
     {
       switch(contents.BoldExistenceState)
       {
-        case ExistenceState.esExisting:
+        case ExistenceState.Existing:
         {
           switch(contents.BoldPersistenceState)
           {
-            case Elrevia.Eco.Cache.PersistenceState.psPersistent:
+            case Elrevia.Eco.Cache.PersistenceState.Current:
               result = ObjectAction.oaExisingPersistent;
               break;
-            case Elrevia.Eco.Cache.PersistenceState.psDirty:
+            case Elrevia.Eco.Cache.PersistenceState.Modified:
               result = ObjectAction.oaNewPersistent;
               break;
-            case Elrevia.Eco.Cache.PersistenceState.psTransient:
+            case Elrevia.Eco.Cache.PersistenceState.Transient:
               result = ObjectAction.oaTransient;
               break;
             default: throw new EBoldInternal(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BoldCommonConst), "Elrevia.Eco.Internal.BoldCommonConst:sInternalError"));
@@ -752,15 +754,15 @@ public sealed class TBoldUndoHandler : TBoldAbstractUndoHandler, IUndoService
           break;
         }
 
-        case ExistenceState.esNonExistent:
-        case ExistenceState.esDeleted:
+        case ExistenceState.NotCreated:
+        case ExistenceState.Deleted:
         {
           switch(contents.BoldPersistenceState)
           {
 
-            case Elrevia.Eco.Cache.PersistenceState.psPersistent:
-            case Elrevia.Eco.Cache.PersistenceState.psDirty:
-            case Elrevia.Eco.Cache.PersistenceState.psTransient:
+            case Elrevia.Eco.Cache.PersistenceState.Current:
+            case Elrevia.Eco.Cache.PersistenceState.Modified:
+            case Elrevia.Eco.Cache.PersistenceState.Transient:
             {
               result = ObjectAction.oaDelete;
               break;

@@ -68,6 +68,8 @@ namespace Elrevia.Eco.Internal
   		TObjectHelper.Free(this);
   	}
   	
+  	public class ColumnReferenceFactory : ClassReference {}
+
   	[
   		return: Elrevia.Delphi.TAliasType(typeof(ClassReference))
   	]

@@ -1,13 +1,9 @@
 using System;
 using Elrevia.Eco;
 using Elrevia.Eco.DataRepresentation;
-using Elrevia.Eco.DataAccess;
 using Elrevia.Eco.Persistence;
-using Elrevia.Eco.Properties;
 using Elrevia.Eco.UmlRt;
 using Elrevia.Eco.Ocl;
-using Elrevia.Eco.OclExpressions;
-using Elrevia.Eco.OclParser;
 using Elrevia.Eco.Internal;
 using Elrevia.Eco.Internal.Units;
 using Elrevia.Delphi;

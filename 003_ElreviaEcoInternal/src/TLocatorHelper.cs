@@ -45,12 +45,12 @@ namespace Elrevia.Eco.Internal
 				IClass exactClass = GetExactBoldType(Locator);
 
 				if (GetBoldObject(Locator).IsDirty) {
-					throw new InvalidOperationException(Elrevia.Eco.Internal.Units.BORepresentationConst.StrSObjectIsDirty);
+					throw new InvalidOperationException(Elrevia.Eco.Internal.Units.BORepresentationConst.sObjectIsDirty);
 				}					
 
 				IStructuralFeatureCollection features = exactClass.EcoClass.AllStructuralFeatures;
 				for (int i = 0; i <= features.Count - 1; i++) {
-					GetBoldObject(Locator).SetMemberPersistenceState(features[i], PersistenceState.Ghost);
+					GetBoldObject(Locator).SetMemberPersistenceState(features[i], PersistenceState.Invalid);
 				}
 			}
 		}

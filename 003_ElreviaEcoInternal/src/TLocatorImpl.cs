@@ -10,6 +10,10 @@ namespace Elrevia.Eco.Internal
 	[TUnitNameAttribute("Elrevia.Eco.Internal.DefaultCacheAndFrontsideLocator")]
 	public class TLocatorImpl : DefaultFrontsideLocator, IDefaultCacheLocatorInternal
 	{
+		// Interface members over the get_/set_ methods of this class.
+		object IDefaultCacheLocatorInternal.System { get => get_System(); set => set_System(value); }
+		object IDefaultCacheLocatorInternal.Object_ { get => get_Object_(); set => set_Object_(value); }
+		object IDefaultCacheLocatorInternal.ObjectId { get => get_ObjectId(); set => set_ObjectId(value); }
 		
 		internal object systemRef;
 		internal object objectRef;

@@ -94,6 +94,8 @@ namespace Elrevia.Eco.Internal
 			TObjectHelper.Free( this);
 			}
 
+		public class MoldElementListHandle : ClassReference {}
+
 		[return: TAliasTypeAttribute(typeof(ClassReference))]
 		public ClassReference ClassType()
 			{

@@ -2,13 +2,9 @@ using System;
 using System.ComponentModel;
 using Elrevia.Eco;
 using Elrevia.Eco.DataRepresentation;
-using Elrevia.Eco.DataAccess;
 using Elrevia.Eco.Persistence;
-using Elrevia.Eco.Properties;
 using Elrevia.Eco.UmlRt;
 using Elrevia.Eco.Ocl;
-using Elrevia.Eco.OclExpressions;
-using Elrevia.Eco.OclParser;
 using Elrevia.Eco.Internal;
 using Elrevia.Eco.Internal.Units;
 using Elrevia.Delphi;
@@ -187,7 +183,7 @@ namespace Elrevia.Eco.Internal
 				MoldClass.Name,
 				Name
 			};
-			throw new EcoException(message, args, ExceptionOptions.None);
+			throw new EcoException(message, args, ExceptionOptions.Default);
 		}
 
 		private bool ComputeMandatory()

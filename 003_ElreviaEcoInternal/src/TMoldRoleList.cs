@@ -64,6 +64,8 @@ namespace Elrevia.Eco.Internal
 			TObjectHelper.Free( this);
 			}
 
+		public class ClassNameComparerHandle : ClassReference {}
+
 		[return: TAliasTypeAttribute(typeof(ClassReference))]
 		public ClassReference ClassType()
 			{

@@ -49,6 +49,8 @@ namespace Elrevia.Eco.Internal
   		TObjectHelper.Free(this);
   	}
   	
+  	public class NamedElementFactory : ClassReference {}
+
   	[
   		return: Elrevia.Delphi.TAliasType(typeof(ClassReference))
   	]

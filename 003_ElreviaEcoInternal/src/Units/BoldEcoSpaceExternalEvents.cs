@@ -13,7 +13,7 @@ namespace Elrevia.Eco.Internal.Units
     private sealed class SubscriptionHolder
     {
       #region Private Scope declarations
-      private TBoldEcoSpaceSubscriptionType subscriptionType = null;
+      private TBoldEcoSpaceSubscriptionType subscriptionType = default;
       private TBoldEcoSpaceExternalEvent externalEvent = null;
       #endregion Private Scope declarations
     }

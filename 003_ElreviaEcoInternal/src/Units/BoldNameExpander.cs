@@ -1,5 +1,4 @@
 using System;
-using Elrevia.Eco.Utils;
 using Elrevia.Eco.Internal.Units;
 using System.Runtime.InteropServices;
 namespace Elrevia.Eco.Internal.Units

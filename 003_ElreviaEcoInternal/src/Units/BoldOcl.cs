@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
-using Elrevia.Eco.Interfaces;
-using Elrevia.Eco.Ocl.ParserCore;
 using Elrevia.Eco.Ocl.Support;
 using Elrevia.Eco.ObjectRepresentation;
 using Elrevia.Delphi;
@@ -51,7 +49,7 @@ namespace Elrevia.Eco.Internal.Units
 
     /// <summary>
     /// The message is written only while EcoLogSwitches.LogOcl is on. In that case s must not be
-    /// null, since it is trimmed. LogCounter is read here but not changed.
+    /// null, since it is trimmed. LogCounter is read here; each evaluation counts it up.
     /// </summary>
     public static void BoldOclLog(string s)
     {

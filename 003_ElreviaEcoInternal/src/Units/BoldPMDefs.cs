@@ -4,8 +4,6 @@ using System.Runtime.CompilerServices;
 
 namespace Elrevia.Eco.Internal.Units
 {
-    using Elrevia.Data.Schema;
-    using Elrevia.Data.Metadata;
     using Elrevia.Delphi;
     using Elrevia.Delphi.Data;
     using Elrevia.Delphi.Interop;

@@ -21,10 +21,7 @@ using Elrevia.Delphi.Classes;
 using Elrevia.Eco.Internal.Units;
 using System.Diagnostics;
 
-using Elrevia.Eco.Interfaces;
 
-using Elrevia.Eco.Ocl.CoreClasses;
-using Elrevia.Eco.OclCompiler;
 using Elrevia.Eco.Logging;
 
 namespace Elrevia.Eco.Internal.Units
@@ -176,6 +173,9 @@ public sealed class BoldPSDescriptionsSQL
     internal static int systemDescriptionId;
     internal static int tableDescriptionId;
     internal static int columnDescriptionId;
+    // Index slots of TBoldSQLDescriptionList: a holds the SqlNameIndex, b the UnquotedName index.
+    internal static int a;
+    internal static int b;
     /// <summary>
     /// The three ids are set to -1 before the dependent units start. Any code those units reach
     /// here then reads -1, not the default 0.

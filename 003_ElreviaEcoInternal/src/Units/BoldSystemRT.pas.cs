@@ -5,8 +5,6 @@ namespace Elrevia.Eco.Internal.Units
 	using global::Elrevia.Delphi.Exceptions;
 	using global::Elrevia.Delphi;
 	using global::Elrevia.Eco.Collections;
-	using global::Elrevia.Eco.Expressions;
-	using global::Elrevia.Eco.Metrics;
 	using global::Elrevia.Eco.UmlRt;
 	
 	public sealed class BoldSystemRT

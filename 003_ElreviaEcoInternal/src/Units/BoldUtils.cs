@@ -234,6 +234,13 @@ namespace Elrevia.Eco.Internal.Units
 			result = builder.ToString();
 			return result;
 		}
+		/// <summary>
+		/// Compares two strings in the current culture, ignoring case; 0 means equal.
+		/// </summary>
+		public static int AnsiCompareText(System.String S1, System.String S2)
+		{
+			return System.String.Compare(S1, S2, true, System.Globalization.CultureInfo.CurrentCulture);
+		}
 		public static System.String LongLoggableTimeStamp()
 		{
 			System.String result;

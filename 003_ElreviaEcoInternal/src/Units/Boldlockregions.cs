@@ -21,6 +21,9 @@ namespace Elrevia.Eco.Internal.Units
 	    // Variables
 	    internal static int ParentsChangedIndex;
         internal static int SubregionsChangedIndex;
+        // Index slots of the region lookups: the id hash index and the ordered index.
+        internal static int cov;
+        internal static int cow;
 
         static BoldLockRegions()
         {
@@ -28,6 +31,8 @@ namespace Elrevia.Eco.Internal.Units
             // than the default 0.
             ParentsChangedIndex = -1;
             SubregionsChangedIndex = -1;
+            cov = -1;
+            cow = -1;
             RuntimeHelpers.RunClassConstructor(typeof(Elrevia.Delphi.Units.System).TypeHandle);
             RuntimeHelpers.RunClassConstructor(typeof(BoldSystem).TypeHandle);
             RuntimeHelpers.RunClassConstructor(typeof(BoldDefs).TypeHandle);

@@ -1,4 +1,3 @@
-using Elrevia.Eco.ApplicationFramework;
 using Elrevia.Eco.ObjectImplementation;
 namespace Elrevia.Eco.Internal.Units
 {

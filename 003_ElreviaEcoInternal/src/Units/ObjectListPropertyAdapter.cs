@@ -1,5 +1,4 @@
 using Elrevia.Eco.Cache;
-using Elrevia.Eco.Utils;
 namespace Elrevia.Eco.Internal.Units
 {
 	public sealed class ObjectListPropertyAdapter

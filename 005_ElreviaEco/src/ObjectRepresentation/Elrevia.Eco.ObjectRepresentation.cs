@@ -168,6 +168,7 @@ namespace Elrevia.Eco.ObjectRepresentation
 		/// Loads the named member for all objects in the list.
 		/// </summary>
 		void EnsureRelatedObjects(string memberName);
+		void EnsureRange(int fromIndex, int toIndex);
 		IObject this[int index] { get; set; }
 		/// <summary>
 		/// Controls whether deleted objects are dropped from the list.

@@ -94,6 +94,8 @@ namespace Elrevia.Eco
 			TObjectHelper.Free(this);
 		}
 
+		public class CustomAttributeCrackerClass : ClassReference {}
+
 		public ClassReference ClassType() 
 		{ 
 			return TObjectHelper.ClassType(this);

@@ -15,6 +15,18 @@ namespace Elrevia.Eco{
    using Nullable = System.Nullable;
    
     public partial class EcoSpaceImpl : IDefaultEcoSpaceImpl {
+        // Interface members over the get_/set_ methods of this class.
+        ICache IDefaultEcoSpaceImpl.UndoCache { get => get_UndoCache(); }
+        ICache IDefaultEcoSpaceImpl.Cache { get => get_Cache(); }
+        IExternalIdService IDefaultEcoSpaceImpl.ExternalIdService { get => get_ExternalIdService(); }
+        IUndoService IDefaultEcoSpaceImpl.UndoService { get => get_UndoService(); }
+        IStateService IDefaultEcoSpaceImpl.StateService { get => get_StateService(); }
+        IPersistenceService IDefaultEcoSpaceImpl.PersistenceService { get => get_PersistenceService(); }
+        IVersionService IDefaultEcoSpaceImpl.VersionService { get => get_VersionService(); }
+        IDirtyListService IDefaultEcoSpaceImpl.DirtyListService { get => get_DirtyListService(); }
+        IExtentService IDefaultEcoSpaceImpl.ExtentService { get => get_ExtentService(); }
+        IVariableFactoryService IDefaultEcoSpaceImpl.VariableFactoryService { get => get_VariableFactoryService(); }
+        IPersistenceHandler IDefaultEcoSpaceImpl.PersistenceHandler { get => get_PersistenceHandler(); }
      /// <summary>
      /// Set only by Activate and cleared by DeActivate; each change is announced to subscribers
      /// after the flag is updated.
@@ -28,6 +40,7 @@ namespace Elrevia.Eco{
      private ICache undoCache;
      private ITypeSystemService typeSystemService;
      private TBoldUndoHandler undoHandler;
+     private TBoldSystemPersistenceHandler bdo;
      public IPersistenceHandler get_PersistenceHandler(){
          IPersistenceHandler  result =  bdo;
          return result;
@@ -49,7 +62,7 @@ namespace Elrevia.Eco{
          TBoldRegionFactory factory;
          EcoServiceProvider ts;
          if (!typeSystemService.TypeSystem.IsRunnable) {
-             throw new EcoException(Elrevia.Eco.Internal.Units.BoldHandlesConst.sInitializationError, 					new object[] {"\n\r", typeSystemService.TypeSystem.NonRunnableReason}, ExceptionOptions.None);
+             throw new EcoException(Elrevia.Eco.Internal.Units.BoldHandlesConst.sInitializationError, 					new object[] {"\n\r", typeSystemService.TypeSystem.NonRunnableReason}, ExceptionOptions.Default);
          }
          ts = (EcoServiceProvider) (typeSystemService);
          // Reading RegionDefinitions parses the model's lock regions on first use, so a bad region

@@ -406,7 +406,7 @@ namespace Elrevia.Eco
 			}
 			else
 			{
-				if (Elrevia.Eco.Units.ModelValidator.IsOclReservedWord(element.Name))
+				if (Elrevia.Eco.Units.ModelValidator.IsKeyword(element.Name))
 				{
 					this.AddError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(BoldMoldConsts), @"Elrevia.Eco.Internal.BoldMoldConsts:sUMVExpressionNameOCLReserved"), new object[] {element.Name, sourceName}, element);
 				}
@@ -457,7 +457,7 @@ namespace Elrevia.Eco
 				}
 				else
 				{
-					if ((this.IsSqlPersistenceEnabled() && !Elrevia.Eco.Units.ModelValidator.IsValidSqlIdentifier(dbName)))
+					if ((this.IsSqlPersistenceEnabled() && !Elrevia.Eco.Units.ModelValidator.IsValidIdentifier(dbName)))
 					{
 						this.AddError(sqlName, new object[] {dbName, sourceName}, element);
 					}

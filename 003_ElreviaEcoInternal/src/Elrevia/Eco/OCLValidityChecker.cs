@@ -43,7 +43,7 @@ namespace Elrevia.Eco
 				return;
 			}
 
-			ValidationScope scope;
+			UmlClassHolder scope;
 			scope.UMLClass = UMLClass;
 			char[] separator = new char[] { '=' };
 			StringCollection expressions = new StringCollection();
@@ -291,7 +291,7 @@ namespace Elrevia.Eco
 		/// Returns the first member whose name matches exactly, including case, or null if none
 		/// does.
 		/// </summary>
-		private static TMoldElement FindMember([In] ref ValidationScope scope, [In] string memberName)
+		private static TMoldElement FindMember([In] ref UmlClassHolder scope, [In] string memberName)
 		{
 			for (int index = 0; index < scope.UMLClass.AllBoldMembers.Count; index++)
 			{

@@ -135,7 +135,7 @@ namespace Elrevia.Eco
 				lRole.Multiplicity = "*";
 				ApplyRoleMetaAttributes(pType, pAttributeCracker, lRole, pMold);
 				ApplyTaggedValues(pType, pAttributeCracker, lRole);
-				lRole.Visibility = UmlRt.VisibilityKind.Private;
+				lRole.Visibility = UmlRt.VisibilityKind.Private_;
 				lRole.Navigable = false;
 				lRole.LoopbackIndex = -1;
 			};
@@ -312,15 +312,15 @@ namespace Elrevia.Eco
 			// return null, and the call then fails.
 			if ((pProperty.GetGetMethod(true)).IsPublic)
 			{
-				pMember.Visibility = UmlRt.VisibilityKind.Public;
+				pMember.Visibility = UmlRt.VisibilityKind.Public_;
 			}
 			else if ((pProperty.GetGetMethod(true)).IsPrivate)
 			{
-				pMember.Visibility = UmlRt.VisibilityKind.Private;
+				pMember.Visibility = UmlRt.VisibilityKind.Private_;
 			}
 			else
 			{
-				pMember.Visibility = UmlRt.VisibilityKind.Protected;
+				pMember.Visibility = UmlRt.VisibilityKind.Protected_;
 			};
 		}
 
@@ -369,6 +369,8 @@ namespace Elrevia.Eco
 		{ 
 			TObjectHelper.Free(this);
 		}
+
+		public class ReflectionReaderClass : ClassReference {}
 
 		public ClassReference ClassType() 
 		{ 

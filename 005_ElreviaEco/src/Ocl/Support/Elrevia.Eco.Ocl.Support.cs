@@ -62,12 +62,12 @@ namespace Elrevia.Eco.Ocl.Support
 	public interface IOclOperationParameters
 	{
 		IOclValue[] Values {get;}
-		IOclValue Result { get;}
+		IOclValue Result { get; set; }
 		/// <summary>
 		/// Subscribers that evaluation registers with, so the result can be recomputed when its
 		/// inputs change.
 		/// </summary>
-		SubscriberPair SubscriberBlock {get;}
+		SubscriberPair SubscriberBlock {get; set;}
 	}
 
 	#endregion

@@ -9,11 +9,7 @@ using Elrevia.Eco.Internal;
 using Elrevia.Eco.Persistence;
 using Elrevia.Eco.DataRepresentation;
 using Elrevia.Eco.Collections;
-using Elrevia.Eco.LocaleSupport;
 using Elrevia.Eco.Internal.Units;
-using Elrevia.Eco.Util;
-using Elrevia.Eco.Filter;
-using Elrevia.Eco.ObjectSpace;
 
 namespace Elrevia.Eco.Persistence
 {

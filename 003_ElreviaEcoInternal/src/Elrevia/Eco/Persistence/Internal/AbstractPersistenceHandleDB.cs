@@ -25,7 +25,7 @@ namespace Elrevia.Eco.Persistence.Internal
 			TBoldSystemPersistenceMapper Mapper = default(TBoldSystemPersistenceMapper);
 			Exception E = default(Exception);
 			if (!SQLConfig.ConfigValid)
-				throw new EcoException(global::Elrevia.Delphi.Units.System.LoadResString(typeof(PersistenceConst), "Elrevia.Eco.Internal.PersistenceConst:sSQLConfigEmpty"), new object[] {GetType().Name, global::Elrevia.Delphi.Units.System.LoadResString(typeof(PersistenceConst), "Elrevia.Eco.Internal.PersistenceConst:sCreateSchema")}, ExceptionOptions.Create);
+				throw new EcoException(global::Elrevia.Delphi.Units.System.LoadResString(typeof(PersistenceConst), "Elrevia.Eco.Internal.PersistenceConst:sSQLConfigEmpty"), new object[] {GetType().Name, global::Elrevia.Delphi.Units.System.LoadResString(typeof(PersistenceConst), "Elrevia.Eco.Internal.PersistenceConst:sCreateSchema")}, ExceptionOptions.Default);
 			if (!Database.Connected)
 				throw new ArgumentException(global::Elrevia.Delphi.Units.System.LoadResString(typeof(PersistenceConst), "Elrevia.Eco.Internal.PersistenceConst:sConnectionNotOpen"));
 			NewMappingProvider.Initialize(TypeSystemService.TypeSystem, null, SQLConfig);
@@ -66,7 +66,7 @@ namespace Elrevia.Eco.Persistence.Internal
 			StringCollection Result = default(StringCollection);
 			TBoldSystemPersistenceMapper Mapper = default(TBoldSystemPersistenceMapper);
 			if (!SQLConfig.ConfigValid)
-				throw new EcoException(global::Elrevia.Delphi.Units.System.LoadResString(typeof(PersistenceConst), "Elrevia.Eco.Internal.PersistenceConst:sSQLConfigEmpty"), new object[] {GetType().Name, global::Elrevia.Delphi.Units.System.LoadResString(typeof(PersistenceConst), "Elrevia.Eco.Internal.PersistenceConst:sCreateSchema")}, ExceptionOptions.Create);
+				throw new EcoException(global::Elrevia.Delphi.Units.System.LoadResString(typeof(PersistenceConst), "Elrevia.Eco.Internal.PersistenceConst:sSQLConfigEmpty"), new object[] {GetType().Name, global::Elrevia.Delphi.Units.System.LoadResString(typeof(PersistenceConst), "Elrevia.Eco.Internal.PersistenceConst:sCreateSchema")}, ExceptionOptions.Default);
 			NewMappingProvider.Initialize(typeSystemService.TypeSystem, null, SQLConfig);
 			Mapper = new TBoldSystemPersistenceMapper(typeSystemService, NewMappingProvider.Mapping, SQLConfig);
 			Result = new StringCollection();
@@ -95,7 +95,7 @@ namespace Elrevia.Eco.Persistence.Internal
 			Elrevia.Eco.UmlRt.IStructuralFeature MemberSpace = default(Elrevia.Eco.UmlRt.IStructuralFeature);
 			TBoldSystemPersistenceMapper PSMapper = default(TBoldSystemPersistenceMapper);
 			if (!SQLConfig.ConfigValid)
-				throw new EcoException(global::Elrevia.Delphi.Units.System.LoadResString(typeof(PersistenceConst), "Elrevia.Eco.Internal.PersistenceConst:sSQLConfigEmpty"), new object[] {GetType().Name, global::Elrevia.Delphi.Units.System.LoadResString(typeof(PersistenceConst), "Elrevia.Eco.Internal.PersistenceConst:sCreateSchema")}, ExceptionOptions.Create);
+				throw new EcoException(global::Elrevia.Delphi.Units.System.LoadResString(typeof(PersistenceConst), "Elrevia.Eco.Internal.PersistenceConst:sSQLConfigEmpty"), new object[] {GetType().Name, global::Elrevia.Delphi.Units.System.LoadResString(typeof(PersistenceConst), "Elrevia.Eco.Internal.PersistenceConst:sCreateSchema")}, ExceptionOptions.Default);
 			
 			// This first initialization has no database; it only feeds the mapper used by the
 			// evolver. The provider is initialized again below with the database.
@@ -154,6 +154,8 @@ namespace Elrevia.Eco.Persistence.Internal
 		{
 			TObjectHelper.Free(this);
 		}
+
+		public class PersistenceHandleDbFactory : ClassReference {}
 
 		[return: global::Elrevia.Delphi.TAliasTypeAttribute(typeof(ClassReference))]
 		public ClassReference ClassType()
