@@ -91,7 +91,7 @@ namespace Elrevia.Eco.Internal {
       }
       else
       {
-        throw new EBoldInternal(BORepresentationConst.sObjectIDIsInternal, ((DefaultFrontsideLocator)locator).get_UMLClass().Name, "MakeDbCurrent");
+        throw new EBoldInternal(BORepresentationConst.sObjectIDIsInternal, new object[] { ((DefaultFrontsideLocator)locator).UMLClass.Name, "MakeDbCurrent" }, default(ExceptionOptions));
       }
     }
     

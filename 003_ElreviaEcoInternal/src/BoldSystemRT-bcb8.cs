@@ -1328,7 +1328,7 @@ Result = base.GetIsSameHashCode();
 		public string get_Name()
 		{
 			string Result = null;
-Result = base.get_Name();
+Result = base.Name;
 			return Result;
 			;
 		}
@@ -1339,7 +1339,7 @@ Result = base.get_Name();
 		public IConstraintCollection get_Constraints()
 		{
 			IConstraintCollection Result = null;
-Result = base.get_Constraints();
+Result = base.Constraints;
 			return Result;
 ;
 		}
@@ -1356,7 +1356,7 @@ Result = base.get_Constraints();
 		public ITaggedValueCollection get_TaggedValues()
 		{
 			ITaggedValueCollection Result = null;
-Result = base.get_TaggedValues();
+Result = base.TaggedValues;
 			return Result;
 ;
 		}

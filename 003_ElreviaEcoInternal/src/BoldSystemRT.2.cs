@@ -451,19 +451,19 @@ namespace Elrevia.Eco.Internal
 		/// <summary />
 		public new string get_Name()
 		{
-			return base.get_Name();
+			return base.Name;
 		}
 
 		/// <summary />
 		public new Elrevia.Eco.UmlRt.IConstraintCollection get_Constraints()
 		{
-			return base.get_Constraints();
+			return base.Constraints;
 		}
 
 		/// <summary />
 		public new Elrevia.Eco.UmlRt.ITaggedValueCollection get_TaggedValues()
 		{
-			return base.get_TaggedValues();
+			return base.TaggedValues;
 		}
         #region Private methods
 		/// <summary>

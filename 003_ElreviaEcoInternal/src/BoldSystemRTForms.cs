@@ -153,6 +153,18 @@ namespace Elrevia.Eco.Internal {
 
   internal partial class EmptyTypeConverter : ITypeConverter {
 
+    /// <summary>
+    /// Turns a boxed ShortString back into a managed string: the length byte first, then that many
+    /// bytes in the system's default encoding, the reverse of StringToShortStringConverter.
+    /// </summary>
+    public object Convert(object value) {
+
+      ShortString Member = (ShortString)(value);
+      if (Member.Data == null || Member.Data.Length == 0)
+        return string.Empty;
+      return System.Text.Encoding.Default.GetString(Member.Data, 1, Math.Min((int)Member.Data[0], Member.Data.Length - 1));
+    }
+
     public void Free() {
 
       TObjectHelper.Free(this);
@@ -709,6 +721,96 @@ namespace Elrevia.Eco.Internal {
     }
     #endregion
 
+  }
+
+  /// <summary>Turns a boxed bool into a LongBool: false becomes 0 and true -1, as in the byte and word forms.</summary>
+  internal partial class TypeConverter08 : ITypeConverter {
+    public object Convert(object value) { return (LongBool)(-System.Convert.ToInt32((bool)(value))); }
+  }
+
+  /// <summary>Widens a boxed byte to int.</summary>
+  internal partial class TypeConverter09 : ITypeConverter {
+    public object Convert(object value) { return (int)(byte)(value); }
+  }
+
+  /// <summary>Widens a boxed byte to double.</summary>
+  internal partial class TypeConverter10 : ITypeConverter {
+    public object Convert(object value) { return (double)(byte)(value); }
+  }
+
+  /// <summary>Widens a boxed sbyte to int.</summary>
+  internal partial class TypeConverter11 : ITypeConverter {
+    public object Convert(object value) { return (int)(sbyte)(value); }
+  }
+
+  /// <summary>Widens a boxed sbyte to double.</summary>
+  internal partial class TypeConverter12 : ITypeConverter {
+    public object Convert(object value) { return (double)(sbyte)(value); }
+  }
+
+  /// <summary>Widens a boxed short to int.</summary>
+  internal partial class TypeConverter13 : ITypeConverter {
+    public object Convert(object value) { return (int)(short)(value); }
+  }
+
+  /// <summary>Widens a boxed short to double.</summary>
+  internal partial class TypeConverter14 : ITypeConverter {
+    public object Convert(object value) { return (double)(short)(value); }
+  }
+
+  /// <summary>Widens a boxed ushort to int.</summary>
+  internal partial class TypeConverter15 : ITypeConverter {
+    public object Convert(object value) { return (int)(ushort)(value); }
+  }
+
+  /// <summary>Widens a boxed ushort to double.</summary>
+  internal partial class TypeConverter16 : ITypeConverter {
+    public object Convert(object value) { return (double)(ushort)(value); }
+  }
+
+  /// <summary>Widens a boxed int to double.</summary>
+  internal partial class TypeConverter17 : ITypeConverter {
+    public object Convert(object value) { return (double)(int)(value); }
+  }
+
+  /// <summary>Widens a boxed int to long.</summary>
+  internal partial class TypeConverter18 : ITypeConverter {
+    public object Convert(object value) { return (long)(int)(value); }
+  }
+
+  /// <summary>Widens a boxed uint to long.</summary>
+  internal partial class TypeConverter19 : ITypeConverter {
+    public object Convert(object value) { return (long)(uint)(value); }
+  }
+
+  /// <summary>Widens a boxed uint to double.</summary>
+  internal partial class TypeConverter20 : ITypeConverter {
+    public object Convert(object value) { return (double)(uint)(value); }
+  }
+
+  /// <summary>Widens a boxed long to double.</summary>
+  internal partial class TypeConverter21 : ITypeConverter {
+    public object Convert(object value) { return (double)(long)(value); }
+  }
+
+  /// <summary>Widens a boxed int to float.</summary>
+  internal partial class TypeConverter22 : ITypeConverter {
+    public object Convert(object value) { return (float)(int)(value); }
+  }
+
+  /// <summary>Widens a boxed float to double.</summary>
+  internal partial class TypeConverter23 : ITypeConverter {
+    public object Convert(object value) { return (double)(float)(value); }
+  }
+
+  /// <summary>Narrows a boxed int to sbyte (assign conversion; unchecked, so out-of-range values wrap).</summary>
+  internal partial class TypeConverter24 : ITypeConverter {
+    public object Convert(object value) { return (sbyte)(int)(value); }
+  }
+
+  /// <summary>Narrows a boxed int to byte (assign conversion; unchecked, so out-of-range values wrap).</summary>
+  internal partial class TypeConverter25 : ITypeConverter {
+    public object Convert(object value) { return (byte)(int)(value); }
   }
 
 }

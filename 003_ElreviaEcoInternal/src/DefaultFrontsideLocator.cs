@@ -151,6 +151,16 @@ namespace Elrevia.Eco.Internal
 			}
 		}
 
+		public IClass UMLClass
+		{
+			get { return ((IObjectContainer)this).UmlClass; }
+		}
+
+		public IClassifier UMLType
+		{
+			get { return ((IElement)this).UmlType; }
+		}
+
 		int IObjectContainer.Count
 		{
 			get
@@ -657,5 +667,16 @@ namespace Elrevia.Eco.Internal
 			// used.
 			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Elrevia.Eco.Internal.Units.FrontsidePolicy).TypeHandle);
 		}
+	}
+
+	/// <summary>
+	/// State shared by one CheckDeletable walk: whether cascade ends are followed, and the objects
+	/// already visited.
+	/// </summary>
+	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
+	internal struct DeleteContext
+	{
+		public bool Cascade;
+		public ArrayList CheckedObjects;
 	}
 }

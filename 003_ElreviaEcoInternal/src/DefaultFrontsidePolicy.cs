@@ -48,7 +48,7 @@ namespace Elrevia.Eco.Internal
         public IObject IObjectForLocator(Locator locator)
         {
             // Locators are used directly as IObjects here, so no wrapping is done.
-            IObject result = locator;
+            IObject result = (IObject)locator;
             return result;
         }
 

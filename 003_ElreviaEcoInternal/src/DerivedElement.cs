@@ -28,6 +28,11 @@ public class DerivedElement : AbstractDeriver, IElement
             get { return expressionType; }
         }
 
+        protected IClassifier UMLType
+        {
+            get { return expressionType; }
+        }
+
         Elrevia.Eco.ObjectRepresentation.ContentType IElement.ContentType
         {
             get { return get_ContentType(); }

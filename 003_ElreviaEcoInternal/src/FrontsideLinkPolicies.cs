@@ -97,7 +97,7 @@ namespace Elrevia.Eco.Internal
       cache = GetCache();
       EnsureContentsCurrent(locator);
       return
-      ((DefaultFrontsideLocator)( ((IList)cache.GetCurrentValue(locator, MemberIndex))[index] )).get_LoopBack();
+      ((DefaultFrontsideLocator)( ((IList)cache.GetCurrentValue(locator, MemberIndex))[index] )).LoopBack;
     }
 
     public abstract void Insert(Locator locator,int index,object value);

@@ -367,7 +367,7 @@ namespace Elrevia.Eco.Internal
 			currentValue = cache.GetCurrentValue(locator, MemberIndex);
 			if (currentValue != null)
 			{
-				result = ((DefaultFrontsideLocator) currentValue).get_LoopBack();
+				result = ((DefaultFrontsideLocator) currentValue).LoopBack;
 			}
 			else
 			{

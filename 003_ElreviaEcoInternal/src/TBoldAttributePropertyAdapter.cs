@@ -72,7 +72,7 @@ namespace Elrevia.Eco.Internal
             Result = this.fBoldObjectLocator.GetClassFrontsidePolicy().GetMemberPolicy(this.fRtInfo.EcoStructuralFeature.IndexInAllStructuralFeatures).RetrieveMemberValue(this.fBoldObjectLocator);
             if (this.fRtInfo.EcoStructuralFeature.LoopbackIndex != -1 && Result != null)
             {
-                Result = this.fBoldObjectLocator.get_LoopBack().get_MemberByIndex(this.fRtInfo.EcoStructuralFeature.LoopbackIndex);
+                Result = this.fBoldObjectLocator.LoopBack.get_MemberByIndex(this.fRtInfo.EcoStructuralFeature.LoopbackIndex);
             }
             return Result;
         }

@@ -22,6 +22,7 @@ namespace Elrevia.Eco.Internal
         bool IElement.IsProperty { get => get_IsProperty(); }
         object IElement.AsObject { get => get_AsObject(); set => set_AsObject(value); }
         bool IElement.ReadOnly { get => get_ReadOnly(); }
+        Elrevia.Eco.ObjectRepresentation.ContentType IElement.ContentType { get => get_ContentType(); }
         protected DefaultFrontsideLocator fBoldObjectLocator;
         protected Elrevia.Eco.UmlRt.IStructuralFeature fRtInfo;
 
@@ -30,6 +31,7 @@ namespace Elrevia.Eco.Internal
         public abstract bool IsEqual(Elrevia.Eco.ObjectRepresentation.IElement Element);
         public abstract int GetIsEqualHashCode();
         public abstract void Assign(Elrevia.Eco.ObjectRepresentation.IElement Element);
+        public abstract Elrevia.Eco.ObjectRepresentation.ContentType get_ContentType();
 
         /// <summary>
         /// Forces the unit-level class constructor to run before any member adapter is used.
@@ -80,7 +82,7 @@ namespace Elrevia.Eco.Internal
             }
             else
             {
-                Result = this.fBoldObjectLocator.get_LoopBack().get_MemberByIndex(this.fRtInfo.EcoStructuralFeature.LoopbackIndex);
+                Result = this.fBoldObjectLocator.LoopBack.get_MemberByIndex(this.fRtInfo.EcoStructuralFeature.LoopbackIndex);
             }
             return Result;
         }
@@ -109,7 +111,7 @@ namespace Elrevia.Eco.Internal
             }
             else
             {
-                this.fBoldObjectLocator.get_LoopBack().set_MemberByIndex(this.fRtInfo.EcoStructuralFeature.LoopbackIndex, Value);
+                this.fBoldObjectLocator.LoopBack.set_MemberByIndex(this.fRtInfo.EcoStructuralFeature.LoopbackIndex, Value);
             }
         }
 
@@ -124,14 +126,38 @@ namespace Elrevia.Eco.Internal
         /// Casts the feature type to IClassifier, so this throws InvalidCastException if the type
         /// is not a classifier.
         /// </summary>
+        public virtual Elrevia.Eco.UmlRt.IClassifier get_UMLType()
+        {
+            Elrevia.Eco.UmlRt.IClassifier Result = default(Elrevia.Eco.UmlRt.IClassifier);
+            Result = (Elrevia.Eco.UmlRt.IClassifier)this.fRtInfo.Type_;
+            return Result;
+        }
+
         Elrevia.Eco.UmlRt.IClassifier Elrevia.Eco.ObjectRepresentation.IElement.UmlType
         {
             get
             {
-                Elrevia.Eco.UmlRt.IClassifier Result = default(Elrevia.Eco.UmlRt.IClassifier);
-                Result = (Elrevia.Eco.UmlRt.IClassifier)this.fRtInfo.Type_;
-                return Result;
+                return get_UMLType();
             }
+        }
+
+        /// <summary>
+        /// The feature type seen as a data type (attributes), as a class (association ends, whose
+        /// type is the class at the other end), or as that class's collection type (multi ends).
+        /// </summary>
+        public Elrevia.Eco.UmlRt.IDataType get_UMLDataType()
+        {
+            return (Elrevia.Eco.UmlRt.IDataType)this.fRtInfo.Type_;
+        }
+
+        public Elrevia.Eco.UmlRt.IClass get_UMLClass()
+        {
+            return (Elrevia.Eco.UmlRt.IClass)this.fRtInfo.Type_;
+        }
+
+        public Elrevia.Eco.UmlRt.ICollectionType get_UMLCollectionType()
+        {
+            return this.fRtInfo.Type_.CollectionType;
         }
 
         /// <summary>

@@ -31,11 +31,11 @@ public class TBoldObjectPersistenceMapperList : TBoldIndexableList {
     
     /// <summary>
     /// Capacity is set to 1 before adding the single mapper index; the returned slot is stored in
-    /// the shared cachedIndex variable.
+    /// the shared cachedIndexOther variable.
     /// </summary>
     public TBoldObjectPersistenceMapperList() {
         this.SetIndexCapacity(1);
-        Elrevia.Eco.Internal.Units.BoldIndexableList.SetIndexVariable(ref Elrevia.Eco.Internal.Units.BoldPMappers.cachedIndex, this.AddIndex(new TBoldObjectMapperIndex()));
+        Elrevia.Eco.Internal.Units.BoldIndexableList.SetIndexVariable(ref Elrevia.Eco.Internal.Units.BoldPMappers.cachedIndexOther, this.AddIndex(new TBoldObjectMapperIndex()));
     }
     
     [IndexerName("Items")]

@@ -220,7 +220,7 @@ namespace Elrevia.Eco.Internal
                 Tmp = this.GetLocator();
                 if (Tmp != null)
                 {
-                    Result = Tmp.get_UMLClass();
+                    Result = Tmp.UMLClass;
                 }
                 else
                 {
@@ -247,7 +247,7 @@ namespace Elrevia.Eco.Internal
             TmpObject = this.GetLocator();
             if (TmpObject != null)
             {
-                Result = TmpObject.get_Deleted();
+                Result = TmpObject.Deleted;
             }
             else
             {
@@ -266,7 +266,7 @@ namespace Elrevia.Eco.Internal
             TmpObject = this.GetLocator();
             if (TmpObject != null)
             {
-                Result = TmpObject.get_IsDeletable();
+                Result = TmpObject.IsDeletable;
             }
             else
             {

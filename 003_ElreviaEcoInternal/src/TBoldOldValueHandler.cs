@@ -50,7 +50,7 @@ namespace Elrevia.Eco.Internal
 		{
 			// Only members already loaded on persisted objects that can have old values are
 			// captured; new objects and unloaded members have nothing to roll back to.
-			if (!OwningObject.BoldObjectIsNew && OwningObject.GetMemberPersistenceState(StructuralFeature) == PersistenceState.Invalid && StructuralFeature.EcoStructuralFeature.CanHaveOldValue)
+			if (!OwningObject.BoldObjectIsNew && OwningObject.GetMemberPersistenceState(StructuralFeature) == PersistenceState.Current && StructuralFeature.EcoStructuralFeature.CanHaveOldValue)
 			{
 				ObjectContents content;
 				ObjectId objectId = TLocatorHelper.GetBoldObjectId(OwningObject.BoldObjectLocator);

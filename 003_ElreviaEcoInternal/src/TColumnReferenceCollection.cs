@@ -30,7 +30,7 @@ namespace Elrevia.Eco.Internal
   		return a;
   	}
   	/// <summary>
-  	/// Builds column names in list order, such as "p.NAME" with amUseAlias or plain "NAME"
+  	/// Builds column names in list order, such as "p.NAME" with UseAlias or plain "NAME"
   	/// otherwise. An empty list gives an empty collection.
   	/// </summary>
   	public StringCollection CreateStringCollection(AliasMode Mode)
@@ -46,7 +46,7 @@ namespace Elrevia.Eco.Internal
   			a++;
   			do
   			{
-  				if (Mode == AliasMode.amUseAlias)
+  				if (Mode == AliasMode.UseAlias)
   				{
   					c.Add(this[b].AliasColumn);
   				}

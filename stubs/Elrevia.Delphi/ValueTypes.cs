@@ -52,5 +52,12 @@ namespace Elrevia.Delphi
 		{
 			return b.value;
 		}
+
+		public static explicit operator LongBool(int v)
+		{
+			LongBool b;
+			b.value = v;
+			return b;
+		}
 	}
 }

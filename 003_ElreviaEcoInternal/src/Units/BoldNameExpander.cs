@@ -84,4 +84,72 @@ namespace Elrevia.Eco.Internal.Units
 		}
 	}
 
+	/// <summary>
+	/// Carries the prefix that ReplacePrefixTag puts in place of each "&lt;Prefix&gt;" tag.
+	/// </summary>
+	[StructLayout(LayoutKind.Auto)]
+	internal struct ExpansionContext
+	{
+		public string Prefix;
+	}
+
+	/// <summary>
+	/// The three steps of BoldExpandSqlName: expand the "&lt;Name&gt;" tag, map the characters, truncate.
+	/// </summary>
+	internal sealed class PlainObject
+	{
+		/// <summary>
+		/// Every "&lt;Name&gt;" tag, in any case, becomes ReplacementName. The whole result is
+		/// uppercased when BoldSQLNameExpanderUpperCaseNames is set.
+		/// </summary>
+		public string ExpandName(string Name, string ReplacementName)
+		{
+			string result = Name == null ? "" : Name;
+			int position = result.ToUpper().IndexOf("<NAME>", StringComparison.Ordinal);
+			while (position >= 0)
+			{
+				result = string.Concat(result.Substring(0, position), ReplacementName, result.Substring(position + 6));
+				position = result.ToUpper().IndexOf("<NAME>", position + (ReplacementName == null ? 0 : ReplacementName.Length), StringComparison.Ordinal);
+			}
+			if (BoldNameExpander.BoldSQLNameExpanderUpperCaseNames)
+			{
+				result = result.ToUpper();
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// With BoldNameExpanderMapAnsiCharacters set, accented letters lose their accents (for
+		/// example "é" becomes "e"); otherwise the name is kept as it is.
+		/// </summary>
+		public string MapCharacters(string Name)
+		{
+			if (!BoldNameExpander.BoldNameExpanderMapAnsiCharacters || Name == null)
+			{
+				return Name;
+			}
+			System.Text.StringBuilder result = new System.Text.StringBuilder(Name.Length);
+			foreach (char c in Name.Normalize(System.Text.NormalizationForm.FormD))
+			{
+				if (System.Globalization.CharUnicodeInfo.GetUnicodeCategory(c) != System.Globalization.UnicodeCategory.NonSpacingMark)
+				{
+					result.Append(c);
+				}
+			}
+			return result.ToString().Normalize(System.Text.NormalizationForm.FormC);
+		}
+
+		/// <summary>
+		/// Cuts the name to MaxIdentifierLength characters. A negative length (the configuration
+		/// default of -1) means no limit.
+		/// </summary>
+		public string TruncateName(string Name, int MaxIdentifierLength)
+		{
+			if (MaxIdentifierLength < 0 || Name == null || Name.Length <= MaxIdentifierLength)
+			{
+				return Name;
+			}
+			return Name.Substring(0, MaxIdentifierLength);
+		}
+	}
 }

@@ -148,7 +148,7 @@ namespace Elrevia.Eco{
          return result;
      }
      public IUndoService get_UndoService(){
-         IUndoService  result =  system.UndoHandler;
+         IUndoService  result =  (IUndoService)system.UndoHandler;
          return result;
      }
      public IStateService get_StateService(){

@@ -213,4 +213,68 @@ namespace Elrevia.Eco.Internal
     {
         public TBoldOclOperation OclOperation;
     }
+    /// <summary>
+    /// Whether column names are built with their table alias ("p.NAME") or plain ("NAME").
+    /// </summary>
+    public enum AliasMode
+    {
+        UseAlias,
+        SkipAlias,
+    }
+    [StructLayout(LayoutKind.Auto)]
+    internal struct ExtendingMapperSearch
+    {
+        public TBoldObjectPersistenceMapperList ExtendingMappers;
+    }
+    [StructLayout(LayoutKind.Auto)]
+    internal struct FetchListBuilder
+    {
+        public int[] MemberIdList;
+        public TBoldMemberPersistenceMapperList DefaultFetchMemberList;
+        public TBoldMemberPersistenceMapperList CustomFetchMemberList;
+    }
+    [StructLayout(LayoutKind.Auto)]
+    internal struct PersistenceContext
+    {
+        public int CurrentTimeStamp;
+        public IdTranslationList TranslationList;
+        public Datablock ValueSpace;
+        public ObjectIdCollection IdList;
+        public Elrevia.Eco.Persistence.Connection.IDatabase Database;
+    }
+    [StructLayout(LayoutKind.Auto)]
+    internal struct MappingContext
+    {
+        public TBoldSQLNameSpace NameSpace;
+        public ObjectIdList ResultList;
+        public ObjectIdCollection SourceList;
+        public Elrevia.Eco.Persistence.Connection.IDatabase Database;
+    }
+    [StructLayout(LayoutKind.Auto)]
+    internal struct EnclosureBuildState
+    {
+        public bool ValidateOnly;
+        public ArrayList LocatorList;
+        public bool ListIsEnclosure;
+    }
+    [StructLayout(LayoutKind.Auto)]
+    internal struct FetchBuildState
+    {
+        public ArrayList FetchList;
+    }
+    /// <summary>
+    /// State shared by the link records of one fetch while they are applied owner by owner.
+    /// </summary>
+    [StructLayout(LayoutKind.Auto)]
+    internal struct an
+    {
+        public Datablock FailureList;
+        public int FetchMode;
+        public IdTranslationList TranslationList;
+        public Datablock ValueSpace;
+        public ObjectIdCollection UnprocessedObjects;
+        public ObjectIdList ListOfClosestEnd;
+        public ObjectIdList ListOfRemoteEnd;
+        public int MemberID;
+    }
 }

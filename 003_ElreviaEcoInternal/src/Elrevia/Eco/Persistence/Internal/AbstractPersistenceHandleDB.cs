@@ -144,7 +144,7 @@ namespace Elrevia.Eco.Persistence.Internal
 			Controller = new TBoldPersistenceControllerDefault(TypeSystemService, MappingProvider.Mapping, SQLConfig);
 			// The time source and the clock-log granularity are set on the controller's mapper
 			// before it is returned.
-			Controller.PersistenceMapper.OnGetCurrentTime = GetDateTime;
+			Controller.PersistenceMapper.set_OnGetCurrentTime(GetDateTime);
 			Controller.PersistenceMapper.ClockLogGranularity = VersionGranularity;
 			Result = Controller;
 			return Result;
