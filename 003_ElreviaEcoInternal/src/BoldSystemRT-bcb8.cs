@@ -458,6 +458,11 @@ ownMemberStartIndex = MoldClass.FirstOwnBoldMemberIndex;
 // With SkipMembers set, no member info is built and defaultStringRepresentation stays null.
 if (!SkipMembers)
 {
+  // The member constructors fill this table; -1 marks a free loopback index, and 3 more slots
+  // leave room for the synthetic indexes (member index plus 3).
+  internalIndexes = new int[MoldClass.AllBoldMembers.Count + 3];
+  for (int i = 0; i < internalIndexes.Length; i++)
+    internalIndexes[i] = -1;
   for (int i = 0, _stop1 = MoldClass.AllBoldMembers.Count - 1; i <= _stop1; i++)
   {
     if (MoldClass.AllBoldMembers[i] is TMoldAttribute)

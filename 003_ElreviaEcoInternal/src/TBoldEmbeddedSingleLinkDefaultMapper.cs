@@ -479,6 +479,7 @@ namespace Elrevia.Eco.Internal
       {
         query.GenerateSQL(sql);
         dbQuery.AssignSqlText(BoldUtils.StringCollectionToString(sql));
+        query.Params.TransferParams(dbQuery);
         dbQuery.Open();
         while (!(dbQuery.Eof))
         {

@@ -283,13 +283,18 @@ namespace Elrevia.Eco.Internal
 		}
 
 		/// <summary>
-		/// Sets the existence state and reports a change to the cache's existence listener.
+		/// Sets the existence state, tells the system's extents of an object coming into or going
+		/// out of existence, and reports a change to the cache's existence listener.
 		/// </summary>
 		public void a(ExistenceState Value)
 		{
 			if (BoldExistenceState == Value)
 				return;
 			SetInternalState(BoldSystem.BoldExistenceStateMask, BoldSystem.BoldESShift, (uint)Value);
+			if (Value == ExistenceState.Existing)
+				BoldSystem_.ExtentHandler.ObjectCreated(BoldSystem_.ObjectRepresentationProvider.IObjectForLocator((Locator)(object)locator));
+			else if (Value == ExistenceState.Deleted)
+				BoldSystem_.ExtentHandler.ObjectDeleted(BoldSystem_.ObjectRepresentationProvider.IObjectForLocator((Locator)(object)locator));
 			ExistenceChangedDelegate handler = BoldSystem_.GetExistenceChangedHandler();
 			if (handler != null)
 				handler((Locator)(object)locator);

@@ -5,8 +5,8 @@ using Elrevia.Delphi;
 namespace Elrevia.Eco.Internal
 {
 	/// <summary>
-	/// An index of a table description. Fields is the column list as written in SQL, for example
-	/// "BOLD_ID, BOLD_TYPE". A primary index becomes the table's primary key.
+	/// An index of a table description. Fields is the column list joined by commas, for example
+	/// "BOLD_ID, BOLD_TYPE" (see SQLFields). A primary index becomes the table's primary key.
 	/// </summary>
 	[TUnitName("Elrevia.Eco.Internal.BoldPSDescriptionsSQL")]
 	public class TBoldSQLIndexDescription : TBoldSQLDescriptionElement
@@ -74,11 +74,26 @@ namespace Elrevia.Eco.Internal
 		}
 
 		/// <summary>
+		/// The field list as written in SQL: a field naming a column of the table by its unquoted
+		/// name is written as that column's SQLName, any other field as given.
+		/// </summary>
+		internal string SQLFields()
+		{
+			string result = "";
+			foreach (string field in fields.Split(','))
+			{
+				TBoldSQLColumnDescription column = tableDescription.ColumnsList.get_ItemsByUnquotedName(field.Trim());
+				result = result + (result == "" ? "" : ", ") + (column != null ? column.SQLName : field.Trim());
+			}
+			return result;
+		}
+
+		/// <summary>
 		/// "CONSTRAINT IX_X PRIMARY KEY (A, B)", the primary key clause of CREATE TABLE.
 		/// </summary>
 		public string SQLForPrimaryKeyConstraint()
 		{
-			return "CONSTRAINT " + SQLName + " PRIMARY KEY (" + fields + ")";
+			return "CONSTRAINT " + SQLName + " PRIMARY KEY (" + SQLFields() + ")";
 		}
 
 		/// <summary>
@@ -86,7 +101,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public string SQLForCreateIndex(bool Unique)
 		{
-			return "CREATE " + (Unique ? "UNIQUE " : "") + "INDEX " + SQLName + " ON " + tableDescription.SQLName + " (" + fields + ")";
+			return "CREATE " + (Unique ? "UNIQUE " : "") + "INDEX " + SQLName + " ON " + tableDescription.SQLName + " (" + SQLFields() + ")";
 		}
 	}
 
