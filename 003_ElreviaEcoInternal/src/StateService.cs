@@ -62,8 +62,8 @@ namespace Elrevia.Eco.Internal
 			locator = (IDefaultCacheLocatorInternal)(representationProvider.LocatorForIObject(obj));
 			boldObject = TLocatorHelper.GetBoldObject(locator);
 			if (((boldObject == null)  
-						|| ((boldObject.BoldExistenceState != ExistenceState.NotCreated)  
-						|| (boldObject.BoldPersistenceState != PersistenceState.Transient))))
+						|| ((boldObject.BoldExistenceState != ExistenceState.Existing)  
+						|| (boldObject.BoldPersistenceState != PersistenceState.Modified))))
 			{
 				flag = 0;
 			}

@@ -75,13 +75,19 @@ namespace Elrevia.Eco.Internal
 			for (int i = 0; i < features.Count; i++)
 			{
 				PersistenceState state;
-				if (!persistentClass || !features[i].EcoStructuralFeature.Persistent)
+				// A derived member has no value in the cache (no controller), so it never counts as loaded.
+				if (features[i].EcoStructuralFeature.IsDerived)
+					state = PersistenceState.Invalid;
+				else if (!persistentClass || !features[i].EcoStructuralFeature.Persistent)
 					state = PersistenceState.Transient;
 				else if (IsNew)
 					state = PersistenceState.Modified;
 				else
 					state = PersistenceState.Invalid;
 				memberFlags[i] = (byte)state;
+				// A new object's attributes start at their modelled initial value (the type's default).
+				if (IsNew && features[i] is IAttribute && !features[i].EcoStructuralFeature.IsDerived)
+					memberValues[i] = ((IAttribute)features[i]).EcoAttribute.InitialValueAsObject;
 			}
 		}
 

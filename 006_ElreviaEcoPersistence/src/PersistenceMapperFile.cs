@@ -50,6 +50,11 @@ namespace Elrevia.Eco.Persistence
         SoapFormatter sf = new SoapFormatter();
         sf.AssemblyFormat = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple;
         sf.FilterLevel = TypeFilterLevel.Low;
+        // Mono's reader completes a DateTime read inside an array as an ISerializable with no
+        // data and fails; the surrogate keeps the value it has already read.
+        System.Runtime.Serialization.SurrogateSelector selector = new System.Runtime.Serialization.SurrogateSelector();
+        selector.AddSurrogate(typeof(System.DateTime), sf.Context, new ReadValueSurrogate());
+        sf.SurrogateSelector = selector;
         return (Datablock)sf.Deserialize(fs);
       }
       finally
@@ -58,5 +63,18 @@ namespace Elrevia.Eco.Persistence
       }
     }
 
+    /// <summary>Keeps a value as the reader has read it.</summary>
+    private class ReadValueSurrogate : System.Runtime.Serialization.ISerializationSurrogate
+    {
+      public void GetObjectData(object obj, System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+      {
+        throw new System.NotSupportedException();
+      }
+
+      public object SetObjectData(object obj, System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context, System.Runtime.Serialization.ISurrogateSelector selector)
+      {
+        return obj;
+      }
+    }
   }
 }

@@ -505,8 +505,9 @@ namespace PlexityHide.GTP
 				string s = text.Text ?? "";
 				if (tr.Width <= 0 || tr.Height <= 0 || tl.SkipDrawIfNoFit && g.MeasureString(s, font).Width > tr.Width)
 					continue;
+				// Text outside a bar starts just past its end.
 				using (Brush b = new SolidBrush(tl.Color))
-				using (StringFormat f = Draw.Format(tl.HorzAlign, tl.VertAlign, tl.EndEllipsis, tl.NoWrap))
+				using (StringFormat f = Draw.Format(tl.OutsideText && !scheduleMode ? StringAlignment.Near : tl.HorzAlign, tl.VertAlign, tl.EndEllipsis, tl.NoWrap))
 					g.DrawString(s, font, b, tr, f);
 			}
 		}
