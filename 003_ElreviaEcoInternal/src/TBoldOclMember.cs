@@ -32,16 +32,14 @@ namespace Elrevia.Eco.Internal
     }
 
     /// <summary>
-    /// A member is writable when it resolved to a changeable feature that is not derived (a
-    /// reverse-derived one can be written).
+    /// A member is writable when it resolved to a feature that is not derived (a reverse-derived
+    /// one can be written).
     /// </summary>
     public override bool IsReadOnly
     {
       get
       {
         if (MemberMeta == null)
-          return true;
-        if (MemberMeta.Changeability == ChangeableKind.Frozen)
           return true;
         return MemberMeta.EcoStructuralFeature.IsDerived && !MemberMeta.EcoStructuralFeature.IsReverseDerived;
       }

@@ -1,5 +1,6 @@
 // Stands in for the commercial grid and Gantt control library (namespace PlexityHide.GTP) that the
-// program's forms use: a grid whose nodes follow bound lists, with plain drawing of rows and cells.
+// program's forms use: a grid whose nodes follow bound lists, with plain drawing of rows and cells
+// and a TextBox to edit a cell in place.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -166,12 +167,38 @@ namespace PlexityHide.GTP
 		/// <summary>The text the column at columnIndex shows for this node: its DataSourceColumn property of the item.</summary>
 		public string GetCellText(int columnIndex)
 		{
-			string name = Grid.Columns[columnIndex].DataSourceColumn;
-			if (name == null || owningCollection.NodeDataConnect == null)
-				return "";
-			PropertyDescriptor pd = owningCollection.NodeDataConnect.CurrencyManager.GetItemProperties()[name];
+			PropertyDescriptor pd = PropertyOf(columnIndex);
 			object value = pd == null ? null : pd.GetValue(listItem);
 			return value == null ? "" : value.ToString();
+		}
+
+		/// <summary>
+		/// Writes text to the column's DataSourceColumn property of the item, converted to the property's
+		/// type; the cell editor commits through here. False, with nothing written, when the cell is read-only.
+		/// </summary>
+		public bool SetCellText(int columnIndex, string text)
+		{
+			if (!CanEdit(columnIndex))
+				return false;
+			PropertyDescriptor pd = PropertyOf(columnIndex);
+			pd.SetValue(listItem, pd.PropertyType.IsAssignableFrom(typeof(string)) ? text : pd.Converter.ConvertFromString(text));
+			Grid.Changed();
+			return true;
+		}
+
+		/// <summary>A cell can be edited when its column is not ReadOnly and its property is writable.</summary>
+		internal bool CanEdit(int columnIndex)
+		{
+			PropertyDescriptor pd = PropertyOf(columnIndex);
+			return pd != null && !pd.IsReadOnly && !Grid.Columns[columnIndex].ReadOnly;
+		}
+
+		private PropertyDescriptor PropertyOf(int columnIndex)
+		{
+			string name = Grid.Columns[columnIndex].DataSourceColumn;
+			if (name == null || owningCollection.NodeDataConnect == null)
+				return null;
+			return owningCollection.NodeDataConnect.CurrencyManager.GetItemProperties()[name];
 		}
 
 		internal void Detach()
@@ -192,6 +219,9 @@ namespace PlexityHide.GTP
 		internal int topRow;
 		private readonly GridNodes rootNodes;
 		private object rootNodesDataSource;
+		private TextBox editor;
+		private GridNode editNode;
+		private int editColumn;
 
 		public Grid(IContainer container)
 		{
@@ -325,6 +355,82 @@ namespace PlexityHide.GTP
 			int i = e.Y < HeaderHeight ? -1 : (e.Y - HeaderHeight) / RowHeight + topRow;
 			if (i >= 0 && i < rows.Count)
 				GridStructure.FocusedCell = new Cell(rows[i]);
+		}
+
+		/// <summary>A double-click on a cell that can be edited opens a TextBox over it.</summary>
+		protected override void OnMouseDoubleClick(MouseEventArgs e)
+		{
+			base.OnMouseDoubleClick(e);
+			List<GridNode> rows = Rows();
+			int i = e.Y < HeaderHeight ? -1 : (e.Y - HeaderHeight) / RowHeight + topRow, x = 0;
+			for (int c = 0; c < Columns.Count && i >= 0 && i < rows.Count; c++)
+			{
+				if (Columns[c].Hide)
+					continue;
+				if (e.X >= x && e.X < x + Columns[c].Width)
+					BeginEdit(rows[i], c);
+				x += Columns[c].Width;
+			}
+		}
+
+		/// <summary>F2 edits the first editable cell of the focused node.</summary>
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+			base.OnKeyDown(e);
+			if (e.KeyCode == Keys.F2 && GridStructure.FocusedCell != null)
+				for (int c = 0; c < Columns.Count; c++)
+					if (!Columns[c].Hide && GridStructure.FocusedCell.Node.CanEdit(c))
+					{
+						BeginEdit(GridStructure.FocusedCell.Node, c);
+						break;
+					}
+		}
+
+		/// <summary>Enter or leaving the TextBox commits its text to the cell, Escape drops it.</summary>
+		private void BeginEdit(GridNode node, int columnIndex)
+		{
+			int row = Rows().IndexOf(node) - topRow;
+			if (row < 0 || !node.CanEdit(columnIndex))
+				return;
+			EndEdit(true);
+			int x = 0;
+			for (int c = 0; c < columnIndex; c++)
+				if (!Columns[c].Hide)
+					x += Columns[c].Width;
+			editNode = node;
+			editColumn = columnIndex;
+			editor = new TextBox();
+			editor.Font = LayoutOf(Columns[columnIndex]).Font ?? Font;
+			editor.Text = node.GetCellText(columnIndex);
+			editor.Bounds = new Rectangle(x, HeaderHeight + row * RowHeight, Columns[columnIndex].Width, RowHeight);
+			editor.PreviewKeyDown += delegate(object sender, PreviewKeyDownEventArgs e) { e.IsInputKey |= e.KeyCode == Keys.Enter || e.KeyCode == Keys.Escape; };
+			editor.KeyDown += delegate(object sender, KeyEventArgs e)
+			{
+				if (e.KeyCode == Keys.Enter || e.KeyCode == Keys.Escape)
+				{
+					e.Handled = e.SuppressKeyPress = true;
+					EndEdit(e.KeyCode == Keys.Enter);
+				}
+			};
+			editor.Leave += delegate { EndEdit(true); };
+			Controls.Add(editor);
+			editor.SelectAll();
+			editor.Focus();
+		}
+
+		private void EndEdit(bool commit)
+		{
+			TextBox box = editor;
+			if (box == null)
+				return;
+			editor = null;
+			string text = box.Text;
+			Focus();
+			Controls.Remove(box);
+			box.Dispose();
+			if (commit)
+				editNode.SetCellText(editColumn, text);
+			editNode = null;
 		}
 
 		protected override void OnMouseWheel(MouseEventArgs e)

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Elrevia.Eco.DataRepresentation;
+using Elrevia.Eco.Handles;
 using Elrevia.Eco.Persistence;
 using Elrevia.Eco.UmlRt;
 using Elrevia.Eco.Windows.Forms;
@@ -87,6 +88,20 @@ namespace AProjectPlanner.Tests
 			form = Open();
 			Assert.Equal(new[] { "<not named yet>" }, Names(form, "gridProjects"));
 			Assert.Equal(new[] { "<resource not named yet>" }, Names(form, "gridResources"));
+			form.Dispose();
+		}
+
+		[Fact]
+		public void EditingTheNameCellRenamesTheProject()
+		{
+			File.Delete(Store);
+			ProjPlannerMain form = Open();
+			Click(form, "buttonAddProject");
+			GridNode node = Field<Grid>(form, "gridProjects").RootNodes[0];
+			Assert.True(node.SetCellText(0, "Apollo"));
+			Application.RaiseIdle(EventArgs.Empty);
+			Assert.Equal("Apollo", ((Project)((RenderedTuple)node.ListItemWhenDataBound()).Element.AsObject).Name);
+			Assert.Equal(new[] { "Apollo" }, Names(form, "gridProjects"));
 			form.Dispose();
 		}
 

@@ -37,6 +37,22 @@ namespace AProjectPlanner.Tests
 		}
 
 		[Fact]
+		public void EditingSetsShortDescriptionButNotIdentity()
+		{
+			ProjPlannerMain main;
+			WFEditProject view = Open(out main);
+			Task task = RootTask(view, main);
+			GridNode node = Field<Gantt>(view, "gantt1").Grid.RootNodes[0];
+			Assert.True(node.SetCellText(1, "Build"));
+			Assert.False(node.SetCellText(0, "9"));
+			Assert.True(node.OwningCollection.NodeDataConnect.CurrencyManager.GetItemProperties()["Identity"].IsReadOnly);
+			Application.RaiseIdle(EventArgs.Empty);
+			Assert.Equal("Build", task.ShortDescription);
+			Assert.Equal(new[] { "1 Build" }, Rows(view));
+			main.Dispose();
+		}
+
+		[Fact]
 		public void NameBoxShowsAndRenamesTheProject()
 		{
 			ProjPlannerMain main;
