@@ -56,7 +56,7 @@ namespace Elrevia.Eco.Internal
 		}
 
 		private TBoldListTypeInfo(IClassifier ElementType, TBoldSystemTypeInfo SystemTypeInfo, CollectionTypeKind Kind, TBoldListTypeInfo Kinds)
-			: base(KindName(Kind) + "(" + (ElementType == null ? string.Empty : ElementType.Name) + ")", SystemTypeInfo)
+			: base(Kind.ToString() + "(" + (ElementType == null ? string.Empty : ElementType.Name) + ")", SystemTypeInfo)
 		{
 			elementType = ElementType;
 			kind = Kind;
@@ -65,11 +65,6 @@ namespace Elrevia.Eco.Internal
 				kindTypes = new TBoldListTypeInfo[(int)CollectionTypeKind.OrderedSet + 1];
 			noTypes = new TBoldClassTypeInfoList();
 			noFeatures = new TBoldFeatureRTInfoList();
-		}
-
-		private static string KindName(CollectionTypeKind Kind)
-		{
-			return Kind.ToString();
 		}
 
 		private TBoldListTypeInfo KindType(CollectionTypeKind Kind)

@@ -57,7 +57,6 @@ namespace Elrevia.Eco.Internal
 			finally
 			{
 				traverser.DisconnectTraverser();
-				traverser.Free();
 			}
 			return result;
 		}

@@ -18,14 +18,12 @@ namespace Elrevia.Eco.Internal
 	public class TBoldRegionFactory : TBoldAbstractRegionFactory
 	{
 		private TBoldRegionDefinitions definitions;
-		private IEcoTypeSystem typeSystem;
 		private IObjectRepresentationProvider objectRepresentationProvider;
 		private Hashtable regions;
 
 		public TBoldRegionFactory(TBoldRegionDefinitions Definitions, IEcoTypeSystem TypeSystem)
 		{
 			definitions = Definitions;
-			typeSystem = TypeSystem;
 			regions = new Hashtable();
 		}
 

@@ -20,14 +20,6 @@ namespace Elrevia.Eco.Internal
 			column = Column;
 		}
 
-		public TBoldSQLAliasReference AliasReference
-		{
-			get
-			{
-				return aliasReference;
-			}
-		}
-
 		public TBoldSQLColumnDescription Column
 		{
 			get

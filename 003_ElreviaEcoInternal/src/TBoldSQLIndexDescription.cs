@@ -25,14 +25,6 @@ namespace Elrevia.Eco.Internal
 			isUnique = IsUnique;
 		}
 
-		public TBoldSQLTableDescription TableDescription
-		{
-			get
-			{
-				return tableDescription;
-			}
-		}
-
 		public string Fields
 		{
 			get

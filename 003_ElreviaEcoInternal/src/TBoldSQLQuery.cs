@@ -16,9 +16,6 @@ namespace Elrevia.Eco.Internal
 	[TUnitName("Elrevia.Eco.Internal.BoldSQLQuery")]
 	public class TBoldSQLQuery : IDisposable
 	{
-		internal TBoldSQLQueryMode queryMode;
-		internal TBoldSQLSystemDescription systemDescription;
-		internal SqlDatabaseConfig sqlDatabaseConfig;
 		internal TBoldSQLNameSpace nameSpace;
 		internal bool ignoreHistoricObjects = true;
 		internal TBoldSqlAliasReferenceList aliases = new TBoldSqlAliasReferenceList();
@@ -32,9 +29,6 @@ namespace Elrevia.Eco.Internal
 
 		public TBoldSQLQuery(TBoldSQLQueryMode QueryMode, TBoldSQLSystemDescription SystemDescription, SqlDatabaseConfig SQLDatabaseConfig, TBoldSQLNameSpace NameSpace)
 		{
-			queryMode = QueryMode;
-			systemDescription = SystemDescription;
-			sqlDatabaseConfig = SQLDatabaseConfig;
 			nameSpace = NameSpace;
 		}
 

@@ -30,14 +30,6 @@ namespace Elrevia.Eco.Internal
 			}
 		}
 
-		public TBoldSQLIndexDescriptionList IndexList
-		{
-			get
-			{
-				return indexList;
-			}
-		}
-
 		public TBoldSQLColumnDescription AddColumn(string Name, string SQLType, bool AllowNull, string DefaultDBValue)
 		{
 			TBoldSQLColumnDescription column = new TBoldSQLColumnDescription(this, Name, SQLType, AllowNull, DefaultDBValue);

@@ -114,7 +114,7 @@ namespace Elrevia.Eco.Internal
 			}
 			TBoldSQLAliasReference main = Query.MainAlias;
 			TBoldSQLAliasReference result = Query.AddAliasReference(Alias);
-			TKeyJoinPair pair = main == null ? null : main.AliasDefinition.FindJoinKey(Alias);
+			TKeyJoinPair pair = main == null || !JoinToMain ? null : main.AliasDefinition.FindJoinKey(Alias);
 			if (pair != null)
 			{
 				for (int i = 0; i < pair.Key1.KeyColumns.Count; i++)

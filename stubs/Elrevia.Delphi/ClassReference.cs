@@ -13,9 +13,6 @@ namespace Elrevia.Delphi
 		protected RuntimeTypeHandle FInstanceTypeHandle;
 		protected ClassReference FClassParent;
 
-		/// <summary>The metaclass object of a metaclass type that declares no Instance of its own.</summary>
-		public static ClassReference Instance;
-
 		private static readonly Dictionary<Type, ClassReference> byType = new Dictionary<Type, ClassReference>();
 
 		public ClassReference()

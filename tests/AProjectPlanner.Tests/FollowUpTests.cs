@@ -1,15 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
-using Elrevia.Eco.Windows.Forms;
 using PlexityHide.GTP;
 using Xunit;
-
-// The window tests share one store file (AProjectPlanner.xml beside the program) and the one
-// WinForms thread, so the test classes run one after another.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+using static AProjectPlanner.Tests.MainFormTests;
 
 namespace AProjectPlanner.Tests
 {
@@ -17,13 +12,11 @@ namespace AProjectPlanner.Tests
 	// its booked task times as bars labelled with the owning task's ShortDescription.
 	public class FollowUpTests
 	{
-		private static readonly string Store = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AProjectPlanner.xml");
-
 		[Fact]
 		public void RowsFollowResourcesByNameAndBarsFollowTheirTaskTimes()
 		{
 			File.Delete(Store);
-			ProjPlannerMain main = OpenMain();
+			ProjPlannerMain main = Open();
 			AProjectPlannerEcoSpace space = main.EcoSpace;
 			Task design = new Task(space);
 			design.ShortDescription = "Design";
@@ -56,7 +49,7 @@ namespace AProjectPlanner.Tests
 			// And after a new start, on what the close wrote.
 			gantt.FindForm().Dispose();
 			main.Close();
-			main = OpenMain();
+			main = Open();
 			gantt = OpenFollowUp(main);
 			Assert.Equal(new[] { "Ada", "Al", "Bo" }, Rows(gantt));
 			// Bookings is not ordered: the store gives back the set, not the order of booking.
@@ -83,19 +76,9 @@ namespace AProjectPlanner.Tests
 			time.Stop = stop;
 		}
 
-		private static ProjPlannerMain OpenMain()
-		{
-			WinFormDequeuer.Active = true;
-			ProjPlannerMain main = new ProjPlannerMain();
-			main.Show();
-			Application.RaiseIdle(EventArgs.Empty);
-			return main;
-		}
-
 		private static Gantt OpenFollowUp(ProjPlannerMain main)
 		{
-			Field<Button>(main, "buttonFollowUpResourceUse").PerformClick();
-			Application.RaiseIdle(EventArgs.Empty);
+			Click(main, "buttonFollowUpResourceUse");
 			return Field<Gantt>(Application.OpenForms[Application.OpenForms.Count - 1], "gantt1");
 		}
 
@@ -118,11 +101,6 @@ namespace AProjectPlanner.Tests
 			foreach (TimeItem item in Gantt.GanttRowFromGridNode(gantt.Grid.RootNodes[row]).Layers[0].TimeItems)
 				bars.Add(Bar(item.TimeItemTexts[0].Text, item.Start, item.Stop));
 			return bars;
-		}
-
-		private static T Field<T>(Form form, string name)
-		{
-			return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 		}
 	}
 }

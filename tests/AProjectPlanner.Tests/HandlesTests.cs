@@ -10,8 +10,8 @@ using Xunit;
 
 namespace AProjectPlanner.Tests
 {
-	// The grids list what a handle's element holds, nested lists are found by name, and a handle
-	// rooted on another follows the root's element: the rules the jobs rest on, without the core.
+	// The grids list what a handle's element holds, and a handle rooted on another follows the
+	// root's element: the rules the jobs rest on, without the core.
 	public class HandlesTests
 	{
 		[Fact]
@@ -26,18 +26,6 @@ namespace AProjectPlanner.Tests
 			projects.RemoveAt(0);
 			handle.EnsureBindingList();
 			Assert.Single(rows);
-		}
-
-		[Fact]
-		public void NestingsAreFoundByName()
-		{
-			ListHandle handle = new ListHandle(null);
-			Nesting subTasks = new Nesting();
-			subTasks.Name = "SubTasks";
-			handle.Nestings.AddRange(new Nesting[] { new Nesting(), subTasks });
-			Assert.Same(subTasks, handle.Nestings["SubTasks"]);
-			Assert.Equal("New1", handle.Nestings[0].Name);
-			Assert.Null(handle.Nestings["TaskTimes"]);
 		}
 
 		[Fact]

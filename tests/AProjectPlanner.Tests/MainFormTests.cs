@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Elrevia.Eco.DataRepresentation;
-using Elrevia.Eco.Handles;
 using Elrevia.Eco.Persistence;
 using Elrevia.Eco.UmlRt;
 using Elrevia.Eco.Windows.Forms;
@@ -18,7 +17,7 @@ namespace AProjectPlanner.Tests
 	// grids of projects and resources, the add and delete buttons, and the save on close.
 	public class MainFormTests
 	{
-		private static readonly string Store = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AProjectPlanner.xml");
+		internal static readonly string Store = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AProjectPlanner.xml");
 
 		[Fact]
 		public void StartListsTheStoredProjectsAndResources()
@@ -91,20 +90,6 @@ namespace AProjectPlanner.Tests
 			form.Dispose();
 		}
 
-		[Fact]
-		public void EditingTheNameCellRenamesTheProject()
-		{
-			File.Delete(Store);
-			ProjPlannerMain form = Open();
-			Click(form, "buttonAddProject");
-			GridNode node = Field<Grid>(form, "gridProjects").RootNodes[0];
-			Assert.True(node.SetCellText(0, "Apollo"));
-			Application.RaiseIdle(EventArgs.Empty);
-			Assert.Equal("Apollo", ((Project)((RenderedTuple)node.ListItemWhenDataBound()).Element.AsObject).Name);
-			Assert.Equal(new[] { "Apollo" }, Names(form, "gridProjects"));
-			form.Dispose();
-		}
-
 		private static void AddThenDelete(string add, string delete, string grid, string name)
 		{
 			File.Delete(Store);
@@ -125,7 +110,7 @@ namespace AProjectPlanner.Tests
 			contents.SetMember(0, name);
 		}
 
-		private static ProjPlannerMain Open()
+		internal static ProjPlannerMain Open()
 		{
 			WinFormDequeuer.Active = true;
 			ProjPlannerMain form = new ProjPlannerMain();
@@ -134,12 +119,12 @@ namespace AProjectPlanner.Tests
 			return form;
 		}
 
-		private static T Field<T>(Form form, string name)
+		internal static T Field<T>(Form form, string name)
 		{
 			return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 		}
 
-		private static void Click(Form form, string button)
+		internal static void Click(Form form, string button)
 		{
 			Field<Button>(form, button).PerformClick();
 			Application.RaiseIdle(EventArgs.Empty);

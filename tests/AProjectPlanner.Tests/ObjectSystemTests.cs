@@ -3,7 +3,6 @@ using System.IO;
 using Elrevia.Eco.Internal;
 using Elrevia.Eco.ObjectRepresentation;
 using Elrevia.Eco.Persistence;
-using Elrevia.Eco.Persistence.Configuration;
 using Elrevia.Eco.Services;
 using Elrevia.Eco.UmlRt;
 using Xunit;
@@ -11,56 +10,52 @@ using Xunit;
 namespace AProjectPlanner.Tests
 {
 	// The object system under the jobs, through the program's own space: objects are made and
-	// deleted, changes go on the dirty list until saved, an undo block takes a change back, and
-	// the core's indexed lists find their items by key.
-	public class ObjectSystemTests
+	// deleted, changes go on the dirty list until saved, and an undo block takes a change back.
+	public class ObjectSystemTests : IDisposable
 	{
+		private readonly string file = Path.GetTempFileName();
+		private readonly AProjectPlannerEcoSpace space = new AProjectPlannerEcoSpace();
+
 		// The program's space on a store of its own in a temp file.
-		private static AProjectPlannerEcoSpace Space(string file)
+		public ObjectSystemTests()
 		{
-			AProjectPlannerEcoSpace space = new AProjectPlannerEcoSpace();
+			File.Delete(file);
 			PersistenceMapperXml mapper = new PersistenceMapperXml();
 			mapper.FileName = file;
 			space.PersistenceMapper = mapper;
 			space.Active = true;
-			return space;
 		}
 
-		private static T Service<T>(AProjectPlannerEcoSpace space)
+		public void Dispose()
+		{
+			space.Active = false;
+			File.Delete(file);
+		}
+
+		private T Service<T>()
 		{
 			return (T)space.GetEcoService(typeof(T));
 		}
 
-		private static IObjectList Projects(AProjectPlannerEcoSpace space)
+		private IObjectList Projects()
 		{
-			return Service<IExtentService>(space).AllInstances((IClass)space.TypeSystem.GetClassifierByType(typeof(Project)));
+			return Service<IExtentService>().AllInstances((IClass)space.TypeSystem.GetClassifierByType(typeof(Project)));
 		}
 
 		[Fact]
 		public void NewObjectIsInItsExtentUntilDeletedAndTheDeletionIsDirtyUntilSaved()
 		{
-			string file = Path.GetTempFileName();
-			File.Delete(file);
-			try
-			{
-				AProjectPlannerEcoSpace space = Space(file);
-				IObject project = new Project(space).AsIObject();
-				Assert.True(Service<IStateService>(space).IsNew(project));
-				Assert.True(Projects(space).Contains(project));
-				space.PersistenceService.UpdateDatabaseWithList(space.DirtyListService.AllDirtyObjects());
+			IObject project = new Project(space).AsIObject();
+			Assert.True(Service<IStateService>().IsNew(project));
+			Assert.True(Projects().Contains(project));
+			space.PersistenceService.UpdateDatabaseWithList(space.DirtyListService.AllDirtyObjects());
 
-				project.Delete();
-				Assert.True(project.Deleted);
-				Assert.False(Projects(space).Contains(project));
-				Assert.True(space.DirtyListService.AllDirtyObjects().Contains(project));
-				space.PersistenceService.UpdateDatabaseWithList(space.DirtyListService.AllDirtyObjects());
-				Assert.False(space.DirtyListService.HasDirtyObjects());
-				space.Active = false;
-			}
-			finally
-			{
-				File.Delete(file);
-			}
+			project.Delete();
+			Assert.True(project.Deleted);
+			Assert.False(Projects().Contains(project));
+			Assert.True(space.DirtyListService.AllDirtyObjects().Contains(project));
+			space.PersistenceService.UpdateDatabaseWithList(space.DirtyListService.AllDirtyObjects());
+			Assert.False(space.DirtyListService.HasDirtyObjects());
 		}
 
 		// A changed member of a saved object is dirty and keeps the value it was saved with as its
@@ -68,110 +63,57 @@ namespace AProjectPlanner.Tests
 		[Fact]
 		public void ChangedMemberKeepsItsSavedValueAsOldValueAndIsDirtyUntilSaved()
 		{
-			string file = Path.GetTempFileName();
-			File.Delete(file);
-			try
-			{
-				AProjectPlannerEcoSpace space = Space(file);
-				Project project = new Project(space);
-				project.Name = "Apollo";
-				IDirtyListService dirty = space.DirtyListService;
-				space.PersistenceService.UpdateDatabaseWithList(dirty.AllDirtyObjects());
-				Assert.False(dirty.HasDirtyObjects());
-				Assert.False(Service<IStateService>(space).IsNew(project.AsIObject()));
+			Project project = new Project(space);
+			project.Name = "Apollo";
+			IDirtyListService dirty = space.DirtyListService;
+			space.PersistenceService.UpdateDatabaseWithList(dirty.AllDirtyObjects());
+			Assert.False(dirty.HasDirtyObjects());
+			Assert.False(Service<IStateService>().IsNew(project.AsIObject()));
 
-				project.Name = "Gemini";
-				project.Name = "Mercury";
-				IProperty name = project.AsIObject().Properties["Name"];
-				Assert.True(Service<IStateService>(space).IsDirty(name));
-				Assert.True(dirty.AllDirtyObjects().Contains(project.AsIObject()));
-				DefaultFrontsideLocator locator = (DefaultFrontsideLocator)project.AsIObject();
-				int index = name.StructuralFeature.EcoStructuralFeature.IndexInAllStructuralFeatures;
-				Assert.Equal("Apollo", locator.Policy.Cache.GetFetchedValue(locator, index));
+			project.Name = "Gemini";
+			project.Name = "Mercury";
+			IProperty name = project.AsIObject().Properties["Name"];
+			Assert.True(Service<IStateService>().IsDirty(name));
+			Assert.True(dirty.AllDirtyObjects().Contains(project.AsIObject()));
+			DefaultFrontsideLocator locator = (DefaultFrontsideLocator)project.AsIObject();
+			int index = name.StructuralFeature.EcoStructuralFeature.IndexInAllStructuralFeatures;
+			Assert.Equal("Apollo", locator.Policy.Cache.GetFetchedValue(locator, index));
 
-				space.PersistenceService.UpdateDatabaseWithList(dirty.AllDirtyObjects());
-				Assert.False(Service<IStateService>(space).IsDirty(name));
-				Assert.Equal("Mercury", locator.Policy.Cache.GetFetchedValue(locator, index));
-				space.Active = false;
-			}
-			finally
-			{
-				File.Delete(file);
-			}
+			space.PersistenceService.UpdateDatabaseWithList(dirty.AllDirtyObjects());
+			Assert.False(Service<IStateService>().IsDirty(name));
+			Assert.Equal("Mercury", locator.Policy.Cache.GetFetchedValue(locator, index));
 		}
 
 		[Fact]
 		public void UndoTakesBackAChangeWithItsCleanStateAndRedoRedoesIt()
 		{
-			string file = Path.GetTempFileName();
-			File.Delete(file);
-			try
-			{
-				AProjectPlannerEcoSpace space = Space(file);
-				Project project = new Project(space);
-				project.Name = "Apollo";
-				space.PersistenceService.UpdateDatabaseWithList(space.DirtyListService.AllDirtyObjects());
-				IUndoService undo = Service<IUndoService>(space);
-				undo.StartUndoBlock("rename");
-				project.Name = "Gemini";
-				undo.UndoLatest();
-				Assert.Equal("Apollo", project.Name);
-				Assert.False(space.DirtyListService.HasDirtyObjects());
-				undo.RedoLatest();
-				Assert.Equal("Gemini", project.Name);
-				Assert.True(Service<IStateService>(space).IsDirty(project.AsIObject()));
-				space.Active = false;
-			}
-			finally
-			{
-				File.Delete(file);
-			}
+			Project project = new Project(space);
+			project.Name = "Apollo";
+			space.PersistenceService.UpdateDatabaseWithList(space.DirtyListService.AllDirtyObjects());
+			IUndoService undo = Service<IUndoService>();
+			undo.StartUndoBlock("rename");
+			project.Name = "Gemini";
+			undo.UndoLatest();
+			Assert.Equal("Apollo", project.Name);
+			Assert.False(space.DirtyListService.HasDirtyObjects());
+			undo.RedoLatest();
+			Assert.Equal("Gemini", project.Name);
+			Assert.True(Service<IStateService>().IsDirty(project.AsIObject()));
 		}
 
 		// Undoing a block that made an object takes the object and its links away again.
 		[Fact]
 		public void UndoOfABlockThatMadeAnObjectDeletesItAndItsLink()
 		{
-			string file = Path.GetTempFileName();
-			File.Delete(file);
-			try
-			{
-				AProjectPlannerEcoSpace space = Space(file);
-				Project project = new Project(space);
-				IUndoService undo = Service<IUndoService>(space);
-				undo.StartUndoBlock("add task");
-				Task task = new Task(space);
-				task.Project = project;
-				Assert.Equal(1, project.RootTasks.Count);
-				undo.UndoLatest();
-				Assert.True(task.AsIObject().Deleted);
-				Assert.Equal(0, project.RootTasks.Count);
-				space.Active = false;
-			}
-			finally
-			{
-				File.Delete(file);
-			}
-		}
-
-		// A description list finds its elements by SQL name and, without regard to case, by the
-		// name as given; a removed element is found no more.
-		[Fact]
-		public void DescriptionListFindsByEitherNameUntilRemoved()
-		{
-			TBoldSQLSystemDescription system = new TBoldSQLSystemDescription(new SqlDatabaseConfig());
-			TBoldSQLDescriptionList list = new TBoldSQLDescriptionList(system);
-			TBoldSQLDescriptionElement person = new TBoldSQLDescriptionElement(system, "Person");
-			TBoldSQLDescriptionElement fullName = new TBoldSQLDescriptionElement(system, "Full Name");
-			list.Add(person);
-			list.Add(fullName);
-			Assert.Same(fullName, list.get_ItemsBySQLName("\"Full Name\""));
-			Assert.Same(fullName, list.get_ItemsByUnquotedName("full name"));
-			Assert.Null(list.get_ItemsBySQLName("Full Name"));
-
-			list.Remove(fullName);
-			Assert.Null(list.get_ItemsByUnquotedName("Full Name"));
-			Assert.Same(person, list.get_ItemsByUnquotedName("PERSON"));
+			Project project = new Project(space);
+			IUndoService undo = Service<IUndoService>();
+			undo.StartUndoBlock("add task");
+			Task task = new Task(space);
+			task.Project = project;
+			Assert.Single(project.RootTasks);
+			undo.UndoLatest();
+			Assert.True(task.AsIObject().Deleted);
+			Assert.Empty(project.RootTasks);
 		}
 	}
 }

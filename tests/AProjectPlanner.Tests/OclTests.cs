@@ -24,7 +24,7 @@ namespace AProjectPlanner.Tests
 
 		public OclTests()
 		{
-			File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AProjectPlanner.xml"));
+			File.Delete(MainFormTests.Store);
 			space = new AProjectPlannerEcoSpace();
 			space.Active = true;
 			ocl = (IOclService)space.GetEcoService(typeof(IOclService));

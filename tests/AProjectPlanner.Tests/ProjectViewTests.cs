@@ -1,19 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Elrevia.Eco.Handles;
-using Elrevia.Eco.Windows.Forms;
 using PlexityHide.GTP;
 using Xunit;
+using static AProjectPlanner.Tests.MainFormTests;
 
 namespace AProjectPlanner.Tests
 {
 	// The project view as the main form opens it: a new project focused in the main window and
 	// "Edit Project" pressed. The forms are disposed, not closed, so nothing is written to the store.
-	// Forms are made one at a time: the framework's resource cache is not safe across threads.
-	[Collection("Forms")]
 	public class ProjectViewTests
 	{
 		[Fact]
@@ -62,8 +61,7 @@ namespace AProjectPlanner.Tests
 			name.Text = "Apollo";
 			name.DataBindings[0].WriteValue();
 			Application.RaiseIdle(EventArgs.Empty);
-			Grid projects = Field<Grid>(main, "gridProjects");
-			Assert.Equal("Apollo", projects.RootNodes[projects.RootNodes.Count - 1].GetCellText(0));
+			Assert.Equal("Apollo", Field<Grid>(main, "gridProjects").RootNodes[0].GetCellText(0));
 			main.Dispose();
 		}
 
@@ -125,8 +123,7 @@ namespace AProjectPlanner.Tests
 			WFEditProject view = Open(out main);
 			Task task = RootTask(view, main);
 			Resource ada = new Resource(main.EcoSpace);
-			// Named uniquely: the store may hold resources of other tests.
-			ada.Name = "Ada " + Guid.NewGuid();
+			ada.Name = "Ada";
 			TaskTime time = new TaskTime(main.EcoSpace);
 			time.Start = new DateTime(2003, 8, 20, 9, 0, 0);
 			time.Stop = time.Start.AddDays(1);
@@ -190,16 +187,12 @@ namespace AProjectPlanner.Tests
 
 		private static WFEditProject Open(out ProjPlannerMain main)
 		{
-			WinFormDequeuer.Active = true;
-			main = new ProjPlannerMain();
-			main.Show();
-			Application.RaiseIdle(EventArgs.Empty);
-			Field<Button>(main, "buttonAddProject").PerformClick();
-			Application.RaiseIdle(EventArgs.Empty);
+			File.Delete(Store);
+			main = MainFormTests.Open();
+			Click(main, "buttonAddProject");
 			Grid projects = Field<Grid>(main, "gridProjects");
-			projects.GridStructure.FocusedCell = new Cell(projects.RootNodes[projects.RootNodes.Count - 1]);
-			Field<Button>(main, "buttonEditProject").PerformClick();
-			Application.RaiseIdle(EventArgs.Empty);
+			projects.GridStructure.FocusedCell = new Cell(projects.RootNodes[0]);
+			Click(main, "buttonEditProject");
 			return Application.OpenForms.OfType<WFEditProject>().Last();
 		}
 
@@ -237,11 +230,6 @@ namespace AProjectPlanner.Tests
 		{
 			typeof(ContextMenu).GetFields(BindingFlags.NonPublic | BindingFlags.Instance).First(f => f.FieldType == typeof(Control)).SetValue(menu, source);
 			typeof(ContextMenu).GetMethod("OnPopup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(menu, new object[] { EventArgs.Empty });
-		}
-
-		private static T Field<T>(Form form, string name)
-		{
-			return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 		}
 
 		// Each row as "Identity ShortDescription", indented two spaces a level.

@@ -10,8 +10,8 @@ using Xunit;
 namespace AProjectPlanner.Tests
 {
 	// The SQL side of the core: table descriptions write the CREATE TABLE the database
-	// configuration asks for, generated queries take their values as parameters, and an
-	// evolution script runs its operations in a fixed order.
+	// configuration asks for, generated queries take their values as parameters, an evolution
+	// script runs its operations in a fixed order, and description lists find their items by name.
 	public class SqlSideTests
 	{
 		// Built as the system mapper builds a class table: columns by EnsureColumn's AddColumn,
@@ -155,6 +155,26 @@ namespace AProjectPlanner.Tests
 				"DROP TABLE Old;",
 				"UPDATE ECO_TABLES SET TABLENAME = 'Task';"},
 				ToArray(text));
+		}
+
+		// A description list finds its elements by SQL name and, without regard to case, by the
+		// name as given; a removed element is found no more.
+		[Fact]
+		public void DescriptionListFindsByEitherNameUntilRemoved()
+		{
+			TBoldSQLSystemDescription system = new TBoldSQLSystemDescription(new SqlDatabaseConfig());
+			TBoldSQLDescriptionList list = new TBoldSQLDescriptionList(system);
+			TBoldSQLDescriptionElement person = new TBoldSQLDescriptionElement(system, "Person");
+			TBoldSQLDescriptionElement fullName = new TBoldSQLDescriptionElement(system, "Full Name");
+			list.Add(person);
+			list.Add(fullName);
+			Assert.Same(fullName, list.get_ItemsBySQLName("\"Full Name\""));
+			Assert.Same(fullName, list.get_ItemsByUnquotedName("full name"));
+			Assert.Null(list.get_ItemsBySQLName("Full Name"));
+
+			list.Remove(fullName);
+			Assert.Null(list.get_ItemsByUnquotedName("Full Name"));
+			Assert.Same(person, list.get_ItemsByUnquotedName("PERSON"));
 		}
 
 		private static void AssertParam(TBoldSqlQueryParameter parameter, string name, DbType type, object value)

@@ -25,7 +25,6 @@ namespace Elrevia.Eco.Internal.Units
 			RuntimeHelpers.RunClassConstructor(typeof(BoldUtils).TypeHandle);
 			RuntimeHelpers.RunClassConstructor(typeof(BoldIndexableList).TypeHandle);
 			RuntimeHelpers.RunClassConstructor(typeof(BoldPMConsts).TypeHandle);
-			InitializeMappers();
 		}
 
 		/// <summary>
@@ -44,13 +43,6 @@ namespace Elrevia.Eco.Internal.Units
 		{
 			if (EcoLogSwitches.LogPMapper)
 				BoldPMLog(BoldUtils.Format(s, args));
-		}
-
-		/// <summary>
-		/// Calling this forces this unit's static constructor to run.
-		/// </summary>
-		public static void InitializeMappers()
-		{
 		}
 	}
 }

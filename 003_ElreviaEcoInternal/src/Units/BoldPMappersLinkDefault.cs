@@ -14,14 +14,6 @@ namespace Elrevia.Eco.Internal.Units
 			RuntimeHelpers.RunClassConstructor(typeof(BoldDefs).TypeHandle);
 			RuntimeHelpers.RunClassConstructor(typeof(BoldUtils).TypeHandle);
 			RuntimeHelpers.RunClassConstructor(typeof(BoldPMConsts).TypeHandle);
-			Initialize();
-		}
-
-		/// <summary>
-		/// Calling this forces this unit's static constructor to run.
-		/// </summary>
-		public static void Initialize()
-		{
 		}
 	}
 }
