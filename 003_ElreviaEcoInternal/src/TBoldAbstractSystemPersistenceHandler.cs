@@ -99,28 +99,6 @@ namespace Elrevia.Eco.Internal
 		[return: TAliasType(typeof(ClassReference))]
 		public ClassReference ClassType() => TObjectHelper.ClassType(this);
 
-		[TMethod(4u)]
-		public static string ClassName(PersistenceHandlerFactory Self) => TObjectHelper.ClassName((ClassReference)Self);
-
-		[TMethod(4u)]
-		public static bool ClassNameIs(PersistenceHandlerFactory Self, [In] string Name) => TObjectHelper.ClassNameIs((ClassReference)Self, Name);
-
-		[TMethod(4u)]
-		[return: TAliasType(typeof(ClassReference))]
-		public static ClassReference ClassParent(PersistenceHandlerFactory Self) => TObjectHelper.ClassParent((ClassReference)Self);
-
-		[TMethod(4u)]
-		public static global::System.Type ClassInfo(PersistenceHandlerFactory Self) => TObjectHelper.ClassInfo((ClassReference)Self);
-
-		[TMethod(4u)]
-		public static bool InheritsFrom(PersistenceHandlerFactory Self, ClassReference AClass) => TObjectHelper.InheritsFrom((ClassReference)Self, AClass);
-
-		[TMethod(4u)]
-		public static global::System.Reflection.MemberInfo MethodAddress(PersistenceHandlerFactory Self, [In] string AName) => TObjectHelper.MethodAddress((ClassReference)Self, AName);
-
-		[TMethod(4u)]
-		public static string MethodName(PersistenceHandlerFactory Self, global::System.Reflection.MemberInfo ACode) => TObjectHelper.MethodName((ClassReference)Self, ACode);
-
 		static TBoldAbstractSystemPersistenceHandler()
 		{
 			RuntimeHelpers.RunClassConstructor(typeof(Elrevia.Eco.Internal.Units.BoldSystem).TypeHandle);

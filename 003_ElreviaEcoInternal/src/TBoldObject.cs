@@ -402,28 +402,6 @@ namespace Elrevia.Eco.Internal
 
 		public class BoldObjectFactory : BoldFlaggedObjectFactory {}
 
-		[TMethod(4u)]
-		public static string ClassName(BoldObjectFactory Self) => TObjectHelper.ClassName((ClassReference)Self);
-
-		[TMethod(4u)]
-		public static bool ClassNameIs(BoldObjectFactory Self, [In] string Name) => TObjectHelper.ClassNameIs((ClassReference)Self, Name);
-
-		[TMethod(4u)]
-		[return: TAliasType(typeof(ClassReference))]
-		public static ClassReference ClassParent(BoldObjectFactory Self) => TObjectHelper.ClassParent((ClassReference)Self);
-
-		[TMethod(4u)]
-		public static global::System.Type ClassInfo(BoldObjectFactory Self) => TObjectHelper.ClassInfo((ClassReference)Self);
-
-		[TMethod(4u)]
-		public static bool InheritsFrom(BoldObjectFactory Self, ClassReference AClass) => TObjectHelper.InheritsFrom((ClassReference)Self, AClass);
-
-		[TMethod(4u)]
-		public static global::System.Reflection.MemberInfo MethodAddress(BoldObjectFactory Self, [In] string AName) => TObjectHelper.MethodAddress((ClassReference)Self, AName);
-
-		[TMethod(4u)]
-		public static string MethodName(BoldObjectFactory Self, global::System.Reflection.MemberInfo ACode) => TObjectHelper.MethodName((ClassReference)Self, ACode);
-
 		/// <summary>
 		/// Forces the BoldSystem unit's class constructor to run before this type is used.
 		/// </summary>
