@@ -37,12 +37,12 @@ namespace Elrevia.Eco.Internal
 		}
 		
 		/// <summary>
-		/// Only unordered ends are ever marked, and Changed fires only when the flag goes from
-		/// false to true, not on repeat calls.
+		/// Only ordered ends are marked, since only they are resorted, and Changed fires only when
+		/// the flag goes from false to true, not on repeat calls.
 		/// </summary>
 		public void MarkPossiblyOutOfOrder(TBoldObject OwningObject)
 		{
-			if ((AssociationEnd.Ordering == Elrevia.Eco.UmlRt.OrderingKind.Unordered) && (!GetMayBeOutOfOrder(OwningObject)))
+			if ((AssociationEnd.Ordering == Elrevia.Eco.UmlRt.OrderingKind.Ordered) && (!GetMayBeOutOfOrder(OwningObject)))
 			{
 				SetMayBeOutOfOrder(OwningObject, true);
 				Changed(OwningObject);

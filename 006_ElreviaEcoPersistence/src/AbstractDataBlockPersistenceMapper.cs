@@ -316,6 +316,7 @@ namespace Elrevia.Eco.Persistence
     {
       IClassifierCollection classCollection = TypeSystem.AllClasses;
       ObjectIdList objectIds = new ObjectIdList();
+      ArrayList orderNos = new ArrayList();
       foreach (ObjectContents originalObject in Cache)
       {
         if (classCollection[originalObject.ObjectId.ClassId].EcoClassifier.IsA(associationClass))
@@ -323,7 +324,13 @@ namespace Elrevia.Eco.Persistence
           SingleAssociationEnd indicationEnd = (SingleAssociationEnd)originalObject.GetMember(indicationEndFeatureId);
           if (indicationEnd != null && indicationEnd.Id != null && indicationEnd.Id.Equals(associationClassIndicationEnd))
           {
-            objectIds.Add(originalObject.ObjectId);
+            // The cache is walked in hash order, so each id goes in after those with a lower or equal
+            // order number, as the SQL side sorts link rows by their order column.
+            int index = 0;
+            while (index < orderNos.Count && (int)orderNos[index] <= indicationEnd.OrderNo)
+              index++;
+            orderNos.Insert(index, indicationEnd.OrderNo);
+            objectIds.Insert(index, originalObject.ObjectId);
           }
         }
       }

@@ -218,7 +218,7 @@ namespace AProjectPlanner.Tests
 			return time;
 		}
 
-		private static void Menu(WFEditProject view, string item)
+		internal static void Menu(WFEditProject view, string item)
 		{
 			Field<MenuItem>(view, item).PerformClick();
 			Application.RaiseIdle(EventArgs.Empty);
@@ -233,7 +233,7 @@ namespace AProjectPlanner.Tests
 		}
 
 		// Each row as "Identity ShortDescription", indented two spaces a level.
-		private static List<string> Rows(WFEditProject view)
+		internal static List<string> Rows(WFEditProject view)
 		{
 			List<string> rows = new List<string>();
 			AddRows(Field<Gantt>(view, "gantt1").Grid.RootNodes, "", rows);
