@@ -8,7 +8,8 @@ namespace Elrevia.Eco.Internal
 {
     // The operators of the OCL grammar, which the parser names ("if", "and", "or", "not", "=",
     // "<>", "<", ..., "+", "unary-") and the semantic pass, the evaluator and the light-weight
-    // node maker special-case by name, and sqlLike.
+    // node maker special-case by name, and sqlLike; then the collection, value and number
+    // operations that the core's own expressions and its SQL symbols name.
 
     /// <summary>
     /// if c then a else b endif. The evaluator visits only the branch the condition chooses (a
@@ -292,6 +293,122 @@ namespace Elrevia.Eco.Internal
         {
             string pattern = BoldOclSymbolImplementations.ToLikePattern(this.Support.GetAsString(Params.Values[1]));
             this.Support.MakeNewBoolean(Params.Result, Regex.IsMatch(this.Support.GetAsString(Params.Values[0]), pattern));
+        }
+    }
+
+    /// <summary>
+    /// x->select(body): the elements whose body is true, in the source's order. Called once per
+    /// element, with Values[0] the body and Values[1] the element, as reject.
+    /// </summary>
+    internal class SelectOperation : OclOperationBase
+    {
+        protected override void Init()
+        {
+            this.InternalInit("select", new IOclType[] {this.Support.ListType, this.Support.BooleanType}, OclResultTypeDeduceMethod.TypeOfSource);
+        }
+
+        public override void Evaluate(IOclOperationParameters Params)
+        {
+            IElementCollection tempList = this.Support.GetAsList(Params.Result);
+            if (tempList != null && this.Support.GetAsBoolean(Params.Values[0]))
+                tempList.Add(Params.Values[1].Element);
+        }
+    }
+
+    /// <summary>x->size, the number of elements; a missing collection has none.</summary>
+    internal class SizeOperation : OclOperationBase
+    {
+        protected override void Init()
+        {
+            this.InternalInit("size", new IOclType[] {this.Support.ListType}, this.Support.IntegerType);
+        }
+
+        public override void Evaluate(IOclOperationParameters Params)
+        {
+            IElementCollection tempList = this.Support.GetAsList(Params.Values[0]);
+            this.Support.MakeNewInteger(Params.Result, tempList == null ? 0 : tempList.Count);
+        }
+    }
+
+    /// <summary>x->notEmpty, true when the collection has an element.</summary>
+    internal class NotEmptyOperation : OclOperationBase
+    {
+        protected override void Init()
+        {
+            this.InternalInit("notEmpty", new IOclType[] {this.Support.ListType}, this.Support.BooleanType);
+        }
+
+        public override void Evaluate(IOclOperationParameters Params)
+        {
+            IElementCollection tempList = this.Support.GetAsList(Params.Values[0]);
+            this.Support.MakeNewBoolean(Params.Result, tempList != null && tempList.Count > 0);
+        }
+    }
+
+    /// <summary>x.isNull, true for no value: nothing, a null value or an empty single link.</summary>
+    internal class IsNullOperation : OclOperationBase
+    {
+        protected override void Init()
+        {
+            this.InternalInit("isNull", new IOclType[] {null}, this.Support.BooleanType);
+        }
+
+        public override void Evaluate(IOclOperationParameters Params)
+        {
+            IElement element = Params.Values[0].Element;
+            this.Support.MakeNewBoolean(Params.Result, element == null || element.AsObject == null);
+        }
+    }
+
+    /// <summary>o.externalId, the object's id as the space's external id service gives it.</summary>
+    internal class ExternalIdOperation : OclOperationBase
+    {
+        protected override void Init()
+        {
+            this.InternalInit("externalId", new IOclType[] {this.Support.ObjectType}, this.Support.StringType);
+        }
+
+        public override void Evaluate(IOclOperationParameters Params)
+        {
+            this.Support.MakeNewString(Params.Result, this.Support.ExternalIdService.IdForObject(Params.Values[0].Element as IObject));
+        }
+    }
+
+    /// <summary>
+    /// n.abs, n.floor and n.round. abs keeps the operand's numeric type; floor gives the largest
+    /// Integer not above n, round the nearest Integer, the larger one of two as near.
+    /// </summary>
+    internal class NumberOperation : OclOperationBase
+    {
+        private readonly string name;
+
+        public NumberOperation(string name)
+        {
+            this.name = name;
+        }
+
+        protected override void Init()
+        {
+            if (name == "abs")
+                this.InternalInit(name, new IOclType[] {this.Support.RealType}, OclResultTypeDeduceMethod.TypeOfSource);
+            else
+                this.InternalInit(name, new IOclType[] {this.Support.RealType}, this.Support.IntegerType);
+        }
+
+        public override void Evaluate(IOclOperationParameters Params)
+        {
+            IOclType type = Params.Result.OclType;
+            double value = this.Support.GetAsNumeric(Params.Values[0]);
+            if (name == "floor")
+                this.Support.MakeNewInteger(Params.Result, (int)Math.Floor(value));
+            else if (name == "round")
+                this.Support.MakeNewInteger(Params.Result, (int)Math.Floor(value + 0.5));
+            else if (type.ConformsTo(this.Support.IntegerType))
+                this.Support.MakeNewInteger(Params.Result, Math.Abs(this.Support.GetAsInteger(Params.Values[0])));
+            else if (type.ConformsTo(this.Support.Int64Type))
+                this.Support.MakeNewInt64(Params.Result, Math.Abs(this.Support.GetAsInt64(Params.Values[0])));
+            else
+                this.Support.MakeNewNumeric(Params.Result, Math.Abs(value));
         }
     }
 }

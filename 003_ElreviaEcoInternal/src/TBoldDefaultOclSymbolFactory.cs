@@ -25,6 +25,9 @@ namespace Elrevia.Eco.Internal
       Ocl.InstallOperation(new LastOperation());
       Ocl.InstallOperation(new OclOperation33());
       Ocl.InstallOperation(new OclOperation35());
+      Ocl.InstallOperation(new SelectOperation());
+      Ocl.InstallOperation(new SizeOperation());
+      Ocl.InstallOperation(new NotEmptyOperation());
       // values and types
       Ocl.InstallOperation(new AsStringOperation());
       Ocl.InstallOperation(new OclOperation37());
@@ -45,6 +48,10 @@ namespace Elrevia.Eco.Internal
       Ocl.InstallOperation(new TBOS_Constraints());
       Ocl.InstallOperation(new ElementOclOperation());
       Ocl.InstallOperation(new FormatDateTimeOperation());
+      Ocl.InstallOperation(new IsNullOperation());
+      Ocl.InstallOperation(new ExternalIdOperation());
+      foreach (string name in new string[] { "abs", "floor", "round" })
+        Ocl.InstallOperation(new NumberOperation(name));
       // operators
       Ocl.InstallOperation(new IfOperation());
       foreach (string name in new string[] { "and", "or", "xor", "implies", "not" })

@@ -1,6 +1,9 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
+using Elrevia.Eco.Handles;
 using Elrevia.Eco.Internal;
 using Elrevia.Eco.ObjectRepresentation;
 using Elrevia.Eco.Services;
@@ -83,6 +86,78 @@ namespace AProjectPlanner.Tests
 			Assert.ThrowsAny<EBoldOCLError>(() => ocl.Evaluate(Element(project), "self.(Name"));
 			Assert.ThrowsAny<EBoldOCLError>(() => ocl.Evaluate(Element(project), "self.Nmae"));
 			Assert.ThrowsAny<EBoldOCLError>(() => ocl.Evaluate("Projekt.allInstances"));
+		}
+
+		// The operations the core's own expressions name: the multiplicity constraints, the
+		// handles' ExternalId column and the OCL-to-SQL symbols.
+		[Fact]
+		public void CollectionOperationsSelectCountAndTestForElements()
+		{
+			Assert.Equal(1, ocl.Evaluate("Project.allInstances->select(Name = 'Apollo')->size").AsObject);
+			Assert.Equal(0, ocl.Evaluate("Project.allInstances->select(Name = 'Roof')->size").AsObject);
+			Assert.Equal(true, ocl.Evaluate(Element(phase), "SubTasks->notEmpty").AsObject);
+			Assert.Equal(false, ocl.Evaluate(Element(design), "self.SubTasks->notEmpty").AsObject);
+			Assert.Equal(0, ocl.Evaluate(Element(phase), "self.safeCast(Task).TaskTimes->size").AsObject);
+		}
+
+		[Fact]
+		public void NumberOperationsFollowOcl()
+		{
+			Assert.Equal(2.5, ocl.Evaluate("(-2.5).abs").AsObject);
+			Assert.Equal(3, ocl.Evaluate("(-3).abs").AsObject);
+			Assert.Equal(-3, ocl.Evaluate("(-2.5).floor").AsObject);
+			Assert.Equal(-2, ocl.Evaluate("(-2.5).round").AsObject);
+			Assert.Equal(3, ocl.Evaluate("2.5.round").AsObject);
+		}
+
+		[Fact]
+		public void IsNullTellsAMissingValueOrLink()
+		{
+			TaskTime unbooked = new TaskTime(space);
+			Assert.Equal(false, ocl.Evaluate(Element(time), "self.Resource.isNull").AsObject);
+			Assert.Equal(true, ocl.Evaluate(Element(unbooked), "self.Resource.isNull").AsObject);
+			Assert.Equal(false, ocl.Evaluate(Element(project), "self.Name.isNull").AsObject);
+		}
+
+		[Fact]
+		public void ExternalIdColumnShowsTheSpacesIdOfEachRow()
+		{
+			ReferenceHandle root = new ReferenceHandle();
+			root.EcoSpaceType = typeof(AProjectPlannerEcoSpace);
+			root.EcoSpace = space;
+			ExpressionHandle handle = new ExpressionHandle();
+			handle.RootHandle = root;
+			handle.AddExternalId = true;
+			handle.Expression = "Resource.allInstances->orderby(Name)";
+			IList rows = handle.GetList();
+			PropertyDescriptor column = ((ITypedList)handle).GetItemProperties(null)["ExternalId"];
+			IExternalIdService ids = (IExternalIdService)space.GetEcoService(typeof(IExternalIdService));
+			Assert.Same(ada, ids.ObjectForId((string)column.GetValue(rows[0])).AsObject);
+			Assert.Same(bo, ids.ObjectForId((string)column.GetValue(rows[1])).AsObject);
+		}
+
+		[Fact]
+		public void AutomaticMultiplicityConstraintsEvaluate()
+		{
+			TaskTime unbooked = new TaskTime(space);
+			Assert.Equal(true, Constraint(time, "self.Resource->notEmpty").AsObject);
+			Assert.Equal(false, Constraint(unbooked, "self.Resource->notEmpty").AsObject);
+		}
+
+		[Fact]
+		public void OperationsOnTheWrongKindOfArgumentRaiseOclErrors()
+		{
+			// A type is no collection, a string no number and no object.
+			foreach (string expression in new[] { "Project->size", "Project->select(Name = 'Roof')", "self.Name->abs", "self.Name->externalId" })
+				Assert.Contains("boeNoConform", Assert.ThrowsAny<EBoldOCLError>(() => ocl.Evaluate(Element(project), expression)).Message);
+		}
+
+		private IElement Constraint(object o, string expression)
+		{
+			foreach (IConstraintCheck check in (IElementCollection)ocl.Evaluate(Element(o), "self.constraints"))
+				if (check.Constraint.Body.Body == expression)
+					return (IElement)check;
+			return null;
 		}
 
 		private static IElement Element(object o)
