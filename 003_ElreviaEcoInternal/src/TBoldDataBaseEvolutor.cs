@@ -292,7 +292,8 @@ namespace Elrevia.Eco.Internal
 			StructuralFeatureDefinition newFeature;
 			StructuralFeatureDefinition DestMm;
 			// Walks the new mapping and calls action only for features that have a counterpart in
-			// the old mapping. The flag argument is not read here.
+			// the old mapping: with the new class, its old counterpart, and the old feature before
+			// the new one, as the action takes them. The flag argument is not read here.
 			classEnumerator = ((IEnumerable)NewMapping.Classes).GetEnumerator();
 			try
 			{
@@ -308,7 +309,7 @@ namespace Elrevia.Eco.Internal
 							DestMm = FindCounterpartFeature(newClass, DestCls, newFeature, NewMapping, OldMapping);
 							if (DestMm != null)
 							{
-								action(newClass, DestCls, newFeature, DestMm, UserInfo);
+								action(newClass, DestCls, DestMm, newFeature, UserInfo);
 							}
 						}
 					}

@@ -65,8 +65,8 @@ namespace Elrevia.Eco.Internal
 		}
 
 		/// <summary>
-		/// Builds the data sent to the mapper. Clean objects are marked non-existing so that only
-		/// their members are written; dirty ones are sent as existing or deleted.
+		/// Builds the data sent to the mapper. An object whose existence is changed is sent as new or
+		/// deleted; any other goes as existing, so that only its members are written.
 		/// </summary>
 		internal Elrevia.Eco.DataRepresentation.Datablock BuildDatablock(System.Collections.ICollection locators)
 		{
@@ -91,12 +91,12 @@ namespace Elrevia.Eco.Internal
 					}
 					else
 					{
-						Objectcontents.ExistenceState = Elrevia.Eco.DataRepresentation.ExistenceState.Existing;
+						Objectcontents.ExistenceState = Elrevia.Eco.DataRepresentation.ExistenceState.New;
 					}
 				}
 				else
 				{
-					Objectcontents.ExistenceState = Elrevia.Eco.DataRepresentation.ExistenceState.New;
+					Objectcontents.ExistenceState = Elrevia.Eco.DataRepresentation.ExistenceState.Existing;
 				}
 				structuralFeatures = this.Cache.GetUmlClass(BoldObject).EcoClass.AllStructuralFeatures;
 				for (int Loop = 0; Loop < structuralFeatures.Count; Loop++)
@@ -110,9 +110,8 @@ namespace Elrevia.Eco.Internal
 						// dirty ones.
 						if ((this.Cache.GetMemberPersistenceState(BoldObject, Loop) == Elrevia.Eco.Cache.PersistenceState.Modified) || this.System.UpdateWholeObjects)
 						{
-							// A frozen member is only sent for an object that is written as
-							// existing.
-							if ((featureAlias.EcoStructuralFeature.SaveAction != Elrevia.Eco.UmlRt.SaveAction.Freeze) || ((Objectcontents.ExistenceState == Elrevia.Eco.DataRepresentation.ExistenceState.Existing)))
+							// A frozen member is only sent for an object that is written as new.
+							if ((featureAlias.EcoStructuralFeature.SaveAction != Elrevia.Eco.UmlRt.SaveAction.Freeze) || ((Objectcontents.ExistenceState == Elrevia.Eco.DataRepresentation.ExistenceState.New)))
 							{
 								if ((featureAlias.FeatureType == Elrevia.Eco.UmlRt.FeatureType.AssociationEnd))
 								{

@@ -100,11 +100,18 @@ namespace Elrevia.Eco.Internal
 		}
 
 		/// <summary>
-		/// The tagged values set on this element, under their full tags.
+		/// The tagged values set on this element, under their full tags, and for each framework tag
+		/// not set the default registered for the element's UML class name, as the indexer gives it.
 		/// </summary>
 		public ITaggedValueCollection GetTaggedValues()
 		{
-			return taggedValues;
+			TaggedValueCollectionImpl result = new TaggedValueCollectionImpl();
+			ITaggedValueCollection defaults = TDefaultTaggedValueHandler.BoldDefaultTaggedValueList()[GetUMLClassName()];
+			for (int i = 0; i < defaults.Count; i++)
+				result.SetValue(defaults[i].Tag, defaults[i].Value);
+			for (int i = 0; i < taggedValues.Count; i++)
+				result.SetValue(taggedValues[i].Tag, taggedValues[i].Value);
+			return result;
 		}
 
 		/// <summary>

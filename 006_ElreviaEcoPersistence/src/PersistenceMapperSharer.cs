@@ -313,8 +313,10 @@ namespace Elrevia.Eco.Persistence
             {
                 db = pool.RetrieveDatabaseConnection(true);
                 // The runtime mapping must be initialized against this database before its Mapping
-                // can be read and merged into the stored old mapping.
+                // can be read and merged into the stored old mapping; the old provider gets the
+                // settings it stores with, as when the schema is created.
                 EffectiveRunTimeMappingProvider.Initialize(typeSystemService.TypeSystem, db, SqlDatabaseConfig);
+                EffectiveOldMappingProvider.Initialize(null, null, SqlDatabaseConfig);
                 EffectiveOldMappingProvider.SaveMappingInfo(db, SqlDatabaseConfig, EffectiveRunTimeMappingProvider.Mapping);
             }
             finally

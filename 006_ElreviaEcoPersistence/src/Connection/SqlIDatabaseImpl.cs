@@ -115,9 +115,9 @@ namespace Elrevia.Eco.Persistence.Connection
 				while (!query.Eof)
 				{
 					string tableName = (string)query[0].Value;
-					// Case-sensitive substring match, unlike the exact match in the RENVEREL version.
+					// With a pattern, only names equal to it, ignoring case, are kept.
 					if (pattern.Length == 0 ||
-						tableName.IndexOf(pattern) != -1)
+						tableName.ToUpper() == pattern.ToUpper())
 						tables.Add(tableName);
 					query.Next();
 				}

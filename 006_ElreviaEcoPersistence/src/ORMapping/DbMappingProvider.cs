@@ -161,8 +161,10 @@ namespace Elrevia.Eco.Persistence.ORMapping
 			ISingleColumnAttributemapping tablenameMapper = FindAttributeMapper(sqlDatabaseConfig, "System.String");
 
 			IExecQuery q = null;
+			// AllTableNames keeps the names equal to the pattern ignoring case, as a database may
+			// report them in another case than they were created in.
 			StringCollection existingTables = db.AllTableNames(EffectiveMappingTableName, false);
-			if (!existingTables.Contains(EffectiveMappingTableName))
+			if (existingTables.Count != 1)
 			{
 				// The CREATE TABLE runs inside a transaction only if the database allows metadata
 				// changes in one.
