@@ -3,6 +3,7 @@
 using System;
 using System.Data;
 using System.Text;
+using System.Text.RegularExpressions;
 using Elrevia.Data.Common;
 using Npgsql;
 
@@ -11,7 +12,9 @@ namespace Elrevia.Data.Provider
 	/// <summary>
 	/// An SQL command with positional '?' markers. Before it runs, each marker outside quoted text
 	/// becomes a named parameter of the inner PostgreSQL command, and the first ParameterCount
-	/// parameters go to it in order, with their values.
+	/// parameters go to it in order, with their values. Column types that the server it replaces
+	/// takes and PostgreSQL does not are written in PostgreSQL's terms; text columns are read as
+	/// char arrays.
 	/// </summary>
 	public sealed class RenverelCommand : IDbCommand
 	{
@@ -22,6 +25,9 @@ namespace Elrevia.Data.Provider
 		private string commandText = "";
 		private short parameterCount;
 		private IDataReader reader;
+
+		// A column type after a column name: VARCHAR2(n), NUMBER, NUMBER(p,s), CLOB, NCLOB, BLOB.
+		private static readonly Regex columnType = new Regex("(?<=(\\w|\")\\s+)(VARCHAR2|NUMBER|NCLOB|CLOB|BLOB)\\b");
 
 		public RenverelCommand()
 		{
@@ -118,7 +124,7 @@ namespace Elrevia.Data.Provider
 		public IDataReader ExecuteReader(CommandBehavior behavior)
 		{
 			HandOn();
-			reader = inner.ExecuteReader(behavior);
+			reader = new RenverelDataReader(inner.ExecuteReader(behavior));
 			return reader;
 		}
 
@@ -185,12 +191,29 @@ namespace Elrevia.Data.Provider
 					sql.Append(c);
 			}
 			inner.CommandText = sql.ToString();
+			if (Regex.IsMatch(commandText, "^\\s*(CREATE|ALTER)\\s+TABLE\\b", RegexOptions.IgnoreCase))
+				inner.CommandText = columnType.Replace(inner.CommandText, PostgreSqlType);
 			inner.Parameters.Clear();
 			for (int i = 0; i < parameterCount; i++)
 			{
 				// The provider works the type out from the value; a missing value goes as a null.
 				object value = parameters[i].Value;
 				inner.Parameters.Add(new NpgsqlParameter("p" + (i + 1), value == null ? DBNull.Value : value));
+			}
+		}
+
+		/// <summary>
+		/// Example: "Name VARCHAR2(255), Part NUMBER(5,0), Notes CLOB" becomes
+		/// "Name VARCHAR(255), Part NUMERIC(5,0), Notes TEXT".
+		/// </summary>
+		private static string PostgreSqlType(Match type)
+		{
+			switch (type.Value)
+			{
+				case "VARCHAR2": return "VARCHAR";
+				case "NUMBER": return "NUMERIC";
+				case "BLOB": return "BYTEA";
+				default: return "TEXT";
 			}
 		}
 	}
