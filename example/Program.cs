@@ -13,6 +13,8 @@ namespace Example
 			string mode = args.Length > 0 ? args[0] : "";
 			switch (mode)
 			{
+				case "sql":
+					return SqlMode.Run(System.Configuration.ConfigurationManager.ConnectionStrings["Planner"].ConnectionString, args.Length > 1 ? args[1] : null);
 				default:
 					Console.WriteLine("usage: Example <mode> [arguments]");
 					return 1;
