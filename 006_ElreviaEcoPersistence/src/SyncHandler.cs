@@ -166,12 +166,14 @@ namespace Elrevia.Eco.Persistence
       {
         result.All = true;
       }
+      ArrayList excludedVersions = new ArrayList();
       foreach (SyncVersion sv in excludeList)
       {
         if (sv.Guid != this.id)
         {
           result.All = true;
         }
+        excludedVersions.Add(sv.Version);
       }
 
       lock (this)
@@ -186,7 +188,7 @@ namespace Elrevia.Eco.Persistence
         {
           for (int i = syncVersion.Version + 1; i <= this.version; i++)
           {
-            if (excludeList == null || !((IList)excludeList).Contains(i))
+            if (excludeList == null || !excludedVersions.Contains(i))
             {
               cbs.Add(blocks[i - nr0]);
             }
