@@ -204,6 +204,7 @@ namespace Elrevia.Eco.Internal
 								else
 								{
 									this.Cache.SetCurrentAndFetchedValue(boldObject,Loop,valueAlias);
+									this.Cache.SetMemberPersistenceState(boldObject, Loop, Elrevia.Eco.Cache.PersistenceState.Current);
 								}
 							}
 						}
@@ -335,6 +336,7 @@ namespace Elrevia.Eco.Internal
 				}
 				this.Cache.SetCurrentAndFetchedValue(locator, memberIndex, relatedBoldObject);
 				this.Cache.SetCurrentAndFetchedOrderNo(locator, memberIndex, endValue.OrderNo);
+				this.Cache.SetMemberPersistenceState(locator, memberIndex, Elrevia.Eco.Cache.PersistenceState.Current);
 			}
 			else if (relatedBoldObject != null)
 			{
