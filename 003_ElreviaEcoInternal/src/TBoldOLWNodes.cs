@@ -95,6 +95,7 @@ namespace Elrevia.Eco.Internal
   public class TBoldOLWMember : TBoldOLWNode
   {
     public readonly string MemberName;
+    [NonSerialized]
     public readonly IStructuralFeature MemberMeta;
     public readonly TBoldOLWNode MemberOf;
     public readonly bool IsBoolean;
