@@ -15,6 +15,10 @@ namespace Example
 			{
 				case "sql":
 					return SqlMode.Run(System.Configuration.ConfigurationManager.ConnectionStrings["Planner"].ConnectionString, args.Length > 1 ? args[1] : null);
+				case "server":
+					return RemoteMode.RunServer(System.Configuration.ConfigurationManager.ConnectionStrings["Planner"].ConnectionString, int.Parse(System.Configuration.ConfigurationManager.AppSettings["ServerPort"]));
+				case "client":
+					return RemoteMode.RunClient(int.Parse(System.Configuration.ConfigurationManager.AppSettings["ServerPort"]), args.Length > 1 ? args[1] : null);
 				default:
 					Console.WriteLine("usage: Example <mode> [arguments]");
 					return 1;

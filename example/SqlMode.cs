@@ -21,6 +21,15 @@ namespace Example
 			PersistenceMapperDb mapper = (PersistenceMapperDb)space.PersistenceMapper;
 			if (!mapper.DatabaseHasTable("ECO_TABLES"))
 				mapper.CreateDataBaseSchema(PlannerSqlEcoSpace.GetTypeSystemService());
+			return Run(space, newProjectName);
+		}
+
+		/// <summary>
+		/// Activates the space, adds and saves a project when given a name, writes the lists and
+		/// deactivates the space again.
+		/// </summary>
+		public static int Run(EcoSpace space, string newProjectName)
+		{
 			space.Active = true;
 			try
 			{
