@@ -40,7 +40,7 @@ namespace AProjectPlanner.Tests
 			Execute(server, "DROP DATABASE " + databaseName + " WITH (FORCE)");
 		}
 
-		private static void Execute(string connectionString, string sql)
+		internal static void Execute(string connectionString, string sql)
 		{
 			using (RenverelConnection connection = new RenverelConnection(connectionString))
 			{
