@@ -13,6 +13,7 @@ namespace Example
 			string mode = args.Length > 0 ? args[0] : "";
 			switch (mode)
 			{
+				case "form": return ResourceForm.Run();
 				default:
 					Console.WriteLine("usage: Example <mode> [arguments]");
 					return 1;

@@ -44,7 +44,7 @@ namespace Elrevia.Eco.Internal
 			if (GetBoldObject(Locator) != null) {
 				IClass exactClass = GetExactBoldType(Locator);
 
-				if (GetBoldObject(Locator).IsDirty) {
+				if (GetBoldObject(Locator).BoldDirty) {
 					throw new InvalidOperationException(Elrevia.Eco.Internal.Units.BORepresentationConst.sObjectIsDirty);
 				}					
 

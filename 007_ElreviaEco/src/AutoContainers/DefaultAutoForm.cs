@@ -13,18 +13,30 @@ namespace Elrevia.Eco.AutoContainers
   /// </summary>
   public class DefaultAutoForm : Form, IAutoContainer
   {
+    private System.ComponentModel.IContainer components = new System.ComponentModel.Container();
     private ReferenceHandle rhElement;
     private DataGrid dgElement;
 
     public DefaultAutoForm()
     {
       rhElement = new ReferenceHandle();
+      components.Add(rhElement);
       dgElement = new DataGrid();
       dgElement.Dock = DockStyle.Fill;
       dgElement.CaptionVisible = false;
       ClientSize = new Size(400, 240);
       Controls.Add(dgElement);
       Name = "DefaultAutoForm";
+    }
+
+    /// <summary>
+    /// The handle goes with the form, so a closed form no longer follows its element.
+    /// </summary>
+    protected override void Dispose(bool disposing)
+    {
+      if (disposing)
+        components.Dispose();
+      base.Dispose(disposing);
     }
 
     private static bool IsVisible(IFeature feature, AutoContainerMemberVisibility memberVisibility)

@@ -491,7 +491,10 @@ namespace Elrevia.Eco.Diagnostics
 		private void AutoFormForClass(string name)
 		{
 			// The instance handle is detached and then reattached to the root, and only then gets
-			// its expression, e.g. "Person" gives "Person.allInstances".
+			// its expression, e.g. "Person" gives "Person.allInstances". The grid is bound again only
+			// once the handle's rows are current: a grid that shows no rows cannot follow its list
+			// to a first row.
+			dgAllInstances.DataSource = null;
 			ehAllInstances.RootHandle = null;
 			
 			newExpression = name + ".allInstances";
@@ -504,6 +507,7 @@ namespace Elrevia.Eco.Diagnostics
 			
 			ehAllInstances.Enabled = true;
 			ElementHandle.EnsureAllBindingLists();
+			dgAllInstances.DataSource = ehAllInstances;
 		}
 
 
@@ -612,7 +616,8 @@ namespace Elrevia.Eco.Diagnostics
 			dgOcl.Visible = true;
 
 			// Both result handles and the grid are cleared first, so the grid never shows the
-			// previous result and the handle not picked below stays with no root.
+			// previous result and the handle not picked below stays with no root. The grid is bound
+			// once the picked handle's rows are current, as in AutoFormForClass.
 			dgOcl.CaptionVisible = false;
 			dgOcl.DataSource = null;
 			pshOcl.RootHandle = null;
@@ -634,6 +639,7 @@ namespace Elrevia.Eco.Diagnostics
 				pshOcl.Expression = tbOclExpression.Text;
 				pshOcl.RootHandle = root;
 				pshOcl.Execute(); // <- only to update grid
+				ElementHandle.EnsureAllBindingLists();
 				dgOcl.DataSource = pshOcl;
 			}
 			else
@@ -641,6 +647,7 @@ namespace Elrevia.Eco.Diagnostics
 				SetupDefaultColumns(ehOcl);
 				ehOcl.Expression = tbOclExpression.Text;
 				ehOcl.RootHandle = root;
+				ElementHandle.EnsureAllBindingLists();
 				dgOcl.DataSource = ehOcl;
 			}
 		}

@@ -9,7 +9,7 @@ namespace Elrevia.Eco.WinForm
 {
 	/// <summary>
 	/// Extends list controls with an EcoDragSource property. Dragging with the left button from
-	/// such a control drags its current element, the row the mouse went down on, wrapped in a
+	/// such a control drags the element of the row the mouse went down on, wrapped in a
 	/// DraggedElement.
 	/// </summary>
 	[
@@ -21,6 +21,7 @@ namespace Elrevia.Eco.WinForm
 	{
 		private Hashtable dragSources = new Hashtable();
 		private Rectangle dragStartBox = Rectangle.Empty;
+		private int pressedIndex = -1;
 
 		public EcoDragDropExtender()
 		{
@@ -60,6 +61,8 @@ namespace Elrevia.Eco.WinForm
 			// The drag starts once the mouse leaves this box with the button held.
 			Size dragSize = SystemInformation.DragSize;
 			dragStartBox = new Rectangle(new Point(e.X - dragSize.Width / 2, e.Y - dragSize.Height / 2), dragSize);
+			if (sender is ListBox)
+				pressedIndex = ((ListBox)sender).IndexFromPoint(e.X, e.Y);
 		}
 
 		private void OnMouseMove(object sender, MouseEventArgs e)
@@ -67,8 +70,12 @@ namespace Elrevia.Eco.WinForm
 			if ((e.Button & MouseButtons.Left) == 0 || dragStartBox == Rectangle.Empty || dragStartBox.Contains(e.X, e.Y))
 				return;
 			dragStartBox = Rectangle.Empty;
-			// The mouse down has made the row under the cursor the current one.
+			// A grid has made the pressed row the current one by now; a list box does so only on
+			// click, so its row is the one under the press point.
 			IElement element = EcoWinFormHelper.GetCurrentElementInList((Control)sender);
+			IElementCollection list = EcoWinFormHelper.GetElementCollectionFromDataSource(sender);
+			if (sender is ListBox && list != null)
+				element = pressedIndex >= 0 && pressedIndex < list.Count ? list[pressedIndex] : null;
 			if (element != null)
 				((Control)sender).DoDragDrop(new DraggedElement(element), DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Link);
 		}

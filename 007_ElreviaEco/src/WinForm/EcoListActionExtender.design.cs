@@ -260,7 +260,7 @@ namespace Elrevia.Eco.WinForm
 		private void ShowAutoForm(EcoSpace effectiveEcoSpace, IElement o)
 		{
 			IAutoContainer autoFormContainer = 
-				AutoContainerService.Instance.CreateContainer(
+				AutoContainerService.Instance.RetrieveContainer(
 				o, new AutoContainerArgs(
 				effectiveEcoSpace,false,
 				AutoContainerMemberVisibility.ProtectedOrHigher,
