@@ -46,6 +46,7 @@ namespace Example
 			debugger = debuggerForm;
 			TabPage tabDebugger = new TabPage(debugger.Caption);
 			tabDebugger.Name = "tabDebugger";
+			debugger.Panel.Dock = DockStyle.Fill;
 			tabDebugger.Controls.Add(debugger.Panel);
 			tabs.TabPages.Add(tabDebugger);
 			debugger.Init(ecoSpace);

@@ -20,14 +20,26 @@ namespace AProjectPlanner.Tests
 	public class FormComponentsTests
 	{
 		[Fact]
-		public void ShowAutoFormReusesOneFormPerClassAndAClosedOneLetsGo()
+		public void ShowAutoFormReusesPerClassOpensListMembersAndLetsGoWhenClosed()
 		{
 			ResourceForm form = Open("Ada", "Bo");
 			Press(form, "btnAutoForm");
 			Field<ListBox>(form, "lbResources").SelectedIndex = 1;
 			Press(form, "btnAutoForm");
 			DefaultAutoForm autoForm = Application.OpenForms.OfType<DefaultAutoForm>().Single();
-			Assert.Equal(Names(form)[1], Field<DataGrid>(autoForm, "dgElement")[0, 0]);
+			DataGrid grid = Field<DataGrid>(autoForm, "dgElement");
+			Assert.Equal(Names(form)[1], grid[0, 0]);
+
+			// The list member TaskTimes opens in a form of its own, one row per item.
+			TaskTime booking = new TaskTime(Field<AProjectPlannerEcoSpace>(form, "ecoSpace"));
+			booking.Resource = Resource(form, 1);
+			booking.PercentPerformed = 50;
+			Rectangle cell = grid.GetCellBounds(0, 1);
+			Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, cell.X + 4, cell.Y + 4, 0));
+			Application.RaiseIdle(EventArgs.Empty);
+			DefaultAutoForm listForm = Application.OpenForms.OfType<DefaultAutoForm>().Single(f => f != autoForm);
+			Assert.Equal(50.0, Field<DataGrid>(listForm, "dgElement")[0, 2]);
+			listForm.Close();
 
 			autoForm.Close();
 			Field<EcoListActionExtender>(form, "EcoListActions").DeleteQuestion = "";

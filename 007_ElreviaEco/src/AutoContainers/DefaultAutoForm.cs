@@ -16,6 +16,7 @@ namespace Elrevia.Eco.AutoContainers
     private System.ComponentModel.IContainer components = new System.ComponentModel.Container();
     private ReferenceHandle rhElement;
     private DataGrid dgElement;
+    private AutoContainerArgs args;
 
     public DefaultAutoForm()
     {
@@ -24,6 +25,7 @@ namespace Elrevia.Eco.AutoContainers
       dgElement = new DataGrid();
       dgElement.Dock = DockStyle.Fill;
       dgElement.CaptionVisible = false;
+      dgElement.MouseDown += new MouseEventHandler(dgElement_MouseDown);
       ClientSize = new Size(400, 240);
       Controls.Add(dgElement);
       Name = "DefaultAutoForm";
@@ -37,6 +39,21 @@ namespace Elrevia.Eco.AutoContainers
       if (disposing)
         components.Dispose();
       base.Dispose(disposing);
+    }
+
+    /// <summary>
+    /// A list member's cell shows only that it holds a collection; a click on it opens the list in
+    /// a container of its own, which the list factory makes one row per item.
+    /// </summary>
+    private void dgElement_MouseDown(object sender, MouseEventArgs e)
+    {
+      DataGrid.HitTestInfo hit = dgElement.HitTest(e.X, e.Y);
+      if (hit.Type != DataGrid.HitTestType.Cell)
+        return;
+      IObject o = ((RenderedTuple)rhElement.GetList()[hit.Row]).Element as IObject;
+      IElement member = o == null ? null : o.Properties[BindingContext[rhElement].GetItemProperties()[hit.Column].Name];
+      if (member != null && member.UmlType is ICollectionType)
+        ((Control)AutoContainerService.Instance.RetrieveContainer(member, args)).Show();
     }
 
     private static bool IsVisible(IFeature feature, AutoContainerMemberVisibility memberVisibility)
@@ -78,6 +95,7 @@ namespace Elrevia.Eco.AutoContainers
         }
       }
       dgElement.ReadOnly = autoContainerArgs.ForceReadOnly;
+      args = autoContainerArgs;
     }
 
     public void HookUpGUI(EcoSpace ecoSpace, IElement element)
