@@ -19,6 +19,8 @@ namespace Example
 					return RemoteMode.RunServer(System.Configuration.ConfigurationManager.ConnectionStrings["Planner"].ConnectionString, int.Parse(System.Configuration.ConfigurationManager.AppSettings["ServerPort"]));
 				case "client":
 					return RemoteMode.RunClient(int.Parse(System.Configuration.ConfigurationManager.AppSettings["ServerPort"]), args.Length > 1 ? args[1] : null);
+				case "form":
+					return ResourceForm.Run();
 				default:
 					Console.WriteLine("usage: Example <mode> [arguments]");
 					return 1;

@@ -13,18 +13,47 @@ namespace Elrevia.Eco.AutoContainers
   /// </summary>
   public class DefaultAutoForm : Form, IAutoContainer
   {
+    private System.ComponentModel.IContainer components = new System.ComponentModel.Container();
     private ReferenceHandle rhElement;
     private DataGrid dgElement;
+    private AutoContainerArgs args;
 
     public DefaultAutoForm()
     {
       rhElement = new ReferenceHandle();
+      components.Add(rhElement);
       dgElement = new DataGrid();
       dgElement.Dock = DockStyle.Fill;
       dgElement.CaptionVisible = false;
+      dgElement.MouseDown += new MouseEventHandler(dgElement_MouseDown);
       ClientSize = new Size(400, 240);
       Controls.Add(dgElement);
       Name = "DefaultAutoForm";
+    }
+
+    /// <summary>
+    /// The handle goes with the form, so a closed form no longer follows its element.
+    /// </summary>
+    protected override void Dispose(bool disposing)
+    {
+      if (disposing)
+        components.Dispose();
+      base.Dispose(disposing);
+    }
+
+    /// <summary>
+    /// A list member's cell shows only that it holds a collection; a click on it opens the list in
+    /// a container of its own, which the list factory makes one row per item.
+    /// </summary>
+    private void dgElement_MouseDown(object sender, MouseEventArgs e)
+    {
+      DataGrid.HitTestInfo hit = dgElement.HitTest(e.X, e.Y);
+      if (hit.Type != DataGrid.HitTestType.Cell)
+        return;
+      IObject o = ((RenderedTuple)rhElement.GetList()[hit.Row]).Element as IObject;
+      IElement member = o == null ? null : o.Properties[BindingContext[rhElement].GetItemProperties()[hit.Column].Name];
+      if (member != null && member.UmlType is ICollectionType)
+        ((Control)AutoContainerService.Instance.RetrieveContainer(member, args)).Show();
     }
 
     private static bool IsVisible(IFeature feature, AutoContainerMemberVisibility memberVisibility)
@@ -66,6 +95,7 @@ namespace Elrevia.Eco.AutoContainers
         }
       }
       dgElement.ReadOnly = autoContainerArgs.ForceReadOnly;
+      args = autoContainerArgs;
     }
 
     public void HookUpGUI(EcoSpace ecoSpace, IElement element)
