@@ -1,5 +1,4 @@
 using System;
-using System.Data.Common;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -14,29 +13,9 @@ using Xunit;
 namespace AProjectPlanner.Tests
 {
 	// The planner's persistence in PostgreSQL served over .NET remoting on 127.0.0.1 by the
-	// example's server code, and client spaces on it, each in a database of its own made as
-	// SqlPersistenceTests makes them (APROJECTPLANNER_PG).
-	public class RemotePersistenceTests : IDisposable
+	// example's server code, and client spaces on it, each test in a database of its own.
+	public class RemotePersistenceTests : DatabaseTest
 	{
-		private readonly string server = Environment.GetEnvironmentVariable("APROJECTPLANNER_PG");
-		private readonly string databaseName = "planner_" + Guid.NewGuid().ToString("N");
-		private readonly string connectionString;
-
-		public RemotePersistenceTests()
-		{
-			Assert.False(string.IsNullOrEmpty(server), "APROJECTPLANNER_PG names no PostgreSQL database");
-			SqlPersistenceTests.Execute(server, "CREATE DATABASE " + databaseName);
-			DbConnectionStringBuilder builder = new DbConnectionStringBuilder();
-			builder.ConnectionString = server;
-			builder["Database"] = databaseName;
-			connectionString = builder.ConnectionString;
-		}
-
-		public void Dispose()
-		{
-			SqlPersistenceTests.Execute(server, "DROP DATABASE " + databaseName + " WITH (FORCE)");
-		}
-
 		private static int FreePort()
 		{
 			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);

@@ -15,17 +15,16 @@ using Xunit;
 
 namespace AProjectPlanner.Tests
 {
-	// The planner's space kept in PostgreSQL through PersistenceMapperRenverel, as the example's
-	// space class sets it up. The environment variable APROJECTPLANNER_PG holds the connection
-	// string of a PostgreSQL database from which each test creates a database of its own (.ci/run
-	// starts a server and sets it).
-	public class SqlPersistenceTests : IDisposable
+	// A database of each test's own on PostgreSQL: the environment variable APROJECTPLANNER_PG
+	// holds the connection string of a database from which it is created (.ci/run starts a server
+	// and sets it).
+	public abstract class DatabaseTest : IDisposable
 	{
 		private readonly string server = Environment.GetEnvironmentVariable("APROJECTPLANNER_PG");
 		private readonly string databaseName = "planner_" + Guid.NewGuid().ToString("N");
-		private readonly string connectionString;
+		protected readonly string connectionString;
 
-		public SqlPersistenceTests()
+		protected DatabaseTest()
 		{
 			Assert.False(string.IsNullOrEmpty(server), "APROJECTPLANNER_PG names no PostgreSQL database");
 			Execute(server, "CREATE DATABASE " + databaseName);
@@ -53,6 +52,12 @@ namespace AProjectPlanner.Tests
 				}
 			}
 		}
+	}
+
+	// The planner's space kept in PostgreSQL through PersistenceMapperRenverel, as the example's
+	// space class sets it up.
+	public class SqlPersistenceTests : DatabaseTest
+	{
 
 		private PlannerSqlEcoSpace Space()
 		{
