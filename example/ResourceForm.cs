@@ -131,6 +131,7 @@ namespace Example
 			this.EcoGlobalActions.SetEcoAction(AddButton("btnUndo", 1, 1), EcoAction.Undo);
 			this.EcoGlobalActions.SetEcoAction(AddButton("btnRedo", 2, 1), EcoAction.Redo);
 			this.EcoGlobalActions.SetEcoAction(AddButton("btnToggleActive", 3, 1), EcoAction.ToggleActive);
+			this.EcoGlobalActions.SetEcoAction(AddButton("btnSetCheckPoint", 4, 1), EcoAction.SetCheckPoint);
 			//
 			// lblDrop: shows the name of a resource dragged from the list
 			//

@@ -64,6 +64,21 @@ namespace AProjectPlanner.Tests
 		}
 
 		[Fact]
+		public void GlobalActionsUndoAndRedoSinceTheCheckPointAndSave()
+		{
+			ResourceForm form = Open("Ada");
+			Press(form, "btnSetCheckPoint");
+			Resource(form, 0).Name = "Alice";
+			Press(form, "btnUndo");
+			Assert.Equal("Ada", Resource(form, 0).Name);
+			Press(form, "btnRedo");
+			Assert.Equal("Alice", Resource(form, 0).Name);
+			Press(form, "btnUpdateDatabase");
+			Assert.Empty(Field<AProjectPlannerEcoSpace>(form, "ecoSpace").DirtyListService.AllDirtyObjects());
+			form.Dispose();
+		}
+
+		[Fact]
 		public void DragFromTheListCarriesTheRowPressed()
 		{
 			ResourceForm form = Open("Ada", "Bo");
