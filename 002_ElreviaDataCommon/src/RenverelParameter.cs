@@ -447,10 +447,11 @@ namespace Elrevia.Data.Common {
 				P.Precision			= Precision;
 				P.MaxPrecision		= MaxPrecision;
 				P.Scale				= Scale; 
-				// Value goes through its setter, so a non-null value runs map again with the
-				// DbType just copied. Size and IsNullable are not copied, so a clone keeps 0 and
-				// false for them.
-				P.Value				= Value;
+				// Value is assigned to the field directly, so map does not run again and the
+				// types copied above are kept. Size and IsNullable are copied as well.
+				P.m_value			= Value;
+				P.Size				= Size;
+				P.IsNullable		= IsNullable;
 				return P;
 			}
 			else
