@@ -495,10 +495,10 @@ public partial class TBoxed {
 			tempResult = TBoxedString.UnBox(value);
 		}
 		else {
-			// IFormattable values use the general format ("") with the invariant culture, so
-			// numbers come out as, for example, 1.5 rather than 1,5.
+			// IFormattable values use the general format (""), with the invariant culture when
+			// invariantCulture is set (so 1.5 rather than 1,5) and the current culture otherwise.
 			if (value is IFormattable) {
-				tempResult = ((IFormattable)value).ToString("", CultureInfo.InvariantCulture);
+				tempResult = ((IFormattable)value).ToString("", invariantCulture ? CultureInfo.InvariantCulture : CultureInfo.CurrentCulture);
 			}
 			else {
 				// A null value throws NullReferenceException here.
