@@ -612,11 +612,11 @@ namespace Elrevia.Eco.Internal
         {
             TMoldElement element;
             TMoldElement result;
-            // Small lists are searched in order with case-insensitive compare, while the hashtable
-            // lookup compares names exactly; results can differ by case.
+            // Small lists are searched in order with case-insensitive compare, and the hashtable
+            // lookup also ignores case, so both give the same result.
             if (nameTable == null && items.Count > 5)
             {
-                nameTable = new Hashtable();
+                nameTable = new Hashtable(StringComparer.CurrentCultureIgnoreCase);
                 foreach (object item in items)
                 {
                     element = item as TMoldElement;
