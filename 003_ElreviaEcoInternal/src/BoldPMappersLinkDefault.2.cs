@@ -61,7 +61,10 @@ namespace Elrevia.Eco.Internal
 				if (!linkMapper.Key.IsId)
 				{
 					keyValues = new Datablock();
-					memberIndexes = new int[0];
+					ArrayList keyMembers = ObjectPersistenceMapper.MemberIndexListForKeyDefinition(linkMapper.Key);
+					memberIndexes = new int[keyMembers.Count];
+					for (index = 0; index < keyMembers.Count; index++)
+						memberIndexes[index] = ((MemberIndexColumnIndex)keyMembers[index]).MemberIndex;
 					ObjectPersistenceMapper.PMFetchPolymorphIdList(database, idList, keyValues, memberIndexes, 0, translationList);
 					keyIds = new ObjectIdCollection();
 					foreach (object item in idList)
@@ -467,7 +470,7 @@ namespace Elrevia.Eco.Internal
 					storedValue = (AssociationEnd)contents.GetMember(block.MemberID);
 				else
 					storedValue = null;
-				if (!link.CompareValuesToLists(owningId, storedValue, block.ListOfClosestEnd, block.ListOfRemoteEnd, block.TranslationList))
+				if (storedValue == null || !link.CompareValuesToLists(owningId, storedValue, block.ListOfClosestEnd, block.ListOfRemoteEnd, block.TranslationList))
 				{
 					BoldPMappers.BoldPMLogFmt(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BoldPMConsts), "Elrevia.Eco.Internal.BoldPMConsts:sOptimisticLockingOnLinkFailed"), new object[]{link.ObjectPersistenceMapper.ExpressionName, link.ExpressionName});
 					BoldPMappers.BoldPMLog("Id: " + ((System.Object)owningId.Key).ToString());
