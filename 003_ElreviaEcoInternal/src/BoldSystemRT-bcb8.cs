@@ -533,8 +533,8 @@ for (int i = FirstOwnMemberIndex, _stop1 = AllMembers.Count - 1; i <= _stop1; i+
       if ((Upper > 1) && (Upper < Int32.MaxValue))
         AddMultiplicityConstraint(this, AssociationEnd, "<=", Elrevia.Eco.Internal.Units.RTModelConst.sAtMost, Upper);
       // For a lower bound above zero the rule checks the count. For example, 2..* gives
-      // "self.Items->size >= 2", and 1..1 gives only ">= 1" with no upper rule.
-      if ((Lower == 0) && (Upper == 1))
+      // "self.Items->size >= 2", and 1..1 gives only "notEmpty" with no upper rule.
+      if ((Lower == 1) && (Upper == 1))
         AddMandatoryConstraint(this, AssociationEnd);
       else if (Lower > 0)
         AddMultiplicityConstraint(this, AssociationEnd, ">=", Elrevia.Eco.Internal.Units.RTModelConst.sAtLeast, Lower);

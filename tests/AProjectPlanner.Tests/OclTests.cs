@@ -137,11 +137,9 @@ namespace AProjectPlanner.Tests
 		}
 
 		[Fact]
-		public void AutomaticMultiplicityConstraintsEvaluate()
+		public void AnOptionalEndGetsNoMandatoryConstraint()
 		{
-			TaskTime unbooked = new TaskTime(space);
-			Assert.Equal(true, Constraint(time, "self.Resource->notEmpty").AsObject);
-			Assert.Equal(false, Constraint(unbooked, "self.Resource->notEmpty").AsObject);
+			Assert.Null(Constraint(new TaskTime(space), "self.Resource->notEmpty"));
 		}
 
 		[Fact]
