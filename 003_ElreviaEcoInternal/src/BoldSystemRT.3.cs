@@ -553,11 +553,11 @@ namespace Elrevia.Eco.Internal
 		}
 
 		/// <summary>
-		/// Attributes are always constructed as Frozen and stored in the object (flag 16), with a
+		/// Attributes take the model attribute's changeability and are stored in the object (flag 16), with a
 		/// multiplicity of "1". Flag 1024 holds AllowNull.
 		/// </summary>
 		protected internal TBoldAttributeRTInfo(TBoldClassTypeInfo ClassTypeInfo, TMoldAttribute MoldAttribute) :
-			base(ClassTypeInfo, MoldAttribute, ChangeableKind.Frozen)
+			base(ClassTypeInfo, MoldAttribute, MoldAttribute.Changeability)
 		{
 			this.SetElementFlag(16, true);
 			this.SetElementFlag(1024, MoldAttribute.AllowNull);
