@@ -94,7 +94,7 @@ namespace Elrevia.Eco.Internal
 		public IElementCollection GetAsCollection()
 		{
 			IElementCollection result;
-			IObject[] objects = new IObject[2];
+			IObject[] objects = new IObject[1];
 			objects[0] = this;
 			result = new Elrevia.Eco.ObjectRepresentation.Impl.ObjectCollectionConstantImpl((ICollectionType)this.UMLType.CollectionType.CollectionKinds.OrderedSetType, objects);
 			return result;
