@@ -80,11 +80,12 @@ public class DerivedElement : AbstractDeriver, IElement
         }
 
         /// <summary>
-        /// Unlike the other readers this does not call EnsureCurrent, so it relies on a value
-        /// having been evaluated already; evaluatedElement is null before the first evaluation.
+        /// Like the other readers this calls EnsureCurrent first, since evaluatedElement is null
+        /// before the first evaluation.
         /// </summary>
         public int GetIsEqualHashCode()
         {
+            EnsureCurrent();
             return evaluatedElement.GetIsEqualHashCode();
         }
 
