@@ -29,7 +29,7 @@ namespace Elrevia.Eco
 				}
 				else if ( System.String.Compare( lMetaAttribute.Name, "ordering" ) == 0 ) 
 				{
-					pRole.Ordered = ((UmlRt.OrderingKind) lMetaAttribute.Value) == UmlRt.OrderingKind.Unordered;
+					pRole.Ordered = ((UmlRt.OrderingKind) lMetaAttribute.Value) == UmlRt.OrderingKind.Ordered;
 				}
 				else if ( System.String.Compare( lMetaAttribute.Name, "multiplicity" ) == 0 ) 
 				{
@@ -232,7 +232,7 @@ namespace Elrevia.Eco
 			Result.IsAbstract = pType.IsAbstract;
 			// The superclass is resolved by the same lookup. An unannotated base type, or a null
 			// BaseType for interfaces and object, leaves it null.
-			Result.SuperClass = GetOrCreateClass(pType.BaseType, pMold);
+			Result.SuperClass = (pType.BaseType == null) ? default(Elrevia.Eco.Internal.TMoldClass) : GetOrCreateClass(pType.BaseType, pMold);
 			PropertyInfo[] lClassProperties;
 			// Only properties declared on this type are read. Inherited ones belong to the
 			// superclass's own class.
