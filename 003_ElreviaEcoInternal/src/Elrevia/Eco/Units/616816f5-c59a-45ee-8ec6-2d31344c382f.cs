@@ -57,11 +57,11 @@ namespace Elrevia.Eco.Units
         {
             if (string.IsNullOrEmpty(name))
                 return false;
-            if (!IsIdentifierStart((char)(byte)name[0]))
+            if (!IsIdentifierStart(name[0]))
                 return false;
             for (int i = 1; i < name.Length; i++)
             {
-                char ch = (char)(byte)name[i];
+                char ch = name[i];
                 if (!IsIdentifierStart(ch) && !(ch >= '0' && ch <= '9'))
                     return false;
             }
