@@ -403,6 +403,9 @@ namespace Elrevia.Eco.Internal {
 		  var tempvar_oldContents = (Elrevia.Eco.Cache.Locator)cache.GetCurrentValue(locator, MemberIndex);
 		  if (!(object.Equals(tempvar_newContents, tempvar_oldContents))) {
 		    var oppositeEndPolicy = (MemberFrontsidePolicy)this.GetOppositeEndPolicy();
+		    if (!(StartModify(locator))) {
+		      ThrowException("ApplyMemberValue");
+		    }
 		    // A null old value means nothing was linked, so there is nothing to clear. A null new
 		    // value leaves the link removed.
 		    if ((object)tempvar_oldContents != null) {
@@ -419,6 +422,7 @@ namespace Elrevia.Eco.Internal {
 		      cache.SetCurrentValue(tempvar_newContents, this.OppositeEndIndex, locator);
 		      oppositeEndPolicy.EndModify(tempvar_newContents);
 		    }
+		    EndModify(locator);
 		  }
 		}
 		#endregion
