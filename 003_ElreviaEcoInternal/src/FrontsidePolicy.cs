@@ -747,7 +747,8 @@ namespace Elrevia.Eco.Internal
 			ICache cache;
 			MemberFrontsidePolicy oppositePolicy = GetOppositeEndPolicy();
 			cache = base.GetCache();
-			// EnsureContentsCurrent is not called here before the cached lists are read.
+			// EnsureContentsCurrent is called here before the cached lists are read.
+			base.EnsureContentsCurrent(locator);
 			items = (System.Collections.IList) cache.GetCurrentValue(locator, MemberIndex);
 			linkObjects = (System.Collections.IList) cache.GetCurrentValue(locator, EndPointingToAssociationClassIndex);
 			oldLocator = (Elrevia.Eco.Cache.Locator) items[index];
