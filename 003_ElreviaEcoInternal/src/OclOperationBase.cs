@@ -372,11 +372,14 @@ namespace Elrevia.Eco.Internal
             string value;
             // Only objects are looked up. Any other content yields an empty string. The tag is
             // read from the object's class, not from the object.
-            if (Params.Values[0].Element.ContentType == Elrevia.Eco.ObjectRepresentation.ContentType.Object)
+            if (Params.Values[0].Element != null && Params.Values[0].Element.ContentType == Elrevia.Eco.ObjectRepresentation.ContentType.Object)
             {
                 tempObj = (Elrevia.Eco.ObjectRepresentation.IObject)Params.Values[0].Element;
                 tag = this.Support.GetAsString(Params.Values[1]);
-                value = ((IModelElement)tempObj.UmlClass).TaggedValues.GetItemByTag(tag).Value;
+                if (((IModelElement)tempObj.UmlClass).TaggedValues.GetItemByTag(tag) != null)
+                    value = ((IModelElement)tempObj.UmlClass).TaggedValues.GetItemByTag(tag).Value;
+                else
+                    value = "";
             }
             else
                 value = "";

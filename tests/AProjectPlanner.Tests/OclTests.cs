@@ -120,6 +120,12 @@ namespace AProjectPlanner.Tests
 		}
 
 		[Fact]
+		public void TaggedValueOfATagTheClassLacksIsEmpty()
+		{
+			Assert.Equal("", ocl.Evaluate(Element(project), "self.taggedValue('Nope')").AsObject);
+		}
+
+		[Fact]
 		public void ExternalIdColumnShowsTheSpacesIdOfEachRow()
 		{
 			ReferenceHandle root = new ReferenceHandle();
