@@ -110,7 +110,7 @@ namespace Elrevia.Eco.Internal
         {
             Elrevia.Eco.ObjectRepresentation.IElementCollection Result = default(Elrevia.Eco.ObjectRepresentation.IElementCollection);
 
-            object[] tempArray = new object[2];
+            object[] tempArray = new object[1];
             tempArray[0] = this.get_AsObject();
             Result = new Elrevia.Eco.ObjectRepresentation.Impl.ElementCollectionConstantImpl(this.get_UMLType().CollectionType.CollectionKinds.OrderedSetType, tempArray);
 
