@@ -53,9 +53,9 @@ namespace Elrevia.Eco.Internal
         subClassCount = ObjectPersistenceMapper.DirectSubClasses.Count;
         for (subClassIndex = 0; subClassIndex < subClassCount; subClassIndex++)
         {
-          // The member index is looked up through the object mapper, so the subclass member index
+          // The member index is looked up through the subclass mapper, as the subclass member index
           // can differ from this one's.
-          subMemberIndex = ObjectPersistenceMapper[MemberIndex];
+          subMemberIndex = ObjectPersistenceMapper.DirectSubClasses[subClassIndex][MemberIndex];
           ((TBoldEmbeddedSingleLinkDefaultMapper)ObjectPersistenceMapper.DirectSubClasses[subClassIndex].MemberPersistenceMappers[subMemberIndex]).FetchLinkedObjects(context.Database, context.SourceList, context.ResultList, condition, context.NameSpace);
         }
       }
