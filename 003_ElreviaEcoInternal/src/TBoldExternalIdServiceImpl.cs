@@ -113,6 +113,7 @@ namespace Elrevia.Eco.Internal
 				stream = new MemoryStream();
 				writer = new StreamWriter(stream);
 				formatter.FilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Low;
+				formatter.Binder = new KeyTypeBinder();
 				formatter.TypeFormat = System.Runtime.Serialization.Formatters.FormatterTypeStyle.XsdString;
 				formatter.AssemblyFormat = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple;
 				writer.Write(parts[2]);
@@ -155,6 +156,20 @@ namespace Elrevia.Eco.Internal
 				}
 			}
 			return Result;
+		}
+		
+		private sealed class KeyTypeBinder : System.Runtime.Serialization.SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type type = Type.GetType(typeName + ", " + assemblyName);
+				Type elementType = ((type != null) && type.IsArray) ? type.GetElementType() : type;
+				if ((elementType == null) || !(elementType.IsPrimitive || (elementType == typeof(string)) || elementType.IsEnum || (elementType == typeof(Guid)) || (elementType == typeof(DateTime)) || (elementType == typeof(TimeSpan)) || (elementType == typeof(Decimal)) || (type.IsArray && (elementType == typeof(object)))))
+				{
+					throw new System.Runtime.Serialization.SerializationException(typeName);
+				}
+				return type;
+			}
 		}
 		
 		static TBoldExternalIdServiceImpl()
