@@ -205,7 +205,7 @@ namespace Elrevia.Eco.Internal
 		{
 			// Only members stored in the object may carry a column mapping. A mapping for any
 			// other member is reported as invalid rather than ignored.
-			if (!IsStoredInObject) {
+			if (!IsStoredInObject && !(def == null)) {
 				string message = Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BoldPMConsts), "Elrevia.Eco.Internal.BoldPMConsts:sInvalidMapping_NonStoredMemberHasMapping");
 				object[] args = new object[2];
 				args[0] = ObjectPersistenceMapper.ExpressionName;
