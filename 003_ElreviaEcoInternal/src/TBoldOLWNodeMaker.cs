@@ -127,9 +127,9 @@ public class TBoldOLWNodeMaker : TBoldOclVisitor
                     if (EnumLit != null)
                     {
                         bool Found;
-                        // The failure is recorded, but the lookup still runs afterwards; the cast
-                        // below expects an enumeration type.
-                        if (Typ.ConformsTo(symbolHelp.BooleanType)) SetFailure(N.Position, Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BoldOclConst), "Elrevia.Eco.Internal.BoldOclConst:sCannotCompareBooleanToLiteral"));
+                        // The failure is recorded and the lookup is skipped; the cast below
+                        // expects an enumeration type.
+                        if (Typ.ConformsTo(symbolHelp.BooleanType)) { SetFailure(N.Position, Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BoldOclConst), "Elrevia.Eco.Internal.BoldOclConst:sCannotCompareBooleanToLiteral")); return; }
                         IEnumerationLiteralCollection Literals;
                         Literals = ((IEnumerationType)(Typ.UMLType)).Literals;
                         Found = false;
