@@ -1040,6 +1040,7 @@ namespace Elrevia.Eco.Internal
 						tkd = FindKeyDefinitionInHierarchy(this, ki.Name);
 						
 						// ----- TypeDiscriminatorImpl ------
+						if (tad.Discriminators.Count == 0)
 						foreach (Elrevia.Eco.Persistence.ORMapping.TypeDiscriminatorImplementation Tdimpl in ad.TypeDiscriminators)
 						{
 							TTypeDiscriminator td = FindTypeDiscriminatorInHierarchy(this, Tdimpl.Name);
