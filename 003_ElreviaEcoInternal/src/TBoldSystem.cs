@@ -1020,7 +1020,10 @@ namespace Elrevia.Eco.Internal
 				{
 					if (!value)
 					{
-						((IUndoService)UndoHandler).ClearAllUndoBlocks();
+						if (UndoHandler != null)
+						{
+							((IUndoService)UndoHandler).ClearAllUndoBlocks();
+						}
 						delayDestructionDepth = 0;
 						pendingDestructions.Clear();
 						locators = new TBoldSystemLocatorList();
