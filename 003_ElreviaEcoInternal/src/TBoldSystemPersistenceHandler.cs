@@ -431,7 +431,7 @@ namespace Elrevia.Eco.Internal
 								int oppositeIndex;
 								object partnerLocator;
 								Elrevia.Eco.Cache.Locator partnerBoldObject = (Elrevia.Eco.Cache.Locator)(this.Cache.GetCurrentValue(BoldObject, Memberloop));
-								if ((partnerBoldObject != null) && (assocEnd.OppositeEnd.EcoStructuralFeature.IsStoredInObject))
+								if (assocEnd.OppositeEnd.EcoStructuralFeature.IsStoredInObject)
 								{
 									// Both ends are stored, so the new partner and the partner it
 									// was fetched with must both be saved to keep the two keys
