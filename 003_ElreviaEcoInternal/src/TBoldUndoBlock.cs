@@ -149,8 +149,8 @@ namespace Elrevia.Eco.Internal
     }
     internal bool HasContentsFor(Locator objectId)
     {
-      // This uses the field directly, so it relies on the space already existing.
-      bool result = ownValueSpace.get_HasContentsForId(objectId);
+      // This uses the field directly, so a block without a space has no contents.
+      bool result = ownValueSpace != null && ownValueSpace.get_HasContentsForId(objectId);
       return result;
     }
     internal bool HasContentsForAny(params Locator[] Locators)
@@ -174,6 +174,8 @@ namespace Elrevia.Eco.Internal
     internal void DestroyUnpersistedObjects(ICache Cache)
     {
       Locator aLocator;
+      if (ownValueSpace == null)
+        return;
       Locator[] Locators = ownValueSpace.AllLocators();
       foreach (Locator tempLocLoopVar_aLocator in Locators)
       {
