@@ -114,7 +114,7 @@ namespace Elrevia.Eco.Internal
             bool Result = true;
             int i;
             TBoldUndoBlock movingBlock = this.GetRequiredBlockAt(CurIndex);
-            TBoldUndoBlock updatingBlock = this.GetRequiredBlockAt(CurIndex);
+            TBoldUndoBlock updatingBlock = this.GetRequiredBlockAt(NewIndex);
             if (CurIndex < NewIndex)
             {
                 for (i = CurIndex + 1; i <= NewIndex - 1; i++)
@@ -452,7 +452,7 @@ namespace Elrevia.Eco.Internal
 
         /// <summary>
         /// Folds every block into the one below it, from the top down, until only block 0 holds all
-        /// contents. Each merge passes true because the receiving block lies below the merged one.
+        /// contents. Each merge passes false because the receiving block lies below the merged one.
         /// An empty list or a single block is left unchanged.
         /// </summary>
         public void MergeAll()
@@ -461,7 +461,7 @@ namespace Elrevia.Eco.Internal
             for (i = this.Count - 1; i > 0; i--)
             {
                 TBoldUndoBlock OtherBlock = this[i];
-                this[i - 1].Merge(OtherBlock, true);
+                this[i - 1].Merge(OtherBlock, false);
                 // Removal goes by name and skips DestroyUnpersistedObjects, because the merged
                 // contents are still held by the receiving block.
                 this.RemoveNamedBlock(OtherBlock.BlockName);
