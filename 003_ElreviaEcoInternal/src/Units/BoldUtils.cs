@@ -361,9 +361,9 @@ namespace Elrevia.Eco.Internal.Units
 			for (int index = 0; index <= strCollection.Count - 1; index++)
 			{
 				// Quotes are doubled before the check, so an item a"b is written as "a""b". Only
-				// items containing a comma, apostrophe or double quote are wrapped in quotes.
+				// items containing a comma, apostrophe, double quote, space or tab are wrapped in quotes.
 				item = strCollection[index].Replace("\"", "\"\"");
-				if (item.IndexOf(',') > - 1 || item.IndexOf('\'') > - 1 || item.IndexOf('"') > - 1)
+				if (item.IndexOf(',') > - 1 || item.IndexOf('\'') > - 1 || item.IndexOf('"') > - 1 || item.IndexOf(' ') > - 1 || item.IndexOf('\t') > - 1)
 					item = "\"" + item + "\"";
 				builder.Append(item);
 				if (index < strCollection.Count - 1)
@@ -469,7 +469,7 @@ namespace Elrevia.Eco.Internal.Units
 			int position = 1;
 			length = Value.Length;
 			// Characters 1 to 32 count as blanks and are skipped before each item.
-			while (position <= length && ((System.Byte) Value[position - 1] >= 1 && (System.Byte) Value[position - 1] <= 32))
+			while (position <= length && ((int) Value[position - 1] >= 1 && (int) Value[position - 1] <= 32))
 				position = position + 1;
 			if (position <= length)
 			{
@@ -487,7 +487,7 @@ namespace Elrevia.Eco.Internal.Units
 						item = Elrevia.Delphi.Units.System.__n96faef23f3f411bd0cf79c45(Value, start, position - start);
 					}
 					strCol.Add(item);
-					while (position <= length && ((System.Byte) Value[position - 1] >= 1 && (System.Byte) Value[position - 1] <= 32))
+					while (position <= length && ((int) Value[position - 1] >= 1 && (int) Value[position - 1] <= 32))
 						position = position + 1;
 					if (position <= length && Value[position - 1] == ',')
 					{
@@ -503,7 +503,7 @@ namespace Elrevia.Eco.Internal.Units
 							if (position > length)
 								break;
 						}
-						while ((System.Byte) Value[position - 1] >= 1 && (System.Byte) Value[position - 1] <= 32);
+						while ((int) Value[position - 1] >= 1 && (int) Value[position - 1] <= 32);
 					}
 				}
 				while (position <= length);
