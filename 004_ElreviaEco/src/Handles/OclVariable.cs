@@ -20,6 +20,8 @@ namespace Elrevia.Eco.Handles
 			{
 				get
 				{
+					if (elementHandle == null)
+						return null;
 					return elementHandle.Element;
 				}
 			}
