@@ -24,6 +24,26 @@ namespace Elrevia.Eco.Handles
 			Changed();
 		}
 
+		protected override void OnRemoveComplete(int index, object value)
+		{
+			base.OnRemoveComplete (index, value);
+			((OclVariable) value).SetOwner(null);
+			Changed();
+		}
+
+		protected override void OnClear()
+		{
+			foreach (OclVariable v in InnerList)
+				v.SetOwner(null);
+			base.OnClear ();
+		}
+
+		protected override void OnClearComplete()
+		{
+			base.OnClearComplete ();
+			Changed();
+		}
+
 		public OclVariable this[int index]
 		{
 			get
