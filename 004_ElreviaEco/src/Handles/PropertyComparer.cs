@@ -19,11 +19,14 @@ namespace Elrevia.Eco.Handles
 
 		int IComparer.Compare(object x, object y)
 		{
-            // A null or non-comparable left value makes the pair compare equal.
+            // A null or non-comparable value sorts before comparable values; two such values compare equal.
             IComparable xComparable = m_PropertyDescriptor.GetValue(x) as IComparable; 
+			IComparable yComparable = m_PropertyDescriptor.GetValue(y) as IComparable;
 			if(xComparable == null)
-				return 0;
-			return xComparable.CompareTo(m_PropertyDescriptor.GetValue(y));
+				return yComparable == null ? 0 : -1;
+			if(yComparable == null)
+				return 1;
+			return xComparable.CompareTo(yComparable);
 		}
 
 		#endregion
