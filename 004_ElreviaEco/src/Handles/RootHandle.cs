@@ -72,9 +72,9 @@ namespace Elrevia.Eco.Handles
 					m_ActiveChangedAdapter = new ActiveChangedAdapter(this);
 					if (this.EcoSpace != null)
 						this.EcoSpace.SubscribeToActive(m_ActiveChangedAdapter);
-					// Active state is raised directly only when going to or from no space at all;
-					// a switch between two spaces relies on the subscription.
-					if (lOldEcoSpace == null || value == null)
+					// Active state is raised directly when going to or from no space at all,
+					// or when switching between two spaces whose active states differ.
+					if (lOldEcoSpace == null || value == null || lOldEcoSpace.Active != value.Active)
 						ActiveChanged();
 					this.EcoSpaceChanged();
 				}
