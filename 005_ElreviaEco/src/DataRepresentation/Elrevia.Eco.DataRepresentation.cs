@@ -154,6 +154,7 @@ namespace Elrevia.Eco.DataRepresentation
 	
 	#region TimestampedDefaultId
 
+	[Serializable]
 	public sealed class TimestampedDefaultId: DefaultId
 	{
 		public TimestampedDefaultId(object key, int classId, int timestamp) : base(key, classId)
