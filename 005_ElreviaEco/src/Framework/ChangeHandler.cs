@@ -441,7 +441,7 @@ namespace Elrevia.Eco.Framework
 										{
 											for (int i = 0; i < fetchedLocatorList.Count; i++) 
 											{
-												if (!dbIdList[i].Equals(fetchedLocatorList[i])) 
+												if (!dbIdList[i].Equals(m_handler.Cache.GetIdByLocator((Locator)fetchedLocatorList[i]))) 
 												{
 													done = false;
 												}
@@ -449,9 +449,9 @@ namespace Elrevia.Eco.Framework
 										}
 										else 
 										{
-											foreach (ObjectId inMemberId in fetchedLocatorList) 
+											foreach (Locator inMemberLocator in fetchedLocatorList) 
 											{
-												if (!dbIdList.Contains(inMemberId)) 
+												if (!dbIdList.Contains(m_handler.Cache.GetIdByLocator(inMemberLocator))) 
 												{
 													done = false;
 												}
