@@ -340,7 +340,7 @@ namespace Elrevia.Eco.Logging
 			{
 				if (EcoListenerPresent())
 				{
-					Trace.Listeners.RemoveAt(m_ListenerIndex);
+					Trace.Listeners.Remove(EcoListener.Singleton);
 				}
 			}
 		}
