@@ -240,9 +240,8 @@ namespace Elrevia.Eco.ObjectRepresentation.Impl
       }
       else
       {
-        // The copy is typed with the current value's class, not the declared one, so its type
-        // checks can be narrower.
-        return new ObjectRefVariableImpl(UmlClass, m_Object);
+        // The copy is typed with the declared class, so it accepts the same values as this variable.
+        return new ObjectRefVariableImpl(StaticUmlClass, m_Object);
       }
     }
 
