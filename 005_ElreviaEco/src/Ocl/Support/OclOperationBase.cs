@@ -92,7 +92,7 @@ namespace Elrevia.Eco.Ocl.Support
     ///<summary>Determines whether the result of this operation is a readonly object or not.  Any true value in the bool[] array designates a readonly argument object and consequently a readonly return object.  The values in the array does not correspond to the actual argument object used and it only indicates the arity of the argument. Currently the standard operations always return a non-readonly result</summary>
     public virtual bool ResultIsReadOnly(bool[] args)
     {
-      return true;
+      return false;
     }
 
 		///<summary>Gets this operations OclOperationSupport</summary>
