@@ -81,15 +81,15 @@ namespace Elrevia.Eco.Persistence.ORMapping
 		/// </summary>
 		public ORMappingDefinition ReadMappingXml(System.Xml.XmlDocument doc)
 		{
-			// Each call starts a new definition. superClassCache is not cleared, so reading a
-			// second document with the same reader would add names that are already cached and
-			// make the Hashtable throw.
+			// Each call starts a new definition and clears superClassCache, so names cached by
+			// an earlier read are not carried over.
 			m_Mapping = new ORMappingDefinition();
+			superClassCache.Clear();
 
 
 			// Globals are read in a separate first pass so that both flags are set before any
 			// ClassDef is read, wherever Globals appears in the document.
-			foreach (System.Xml.XmlNode globalNode in doc.ChildNodes)
+			foreach (System.Xml.XmlNode globalNode in doc.SelectNodes("/*/Globals"))
 			{
 				if (globalNode.Name == "Globals")
 				{
@@ -97,11 +97,11 @@ namespace Elrevia.Eco.Persistence.ORMapping
 					{
 						if (node.Name == "ImplicitAliasInFeatures")
 						{
-							m_ImplicitAliasInFeatures = (node.Value.ToUpper() == bool.TrueString.ToUpper());
+							m_ImplicitAliasInFeatures = (node.InnerText.Trim().ToUpper() == bool.TrueString.ToUpper());
 						}
 						if (node.Name == "ImplicitColumnInFeatures")
 						{
-							m_ImplicitColumnInFeatures = (node.Value.ToUpper() == bool.TrueString.ToUpper());
+							m_ImplicitColumnInFeatures = (node.InnerText.Trim().ToUpper() == bool.TrueString.ToUpper());
 						}
 					}
 				}
@@ -293,7 +293,10 @@ namespace Elrevia.Eco.Persistence.ORMapping
 
 			// An absent Columns attribute splits into one empty string, so Columns.Count is 1, not
 			// 0. For example, with no attribute the list is [""], and with "A, B" it is ["A","B"].
-			attrDef.Columns.AddRange(GetAttribute(node, "Columns", ','));
+			string[] columns = GetAttribute(node, "Columns", ',');
+			if (columns.Length == 1 && columns[0].Length == 0 && ImplicitColumnInFeatures)
+				columns[0] = attrDef.Name;
+			attrDef.Columns.AddRange(columns);
 
 			// Count is 0 only if the column reader returns an empty array.
 			if (attrDef.Columns.Count == 0 && ImplicitColumnInFeatures)
