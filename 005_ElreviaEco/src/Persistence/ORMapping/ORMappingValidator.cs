@@ -63,6 +63,8 @@ namespace Elrevia.Eco.Persistence.ORMapping
             for (int i = 0; i < TypeSystem.AllClasses.Count; i++)
             {
                 IClass umlClass = TypeSystem.AllClasses[i] as IClass;
+                if (umlClass == null)
+                    continue;
                 ClassDefinition classDef = Mapping.Classes[umlClass.Name];
                 if (umlClass.EcoClass.Persistent && umlClass.EcoClass.IsAbstract == false
                     && umlClass.Features.Count > 0 && classDef == null)
