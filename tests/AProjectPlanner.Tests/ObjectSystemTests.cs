@@ -4,6 +4,7 @@ using Elrevia.Eco.Internal;
 using Elrevia.Eco.ObjectRepresentation;
 using Elrevia.Eco.Persistence;
 using Elrevia.Eco.Services;
+using Elrevia.Eco.Subscription;
 using Elrevia.Eco.UmlRt;
 using Xunit;
 
@@ -60,6 +61,19 @@ namespace AProjectPlanner.Tests
 
 		// A changed member of a saved object is dirty and keeps the value it was saved with as its
 		// old value, through later changes, until the object is saved again.
+		// A subscriber to a class's extent still hears of new objects after the space was
+		// deactivated and activated again.
+		[Fact]
+		public void ExtentSubscribersStillHearOfNewObjectsAfterAReactivation()
+		{
+			TestSubscriber subscriber = new TestSubscriber(this);
+			Service<IExtentService>().SubscribeToObjectAdded(subscriber, (IClass)space.TypeSystem.GetClassifierByType(typeof(Project)));
+			space.Active = false;
+			space.Active = true;
+			new Project(space);
+			Assert.NotEmpty(subscriber.Events);
+		}
+
 		[Fact]
 		public void ChangedMemberKeepsItsSavedValueAsOldValueAndIsDirtyUntilSaved()
 		{

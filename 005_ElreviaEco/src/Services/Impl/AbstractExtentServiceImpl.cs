@@ -68,14 +68,13 @@ namespace Elrevia.Eco.Services.Impl
 				{
 					if (value == false)
 					{
-						// Turning the service off replaces every slot with a fresh, unloaded
-						// entry, so all cached lists are dropped and the next request refills
-						// them. The new entries also carry new publishers, so subscriptions made
-						// before deactivation no longer receive events.
+						// Turning the service off unloads every slot, so all cached lists are
+						// dropped and the next request refills them. The entries keep their
+						// publishers, so existing subscriptions still receive events.
 						int i = m_TypeSystem.AllClasses.Count;
 						while (i-- > 0)
 						{
-							extents[i] = new ExtentClassImpl(m_TypeSystem.AllClasses[i] as IClass);
+							extents[i].ExtentListImpl = null;
 						}
 					}
 				}
@@ -206,7 +205,7 @@ namespace Elrevia.Eco.Services.Impl
 		void IExtentService.SubscribeToObjectAdded(ISubscriber subscriber, IClass umlClass)
 		{
 			// Subscriptions live on the per-class entry, not on the list, so they work even while
-			// the extent is not loaded. Deactivation replaces the entry and so discards them.
+			// the extent is not loaded. Deactivation keeps the entry and so keeps them.
 			extents[umlClass.EcoClass.InternalIndex].ObjectAddedPublisher.AddSubscription(subscriber);
 		}
 		//===========================================================================
