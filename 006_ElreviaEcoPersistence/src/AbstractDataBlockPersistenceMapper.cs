@@ -233,7 +233,7 @@ namespace Elrevia.Eco.Persistence
     /// <see cref="Datablock"/> and needs one to proceed.
     /// </summary>
     /// <remarks>
-    /// The default implementation returns a new empty <see cref="Datablock"/> instance.
+    /// The default implementation returns the <see cref="Datablock"/> read by <see cref="ReadDatablock"/>.
     /// 
     /// <para>
     /// If a derived class wants, it can override this method to provide specialized
@@ -242,7 +242,7 @@ namespace Elrevia.Eco.Persistence
     /// </remarks>
     protected virtual Datablock GetCache()
     {
-      return new Datablock();
+      return ReadDatablock();
     }
 
     private IEcoTypeSystem TypeSystem
@@ -261,7 +261,7 @@ namespace Elrevia.Eco.Persistence
           do
           {
             newId = new DefaultId(random.Next(), oc.ObjectId.ClassId);
-          } while (datablock.GetObjectContents(newId) != null || usedIds.Contains(newId));
+          } while (datablock.GetObjectContents(newId) != null || Cache.GetObjectContents(newId) != null || usedIds.Contains(newId));
           translationList.AddTranslation(oc.ObjectId, newId);
           usedIds.Add(newId);
         }
