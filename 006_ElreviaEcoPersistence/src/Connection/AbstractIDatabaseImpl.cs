@@ -116,7 +116,7 @@ namespace Elrevia.Eco.Persistence.Connection
 		{
 			// The connection is closed and the query counters are reset before any imbalance is
 			// reported. A caller that catches this exception therefore gets a closed, reusable
-			// connection. The transaction counters are not reset here.
+			// connection. An explicit transaction still open is dropped.
 			if (!this.Connected)
 				return;
 			String error = "";
@@ -133,6 +133,7 @@ namespace Elrevia.Eco.Persistence.Connection
 				error += "Uncommited implicit transactions active";
 			}
 			this.DbConnection.Close();
+			this._Transaction = null;
 			_QueriesAllocated = 0;
 			_QueriesReleased = 0;
 			_QueriesOpened = 0;
@@ -294,13 +295,22 @@ namespace Elrevia.Eco.Persistence.Connection
 			{
 				string Converted;
 				IDataParameter Param = (IDataParameter)parameters[name];
-				if (Param.DbType == DbType.AnsiString || Param.DbType == DbType.String)
+				if (Param.Value == null || Param.Value == DBNull.Value)
+				{
+					Converted = "NULL";
+				}
+				else if (Param.DbType == DbType.AnsiString || Param.DbType == DbType.String ||
+					Param.DbType == DbType.AnsiStringFixedLength || Param.DbType == DbType.StringFixedLength ||
+					Param.DbType == DbType.Guid || Param.DbType == DbType.Xml)
 				{
 					Converted = "'"+Param.Value.ToString().Replace("'", "''")+"'";
 				}
 				else if (Param.DbType == DbType.Date || Param.DbType == DbType.DateTime || Param.DbType == DbType.Time)
 				{
-					Converted = "'" + Param.Value.ToString().Replace("'", "''") + "'";
+					string DateText = Param.Value is DateTime
+						? ((DateTime)Param.Value).ToString("yyyy-MM-dd HH:mm:ss.fff", System.Globalization.CultureInfo.InvariantCulture)
+						: Convert.ToString(Param.Value, System.Globalization.CultureInfo.InvariantCulture);
+					Converted = "'" + DateText.Replace("'", "''") + "'";
 				}
 				else
 				{
@@ -319,8 +329,9 @@ namespace Elrevia.Eco.Persistence.Connection
 			string Result = "";
 			while (this.FindFirstParam(CurrentCommandText, out head, out name, out CurrentCommandText))
 			{
-				IDataParameter Param = (IDataParameter)parameters[name];
-				Param.ParameterName = "@" + Param.ParameterName;
+				IDataParameter Param = (IDataParameter)(parameters.Contains(name) ? parameters[name] : parameters["@" + name]);
+				if (!Param.ParameterName.StartsWith("@"))
+					Param.ParameterName = "@" + Param.ParameterName;
 				Result += head + "@" + name;
 			}
 			return Result + CurrentCommandText;			
