@@ -707,11 +707,12 @@ namespace Elrevia.Eco.Persistence.ORMapping
 					// throws on a null key.
 					string className = query[0].Value as string;
 					// When the same class name appears more than once in the stored table, the
-					// first row read wins and later rows are ignored. A name already in the table,
-					// for example one moved under a new name, is never overwritten.
-					if (!types.ContainsKey(className))
+					// first row read wins and later rows are ignored. A name already in the table
+					// is never overwritten, and a row whose number is already held, for example by
+					// a class moved under a new name, is skipped.
+					short typeDiscrim = query[1].AsInt16;
+					if (!types.ContainsKey(className) && !types.ContainsValue(typeDiscrim))
 					{
-						short typeDiscrim = query[1].AsInt16;
 						if(typeDiscrim > maxEcoType)
 							maxEcoType = typeDiscrim;
 
