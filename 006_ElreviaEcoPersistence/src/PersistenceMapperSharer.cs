@@ -897,7 +897,9 @@ namespace Elrevia.Eco.Persistence
 					if (database.InTransaction)
 					{
 						// A connection with an open transaction is discarded, not pooled, and the
-						// caller still gets an exception. Waiters are not pulsed on this path.
+						// caller still gets an exception. A waiter is pulsed, since a slot is freed.
+						if (_WaitersCounter > 0)
+							Monitor.Pulse(this);
 						owner.ReturnDatabase(database);
 						throw new ArgumentException(ResManager.GetString(typeof(PersistenceMapperDb), "sTransactionNotFinished"));
 					}
