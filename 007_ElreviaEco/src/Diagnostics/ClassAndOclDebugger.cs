@@ -513,11 +513,11 @@ namespace Elrevia.Eco.Diagnostics
 
 		private string CurrentSelectedClassName()
 		{
-			// A selection must exist in whichever view is visible.
+			// Returns null when the visible view has no selection.
 			if (tvClassTree.Visible == true)
-				return tvClassTree.SelectedNode.Text;
+				return tvClassTree.SelectedNode == null ? null : tvClassTree.SelectedNode.Text;
 			else
-				return lbClassList.Items[lbClassList.SelectedIndex].ToString();
+				return lbClassList.SelectedIndex < 0 ? null : lbClassList.Items[lbClassList.SelectedIndex].ToString();
 		}
 
 
@@ -536,7 +536,10 @@ namespace Elrevia.Eco.Diagnostics
 
 		private void classSelector_DoubleClick(object sender, System.EventArgs e)
 		{
-			activeClassName = CurrentSelectedClassName();
+			string selectedName = CurrentSelectedClassName();
+			if (selectedName == null)
+				return;
+			activeClassName = selectedName;
 			// Use Context is enabled only after a class has been picked, so the context always has
 			// a class name to look up.
 			cbUseContext.Enabled = true;
