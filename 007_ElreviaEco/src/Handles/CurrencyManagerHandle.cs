@@ -40,7 +40,17 @@ namespace Elrevia.Eco.Handles
 			get{ return bindingContext; }
 			// ElementChanged is raised after the event so the element is derived again against the
 			// new control.
-			set{ bindingContext = value; OnBindingContextChanged(); base.ElementChanged(); }
+			set
+			{
+				bindingContext = value;
+				if (m_currencyManager != null)
+				{
+					m_currencyManager.PositionChanged -= new EventHandler(PositionChanged);
+					m_currencyManager.ItemChanged -= new ItemChangedEventHandler(ItemChanged);
+					m_currencyManager = null;
+				}
+				OnBindingContextChanged(); base.ElementChanged();
+			}
 		}
 
 		/// <summary>
