@@ -69,6 +69,8 @@ namespace AProjectPlanner.Tests
 			ResourceForm form = Open("Ada");
 			Press(form, "btnSetCheckPoint");
 			Resource(form, 0).Name = "Alice";
+			// Set again, the action still runs once a click.
+			Field<EcoActionExtender>(form, "EcoGlobalActions").SetEcoAction(form.Controls.Find("btnUndo", true)[0], EcoAction.Undo);
 			Press(form, "btnUndo");
 			Assert.Equal("Ada", Resource(form, 0).Name);
 			Press(form, "btnRedo");

@@ -128,8 +128,9 @@ namespace Elrevia.Eco.WinForm
       {
         // Setting a new action replaces the old one in the table, so one control keeps one action.
         m_ExtendedComponents[control] = value;
-        // Click is added on every non-None set, so setting an action twice hooks OnClick twice and
-        // one click runs the command twice.
+        // Click is unhooked before it is added, so OnClick stays hooked once however often an
+        // action is set.
+        control.Click -= new System.EventHandler(this.OnClick);
         control.Click += new System.EventHandler(this.OnClick);
 
         if (MaySetCaption(control))
