@@ -114,8 +114,8 @@ namespace Elrevia.Eco.WinForm
 
 		/// <summary>
 		/// Choosing None unhooks Click, resets the text to the control name and detaches the shared
-		/// image list. Any other action hooks Click again; assigning a new action to a button that
-		/// already has one therefore adds a second handler for the same click.
+		/// image list. Any other action hooks Click once; assigning a new action to a button that
+		/// already has one keeps a single handler for the click.
 		/// </summary>
 		public void SetEcoListAction(Control control, ListAction value)
 		{
@@ -137,6 +137,7 @@ namespace Elrevia.Eco.WinForm
 			else
 			{
 				this.m_ExtendedComponents[control] = value;
+				control.Click -= new EventHandler(this.OnClick);
 				control.Click += new EventHandler(this.OnClick);
 				if (MaySetCaption(control))
 					control.Text = ActionCaption(value);
