@@ -53,7 +53,7 @@ namespace Elrevia.Eco.WinForm
 		public void SetEcoAutoForm(System.Windows.Forms.Control control, bool value)
 		{
 			// Removing handlers that were never added does nothing, so turning the property off
-			// twice is harmless; turning it on twice would attach the handlers twice.
+			// twice is harmless; turning it on removes them first, so they are attached once.
 			if (!value)
 			{ //Remove handler if any such
 				controlledComponents.Remove(control);
@@ -63,6 +63,8 @@ namespace Elrevia.Eco.WinForm
 			else
 			{ //Add handler
 				controlledComponents[control] = value;
+				control.DoubleClick -= new EventHandler(OnDoubleClick);
+				control.MouseDown -= new System.Windows.Forms.MouseEventHandler(OnMouseDown);
 				control.DoubleClick += new EventHandler(OnDoubleClick);
 				control.MouseDown += new System.Windows.Forms.MouseEventHandler(OnMouseDown);
 			}
