@@ -145,14 +145,13 @@ namespace Elrevia.Eco.Internal
 	
 			set
 			{
-				// Turning the handler off drops the tracked objects and replaces the publisher, so
-				// earlier subscribers get no further notices. Turning it on keeps the current
+				// Turning the handler off drops the tracked objects and keeps the publisher, so
+				// earlier subscribers still get notices. Turning it on keeps the current
 				// state.
 				if ((value != fActive) && !value)
 				{
 					dirtyObjects = new ArrayList();
 					cleanupPending = false;
-					changePublisher = new Elrevia.Eco.Subscription.Publisher();
 				}
 				
 				fActive = value;

@@ -61,17 +61,20 @@ namespace AProjectPlanner.Tests
 
 		// A changed member of a saved object is dirty and keeps the value it was saved with as its
 		// old value, through later changes, until the object is saved again.
-		// A subscriber to a class's extent still hears of new objects after the space was
-		// deactivated and activated again.
+		// Subscribers to a class's extent and to the dirty list still hear of new objects after the
+		// space was deactivated and activated again.
 		[Fact]
-		public void ExtentSubscribersStillHearOfNewObjectsAfterAReactivation()
+		public void ExtentAndDirtyListSubscribersStillHearOfNewObjectsAfterAReactivation()
 		{
 			TestSubscriber subscriber = new TestSubscriber(this);
+			TestSubscriber dirtySubscriber = new TestSubscriber(this);
 			Service<IExtentService>().SubscribeToObjectAdded(subscriber, (IClass)space.TypeSystem.GetClassifierByType(typeof(Project)));
+			space.DirtyListService.Subscribe(dirtySubscriber);
 			space.Active = false;
 			space.Active = true;
 			new Project(space);
 			Assert.NotEmpty(subscriber.Events);
+			Assert.NotEmpty(dirtySubscriber.Events);
 		}
 
 		[Fact]
