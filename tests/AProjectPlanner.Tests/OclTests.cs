@@ -120,6 +120,12 @@ namespace AProjectPlanner.Tests
 		}
 
 		[Fact]
+		public void TaggedValueOfATagTheClassLacksIsEmpty()
+		{
+			Assert.Equal("", ocl.Evaluate(Element(project), "self.taggedValue('Nope')").AsObject);
+		}
+
+		[Fact]
 		public void ExternalIdColumnShowsTheSpacesIdOfEachRow()
 		{
 			ReferenceHandle root = new ReferenceHandle();
@@ -137,11 +143,9 @@ namespace AProjectPlanner.Tests
 		}
 
 		[Fact]
-		public void AutomaticMultiplicityConstraintsEvaluate()
+		public void AnOptionalEndGetsNoMandatoryConstraint()
 		{
-			TaskTime unbooked = new TaskTime(space);
-			Assert.Equal(true, Constraint(time, "self.Resource->notEmpty").AsObject);
-			Assert.Equal(false, Constraint(unbooked, "self.Resource->notEmpty").AsObject);
+			Assert.Null(Constraint(new TaskTime(space), "self.Resource->notEmpty"));
 		}
 
 		[Fact]
