@@ -11,7 +11,7 @@ using Elrevia.Eco.Windows.Forms;
 namespace Example
 {
 	/// <summary>
-	/// A form of the example's own that hosts part 007's components on the planner's space (its XML
+	/// A form of the example's own that hosts Elrevia.Eco.Windows.Forms's components on the planner's space (its XML
 	/// store beside the program): the resources in a list box with list action, auto form and drag
 	/// extenders, the space's global actions, a drop target, and the class and OCL debugger panel
 	/// on a second tab.

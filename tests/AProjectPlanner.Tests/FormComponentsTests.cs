@@ -15,7 +15,7 @@ using static AProjectPlanner.Tests.MainFormTests;
 
 namespace AProjectPlanner.Tests
 {
-	// Part 007's extenders, auto forms and debugger panel on a program's own form: the example's
+	// Elrevia.Eco.Windows.Forms's extenders, auto forms and debugger panel on a program's own form: the example's
 	// form, which hosts them on the planner's space and lists its resources in a list box.
 	public class FormComponentsTests
 	{
