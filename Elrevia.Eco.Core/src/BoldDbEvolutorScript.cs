@@ -140,8 +140,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        string Result = this.expressionName;
-        return Result;
+        return this.expressionName;
       }
     }
     
@@ -150,8 +149,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        ClassDefinition Result = this.targetClassDef;
-        return Result;
+        return this.targetClassDef;
       }
     }
     
@@ -160,8 +158,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        TBoldMoveData Result = this.moveData;
-        return Result;
+        return this.moveData;
       }
       set
       {
@@ -221,8 +218,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        AliasDefinition Result = this.sourceAlias;
-        return Result;
+        return this.sourceAlias;
       }
     }
     
@@ -231,8 +227,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        AliasDefinition Result = this.targetAlias;
-        return Result;
+        return this.targetAlias;
       }
     }
     
@@ -409,8 +404,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        ClassDefinition Result = this.targetClassDef;
-        return Result;
+        return this.targetClassDef;
       }
     }
     
@@ -419,8 +413,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        string Result = this.BuildSignature();
-        return Result;
+        return this.BuildSignature();
       }
     }
     
@@ -429,8 +422,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        TBoldMoveData Result = this.alsoMoveData;
-        return Result;
+        return this.alsoMoveData;
       }
       set
       {
@@ -464,8 +456,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        string Result = this.sourceColumn;
-        return Result;
+        return this.sourceColumn;
       }
     }
     
@@ -474,8 +465,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        string Result = this.targetColumn;
-        return Result;
+        return this.targetColumn;
       }
     }
     
@@ -538,8 +528,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        ClassDefinition Result = this.classDef;
-        return Result;
+        return this.classDef;
       }
     }
     
@@ -566,8 +555,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        AliasDefinition Result = this.alias;
-        return Result;
+        return this.alias;
       }
     }
     
@@ -605,8 +593,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        string Result = this.indexName;
-        return Result;
+        return this.indexName;
       }
     }
     
@@ -615,8 +602,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        string Result = this.tableName;
-        return Result;
+        return this.tableName;
       }
     }
     

@@ -19,8 +19,7 @@ namespace Elrevia.Eco.Internal
 
         public object get_BoxedContent()
         {
-            object R = this.boxedValue;
-            return R;
+            return this.boxedValue;
         }
 
         public void set_BoxedContent(object Value)
@@ -60,8 +59,7 @@ namespace Elrevia.Eco.Internal
 
         public static TBoldFreeStandingValue CreateFSObjectId()
         {
-            TBoldFreeStandingValue Result = new TBoldFreeStandingValue();
-            return Result;
+            return new TBoldFreeStandingValue();
         }
 
         /// <summary>
@@ -69,8 +67,7 @@ namespace Elrevia.Eco.Internal
         /// </summary>
         public static TBoldFreeStandingValue NilIdValue()
         {
-            TBoldFreeStandingValue Result = TBoldFreeStandingValue.nilValue;
-            return Result;
+            return TBoldFreeStandingValue.nilValue;
         }
 
         /// <summary>
@@ -137,64 +134,55 @@ namespace Elrevia.Eco.Internal
         [return: TAliasType(typeof(ClassReference))]
         public ClassReference ClassType()
         {
-            ClassReference RetVal = TObjectHelper.ClassType(this);
-            return RetVal;
+            return TObjectHelper.ClassType(this);
         }
 
         [TMethod(4u)]
         public static string ClassName(TBoldFreeStandingValueMeta Self)
         {
-            string RetVal = TObjectHelper.ClassName((ClassReference)Self);
-            return RetVal;
+            return TObjectHelper.ClassName((ClassReference)Self);
         }
 
         [TMethod(4u)]
         public static bool ClassNameIs(TBoldFreeStandingValueMeta Self, [In] string Name)
         {
-            bool RetVal = TObjectHelper.ClassNameIs((ClassReference)Self, Name);
-            return RetVal;
+            return TObjectHelper.ClassNameIs((ClassReference)Self, Name);
         }
 
         [TMethod(4u)]
         [return: TAliasType(typeof(ClassReference))]
         public static ClassReference ClassParent(TBoldFreeStandingValueMeta Self)
         {
-            ClassReference RetVal = TObjectHelper.ClassParent((ClassReference)Self);
-            return RetVal;
+            return TObjectHelper.ClassParent((ClassReference)Self);
         }
 
         [TMethod(4u)]
         public static Type ClassInfo(TBoldFreeStandingValueMeta Self)
         {
-            Type RetVal = TObjectHelper.ClassInfo((ClassReference)Self);
-            return RetVal;
+            return TObjectHelper.ClassInfo((ClassReference)Self);
         }
 
         [TMethod(4u)]
         public static bool InheritsFrom(TBoldFreeStandingValueMeta Self, ClassReference AClass)
         {
-            bool RetVal = TObjectHelper.InheritsFrom((ClassReference)Self, AClass);
-            return RetVal;
+            return TObjectHelper.InheritsFrom((ClassReference)Self, AClass);
         }
 
         [TMethod(4u)]
         public static MemberInfo MethodAddress(TBoldFreeStandingValueMeta Self, [In] string AName)
         {
-            MemberInfo RetVal = TObjectHelper.MethodAddress((ClassReference)Self, AName);
-            return RetVal;
+            return TObjectHelper.MethodAddress((ClassReference)Self, AName);
         }
 
         [TMethod(4u)]
         public static string MethodName(TBoldFreeStandingValueMeta Self, MemberInfo ACode)
         {
-            string RetVal = TObjectHelper.MethodName((ClassReference)Self, ACode);
-            return RetVal;
+            return TObjectHelper.MethodName((ClassReference)Self, ACode);
         }
 
         public object FieldAddress([In] string AName)
         {
-            object RetVal = TObjectHelper.FieldAddress(this, AName);
-            return RetVal;
+            return TObjectHelper.FieldAddress(this, AName);
         }
 
         public void Dispatch(ref object Message)
@@ -240,64 +228,55 @@ namespace Elrevia.Eco.Internal
         [return: TAliasType(typeof(ClassReference))]
         public ClassReference ClassType()
         {
-            ClassReference RetVal = TObjectHelper.ClassType(this);
-            return RetVal;
+            return TObjectHelper.ClassType(this);
         }
 
         [TMethod(4u)]
         public static string ClassName(DirectSingleLinkFactory Self)
         {
-            string RetVal = TObjectHelper.ClassName((ClassReference)Self);
-            return RetVal;
+            return TObjectHelper.ClassName((ClassReference)Self);
         }
 
         [TMethod(4u)]
         public static bool ClassNameIs(DirectSingleLinkFactory Self, [In] string Name)
         {
-            bool RetVal = TObjectHelper.ClassNameIs((ClassReference)Self, Name);
-            return RetVal;
+            return TObjectHelper.ClassNameIs((ClassReference)Self, Name);
         }
 
         [TMethod(4u)]
         [return: TAliasType(typeof(ClassReference))]
         public static ClassReference ClassParent(DirectSingleLinkFactory Self)
         {
-            ClassReference RetVal = TObjectHelper.ClassParent((ClassReference)Self);
-            return RetVal;
+            return TObjectHelper.ClassParent((ClassReference)Self);
         }
 
         [TMethod(4u)]
         public static Type ClassInfo(DirectSingleLinkFactory Self)
         {
-            Type RetVal = TObjectHelper.ClassInfo((ClassReference)Self);
-            return RetVal;
+            return TObjectHelper.ClassInfo((ClassReference)Self);
         }
 
         [TMethod(4u)]
         public static bool InheritsFrom(DirectSingleLinkFactory Self, ClassReference AClass)
         {
-            bool RetVal = TObjectHelper.InheritsFrom((ClassReference)Self, AClass);
-            return RetVal;
+            return TObjectHelper.InheritsFrom((ClassReference)Self, AClass);
         }
 
         [TMethod(4u)]
         public static MemberInfo MethodAddress(DirectSingleLinkFactory Self, [In] string AName)
         {
-            MemberInfo RetVal = TObjectHelper.MethodAddress((ClassReference)Self, AName);
-            return RetVal;
+            return TObjectHelper.MethodAddress((ClassReference)Self, AName);
         }
 
         [TMethod(4u)]
         public static string MethodName(DirectSingleLinkFactory Self, MemberInfo ACode)
         {
-            string RetVal = TObjectHelper.MethodName((ClassReference)Self, ACode);
-            return RetVal;
+            return TObjectHelper.MethodName((ClassReference)Self, ACode);
         }
 
         public object FieldAddress([In] string AName)
         {
-            object RetVal = TObjectHelper.FieldAddress(this, AName);
-            return RetVal;
+            return TObjectHelper.FieldAddress(this, AName);
         }
 
         public void Dispatch(ref object Message)

@@ -20,9 +20,8 @@ namespace Elrevia.Eco.Internal
     {
       // Returns null when no contents were recorded for the locator, so callers must test the
       // result before use.
-      TBoldFreeStandingObjectContents result = objectContents[ObjectId]
+      return objectContents[ObjectId]
         as TBoldFreeStandingObjectContents;
-      return result;
     }
 
     public void RemoveFSObjectContentsByObjectId(Locator ObjectId)
@@ -50,8 +49,7 @@ namespace Elrevia.Eco.Internal
 
     private TBoldFreeStandingObjectContents FindObjectContents(Locator ObjectId)
     {
-      TBoldFreeStandingObjectContents result = GetFSObjectContentsByObjectId(ObjectId);
-      return result;
+      return GetFSObjectContentsByObjectId(ObjectId);
     }
     /// <summary>
     /// Copies values only for objects this space already holds. Objects present only in the other
@@ -80,8 +78,7 @@ namespace Elrevia.Eco.Internal
 
     public bool get_HasContentsForId(Locator ObjectId)
     {
-      bool result = FindObjectContents(ObjectId) != null;
-      return result;
+      return FindObjectContents(ObjectId) != null;
     }
 
     public void EnsureObjectContents(Locator ObjectId)
@@ -91,8 +88,7 @@ namespace Elrevia.Eco.Internal
 
     public TBoldFreeStandingObjectContents get_EnsuredObjectContentsByObjectId(Locator ObjectId)
     {
-      TBoldFreeStandingObjectContents result = GetEnsuredFSObjectContentsByObjectId(ObjectId);
-      return result;
+      return GetEnsuredFSObjectContentsByObjectId(ObjectId);
     }
 
     /// <summary>
@@ -148,8 +144,7 @@ namespace Elrevia.Eco.Internal
 
     public Locator get_ObjectId()
     {
-      Locator result = objectId;
-      return result;
+      return objectId;
     }
 
     public int get_BoldMemberCount()
@@ -162,8 +157,7 @@ namespace Elrevia.Eco.Internal
 
     public string get_GlobalId()
     {
-      string result = globalId;
-      return result;
+      return globalId;
     }
 
     /// <summary>
@@ -171,14 +165,12 @@ namespace Elrevia.Eco.Internal
     /// </summary>
     public bool get_IsModified()
     {
-      bool result = true;
-      return result;
+      return true;
     }
 
     public bool get_IsReadOnly()
     {
-      bool result = isReadOnly;
-      return result;
+      return isReadOnly;
     }
 
     public void set_GlobalId([System.Runtime.InteropServices.In] string NewValue)
@@ -198,8 +190,7 @@ namespace Elrevia.Eco.Internal
 
     public int get_TimeStamp()
     {
-      int result = timeStamp;
-      return result;
+      return timeStamp;
     }
 
     #region member ensurers
@@ -356,8 +347,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        int result = get_BoldMemberCount();
-        return result;
+        return get_BoldMemberCount();
       }
     }
     #endregion

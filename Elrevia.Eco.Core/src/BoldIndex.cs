@@ -16,8 +16,7 @@ public partial class TBoldHashIndexItemEntry {
 	}
 	[System.ComponentModel.Browsable(false)]
 	public object Item { get {
-			object tempResult = ItemValue;
-			return tempResult;
+			return ItemValue;
 		}
 	}
 	public void Free() {
@@ -79,16 +78,14 @@ public abstract partial class TBoldIndexTraverser {
 	/// </summary>
 	[System.ComponentModel.Browsable(false)]
 	public object Item { get {
-			object tempResult = GetItem();
-			return tempResult;
+			return GetItem();
 		}
 	}
 	/// <summary> Returns true if we are at the end of the list, which is the only way to detect if the current item is nil (not present). 
 	/// </summary>
 	[System.ComponentModel.Browsable(false)]
 	public bool EndOfList { get {
-			bool tempResult = GetEol();
-			return tempResult;
+			return GetEol();
 		}
 	}
 	public void Free() {
@@ -171,14 +168,12 @@ public abstract partial class TBoldIndex {
 	/// <summary> Flags if the index supports traverser creation
 	/// </summary>
 	protected internal virtual bool GetSupportsTraverser() {
-		bool tempResult = false;
-		return tempResult;
+		return false;
 	}
 	/// <summary> Flags if the index supports hash entries for nil (null) items
 	/// </summary>
 	protected internal virtual bool GetSupportsNilItems() {
-		bool tempResult = false;
-		return tempResult;
+		return false;
 	}
 	/// <summary> Signals that the indexed value of an object has changed, and that the object should be checked for
 	/// movement to another index position.
@@ -197,39 +192,34 @@ public abstract partial class TBoldIndex {
 	/// Returns null if no traverser creation is supported.
 	/// </returns>
 	public virtual TBoldIndexTraverser CreateTraverser() {
-		TBoldIndexTraverser tempResult = null;
-		return tempResult;
+		return null;
 	}
 	/// <summary> Returns the number of stored objects
 	/// </summary>
 	[System.ComponentModel.Browsable(false)]
 	public int Count { get {
-			int tempResult = GetCount();
-			return tempResult;
+			return GetCount();
 		}
 	}
 	/// <summary> Gets any random single item in the index
 	/// </summary>
 	[System.ComponentModel.Browsable(false)]
 	public object Any { get {
-			object tempResult = GetAny();
-			return tempResult;
+			return GetAny();
 		}
 	}
 	/// <summary> Flags if the index supports traverser creation
 	/// </summary>
 	[System.ComponentModel.Browsable(false)]
 	public bool SupportsTraverser { get {
-			bool tempResult = GetSupportsTraverser();
-			return tempResult;
+			return GetSupportsTraverser();
 		}
 	}
 	/// <summary> Flags if the index supports hash entries for nil (null) items
 	/// </summary>
 	[System.ComponentModel.Browsable(false)]
 	public bool SupportsNilItems { get {
-			bool tempResult = GetSupportsNilItems();
-			return tempResult;
+			return GetSupportsNilItems();
 		}
 	}
 	public void Free() {
@@ -281,8 +271,7 @@ public abstract partial class TBoldIndex {
 public class TBoldIntegerIndex : TBoldIndex {
 	internal ArrayList Entries;
 	internal object ItemAt(int Index) {
-		object tempResult = Entries[Index];
-		return tempResult;
+		return Entries[Index];
 	}
 	internal void SetItemAt(int Index, [System.Runtime.InteropServices.InAttribute()] object Item) {
 		Entries[Index] = Item;
@@ -300,8 +289,7 @@ public class TBoldIntegerIndex : TBoldIndex {
 		return tempResult;
 	}
 	protected internal override int GetCount() {
-		int tempResult = Entries.Count;
-		return tempResult;
+		return Entries.Count;
 	}
 	protected internal override bool Match(object Key, object Item) {
 		// The key must be a boxed uint. Any other boxed type makes the unboxing cast throw
@@ -319,8 +307,7 @@ public class TBoldIntegerIndex : TBoldIndex {
 		return tempResult2;
 	}
 	protected internal override bool GetSupportsNilItems() {
-		bool tempResult = true;
-		return tempResult;
+		return true;
 	}
 	public TBoldIntegerIndex() : base() {
 		Entries = new ArrayList();
@@ -369,8 +356,7 @@ public class TBoldIntegerIndex : TBoldIndex {
 		return tempResult2;
 	}
 	public override bool IsCorrectlyIndexed(object Item) {
-		bool tempResult = true;
-		return tempResult;
+		return true;
 	}
 	public override void Remove(object Item) {
 		// Only the first item equal to Item is removed. If it is absent, nothing happens.
@@ -419,14 +405,12 @@ public class TBoldIntegerIndex : TBoldIndex {
 	/// <summary> Finds the index position of an item
 	/// </summary>
 	public int IndexOf(object Item) {
-		int tempResult = Entries.IndexOf(Item);
-		return tempResult;
+		return Entries.IndexOf(Item);
 	}
 	[System.Runtime.CompilerServices.IndexerName("Items")]
 	[System.ComponentModel.Browsable(false)]
 	public object this[int index] { get {
-			object tempResult = ItemAt(index);
-			return tempResult;
+			return ItemAt(index);
 		}
 		[param: System.Runtime.InteropServices.InAttribute()]
 		set {
@@ -437,18 +421,15 @@ public class TBoldIntegerIndex : TBoldIndex {
 [Elrevia.Delphi.TUnitName("Elrevia.Eco.Internal.BoldPortTemp")]
 public class TBoxedCardinal : TBoxed {
 	public static object Box(uint Value) {
-		object tempResult = Value;
-		return tempResult;
+		return Value;
 	}
 	public static uint UnBox(object Boxed) {
 		// This throws InvalidCastException unless Boxed is a boxed uint, and
 		// NullReferenceException when Boxed is null.
-		uint tempResult = (uint)Boxed;
-		return tempResult;
+		return (uint)Boxed;
 	}
 	public static Type MetaType() {
-		Type tempResult = typeof(UInt32);
-		return tempResult;
+		return typeof(UInt32);
 	}
 }
 [Elrevia.Delphi.TUnitName("Elrevia.Eco.Internal.BoldPortTemp")]
@@ -574,17 +555,14 @@ public class TBoxedString : TBoxed {
 		if ((Value == null) || (Value.Length == 0)) {
 			Value = "";
 		}
-		object tempResult = Value;
-		return tempResult;
+		return Value;
 	}
 	public static string UnBox(object Boxed) {
 		// A value that is not a string, including null, gives null rather than throwing.
-		string tempResult = Boxed as string;
-		return tempResult;
+		return Boxed as string;
 	}
 	public static Type MetaType() {
-		Type tempResult = typeof(String);
-		return tempResult;
+		return typeof(String);
 	}
 }
 /// <summary> Traverses the entries of a hash index, bucket by bucket
@@ -610,12 +588,10 @@ public class TBoldHashIndexTraverser : TBoldIndexTraverser, System.IDisposable {
 	}
 	protected internal override object GetItem() {
 		// This throws when CurrentEntry is null, so it is only valid while EndOfList is false.
-		object tempResult = CurrentEntry.Item;
-		return tempResult;
+		return CurrentEntry.Item;
 	}
 	protected internal override bool GetEol() {
-		bool tempResult = CurrentEntry == null;
-		return tempResult;
+		return CurrentEntry == null;
 	}
 	/// <summary>
 	/// After construction, CurrentEntry already holds the first entry. If there are no entries,

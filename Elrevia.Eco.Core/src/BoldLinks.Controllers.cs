@@ -10,8 +10,7 @@ namespace Elrevia.Eco.Internal
     {
         private Elrevia.Eco.Internal.CoreGate.IDefaultCacheLocatorInternal GetLinkObjectLocator(TBoldObject owningObject)
         {
-            Elrevia.Eco.Internal.CoreGate.IDefaultCacheLocatorInternal locator = GetLinkObjectController(owningObject).GetfLocator(owningObject);
-            return locator;
+            return GetLinkObjectController(owningObject).GetfLocator(owningObject);
         }
 
 
@@ -26,8 +25,7 @@ namespace Elrevia.Eco.Internal
 
         private IIndirectController GetIndirectController(TBoldObject linkObject)
         {
-            IIndirectController controller = (IIndirectController)(object)linkObject.GetControllerForMember(AssociationEnd.OppositeEnd.EcoAssociationEnd.MainAssociationEnd.OppositeEnd);
-            return controller;
+            return (IIndirectController)(object)linkObject.GetControllerForMember(AssociationEnd.OppositeEnd.EcoAssociationEnd.MainAssociationEnd.OppositeEnd);
         }
 
 

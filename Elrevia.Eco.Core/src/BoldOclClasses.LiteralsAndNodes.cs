@@ -17,8 +17,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        string result = name;
-        return result;
+        return name;
       }
       set
       {
@@ -45,8 +44,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        IElement result = base.Element;
-        return result;
+        return base.Element;
       }
     }
 
@@ -54,8 +52,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        IOclType result = base.OclType;
-        return result;
+        return base.OclType;
       }
     }
 
@@ -82,8 +79,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        bool result = base.IsTypeNode;
-        return result;
+        return base.IsTypeNode;
       }
     }
 
@@ -91,8 +87,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        bool result = base.OwnsValue;
-        return result;
+        return base.OwnsValue;
       }
     }
 
@@ -100,8 +95,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        IClassifier result = base.ClassifierValue;
-        return result;
+        return base.ClassifierValue;
       }
     }
 
@@ -129,8 +123,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        IEnumerationType result = enumType;
-        return result;
+        return enumType;
       }
       set
       {
@@ -143,8 +136,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        IEnumerationLiteral result = enumValue;
-        return result;
+        return enumValue;
       }
       set
       {
@@ -195,8 +187,7 @@ namespace Elrevia.Eco.Internal
 
     private DateTime ReadDateValue()
     {
-      DateTime result = dateValue;
-      return result;
+      return dateValue;
     }
 
     private void WriteDateValue([In] DateTime value)
@@ -216,8 +207,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        DateTime result = ReadDateValue();
-        return result;
+        return ReadDateValue();
       }
       set
       {
@@ -233,8 +223,7 @@ namespace Elrevia.Eco.Internal
 
     private TimeSpan ReadTimeValue()
     {
-      TimeSpan result = timeValue;
-      return result;
+      return timeValue;
     }
 
     private void WriteTimeValue([In] TimeSpan value)
@@ -254,8 +243,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        TimeSpan result = ReadTimeValue();
-        return result;
+        return ReadTimeValue();
       }
       set
       {

@@ -87,8 +87,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TBoldOLWNode Result = this.RootNodeValue;
-				return Result;
+				return this.RootNodeValue;
 			}
 			set
 			{
@@ -101,8 +100,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				ObjectIdList Result = this.ContextIds;
-				return Result;
+				return this.ContextIds;
 			}
 		}
 		[BrowsableAttribute(false)]
@@ -110,8 +108,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TBoldOLWNodeList Result = this.EnvNodes;
-				return Result;
+				return this.EnvNodes;
 			}
 		}
 		[BrowsableAttribute(false)]
@@ -119,8 +116,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				string Result = this.OclExpression;
-				return Result;
+				return this.OclExpression;
 			}
 			set
 			{
@@ -169,8 +165,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				int Result = this.PositionValue;
-				return Result;
+				return this.PositionValue;
 			}
 		}
 

@@ -24,8 +24,7 @@ namespace Elrevia.Eco.Internal
 			/// </summary>
 			public object GetHashKey()
 			{
-				object Result = Value;
-				return Result;
+				return Value;
 			}
 
 			#endregion
@@ -47,8 +46,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TTypeDiscriminator Result = typeDiscriminator;
-				return Result;
+				return typeDiscriminator;
 			}
 		}
 	
@@ -57,8 +55,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				string Result = conditionValue;
-				return Result;
+				return conditionValue;
 			}
 		}
 	
@@ -67,8 +64,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool Result = isFinal;
-				return Result;
+				return isFinal;
 			}
 		}
 	
@@ -77,8 +73,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				int Result = sortedIndex;
-				return Result;
+				return sortedIndex;
 			}
 		}
 		#endregion
@@ -169,8 +164,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TTypeCondition Result = (TTypeCondition)InternalList[index];
-				return Result;
+				return (TTypeCondition)InternalList[index];
 			}
 			
 			[param: In]
@@ -209,8 +203,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TConstantColumn Result = (TConstantColumn)InternalList[index];
-				return Result;
+				return (TConstantColumn)InternalList[index];
 			}
 		}
 		#endregion
@@ -222,8 +215,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public int Add(TConstantColumn value)
 		{
-			int Result = InternalList.Add(value);
-			return Result;
+			return InternalList.Add(value);
 		}
 		#endregion
 	}
@@ -253,8 +245,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				string Result = constantValue;
-				return Result;
+				return constantValue;
 			}
 		}
 	
@@ -263,8 +254,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				ISingleColumnAttributemapping Result = attributeMapper;
-				return Result;
+				return attributeMapper;
 			}
 		}
 		#endregion
@@ -313,8 +303,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TKeyImplementation Result = firstKey;
-				return Result;
+				return firstKey;
 			}
 		}
 	
@@ -323,8 +312,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TKeyImplementation Result = secondKey;
-				return Result;
+				return secondKey;
 			}
 		}
 		#endregion

@@ -20,16 +20,14 @@ namespace Elrevia.Eco.Internal
 	{
 		protected internal override string GetColumnTypeAsSQL(int ColumnIndex)
 		{
-			string Result = SystemPersistenceMapper.ColumnTypeForInt32();
-			return Result;
+			return SystemPersistenceMapper.ColumnTypeForInt32();
 		}
 
 		protected internal override bool CompareFields(ObjectContents ObjContents, IField[] Fields, Datablock ValueSpace, IdTranslationList TranslationList)
 		{
 			// Only the first field is compared, against the timestamp held in the object contents;
 			// the value space and translation list are not used.
-			bool Result = Fields[0].AsInt32 == ObjContents.Timestamp;
-			return Result;
+			return Fields[0].AsInt32 == ObjContents.Timestamp;
 		}
 
 		/// <summary>
@@ -39,21 +37,18 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		protected internal override string FindDefiningTable(TMoldClass LocalMoldClass, TMoldMember MoldMember)
 		{
-			string Result = Elrevia.Eco.Internal.Units.BoldNameExpander.
+			return Elrevia.Eco.Internal.Units.BoldNameExpander.
 				BoldExpandPrefix("<Prefix>_XFILES", "", SystemPersistenceMapper.SQLDataBaseConfig.SystemTablePrefix,
 				SystemPersistenceMapper.SQLDataBaseConfig.MaxDbIdentifierLength);
-			return Result;
 		}
 
 		protected internal override bool SupportsComparingWithoutValue()
 		{
-			bool Result = true;
-			return Result;
+			return true;
 		}
 		protected internal override string InitialExpressionName(TMoldMember MoldMember)
 		{
-			string Result = "_ECOTIMESTAMP";
-			return Result;
+			return "_ECOTIMESTAMP";
 		}
 
 		/// <summary>
@@ -70,8 +65,7 @@ namespace Elrevia.Eco.Internal
 		}
 		protected internal override string PesudoMemberRootColumnName()
 		{
-			string Result = Elrevia.Eco.Internal.Units.BoldPMDefs.TIMESTAMPCOLUMN_NAME;
-			return Result;
+			return Elrevia.Eco.Internal.Units.BoldPMDefs.TIMESTAMPCOLUMN_NAME;
 		}
 
 		/// <summary>
@@ -79,14 +73,12 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public override bool IsDirty(ObjectContents ObjContents)
 		{
-			bool Result = true;
-			return Result;
+			return true;
 		}
 
 		public override bool ShouldFetch(ObjectContents ObjContents)
 		{
-			bool Result = ObjectPersistenceMapper.optimisticLockingMode == OptimisticLockingMode.TimeStamp;
-			return Result;
+			return ObjectPersistenceMapper.optimisticLockingMode == OptimisticLockingMode.TimeStamp;
 		}
 
 		/// <summary>
@@ -134,8 +126,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		protected internal override int GetColumnSize(int ColumnIndex)
 		{
-			int Result = 0;
-			return Result;
+			return 0;
 		}
      static TBoldSingleColumnMember()
      {
@@ -207,8 +198,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        System.Collections.ArrayList Result = this.MemberItems;
-        return Result;
+        return this.MemberItems;
       }
     }
 
@@ -217,8 +207,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        TBoldObjectPersistenceMapper Result = this.ObjectMapper;
-        return Result;
+        return this.ObjectMapper;
       }
     }
 

@@ -707,8 +707,7 @@ namespace Elrevia.Eco.Internal
 
 		protected internal override TBoldObjectPersistenceMapper GetLinkClassObjectMapper()
 		{
-			TBoldObjectPersistenceMapper result = null;
-			return result;
+			return null;
 		}
 
 		public TBoldDirectMultiLinkDefaultMapper(TMoldMember moldMember, TMoldClass moldClass, TBoldObjectPersistenceMapper Owner, [In] int MemberIndex, IStructuralFeature StructuralFeature) : base(moldMember, moldClass, Owner, MemberIndex, StructuralFeature)

@@ -20,8 +20,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		protected internal override bool GetIsOrdered()
 		{
-			bool Result = false;
-			return Result;
+			return false;
 		}
 
 		/// <summary>
@@ -90,8 +89,7 @@ namespace Elrevia.Eco.Internal
 		}
 		protected internal override TBoldObjectPersistenceMapper GetLinkClassObjectMapper()
 		{
-			TBoldObjectPersistenceMapper Result = null;
-			return Result;
+			return null;
 		}
 		/// <summary>
 		/// The "owner" of the link is the class on the other end, so the member index is looked up

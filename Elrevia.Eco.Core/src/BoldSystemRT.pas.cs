@@ -63,20 +63,17 @@ namespace Elrevia.Eco.Internal
 
 			public override object CreateInstance(TBoldClassTypeInfo ClassTypeInfo, TMoldRole MoldRole)
 			{
-				var result = new TBoldRoleRTInfo(ClassTypeInfo, MoldRole);
-				return result;
+				return new TBoldRoleRTInfo(ClassTypeInfo, MoldRole);
 			}
 
 			public override object CreateInstance(TBoldClassTypeInfo ClassTypeInfo, TMoldRole MoldRole, short InnerLinkDummy)
 			{
-				var result = new TBoldRoleRTInfo(ClassTypeInfo, MoldRole, InnerLinkDummy);
-				return result;
+				return new TBoldRoleRTInfo(ClassTypeInfo, MoldRole, InnerLinkDummy);
 			}
 
 			public override object CreateInstance(TBoldClassTypeInfo ClassTypeInfo, TMoldMember moldMember, ChangeableKind Changeability)
 			{
-				var result = new TBoldRoleRTInfo(ClassTypeInfo, moldMember, Changeability);
-				return result;
+				return new TBoldRoleRTInfo(ClassTypeInfo, moldMember, Changeability);
 			}
 		} /*class TBoldRoleRTInfo.RoleFactory*/
 

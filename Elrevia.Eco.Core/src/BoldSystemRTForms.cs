@@ -37,35 +37,30 @@ namespace Elrevia.Eco.Internal {
       // Built from the same two parts IsSame compares, the owning end and the name, so elements
       // that IsSame calls equal get equal hash codes. If either comparison rule changes, this must
       // change with it.
-      int tmpResult = owningRole.GetIsSameHashCode() ^ Name.GetHashCode();
-      return tmpResult;
+      return owningRole.GetIsSameHashCode() ^ Name.GetHashCode();
     }
     public string Name {
       get {
         // The name and type always come from the wrapped structural feature, so renaming or
         // retyping that feature changes this qualifier's identity and hash code too.
-        string tmpResult = structuralFeature.Name;
-        return tmpResult;
+        return structuralFeature.Name;
       }
     }
     public IConstraintCollection Constraints {
       get {
         // A qualifier never has constraints of its own and always returns the shared empty list.
-        IConstraintCollection tmpResult = TBoldConstraintRTInfoList.Empty;
-        return tmpResult;
+        return TBoldConstraintRTInfoList.Empty;
       }
     }
     public ITaggedValueCollection TaggedValues {
       get {
         // Tagged values are likewise always the shared empty collection.
-        ITaggedValueCollection tmpResult = TaggedValueCollectionImpl.Empty;
-        return tmpResult;
+        return TaggedValueCollectionImpl.Empty;
       }
     }
     public IClassifier Type_ {
       get {
-        IClassifier tmpResult = structuralFeature.Type_;
-        return tmpResult;
+        return structuralFeature.Type_;
       }
     }
 

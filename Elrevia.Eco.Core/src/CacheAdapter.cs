@@ -68,8 +68,7 @@ namespace Elrevia.Eco.Internal
 
 		public UmlRt.IClass GetUmlClass(Locator locator)
 		{
-			UmlRt.IClass cls = TLocatorHelper.GetExactBoldType(locator as IDefaultCacheLocatorInternal);
-			return cls;
+			return TLocatorHelper.GetExactBoldType(locator as IDefaultCacheLocatorInternal);
 		}
 
 		/// <summary>
@@ -83,8 +82,7 @@ namespace Elrevia.Eco.Internal
 
 		public ExistenceState GetExistenceState(Locator locator)
 		{
-			var existanceSate = TLocatorHelper.GetEnsuredBoldObjectWithoutFetching(locator as IDefaultCacheLocatorInternal).BoldExistenceState;
-			return existanceSate;
+			return TLocatorHelper.GetEnsuredBoldObjectWithoutFetching(locator as IDefaultCacheLocatorInternal).BoldExistenceState;
 		}
 
 		public void SetPersistenceState(Locator locator, PersistenceState value)
@@ -94,8 +92,7 @@ namespace Elrevia.Eco.Internal
 
 		public PersistenceState GetPersistenceState(Locator locator)
 		{
-			var persistenceState = TLocatorHelper.GetEnsuredBoldObjectWithoutFetching(locator as IDefaultCacheLocatorInternal).BoldPersistenceState;
-			return persistenceState;
+			return TLocatorHelper.GetEnsuredBoldObjectWithoutFetching(locator as IDefaultCacheLocatorInternal).BoldPersistenceState;
 		}
 
 		public void DestroyObject(Locator locator)
@@ -114,8 +111,7 @@ namespace Elrevia.Eco.Internal
 		{
 			IDefaultCacheLocatorInternal ersatzLocator = locator as IDefaultCacheLocatorInternal;
 			TBoldObject bo = TLocatorHelper.GetEnsuredBoldObjectWithoutFetching(ersatzLocator);
-			object currentValue = GetCacheControllerForMember(ersatzLocator, memberIndex).GetCurrentValue_cache(bo);
-			return currentValue;
+			return GetCacheControllerForMember(ersatzLocator, memberIndex).GetCurrentValue_cache(bo);
 		}
 
 		public PersistenceState GetMemberPersistenceState(Locator locator, int memberIndex)
@@ -124,8 +120,7 @@ namespace Elrevia.Eco.Internal
 			TBoldObject bo = TLocatorHelper.GetEnsuredBoldObjectWithoutFetching(ersatzLocator);
 			// The member index counts over all structural features of the object's class,
 			// inherited ones included.
-			PersistenceState persistenceState = bo.GetMemberPersistenceState(bo.BoldClassTypeInfo.EcoClass.AllStructuralFeatures[memberIndex]);
-			return persistenceState;
+			return bo.GetMemberPersistenceState(bo.BoldClassTypeInfo.EcoClass.AllStructuralFeatures[memberIndex]);
 		}
 
 		public void SetMemberPersistenceState(Locator locator, int memberIndex, PersistenceState value)
@@ -142,8 +137,7 @@ namespace Elrevia.Eco.Internal
 		public Locator CreateNewObject(UmlRt.IClass class_)
 		{
 			TBoldObject bo = new TBoldObject(ProxedSystem.ClassCachePolicies[class_.EcoClass.InternalIndex], true, default(CreationFlags));
-			Locator locator = bo.BoldObjectLocator as Locator;
-			return locator;
+			return bo.BoldObjectLocator as Locator;
 		}
 
 		/// <summary>
@@ -184,8 +178,7 @@ namespace Elrevia.Eco.Internal
 			UmlRt.IStructuralFeature feature = ersatzBold.BoldClassTypeInfo.EcoClass.AllStructuralFeatures[memberIndex];
 			if (feature.FeatureType != UmlRt.FeatureType.AssociationEnd || !feature.Multiplicity.IsSingle)
 				throw new InvalidOperationException(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Units.BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sCannotSetOrderNo_NotAReference"));
-			int val = (GetCacheControllerForMember(ersatzLocator, memberIndex) as TBoldAbstractObjectReferenceController).GetOrderNo_fcache(ersatzBold);
-			return val;
+			return (GetCacheControllerForMember(ersatzLocator, memberIndex) as TBoldAbstractObjectReferenceController).GetOrderNo_fcache(ersatzBold);
 		}
 
 		public void add_ValueChanged(ValueChangedDelegate value)
@@ -224,41 +217,35 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public Locator GetEnsuredLocatorById(ObjectId objectId)
 		{
-			Locator locator = ProxedSystem[objectId] as Locator;
-			return locator;
+			return ProxedSystem[objectId] as Locator;
 		}
 
 		public Locator GetLocatorById(ObjectId objectId)
 		{
 			// Gives null when the id has no locator in the list.
-			Locator locator = ProxedSystem.Locators[objectId] as Locator;
-			return locator;
+			return ProxedSystem.Locators[objectId] as Locator;
 		}
 
 		public ObjectId GetIdByLocator(Locator locator)
 		{
-			ObjectId id = TLocatorHelper.GetBoldObjectId(locator as IDefaultCacheLocatorInternal);
-			return id;
+			return TLocatorHelper.GetBoldObjectId(locator as IDefaultCacheLocatorInternal);
 		}
 
 		public bool IsPersistent(Locator locator)
 		{
-			bool isPersistent = TLocatorHelper.GetEnsuredBoldObjectWithoutFetching(locator as IDefaultCacheLocatorInternal).BoldPersistent;
-			return isPersistent;
+			return TLocatorHelper.GetEnsuredBoldObjectWithoutFetching(locator as IDefaultCacheLocatorInternal).BoldPersistent;
 		}
 
 		public bool Contains(Locator locator)
 		{
 			// The type test comes first, so a foreign or null locator gives false and is never
 			// looked up.
-			bool doesContain = locator is IDefaultCacheLocatorInternal && ProxedSystem.Locators.Contains(locator as IDefaultCacheLocatorInternal);
-			return doesContain;
+			return locator is IDefaultCacheLocatorInternal && ProxedSystem.Locators.Contains(locator as IDefaultCacheLocatorInternal);
 		}
 
 		public int GetTimestamp(Locator locator)
 		{
-			int timestamp = TLocatorHelper.GetEnsuredBoldObjectWithoutFetching(locator as IDefaultCacheLocatorInternal).GetTimeStamp();
-			return timestamp;
+			return TLocatorHelper.GetEnsuredBoldObjectWithoutFetching(locator as IDefaultCacheLocatorInternal).GetTimeStamp();
 		}
 
 		public void SetTimestamp(Locator locator, int value)
@@ -303,8 +290,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public MemberCacheController GetCacheControllerForMember(IDefaultCacheLocatorInternal locator, int memberIndex)
 		{
-			MemberCacheController cacheController = TLocatorHelper.GetClassCachePolicy(locator).Members[memberIndex];
-			return cacheController;
+			return TLocatorHelper.GetClassCachePolicy(locator).Members[memberIndex];
 		}
 
 		/// <summary>

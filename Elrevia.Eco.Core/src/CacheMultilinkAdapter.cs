@@ -36,8 +36,7 @@ namespace Elrevia.Eco.Internal
 
 		public IEnumerator GetEnumerator()
 		{
-			IEnumerator b = new CacheMultilinkEnumerator(this);
-			return b;
+			return new CacheMultilinkEnumerator(this);
 		}
 
 		/// <summary>
@@ -46,14 +45,12 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public bool Contains(object value)
 		{
-			bool b = listController.IncludesLocator((IDefaultCacheLocatorInternal)value, owningObject);
-			return b;
+			return listController.IncludesLocator((IDefaultCacheLocatorInternal)value, owningObject);
 		}
 
 		public int IndexOf(object value)
 		{
-			int b = listController.IndexOfLocator((IDefaultCacheLocatorInternal)value, owningObject);
-			return b;
+			return listController.IndexOfLocator((IDefaultCacheLocatorInternal)value, owningObject);
 		}
 
 		public void Insert(int index, object value)
@@ -104,8 +101,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool b = false;
-				return b;
+				return false;
 			}
 		}
 
@@ -113,8 +109,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool b = true;
-				return b;
+				return true;
 			}
 		}
 
@@ -125,8 +120,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				object b = listController.GetLocator(index, owningObject);
-				return b;
+				return listController.GetLocator(index, owningObject);
 			}
 	
 			set
@@ -139,8 +133,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				int b = listController.GetCount(owningObject);
-				return b;
+				return listController.GetCount(owningObject);
 			}
 		}
 
@@ -152,8 +145,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				object b = listController;
-				return b;
+				return listController;
 			}
 		}
 
@@ -161,8 +153,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool b = false;
-				return b;
+				return false;
 			}
 		}
 
@@ -243,8 +234,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				object b = adapter[currentIndex];
-				return b;
+				return adapter[currentIndex];
 			}
 		}
 
@@ -255,8 +245,7 @@ namespace Elrevia.Eco.Internal
 		public bool MoveNext()
 		{
 			currentIndex++;
-			bool b = currentIndex < adapter.Count;
-			return b;
+			return currentIndex < adapter.Count;
 		}
 
 		public void Reset()

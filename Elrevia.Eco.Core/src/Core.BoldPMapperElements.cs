@@ -11,8 +11,7 @@ namespace Elrevia.Eco.Internal {
     public TKeyDefinition this[System.String Name] {
       get {
         // The cast fails if something other than a key definition was stored under the name.
-        TKeyDefinition result_local = (TKeyDefinition) GetByName(Name);
-        return result_local;
+        return (TKeyDefinition) GetByName(Name);
       }
     }
     public void Add(TKeyDefinition value) {

@@ -91,22 +91,19 @@ namespace Elrevia.Eco.Internal {
     [System.ComponentModel.Browsable(false)]
     public int Generation {
       get {
-        int result_local = CalculateGeneration();
-        return result_local;
+        return CalculateGeneration();
       }
     }
     [System.ComponentModel.Browsable(false)]
     public bool ContainsCycles {
       get {
-        bool result_local = hasCycles;
-        return result_local;
+        return hasCycles;
       }
     }
     [System.ComponentModel.Browsable(false)]
     public System.String GroupName {
       get {
-        System.String result_local = groupName;
-        return result_local;
+        return groupName;
       }
     }
     #region object compatibility

@@ -51,8 +51,7 @@ namespace Elrevia.Eco.Internal {
     /// bucket.
     /// </summary>
     public override int GetHashCode() {
-      int result_local = ((object) InnerId.Key).GetHashCode() ^ InnerId.Timestamp;
-      return result_local;
+      return ((object) InnerId.Key).GetHashCode() ^ InnerId.Timestamp;
     }
     [System.ComponentModel.Browsable(false)]
     public global::Elrevia.Eco.DataRepresentation.ObjectId InnerId {
@@ -64,8 +63,7 @@ namespace Elrevia.Eco.Internal {
     [System.ComponentModel.Browsable(false)]
     public TKeyDefinition KeyDefinition {
       get {
-        TKeyDefinition result_local = keyDefinition;
-        return result_local;
+        return keyDefinition;
       }
     }
     #region object compatibility
@@ -123,8 +121,7 @@ namespace Elrevia.Eco.Internal {
     protected internal override System.String ItemAsKeyString(System.Object Item) {
       // An item that is not an object mapper makes the cast give null, and reading ExpressionName
       // then throws.
-      System.String result_local = (Item as TBoldObjectPersistenceMapper).ExpressionName;
-      return result_local;
+      return (Item as TBoldObjectPersistenceMapper).ExpressionName;
     }
   }
   #endregion TBoldObjectMapperIndex

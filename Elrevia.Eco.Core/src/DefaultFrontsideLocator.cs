@@ -30,8 +30,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				ContentType result = ContentType.Object;
-				return result;
+				return ContentType.Object;
 			}
 		}
 
@@ -39,8 +38,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = false;
-				return result;
+				return false;
 			}
 		}
 
@@ -48,8 +46,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = true;
-				return result;
+				return true;
 			}
 		}
 
@@ -57,8 +54,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				Object result = this.LoopBack;
-				return result;
+				return this.LoopBack;
 			}
 			set
 			{
@@ -70,8 +66,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = false;
-				return result;
+				return false;
 			}
 		}
 		// Exposed methods.
@@ -104,8 +99,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IClassifier result = this.GetCache().GetUmlClass(this);
-				return result;
+				return this.GetCache().GetUmlClass(this);
 			}
 		}
 
@@ -128,8 +122,7 @@ namespace Elrevia.Eco.Internal
 		public int GetIsEqualHashCode()
 		{
 			// Consistent with IsEqual, which depends on reference identity.
-			int result = this.GetHashCode();
-			return result;
+			return this.GetHashCode();
 		}
 
 		public void Assign(IElement Element)
@@ -146,8 +139,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IClass result = this.GetCache().GetUmlClass(this);
-				return result;
+				return this.GetCache().GetUmlClass(this);
 			}
 		}
 
@@ -165,8 +157,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				int result = 1;
-				return result;
+				return 1;
 			}
 		}
 
@@ -179,8 +170,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IEcoServiceProvider result = policy.ServiceProvider;
-				return result;
+				return policy.ServiceProvider;
 			}
 		}
 
@@ -188,8 +178,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = this.GetCache().GetExistenceState(this) == ExistenceState.Deleted;
-				return result;
+				return this.GetCache().GetExistenceState(this) == ExistenceState.Deleted;
 			}
 		}
 
@@ -198,8 +187,7 @@ namespace Elrevia.Eco.Internal
 			get
 			{
 				// Uses the same check, with cascading on, that Delete applies before deleting.
-				bool result = this.CheckDeletable(new ArrayList(), true);
-				return result;
+				return this.CheckDeletable(new ArrayList(), true);
 			}
 		}
 
@@ -240,8 +228,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IPropertyCollection result = this;
-				return result;
+				return this;
 			}
 		}
 
@@ -249,8 +236,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				int result = this.UMLClass.EcoClass.AllStructuralFeatures.Count;
-				return result;
+				return this.UMLClass.EcoClass.AllStructuralFeatures.Count;
 			}
 		}
 
@@ -258,8 +244,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IProperty result = this[this.UMLClass.EcoClass.AllStructuralFeatures[Index]];
-				return result;
+				return this[this.UMLClass.EcoClass.AllStructuralFeatures[Index]];
 			}
 		}
 
@@ -329,8 +314,7 @@ namespace Elrevia.Eco.Internal
 
 		public IObject AsIObject()
 		{
-			IObject result = this;
-			return result;
+			return this;
 		}
 
 		public ILoopBack LoopBack
@@ -350,15 +334,13 @@ namespace Elrevia.Eco.Internal
 						loopBack = new DefaultLoopback(this);
 					}
 				}
-				ILoopBack result = loopBack;
-				return result;
+				return loopBack;
 			}
 		}
 		// Private methods.
 		private ICache GetCache()
 		{
-			ICache result = policy.Cache;
-			return result;
+			return policy.Cache;
 		}
 
 		/// <summary>
@@ -595,8 +577,7 @@ namespace Elrevia.Eco.Internal
 		// Exposed methods.
 		public ClassFrontsidePolicy GetClassFrontsidePolicy()
 		{
-			ClassFrontsidePolicy result = policy.GetClassPolicy(this.UMLClass);
-			return result;
+			return policy.GetClassPolicy(this.UMLClass);
 		}
 
 		public void MemberChanged(IStructuralFeature MemberRtInfo)
@@ -629,8 +610,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				QualifiedPublisher result = GetOrCreatePublisher();
-				return result;
+				return GetOrCreatePublisher();
 			}
 		}
 
@@ -639,8 +619,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				DefaultFrontsidePolicy result = policy;
-				return result;
+				return policy;
 			}
 		}
 		// Private methods.
@@ -652,8 +631,7 @@ namespace Elrevia.Eco.Internal
 			{
 				publisher = new QualifiedPublisher();
 			}
-			QualifiedPublisher result = publisher;
-			return result;
+			return publisher;
 		}
 		// Constructors.
 		public DefaultFrontsideLocator(object owner) : base()

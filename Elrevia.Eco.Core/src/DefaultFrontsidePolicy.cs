@@ -48,8 +48,7 @@ namespace Elrevia.Eco.Internal
         public IObject IObjectForLocator(Locator locator)
         {
             // Locators are used directly as IObjects here, so no wrapping is done.
-            IObject result = (IObject)locator;
-            return result;
+            return (IObject)locator;
         }
 
         /// <summary>

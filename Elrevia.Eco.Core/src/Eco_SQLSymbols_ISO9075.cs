@@ -145,8 +145,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public override TBoldObjectPersistenceMapper ResolveObjectMapper(TBoldSqlOperation OperationNode)
 		{
-			TBoldObjectPersistenceMapper result = OperationNode.Args[0].ObjectMapper;
-			return result;
+			return OperationNode.Args[0].ObjectMapper;
 		}
 
 	}
@@ -198,8 +197,7 @@ namespace Elrevia.Eco.Internal
 	{
 		public override TBoldObjectPersistenceMapper ResolveObjectMapper(TBoldSqlOperation OperationNode)
 		{
-			TBoldObjectPersistenceMapper result = OperationNode.Args[0].ObjectMapper;
-			return result;
+			return OperationNode.Args[0].ObjectMapper;
 		}
 		public override void BuildWCFOrQuery(TBoldSqlOperation OperationNode, TBoldSQLNameSpace NameSpace)
 		{

@@ -52,8 +52,7 @@ namespace Elrevia.Eco.Internal
 		}
 		public int IndexOf(IDefaultCacheLocatorInternal Locator)
 		{
-			int b = this.locators.IndexOf(Locator);
-			return b;
+			return this.locators.IndexOf(Locator);
 		}
 		public void Remove(IDefaultCacheLocatorInternal Locator)
 		{
@@ -124,8 +123,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IDefaultCacheLocatorInternal b = (IDefaultCacheLocatorInternal)this.locators[index];
-				return b;
+				return (IDefaultCacheLocatorInternal)this.locators[index];
 			}
 			set
 			{
@@ -148,8 +146,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				int b = this.locators.Count;
-				return b;
+				return this.locators.Count;
 			}
 		}
 		[System.ComponentModel.Browsable(false)]
@@ -157,8 +154,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool b = false;
-				return b;
+				return false;
 			}
 		}
 		public void Resort(int[] keys)
@@ -206,56 +202,47 @@ namespace Elrevia.Eco.Internal
 		[return: TAliasType(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{
-			ClassReference result = TObjectHelper.ClassType(this);
-			return result;
+			return TObjectHelper.ClassType(this);
 		}
 		[TMethod(4u)]
 		public static string ClassName(ObjectLocatorListCreator Self)
 		{
-			string result = TObjectHelper.ClassName(Self);
-			return result;
+			return TObjectHelper.ClassName(Self);
 		}
 		[TMethod(4u)]
 		public static bool ClassNameIs(ObjectLocatorListCreator Self, [In] string Name)
 		{
-			bool result = TObjectHelper.ClassNameIs(Self, Name);
-			return result;
+			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 		[TMethod(4u)]
 		[return: TAliasType(typeof(ClassReference))]
 		public static ClassReference ClassParent(ObjectLocatorListCreator Self)
 		{
-			ClassReference result = TObjectHelper.ClassParent(Self);
-			return result;
+			return TObjectHelper.ClassParent(Self);
 		}
 		[TMethod(4u)]
 		public static Type ClassInfo(ObjectLocatorListCreator Self)
 		{
-			Type result = TObjectHelper.ClassInfo(Self);
-			return result;
+			return TObjectHelper.ClassInfo(Self);
 		}
 		[TMethod(4u)]
 		public static bool InheritsFrom(ObjectLocatorListCreator Self, ClassReference AClass)
 		{
-			bool result = TObjectHelper.InheritsFrom(Self, AClass);
-			return result;
+			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 		[TMethod(4u)]
 		public static MemberInfo MethodAddress(ObjectLocatorListCreator Self, [In] string AName)
 		{
-			MemberInfo result = TObjectHelper.MethodAddress(Self, AName);
-			return result;
+			return TObjectHelper.MethodAddress(Self, AName);
 		}
 		[TMethod(4u)]
 		public static string MethodName(ObjectLocatorListCreator Self, MemberInfo ACode)
 		{
-			string result = TObjectHelper.MethodName(Self, ACode);
-			return result;
+			return TObjectHelper.MethodName(Self, ACode);
 		}
 		public object FieldAddress([In] string AName)
 		{
-			object result = TObjectHelper.FieldAddress(this, AName);
-			return result;
+			return TObjectHelper.FieldAddress(this, AName);
 		}
 		public void Dispatch(ref object Message)
 		{

@@ -17,8 +17,7 @@ internal class Int16TypeConverter : ITypeConverter
                           {
                               SX0001 = (short)(int)value
                           };
-        var SX0001 = swappedObjs.SX0001;
-        return SX0001;
+        return swappedObjs.SX0001;
     }
 }
 /// <summary>
@@ -32,8 +31,7 @@ internal class TypeConverter27 : ITypeConverter
                           {
                               SX0001 = (ushort)(int)value
                           };
-        var SX0001 = swappedObjs.SX0001;
-        return SX0001;
+        return swappedObjs.SX0001;
     }
 }
 /// <summary>
@@ -49,8 +47,7 @@ internal class SingleTypeConverter : ITypeConverter
                               SX0001 = !float.IsInfinity(temp = (float)(double)value) && !float.IsNaN(temp) ? temp :
                                            throw new OverflowException()
                           };
-        var SX0001 = swappedObjs.SX0001;
-        return SX0001;
+        return swappedObjs.SX0001;
     }
 }
 /// <summary>
@@ -64,8 +61,7 @@ internal class Int32TypeConverter : ITypeConverter
                           {
                               SX0001 = (int)(long)value
                           };
-        var SX0001 = swappedObjs.SX0001;
-        return SX0001;
+        return swappedObjs.SX0001;
     }
 }
 /// <summary>
@@ -79,8 +75,7 @@ internal class TypeConverter30 : ITypeConverter
                           {
                               SX0001 = (uint)(long)value
                           };
-        var SX0001 = swappedObjs.SX0001;
-        return SX0001;
+        return swappedObjs.SX0001;
     }
 }
 public class TBoldPredefinedTypes : IEcoPredefinedTypes
@@ -283,7 +278,6 @@ public class TBoldNilTypeInfo : TBoldClassTypeInfo
     {
         // Reference equality is used, so an equal but separate type system does not match.
         var SX000D_1 = ((C2.ClassifierType == Elrevia.Eco.UmlRt.ClassifierType.Class) && object.ReferenceEquals((C2.EcoClassifier.TypeSystem), (get_TypeSystem()))) ? true : false;
-        var Result = SX000D_1;
-        return Result;
+        return SX000D_1;
     }
 }

@@ -35,8 +35,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		private Datablock ReadOldValues()
 		{
-			Datablock b = BoldSystem.OldValueHandler.OldValues;
-			return b;
+			return BoldSystem.OldValueHandler.OldValues;
 		}
 		/// <summary>
 		/// Values last loaded, used as the baseline for optimistic lock preconditions.
@@ -45,8 +44,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				Datablock b = this.ReadOldValues();
-				return b;
+				return this.ReadOldValues();
 			}
 		}
 		/// <summary>

@@ -24,8 +24,7 @@ namespace Elrevia.Eco.Internal
     /// </summary>
     public override bool ResultIsReadOnly(bool[] Args)
     {
-      bool result = false;
-      return result;
+      return false;
     }
     public override void Evaluate(IOclOperationParameters Params)
     {
@@ -276,8 +275,7 @@ namespace Elrevia.Eco.Internal
       get
       {
         {
-          ContentType result = ContentType.ConstraintCheck;
-          return result;
+          return ContentType.ConstraintCheck;
         }
       }
     }
@@ -286,8 +284,7 @@ namespace Elrevia.Eco.Internal
       get
       {
         {
-          IConstraint result = this.constraint;
-          return result;
+          return this.constraint;
         }
       }
     }
@@ -297,8 +294,7 @@ namespace Elrevia.Eco.Internal
       {
         {
           // Null when Root is not an IObject.
-          IObject result = this.@Root as IObject;
-          return result;
+          return this.@Root as IObject;
         }
       }
     }
@@ -306,8 +302,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        IClassifier result = base.UMLType;
-        return result;
+        return base.UMLType;
       }
     }
     /// <summary>
@@ -348,8 +343,7 @@ namespace Elrevia.Eco.Internal
     public IEnumerator GetEnumerator()
     {
       {
-        IEnumerator result = new ElementCollectionEnumerator((IElementCollection)(this));
-        return result;
+        return new ElementCollectionEnumerator((IElementCollection)(this));
       }
     }
     public int Count
@@ -357,8 +351,7 @@ namespace Elrevia.Eco.Internal
       get
       {
         {
-          int result = this.items.Count;
-          return result;
+          return this.items.Count;
         }
       }
     }
@@ -367,8 +360,7 @@ namespace Elrevia.Eco.Internal
       get
       {
         {
-          bool result = false;
-          return result;
+          return false;
         }
       }
     }
@@ -377,8 +369,7 @@ namespace Elrevia.Eco.Internal
       get
       {
         {
-          object result = this;
-          return result;
+          return this;
         }
       }
     }
@@ -434,8 +425,7 @@ namespace Elrevia.Eco.Internal
       get
       {
         {
-          ICollectionType result = this.collectionType;
-          return result;
+          return this.collectionType;
         }
       }
     }
@@ -508,16 +498,14 @@ namespace Elrevia.Eco.Internal
       get
       {
         {
-          ContentType result = ContentType.Primitive;
-          return result;
+          return ContentType.Primitive;
         }
       }
     }
     public IElementCollection GetAsCollection()
     {
       {
-        IElementCollection result = this;
-        return result;
+        return this;
       }
     }
     public bool Mutable
@@ -525,8 +513,7 @@ namespace Elrevia.Eco.Internal
       get
       {
         {
-          bool result = false;
-          return result;
+          return false;
         }
       }
     }
@@ -535,8 +522,7 @@ namespace Elrevia.Eco.Internal
       get
       {
         {
-          bool result = true;
-          return result;
+          return true;
         }
       }
     }
@@ -545,8 +531,7 @@ namespace Elrevia.Eco.Internal
       get
       {
         {
-          bool result = false;
-          return result;
+          return false;
         }
       }
     }
@@ -555,8 +540,7 @@ namespace Elrevia.Eco.Internal
       get
       {
         {
-          IClassifier result = this.collectionType;
-          return result;
+          return this.collectionType;
         }
       }
     }
@@ -587,8 +571,7 @@ namespace Elrevia.Eco.Internal
       get
       {
         {
-          bool result = false;
-          return result;
+          return false;
         }
       }
     }
@@ -598,8 +581,7 @@ namespace Elrevia.Eco.Internal
       {
         {
           // Always false, because ReadOnly is always true.
-          bool result =  !@ReadOnly;
-          return result;
+          return  !@ReadOnly;
         }
       }
     }

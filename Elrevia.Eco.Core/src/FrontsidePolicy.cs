@@ -22,8 +22,7 @@ namespace Elrevia.Eco.Internal
 		
 		public int Add(object value)
 		{
-			int result = multilinkPolicy.Add(cacheLocator, value);
-			return result;
+			return multilinkPolicy.Add(cacheLocator, value);
 		}
 		
 		public void Clear()
@@ -33,20 +32,17 @@ namespace Elrevia.Eco.Internal
 		
 		public System.Collections.IEnumerator GetEnumerator()
 		{
-			System.Collections.IEnumerator result = new AdapterEnumerator(this);
-			return result;
+			return new AdapterEnumerator(this);
 		}
 		
 		public bool Contains(object value)
 		{
-			bool result = multilinkPolicy.Contains(cacheLocator, value);
-			return result;
+			return multilinkPolicy.Contains(cacheLocator, value);
 		}
 		
 		public int IndexOf(object value)
 		{
-			int result = multilinkPolicy.IndexOf(cacheLocator, value);
-			return result;
+			return multilinkPolicy.IndexOf(cacheLocator, value);
 		}
 		
 		public void Insert(int index, object value)
@@ -80,8 +76,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = false;
-				return result;
+				return false;
 			}
 		}
 		
@@ -89,8 +84,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = false;
-				return result;
+				return false;
 			}
 		}
 		
@@ -98,8 +92,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				object result = multilinkPolicy.GetItem(cacheLocator, index);
-				return result;
+				return multilinkPolicy.GetItem(cacheLocator, index);
 			}
 			set
 			{
@@ -111,8 +104,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				int result = multilinkPolicy.GetCount(cacheLocator);
-				return result;
+				return multilinkPolicy.GetCount(cacheLocator);
 			}
 		}
 		
@@ -135,8 +127,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = false;
-				return result;
+				return false;
 			}
 		}
 		
@@ -239,8 +230,7 @@ namespace Elrevia.Eco.Internal
 				{
 					throw new System.InvalidOperationException(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sEnumeratorIsPositionedAfterLastElement"));
 				}
-				object result = adapter[position];
-				return result;
+				return adapter[position];
 			}
 		}
 		
@@ -449,8 +439,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		protected ClassFrontsidePolicy GetAssociationClassPolicy()
 		{
-			ClassFrontsidePolicy result = base.Owner.Owner.GetClassPolicy(AssociationClass);
-			return result;
+			return base.Owner.Owner.GetClassPolicy(AssociationClass);
 		}
 		
 		/// <summary>
@@ -459,16 +448,14 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		protected MemberFrontsidePolicy GetEndPointingHerePolicy()
 		{
-			MemberFrontsidePolicy result = GetAssociationClassPolicy().GetMemberPolicy(EndPointingHereIndex);
-			return result;
+			return GetAssociationClassPolicy().GetMemberPolicy(EndPointingHereIndex);
 		}
 		
 		protected int EndPointingToAssociationClassIndex
 		{
 			get
 			{
-				int result = associationClassEndIndex;
-				return result;
+				return associationClassEndIndex;
 			}
 		}
 		
@@ -476,8 +463,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IAssociationEnd result = associationClassEndHere;
-				return result;
+				return associationClassEndHere;
 			}
 		}
 		
@@ -485,8 +471,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IAssociationEnd result = associationClassEndAway;
-				return result;
+				return associationClassEndAway;
 			}
 		}
 		
@@ -494,8 +479,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IClass result = associationClass;
-				return result;
+				return associationClass;
 			}
 		}
 		
@@ -503,8 +487,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				int result = hereEndIndex;
-				return result;
+				return hereEndIndex;
 			}
 		}
 		

@@ -136,8 +136,7 @@ namespace Elrevia.Eco.Internal
 
 		public object FieldAddress([System.Runtime.InteropServices.In] string AName)
 		{
-			object result = TObjectHelper.FieldAddress(this, AName);
-			return result;
+			return TObjectHelper.FieldAddress(this, AName);
 		}
 
 		public void Dispatch(ref object Message)

@@ -29,9 +29,7 @@ namespace Elrevia.Eco.Internal
   		{
   			// Yields "table alias", for example "PERSON p" for table PERSON and alias p, as used
   			// in a FROM clause.
-  			string c = string.Format("{0} {1}", (object)Table.SQLName, (object)Name);
-  			
-  			return c;
+  			return string.Format("{0} {1}", (object)Table.SQLName, (object)Name);
   		}
   	}
   	
@@ -108,9 +106,7 @@ namespace Elrevia.Eco.Internal
   	
   	public bool HasIdKey()
   	{
-  		bool c = this.IdKey != null;
-  		
-  		return c;
+  		return this.IdKey != null;
   	}
   	
   	[Browsable(false)]
@@ -118,9 +114,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			TBoldSQLTableDescription c = table;
-  			
-  			return c;
+  			return table;
   		}
   	}
   
@@ -129,9 +123,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			bool c = extentRequiresDiscriminator;
-  			
-  			return c;
+  			return extentRequiresDiscriminator;
   		}
   	}
   
@@ -140,9 +132,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			TKeyImplementationCollection c = keys;
-  			
-  			return c;
+  			return keys;
   		}
   	}
   
@@ -151,9 +141,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			TTypeDiscriminatorImplementationCollection c = discriminators;
-  			
-  			return c;
+  			return discriminators;
   		}
   	}
   
@@ -162,9 +150,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			TColumnReferenceCollection c = columns;
-  			
-  			return c;
+  			return columns;
   		}
   	}
   
@@ -173,9 +159,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			bool c = fContainsStartTime;
-  			
-  			return c;
+  			return fContainsStartTime;
   		}
   	}
   
@@ -184,9 +168,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			TColumnReference c = startTimeColumn;
-  			
-  			return c;
+  			return startTimeColumn;
   		}
   		set
   		{
@@ -199,9 +181,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			TColumnReference c = stopTimeColumn;
-  			
-  			return c;
+  			return stopTimeColumn;
   		}
   		set
   		{
@@ -214,9 +194,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			bool c = fContainsStopTime;
-  			
-  			return c;
+  			return fContainsStopTime;
   		}
   	}
   
@@ -225,9 +203,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			bool c = isMainAlias;
-  			
-  			return c;
+  			return isMainAlias;
   		}
   	}
   

@@ -21,8 +21,7 @@ namespace Elrevia.Eco.Internal
 		// PROTECTED METHODS
 		protected override IStructuralFeature get_StructralFeature()
 		{
-			IStructuralFeature b = linkEnd;
-			return b;
+			return linkEnd;
 		}
 		/// <summary>
 		/// Association ends cannot be assigned through the generic member-value path, so any
@@ -38,8 +37,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IAssociationEnd b = linkEnd;
-				return b;
+				return linkEnd;
 			}
 		}
 

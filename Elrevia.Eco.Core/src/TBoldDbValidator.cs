@@ -25,16 +25,14 @@ namespace Elrevia.Eco.Internal
         public abstract void validate();
         private TBoldSystemPersistenceMapper GetSystemMapper()
         {
-            var mapper = this.systemMapper;
-            return mapper;
+            return this.systemMapper;
         }
 
         protected TBoldSystemPersistenceMapper SystemSQLMapper
         {
             get
             {
-                var mapper = this.GetSystemMapper();
-                return mapper;
+                return this.GetSystemMapper();
             }
         }
 
@@ -42,8 +40,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                var db = this.database;
-                return db;
+                return this.database;
             }
         }
 
@@ -125,8 +122,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                var list = this.remedies;
-                return list;
+                return this.remedies;
             }
         }
 
@@ -140,64 +136,55 @@ namespace Elrevia.Eco.Internal
         [return: TAliasType(typeof(ClassReference))]
         public ClassReference ClassType()
         {
-            ClassReference result = TObjectHelper.ClassType((object)this);
-            return result;
+            return TObjectHelper.ClassType((object)this);
         }
 
         [TMethod(4u)]
         public static string ClassName(DbValidatorFactory Self)
         {
-            string result = TObjectHelper.ClassName((ClassReference)Self);
-            return result;
+            return TObjectHelper.ClassName((ClassReference)Self);
         }
 
         [TMethod(4u)]
         public static bool ClassNameIs(DbValidatorFactory Self, [In]string Name)
         {
-            var result = TObjectHelper.ClassNameIs((ClassReference)Self, Name);
-            return result;
+            return TObjectHelper.ClassNameIs((ClassReference)Self, Name);
         }
 
         [TMethod(4u)]
         [return: TAliasType(typeof(ClassReference))]
         public static ClassReference ClassParent(DbValidatorFactory Self)
         {
-            ClassReference result = TObjectHelper.ClassParent((ClassReference)Self);
-            return result;
+            return TObjectHelper.ClassParent((ClassReference)Self);
         }
 
         [TMethod(4u)]
         public static Type ClassInfo(DbValidatorFactory Self)
         {
-            Type result = TObjectHelper.ClassInfo((ClassReference)Self);
-            return result;
+            return TObjectHelper.ClassInfo((ClassReference)Self);
         }
 
         [TMethod(4u)]
         public static bool InheritsFrom(DbValidatorFactory Self, ClassReference AClass)
         {
-            var result = TObjectHelper.InheritsFrom((ClassReference)Self, AClass);
-            return result;
+            return TObjectHelper.InheritsFrom((ClassReference)Self, AClass);
         }
 
         [TMethod(4u)]
         public static MemberInfo MethodAddress(DbValidatorFactory Self, [In]string AName)
         {
-            MemberInfo result = TObjectHelper.MethodAddress((ClassReference)Self, AName);
-            return result;
+            return TObjectHelper.MethodAddress((ClassReference)Self, AName);
         }
 
         [TMethod(4u)]
         public static string MethodName(DbValidatorFactory Self, MemberInfo ACode)
         {
-            string result = TObjectHelper.MethodName((ClassReference)Self, ACode);
-            return result;
+            return TObjectHelper.MethodName((ClassReference)Self, ACode);
         }
 
         public object FieldAddress([In]string AName)
         {
-            object result = TObjectHelper.FieldAddress((object)this, AName);
-            return result;
+            return TObjectHelper.FieldAddress((object)this, AName);
         }
 
         public void Dispatch(ref object Message)

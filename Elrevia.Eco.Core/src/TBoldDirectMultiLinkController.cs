@@ -73,8 +73,7 @@ namespace Elrevia.Eco.Internal {
         /// May return null when the owner has no list yet; callers must check.
         /// </summary>
         private Elrevia.Eco.Internal.TBoldObjectLocatorList GetLocatorListByObject(TBoldObject AOwner) {
-            Elrevia.Eco.Internal.TBoldObjectLocatorList result = ((Elrevia.Eco.Internal.TBoldObjectLocatorList)(AOwner[this.AssociationEnd]));
-            return result;
+            return ((Elrevia.Eco.Internal.TBoldObjectLocatorList)(AOwner[this.AssociationEnd]));
         }
 
         /// <summary>
@@ -85,8 +84,7 @@ namespace Elrevia.Eco.Internal {
             TBoldObject otherEndObject;
             Elrevia.Eco.Internal.TBoldObjectLocatorList locatorList = this.LocatorListByObject(OwningObject);
             otherEndObject = Elrevia.Eco.Internal.TLocatorHelper.GetEnsuredBoldObjectWithoutFetching(locatorList[Index]);
-            int result = this.GetOppositeEndController(otherEndObject).GetfOrderNo(otherEndObject);
-            return result;
+            return this.GetOppositeEndController(otherEndObject).GetfOrderNo(otherEndObject);
         }
 
         protected void SetOtherEndOrderNo(int Index, TBoldObject OwningObject, int Value) {
@@ -101,8 +99,7 @@ namespace Elrevia.Eco.Internal {
         /// this cast throw InvalidCastException.
         /// </summary>
         protected Elrevia.Eco.Internal.TBoldDirectSingleLinkController GetOppositeEndController(TBoldObject OtherEnd) {
-            Elrevia.Eco.Internal.TBoldDirectSingleLinkController result = ((Elrevia.Eco.Internal.TBoldDirectSingleLinkController)(OtherEnd.GetControllerForMember(this.AssociationEnd.OppositeEnd)));
-            return result;
+            return ((Elrevia.Eco.Internal.TBoldDirectSingleLinkController)(OtherEnd.GetControllerForMember(this.AssociationEnd.OppositeEnd)));
         }
 
         /// <summary>
@@ -177,8 +174,7 @@ namespace Elrevia.Eco.Internal {
                     _my_stc_step++;
                 } while (_my_stc_step != _my_stc_max);
             }
-            object result = ((object)(new Elrevia.Eco.DataRepresentation.MultiAssociationEnd(idList)));
-            return result;
+            return ((object)(new Elrevia.Eco.DataRepresentation.MultiAssociationEnd(idList)));
         }
 
         public int GetLocatorCount(TBoldObject OwningObject) {
@@ -196,16 +192,14 @@ namespace Elrevia.Eco.Internal {
         }
 
         public override int GetCount(TBoldObject OwningObject) {
-            int result = this.GetLocatorCount(OwningObject);
-            return result;
+            return this.GetLocatorCount(OwningObject);
         }
 
         public override Elrevia.Eco.Internal.CoreGate.IDefaultCacheLocatorInternal GetLocator(int index, TBoldObject OwningObject) {
             Elrevia.Eco.Internal.TBoldObjectLocatorList locatorList = this.LocatorListByObject(OwningObject);
             // Sorting first makes the index refer to the ordered position.
             this.EnsureOrder(OwningObject);
-            Elrevia.Eco.Internal.CoreGate.IDefaultCacheLocatorInternal result = locatorList[index];
-            return result;
+            return locatorList[index];
         }
 
         public override Elrevia.Eco.ObjectRepresentation.IObject GetLocatorByQualifiersAndSubscribe(Elrevia.Eco.ObjectRepresentation.IElement[] MemberList, Elrevia.Eco.Subscription.SubscriberPair SubscriberBlock, TBoldObject OwningObject) {
@@ -236,16 +230,14 @@ namespace Elrevia.Eco.Internal {
         }
 
         public override bool IncludesLocator(Elrevia.Eco.Internal.CoreGate.IDefaultCacheLocatorInternal Locator, TBoldObject OwningObject) {
-            bool result = this.InternalIncludesLocator(Locator, OwningObject);
-            return result;
+            return this.InternalIncludesLocator(Locator, OwningObject);
         }
 
         public override int IndexOfLocator(Elrevia.Eco.Internal.CoreGate.IDefaultCacheLocatorInternal Locator, TBoldObject OwningObject) {
             Elrevia.Eco.Internal.TBoldObjectLocatorList locatorList = this.LocatorListByObject(OwningObject);
             // Sorting first makes the returned index match GetLocator.
             this.EnsureOrder(OwningObject);
-            int result = locatorList.IndexOf(Locator);
-            return result;
+            return locatorList.IndexOf(Locator);
         }
 
         public override void FreeContent() {

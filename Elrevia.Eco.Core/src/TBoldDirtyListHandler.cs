@@ -58,8 +58,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public bool HasDirtyObjects()
 		{
-			bool d = GetCleanedDirtyList().Count > 0;
-			return d;
+			return GetCleanedDirtyList().Count > 0;
 		}
 
 		public void Subscribe(ISubscriber subscriber)
@@ -139,8 +138,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool d = fActive;
-				return d;
+				return fActive;
 			}
 	
 			set

@@ -22,8 +22,7 @@ namespace Elrevia.Eco.Internal
 		public abstract IEnumerationLiteralCollection get_Literals();
 		public override ClassifierType get_ClassifierType()
 		{
-			ClassifierType result = ClassifierType.Enumeration;
-			return result;
+			return ClassifierType.Enumeration;
 		}
 
 		#endregion

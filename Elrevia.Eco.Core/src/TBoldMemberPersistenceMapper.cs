@@ -44,8 +44,7 @@ namespace Elrevia.Eco.Internal
 
 		internal TBoldSystemPersistenceMapper GetSystemPersistenceMapper()
 		{
-			TBoldSystemPersistenceMapper result = ObjectPersistenceMapper.SystemPersistenceMapper;
-			return result;
+			return ObjectPersistenceMapper.SystemPersistenceMapper;
 		}
 
 		protected internal bool CompareFieldsForMember(ObjectContents ObjContents, IDataSet DataSet, Datablock ValueSpace, IdTranslationList TranslationList)
@@ -142,32 +141,27 @@ namespace Elrevia.Eco.Internal
 
 		protected internal virtual bool GetSupportsPolymorphicFetch()
 		{
-			bool result = false;
-			return result;
+			return false;
 		}
 
 		protected internal virtual string InitialExpressionName(TMoldMember MoldMember)
 		{
-			string result = MoldMember.Name;
-			return result;
+			return MoldMember.Name;
 		}
 
 		protected internal virtual string MapDefaultDbValue(string modeledValue)
 		{
-			string result = modeledValue;
-			return result;
+			return modeledValue;
 		}
 
 		protected internal virtual string PesudoMemberRootColumnName()
 		{
-			string result = "";
-			return result;
+			return "";
 		}
 
 		protected internal virtual bool SupportsComparingWithoutValue()
 		{
-			bool result = false;
-			return result;
+			return false;
 		}
 
 		protected internal virtual void GetChangePoints(IDatabase Database, ObjectIdCollection SourceList, ObjectIdList ResultList, ChangePointCondition Condition, TBoldSQLNameSpace NameSpace)
@@ -241,8 +235,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				string result = GetInitialColumnName(ColumnIndex);
-				return result;
+				return GetInitialColumnName(ColumnIndex);
 			}
 		}
 
@@ -250,8 +243,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				string result = initialColumnRootName;
-				return result;
+				return initialColumnRootName;
 			}
 		}
 
@@ -343,14 +335,12 @@ namespace Elrevia.Eco.Internal
 		{
 			// Dirty is approximated by "assigned in the contents", so any member carrying a value
 			// is written.
-			bool result = ObjContents.IsMemberAssigned(MemberIndex);
-			return result;
+			return ObjContents.IsMemberAssigned(MemberIndex);
 		}
 
 		public virtual bool ShouldFetch(ObjectContents ObjContents)
 		{
-			bool result = true;
-			return result;
+			return true;
 		}
 
 		[Browsable(false)]
@@ -358,8 +348,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				string result = "";
-				return result;
+				return "";
 			}
 		}
 
@@ -530,21 +519,18 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = fAllowNull;
-				return result;
+				return fAllowNull;
 			}
 		}
 
 		public Int32 get_ColumnSize(Int32 ColumnIndex)
 		{
-			Int32 result = GetColumnSize(ColumnIndex);
-			return result;
+			return GetColumnSize(ColumnIndex);
 		}
 
 		public string get_ColumnTypeAsSQL(Int32 ColumnIndex)
 		{
-			string result = GetColumnTypeAsSQL(ColumnIndex);
-			return result;
+			return GetColumnTypeAsSQL(ColumnIndex);
 		}
 
 		[Browsable(false)]
@@ -552,8 +538,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				Type result = contentType;
-				return result;
+				return contentType;
 			}
 		}
 
@@ -562,8 +547,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = fCustomCreateUpDate;
-				return result;
+				return fCustomCreateUpDate;
 			}
 		}
 
@@ -572,8 +556,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = fCustomFetch;
-				return result;
+				return fCustomFetch;
 			}
 		}
 
@@ -582,8 +565,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = delayedFetch;
-				return result;
+				return delayedFetch;
 			}
 		}
 
@@ -592,8 +574,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				string result = expressionName;
-				return result;
+				return expressionName;
 			}
 		}
 
@@ -602,8 +583,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = fIsStoredInObject;
-				return result;
+				return fIsStoredInObject;
 			}
 		}
 
@@ -612,8 +592,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				Int32 result = memberIndex;
-				return result;
+				return memberIndex;
 			}
 		}
 
@@ -622,8 +601,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				string result = modeledDefaultDbValue;
-				return result;
+				return modeledDefaultDbValue;
 			}
 		}
 
@@ -632,8 +610,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TBoldObjectPersistenceMapper result = objectPersistenceMapper;
-				return result;
+				return objectPersistenceMapper;
 			}
 		}
 
@@ -642,8 +619,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = GetSupportsPolymorphicFetch();
-				return result;
+				return GetSupportsPolymorphicFetch();
 			}
 		}
 
@@ -652,8 +628,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TBoldSystemPersistenceMapper result = GetSystemPersistenceMapper();
-				return result;
+				return GetSystemPersistenceMapper();
 			}
 		}
 
@@ -662,8 +637,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = hasMappingStruct;
-				return result;
+				return hasMappingStruct;
 			}
 		}
 
@@ -672,8 +646,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TAliasDefinition result = alias;
-				return result;
+				return alias;
 			}
 		}
 
@@ -682,8 +655,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TColumnReferenceCollection result = columnReferences;
-				return result;
+				return columnReferences;
 			}
 		}
 
@@ -692,8 +664,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = columnsCoveredByKey;
-				return result;
+				return columnsCoveredByKey;
 			}
 		}
 
@@ -702,8 +673,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = isDbAssigned;
-				return result;
+				return isDbAssigned;
 			}
 		}
 
@@ -712,8 +682,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = isFrozen;
-				return result;
+				return isFrozen;
 			}
 		}
 

@@ -44,14 +44,12 @@ namespace Elrevia.Eco.Internal
 
         public IEnumerator GetEnumerator()
         {
-            IEnumerator Result = new ElementCollectionEnumerator(this);
-            return Result;
+            return new ElementCollectionEnumerator(this);
         }
 
         public int get_Count()
         {
-            int Result = GetObjectList().Count;
-            return Result;
+            return GetObjectList().Count;
         }
 
         /// <summary>
@@ -60,14 +58,12 @@ namespace Elrevia.Eco.Internal
         /// </summary>
         public bool get_IsSynchronized()
         {
-            bool Result = false;
-            return Result;
+            return false;
         }
 
         public object get_SyncRoot()
         {
-            object Result = GetObjectList();
-            return Result;
+            return GetObjectList();
         }
 
         /// <summary>
@@ -94,26 +90,22 @@ namespace Elrevia.Eco.Internal
 
         public new bool get_Mutable()
         {
-            bool Result = base.get_Mutable();
-            return Result;
+            return base.get_Mutable();
         }
 
         public new bool get_ReadOnly()
         {
-            bool Result = base.get_ReadOnly();
-            return Result;
+            return base.get_ReadOnly();
         }
 
         public new bool get_IsProperty()
         {
-            bool Result = base.get_IsProperty();
-            return Result;
+            return base.get_IsProperty();
         }
 
         public override object get_AsObject()
         {
-            object Result = base.get_AsObject();
-            return Result;
+            return base.get_AsObject();
         }
 
         public override void set_AsObject(object Value)
@@ -141,14 +133,12 @@ namespace Elrevia.Eco.Internal
 
         public override ContentType get_ContentType()
         {
-            ContentType Result = ContentType.ObjectList;
-            return Result;
+            return ContentType.ObjectList;
         }
 
         public override IElementCollection GetAsCollection()
         {
-            IElementCollection Result = this;
-            return Result;
+            return this;
         }
 
         public override bool IsEqual(IElement Element)
@@ -189,8 +179,7 @@ namespace Elrevia.Eco.Internal
 
         public override IClassifier get_UMLType()
         {
-            IClassifier Result = get_UMLCollectionType();
-            return Result;
+            return get_UMLCollectionType();
         }
 
         IClass IObjectContainer.UmlClass
@@ -199,8 +188,7 @@ namespace Elrevia.Eco.Internal
             {
                 // Assumes the collection's element type is a class; any other element type fails
                 // the cast.
-                IClass Result = (IClass)get_UMLCollectionType().ElementType;
-                return Result;
+                return (IClass)get_UMLCollectionType().ElementType;
             }
         }
 
@@ -223,8 +211,7 @@ namespace Elrevia.Eco.Internal
         {
             // The stored list holds frontend objects. Each one is mapped back to its IObject
             // through the locator policy on every read.
-            IObject Result = fBoldObjectLocator.Policy.GetLocatorFromFrontendObject(GetObjectList()[index]);
-            return Result;
+            return fBoldObjectLocator.Policy.GetLocatorFromFrontendObject(GetObjectList()[index]);
         }
 
         public void set_Item(int index, IObject Value)
@@ -236,8 +223,7 @@ namespace Elrevia.Eco.Internal
 
         public bool get_RemoveDeletedObjects()
         {
-            bool Result = true;
-            return Result;
+            return true;
         }
 
         /// <summary>
@@ -258,14 +244,12 @@ namespace Elrevia.Eco.Internal
 
         public bool Contains(IObject value)
         {
-            bool Result = GetObjectList().Contains(value.AsObject);
-            return Result;
+            return GetObjectList().Contains(value.AsObject);
         }
 
         public int IndexOf(IObject value)
         {
-            int Result = GetObjectList().IndexOf(value.AsObject);
-            return Result;
+            return GetObjectList().IndexOf(value.AsObject);
         }
 
         public void Insert(int index, IObject value)
@@ -320,14 +304,12 @@ namespace Elrevia.Eco.Internal
             {
                 Result = 1;
             }
-            bool result1 =  Result != 0;
-            return result1;
+            return  Result != 0;
         }
 
         public bool get_SupportsRemoveAt()
         {
-            bool Result = !get_ReadOnly();
-            return Result;
+            return !get_ReadOnly();
         }
 
         public IElement AddNew()
@@ -393,8 +375,7 @@ namespace Elrevia.Eco.Internal
             {
                 Result = 1;
             }
-            bool result1 = Result != 0;
-            return result1;
+            return Result != 0;
         }
 
         bool IElementCollection.Contains(IElement value)
@@ -451,8 +432,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                ICollectionType Result = fRtInfo.Type_.CollectionType;
-                return Result;
+                return fRtInfo.Type_.CollectionType;
             }
         }
 
@@ -468,8 +448,7 @@ namespace Elrevia.Eco.Internal
 
         internal IList GetObjectList()
         {
-            IList Result = (IList)get_AsObject();
-            return Result;
+            return (IList)get_AsObject();
         }
 
         internal void CheckObjectElement(IElement b)

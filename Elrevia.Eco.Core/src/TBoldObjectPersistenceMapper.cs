@@ -440,8 +440,7 @@ namespace Elrevia.Eco.Internal
 				}
 				while (i != temp10);
 			}
-			string Result = sb.ToString();
-			return Result;
+			return sb.ToString();
 		}
 		
 		internal void ReadObjectIds(Elrevia.Eco.Persistence.Connection.IDatabase Database, Elrevia.Eco.DataRepresentation.ObjectIdList IdList, Elrevia.Eco.Persistence.Connection.IQuery Query, int TimeStamp, int Count, int Skip, TTypeDiscriminatorImplementationCollection typeDiscriminatorImplementations)
@@ -1638,8 +1637,7 @@ namespace Elrevia.Eco.Internal
 		
 		public ArrayList MemberIndexListForKeyDefinition(TKeyDefinition KeyDef)
 		{
-			ArrayList Result = (ArrayList)memberIndexListsByKeyDefinition[KeyDef];
-			return Result;
+			return (ArrayList)memberIndexListsByKeyDefinition[KeyDef];
 		}
 		
 		public void CreatePersistentStorage(Elrevia.Eco.Persistence.Connection.IDatabase Database)
@@ -2173,8 +2171,7 @@ namespace Elrevia.Eco.Internal
 		
 		public Elrevia.Eco.Persistence.IKeyMapper GetKeyMapperForKeyDefinition(TKeyDefinition KeyDef)
 		{
-			Elrevia.Eco.Persistence.IKeyMapper Result = (Elrevia.Eco.Persistence.IKeyMapper)keyMapperByKeyDefinition[KeyDef];
-			return Result;
+			return (Elrevia.Eco.Persistence.IKeyMapper)keyMapperByKeyDefinition[KeyDef];
 		}
 		
 		[Browsable(false)]
@@ -2182,8 +2179,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				string Result = expressionName;
-				return Result;
+				return expressionName;
 			}
 		}
 		
@@ -2192,8 +2188,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool Result = hasSubClasses;
-				return Result;
+				return hasSubClasses;
 			}
 		}
 		
@@ -2202,8 +2197,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool Result = isLinkClass;
-				return Result;
+				return isLinkClass;
 			}
 		}
 		
@@ -2212,8 +2206,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TBoldMemberPersistenceMapper Result = GetLinkClassRole1Mapper();
-				return Result;
+				return GetLinkClassRole1Mapper();
 			}
 		}
 		
@@ -2222,8 +2215,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TBoldMemberPersistenceMapper Result = GetLinkClassRole2Mapper();
-				return Result;
+				return GetLinkClassRole2Mapper();
 			}
 		}
 		
@@ -2232,8 +2224,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TAliasDefinition Result = mainAlias;
-				return Result;
+				return mainAlias;
 			}
 		}
 
@@ -2243,8 +2234,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				int Result = GetMemberMapperIndexByMemberIndex(MemberIndex);
-				return Result;
+				return GetMemberMapperIndexByMemberIndex(MemberIndex);
 			}
 		}
 		
@@ -2253,8 +2243,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TBoldMemberPersistenceMapperList Result = memberPersistenceMappers;
-				return Result;
+				return memberPersistenceMappers;
 			}
 		}
 		
@@ -2263,8 +2252,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TBoldObjectPersistenceMapper Result = superClass;
-				return Result;
+				return superClass;
 			}
 		}
 		
@@ -2273,8 +2261,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TBoldObjectPersistenceMapperList Result = fDirectSubClasses;
-				return Result;
+				return fDirectSubClasses;
 			}
 		}
 		
@@ -2283,8 +2270,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TBoldSystemPersistenceMapper Result = systemPersistenceMapper;
-				return Result;
+				return systemPersistenceMapper;
 			}
 		}
 		
@@ -2293,8 +2279,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				int Result = topSortedIndex;
-				return Result;
+				return topSortedIndex;
 			}
 		}
 		
@@ -2303,8 +2288,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool Result = isVersioned;
-				return Result;
+				return isVersioned;
 			}
 		}
 		
@@ -2313,8 +2297,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TAliasCollection Result = aliases;
-				return Result;
+				return aliases;
 			}
 		}
 		
@@ -2323,8 +2306,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TTypeDiscriminatorCollection Result = typeDiscriminators;
-				return Result;
+				return typeDiscriminators;
 			}
 		}
 		
@@ -2333,8 +2315,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TKeyDefinitionCollection Result = keyDefinitions;
-				return Result;
+				return keyDefinitions;
 			}
 		}
 		
@@ -2343,8 +2324,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TKeyDefinition Result = idKey;
-				return Result;
+				return idKey;
 			}
 		}
 		
@@ -2353,8 +2333,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool Result = isAbstract;
-				return Result;
+				return isAbstract;
 			}
 		}
 		
@@ -2363,8 +2342,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TAliasDefinition Result = startTimeAlias;
-				return Result;
+				return startTimeAlias;
 			}
 		}
 		
@@ -2373,8 +2351,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TAliasDefinition Result = stopTimeAlias;
-				return Result;
+				return stopTimeAlias;
 			}
 		}
 		
@@ -2383,8 +2360,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool Result = hasAbstractMembers;
-				return Result;
+				return hasAbstractMembers;
 			}
 		}
 		
@@ -2393,8 +2369,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool Result = introducesIdMapper;
-				return Result;
+				return introducesIdMapper;
 			}
 		}
 		
@@ -2403,8 +2378,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				StaticDependencyEquivalenceGroup Result = this.equivalenceGroup;
-				return Result;
+				return this.equivalenceGroup;
 			}
 			set
 			{
@@ -2417,8 +2391,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool Result = hasEmbeddedSingleLinks;
-				return Result;
+				return hasEmbeddedSingleLinks;
 			}
 		}
 
@@ -2427,8 +2400,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool Result = hasSecondaryKeyLinks;
-				return Result;
+				return hasSecondaryKeyLinks;
 			}
 			set
 			{
@@ -2488,8 +2460,7 @@ namespace Elrevia.Eco.Internal
 		
 		private static TBoldSQLColumnDescription EnsureAliasColumn([In] TBoldObjectPersistenceMapper It, TAliasDefinition alias, string column, string attrType)
 		{
-			TBoldSQLColumnDescription Result = It.SystemPersistenceMapper.EnsureColumn(alias.Table, column, attrType, false, "");
-			return Result;
+			return It.SystemPersistenceMapper.EnsureColumn(alias.Table, column, attrType, false, "");
 		}
 		
 		private static TTypeDiscriminator FindTypeDiscriminatorInHierarchy([In] TBoldObjectPersistenceMapper CursorMapper, string TheDiscriminatorName)
@@ -2506,8 +2477,7 @@ namespace Elrevia.Eco.Internal
 		
 		private static TBoldObjectPersistenceMapper MapperForObjectId([In] TBoldObjectPersistenceMapper Mapper, Elrevia.Eco.DataRepresentation.ObjectId id)
 		{
-			TBoldObjectPersistenceMapper Result = Mapper.SystemPersistenceMapper.ObjectPersistenceMappers[id.ClassId];
-			return Result;
+			return Mapper.SystemPersistenceMapper.ObjectPersistenceMappers[id.ClassId];
 		}
 		
 		private static void AddToFetchLists([In] ref FetchListBuilder act, TBoldMemberPersistenceMapper mm)

@@ -42,15 +42,13 @@ public class TBoldObjectPersistenceMapperList : TBoldIndexableList {
     [System.ComponentModel.BrowsableAttribute(false)]
     public TBoldObjectPersistenceMapper this[int index] {
         get {
-            TBoldObjectPersistenceMapper d = this.GetMapperAt(index);
-            return d;
+            return this.GetMapperAt(index);
         }
     }
     
     [SpecialName()]
     public TBoldObjectPersistenceMapper get_MapperByExpressionName(string ExpressionName) {
-        TBoldObjectPersistenceMapper d = this.FindMapperByExpressionName(ExpressionName);
-        return d;
+        return this.FindMapperByExpressionName(ExpressionName);
     }
     /// <summary>
     /// Runs the BoldPMappers unit initialisation so the shared index variables exist before first

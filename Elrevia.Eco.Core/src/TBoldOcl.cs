@@ -274,15 +274,13 @@ namespace Elrevia.Eco.Internal
 		}
 		public IElement GetDerivedElement(IElement root, string expression)
 		{
-			IElement result = new DerivedElement(root, this, expression);
-			return result;
+			return new DerivedElement(root, this, expression);
 		}
 		public IOclOperation[] InstalledOclOperations
 		{
 			get
 			{
-				IOclOperation[] result = SymbolTable.GetOperations();
-				return result;
+				return SymbolTable.GetOperations();
 			}
 		}
 		public AbstractCondition CreateRetrieveCondition(IElement root, IExternalVariableList vars, string expression)
@@ -369,15 +367,13 @@ namespace Elrevia.Eco.Internal
 		}
 		public IOclType TypeForClassifier(IClassifier classifier)
 		{
-			IOclType result = new TOclType(classifier);
-			return result;
+			return new TOclType(classifier);
 		}
 		public IOclType TypeType
 		{
 			get
 			{
-				IOclType result = TOclType.TypeType();
-				return result;
+				return TOclType.TypeType();
 			}
 		}
 		public void InstallOperation(IOclOperation operation)
@@ -528,8 +524,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IVariableFactoryService result = symbolDictionary.Help.VariableFactory;
-				return result;
+				return symbolDictionary.Help.VariableFactory;
 			}
 			set
 			{
@@ -540,8 +535,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IExternalIdService result = symbolDictionary.Help.ExternalIdService;
-				return result;
+				return symbolDictionary.Help.ExternalIdService;
 			}
 			set
 			{
@@ -552,8 +546,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IExtentService result = symbolDictionary.Help.ExtentService;
-				return result;
+				return symbolDictionary.Help.ExtentService;
 			}
 			set
 			{
@@ -564,8 +557,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IVersionService result = symbolDictionary.Help.VersionService;
-				return result;
+				return symbolDictionary.Help.VersionService;
 			}
 			set
 			{
@@ -576,8 +568,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				ICache result = cache;
-				return result;
+				return cache;
 			}
 			set
 			{
@@ -588,8 +579,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IObjectRepresentationProvider result = objectProvider;
-				return result;
+				return objectProvider;
 			}
 			set
 			{
@@ -600,8 +590,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IOclService result = this;
-				return result;
+				return this;
 			}
 		}
 		/// <summary>
@@ -614,8 +603,7 @@ namespace Elrevia.Eco.Internal
 			{
 				lexTable = new BoldOclLexTable();
 			}
-			SSLexTable result = lexTable;
-			return result;
+			return lexTable;
 		}
 		internal static SSYaccTable GetYaccTable()
 		{
@@ -623,8 +611,7 @@ namespace Elrevia.Eco.Internal
 			{
 				yaccTable = new BoldOclYaccTable();
 			}
-			SSYaccTable result = yaccTable;
-			return result;
+			return yaccTable;
 		}
 		public TBoldOcl(IEcoTypeSystem Model)
 		{
@@ -652,8 +639,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TBoldSymbolDictionary result = symbolDictionary;
-				return result;
+				return symbolDictionary;
 			}
 		}
 		public void DefineVariable([In] string VariableName, IElement VarValue, IClassifier VariableType, bool OwnValue)

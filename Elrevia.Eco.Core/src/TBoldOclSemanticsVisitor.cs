@@ -657,8 +657,7 @@ namespace Elrevia.Eco.Internal
 
     public IOclOperation[] FindSymbol(string name)
     {
-      IOclOperation[] Result = SymbolTable.GetSymbols(name);
-      return Result;
+      return SymbolTable.GetSymbols(name);
     }
 
     // TBoldOclTypeNode

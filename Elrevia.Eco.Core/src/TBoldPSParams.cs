@@ -35,16 +35,14 @@ public partial class TBoldPSParams {
     [System.ComponentModel.BrowsableAttribute(false)]
     public Elrevia.Eco.Persistence.Connection.IDatabase Database {
         get {
-            Elrevia.Eco.Persistence.Connection.IDatabase b = this.DatabaseConnection;
-            return b;
+            return this.DatabaseConnection;
         }
     }
     
     [System.ComponentModel.BrowsableAttribute(false)]
     public Elrevia.Eco.Persistence.IConfigureCleanPS ConfigureCleanPS {
         get {
-            Elrevia.Eco.Persistence.IConfigureCleanPS b = this.CleanPSConfigurator;
-            return b;
+            return this.CleanPSConfigurator;
         }
     }
     

@@ -39,8 +39,7 @@ public class TBoldSQLColumnDescriptionList : TBoldSQLDescriptionList {
     [System.ComponentModel.BrowsableAttribute(false)]
     public TBoldSQLColumnDescription this[int index] {
         get {
-            TBoldSQLColumnDescription d = this.GetAt(index);
-            return d;
+            return this.GetAt(index);
         }
     }
     
@@ -50,14 +49,12 @@ public class TBoldSQLColumnDescriptionList : TBoldSQLDescriptionList {
     /// </summary>
     [SpecialName()]
     public TBoldSQLColumnDescription get_ItemsBySQLName(string SQLName) {
-        TBoldSQLColumnDescription d = this.FindBySqlName(SQLName);
-        return d;
+        return this.FindBySqlName(SQLName);
     }
     
     [SpecialName()]
     public TBoldSQLColumnDescription get_ItemsByUnquotedName(string Name) {
-        TBoldSQLColumnDescription d = this.FindByUnquotedName(Name);
-        return d;
+        return this.FindByUnquotedName(Name);
     }
     /// <summary>
     /// Runs the unit's class constructor first so its shared index variables are set up before any

@@ -57,21 +57,18 @@ public class TBoldSQLDescriptionList : TBoldIndexableList {
     [System.ComponentModel.BrowsableAttribute(false)]
     public TBoldSQLDescriptionElement this[int index] {
         get {
-            TBoldSQLDescriptionElement d = this.GetAt(index);
-            return d;
+            return this.GetAt(index);
         }
     }
     
     [SpecialName()]
     public TBoldSQLDescriptionElement get_ItemsBySQLName(string SQLName) {
-        TBoldSQLDescriptionElement d = this.FindBySqlName(SQLName);
-        return d;
+        return this.FindBySqlName(SQLName);
     }
     
     [SpecialName()]
     public TBoldSQLDescriptionElement get_ItemsByUnquotedName(string Name) {
-        TBoldSQLDescriptionElement d = this.FindByUnquotedName(Name);
-        return d;
+        return this.FindByUnquotedName(Name);
     }
 }
 }

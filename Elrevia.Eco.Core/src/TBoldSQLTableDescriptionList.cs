@@ -57,21 +57,18 @@ public class TBoldSQLTableDescriptionList : TBoldSQLDescriptionList {
     [System.ComponentModel.BrowsableAttribute(false)]
     public TBoldSQLTableDescription this[int index] {
         get {
-            TBoldSQLTableDescription d = this.GetAt(index);
-            return d;
+            return this.GetAt(index);
         }
     }
     
     [SpecialName()]
     public TBoldSQLTableDescription get_ItemsBySQLName(string SQLName) {
-        TBoldSQLTableDescription d = this.FindBySqlName(SQLName);
-        return d;
+        return this.FindBySqlName(SQLName);
     }
     
     [SpecialName()]
     public TBoldSQLTableDescription get_ItemsByUnquotedName(string Name) {
-        TBoldSQLTableDescription d = this.FindByUnquotedName(Name);
-        return d;
+        return this.FindByUnquotedName(Name);
     }
     /// <summary>
     /// Forces unit initialisation before any instance touches the shared index slots.

@@ -24,8 +24,7 @@ namespace Elrevia.Eco.Internal
 			// The cast assumes every controller for this end derives from
 			// TBoldAbstractObjectReferenceController; any other controller type raises
 			// InvalidCastException.
-			IDefaultCacheLocatorInternal a = ((TBoldAbstractObjectReferenceController)OwningObject.GetControllerForMember(AssociationEnd)).GetLocator(OwningObject);
-			return a;
+			return ((TBoldAbstractObjectReferenceController)OwningObject.GetControllerForMember(AssociationEnd)).GetLocator(OwningObject);
 		}
 		public void Free()
 		{

@@ -107,8 +107,7 @@ namespace Elrevia.Eco.Internal
 		public IObjectList GetAllWithCondition(AbstractCondition cond, int MaxAnswers, int Offset)
 		{
 			IClass tempUmlClass = (IClass)TypeSystem.AllClasses[cond.ClassId];
-			IObjectList tempResult = LocatorCollectionToIObjectList(SystemPersistenceHandler.GetAllWithCondition(cond, MaxAnswers, Offset), tempUmlClass);
-			return tempResult;
+			return LocatorCollectionToIObjectList(SystemPersistenceHandler.GetAllWithCondition(cond, MaxAnswers, Offset), tempUmlClass);
 		}
 
 		/// <summary>
@@ -117,16 +116,14 @@ namespace Elrevia.Eco.Internal
 		public IObjectList GetAllWithCondition(AbstractCondition cond)
 		{
 			// -1 means no answer limit and 0 starts at the first result.
-			IObjectList tempResult = GetAllWithCondition(cond, -1, 0);
-			return tempResult;
+			return GetAllWithCondition(cond, -1, 0);
 		}
 
 		public bool SupportsSync
 		{
 			get
 			{
-				bool tempResult = SystemPersistenceHandler.SupportsSync;
-				return tempResult;
+				return SystemPersistenceHandler.SupportsSync;
 			}
 		}
 
@@ -174,8 +171,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public IChange[] GetChanges()
 		{
-			IChange[] tempResult = ChangeHandler.GetChanges();
-			return tempResult;
+			return ChangeHandler.GetChanges();
 		}
 
 		/// <summary>
@@ -327,14 +323,12 @@ namespace Elrevia.Eco.Internal
 
 		public int VersionAtTime(DateTime time)
 		{
-			int tempResult = SystemPersistenceHandler.GetTimestampForTime(time);
-			return tempResult;
+			return SystemPersistenceHandler.GetTimestampForTime(time);
 		}
 
 		public DateTime TimeForVersion(int version)
 		{
-			DateTime tempResult = SystemPersistenceHandler.GetTimeForTimestamp(version);
-			return tempResult;
+			return SystemPersistenceHandler.GetTimeForTimestamp(version);
 		}
 
 		public int ElementVersion(IElement element)
@@ -356,8 +350,7 @@ namespace Elrevia.Eco.Internal
 			get
 			{
 				// The current version is represented as int.MaxValue, above any saved timestamp.
-				int tempResult = int.MaxValue;
-				return tempResult;
+				return int.MaxValue;
 			}
 		}
 
@@ -365,16 +358,14 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				int tempResult = SystemPersistenceHandler.TimeStampOfLatestUpdate;
-				return tempResult;
+				return SystemPersistenceHandler.TimeStampOfLatestUpdate;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		internal ValueChangedDelegate GetValueChangedHandler()
 		{
-			ValueChangedDelegate tempResult = valueChangedHandler;
-			return tempResult;
+			return valueChangedHandler;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -405,8 +396,7 @@ namespace Elrevia.Eco.Internal
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		internal ExistenceChangedDelegate GetExistenceChangedHandler()
 		{
-			ExistenceChangedDelegate tempResult = existenceChangedHandler;
-			return tempResult;
+			return existenceChangedHandler;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -431,8 +421,7 @@ namespace Elrevia.Eco.Internal
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		internal CanDestroyDelegate GetCanDestroyHandler()
 		{
-			CanDestroyDelegate tempResult = canDestroyHandler;
-			return tempResult;
+			return canDestroyHandler;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -516,8 +505,7 @@ namespace Elrevia.Eco.Internal
 
 		internal ICache CreateCacheAdapter()
 		{
-			ICache tempResult = new CacheAdapter(this);
-			return tempResult;
+			return new CacheAdapter(this);
 		}
 
 		public TBoldSystem()
@@ -701,8 +689,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IEcoTypeSystem tempResult = this.typeSystem;
-				return tempResult;
+				return this.typeSystem;
 			}
 
 			set
@@ -743,8 +730,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IDefaultCacheLocatorInternal tempResult = GetOrCreateLocator(ObjectID);
-				return tempResult;
+				return GetOrCreateLocator(ObjectID);
 			}
 		}
 
@@ -753,8 +739,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TBoldSystemLocatorList tempResult = this.locators;
-				return tempResult;
+				return this.locators;
 			}
 		}
 
@@ -763,8 +748,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TBoldAbstractOptimisticLockHandler tempResult = this.optimisticLockHandler;
-				return tempResult;
+				return this.optimisticLockHandler;
 			}
 		}
 
@@ -773,8 +757,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TBoldAbstractRegionFactory tempResult = this.regionFactory;
-				return tempResult;
+				return this.regionFactory;
 			}
 
 			set
@@ -794,8 +777,7 @@ namespace Elrevia.Eco.Internal
 			{
 				// A new adapter is created on each read, so two reads do not return the same
 				// instance.
-				ICache tempResult = CreateCacheAdapter();
-				return tempResult;
+				return CreateCacheAdapter();
 			}
 		}
 
@@ -804,8 +786,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TBoldAbstractUndoHandler tempResult = this.undoHandler;
-				return tempResult;
+				return this.undoHandler;
 			}
 
 			set
@@ -819,8 +800,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IExtentService tempResult = this.ExtentHandler;
-				return tempResult;
+				return this.ExtentHandler;
 			}
 		}
 
@@ -836,8 +816,7 @@ namespace Elrevia.Eco.Internal
 					this.stateService = new Elrevia.Eco.Internal.StateService(this.ObjectRepresentationProvider);
 				}
 
-				IStateService tempResult = this.stateService;
-				return tempResult;
+				return this.stateService;
 			}
 		}
 
@@ -846,8 +825,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IDirtyListService tempResult = this.dirtyListHandler;
-				return tempResult;
+				return this.dirtyListHandler;
 			}
 		}
 
@@ -859,8 +837,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IVariableFactoryService tempResult = this.variableFactory;
-				return tempResult;
+				return this.variableFactory;
 			}
 
 			set
@@ -874,8 +851,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool tempResult = this.optimisticLockingEnabled;
-				return tempResult;
+				return this.optimisticLockingEnabled;
 			}
 
 			set
@@ -889,8 +865,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool tempResult = SystemPersistenceHandler.Persistent;
-				return tempResult;
+				return SystemPersistenceHandler.Persistent;
 			}
 		}
 
@@ -902,8 +877,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool tempResult = updateWholeObjectsEnabled;
-				return tempResult;
+				return updateWholeObjectsEnabled;
 			}
 
 			set
@@ -924,8 +898,7 @@ namespace Elrevia.Eco.Internal
 					this.oldValueHandler = new TBoldOldValueHandler();
 				}
 
-				TBoldAbstractOldValueHandler tempResult = this.oldValueHandler;
-				return tempResult;
+				return this.oldValueHandler;
 			}
 		}
 
@@ -934,8 +907,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TBoldAbstractSystemPersistenceHandler tempResult = this.systemPersistenceHandler;
-				return tempResult;
+				return this.systemPersistenceHandler;
 			}
 
 			set
@@ -949,8 +921,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IObjectRepresentationProvider tempResult = this.objectRepresentationProvider;
-				return tempResult;
+				return this.objectRepresentationProvider;
 			}
 
 			set
@@ -964,8 +935,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				AbstractDefaultCacheLocatorFactory tempResult = this.locatorFactory;
-				return tempResult;
+				return this.locatorFactory;
 			}
 
 			set
@@ -986,8 +956,7 @@ namespace Elrevia.Eco.Internal
 					this.extentHandler = new CachedExtentService(this.TypeSystem, this, CreateCacheAdapter(), dirtyListHandler, this.objectFactory);
 				}
 
-				AbstractExtentServiceImpl tempResult = this.extentHandler;
-				return tempResult;
+				return this.extentHandler;
 			}
 		}
 
@@ -996,8 +965,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IObjectFactoryService tempResult = this.objectFactory;
-				return tempResult;
+				return this.objectFactory;
 			}
 
 			set
@@ -1041,8 +1009,7 @@ namespace Elrevia.Eco.Internal
 
 			get
 			{
-				bool tempResult = this.active;
-				return tempResult;
+				return this.active;
 			}
 		}
 
@@ -1051,8 +1018,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IEcoServiceProvider tempResult = this.ecoServiceProvider;
-				return tempResult;
+				return this.ecoServiceProvider;
 			}
 
 			set
@@ -1066,8 +1032,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IChangeHandler tempResult = this.changeHandler;
-				return tempResult;
+				return this.changeHandler;
 			}
 
 			set
@@ -1081,8 +1046,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				ClassCachePolicy[] tempResult = this.classCachePolicies;
-				return tempResult;
+				return this.classCachePolicies;
 			}
 		}
 

@@ -22,8 +22,7 @@ namespace Elrevia.Eco.Internal
 		{
 			// A missing key yields null, so callers get null rather than an exception for an
 			// unknown identifier.
-			IDefaultCacheLocatorInternal c = locators[b] as IDefaultCacheLocatorInternal;
-			return c;
+			return locators[b] as IDefaultCacheLocatorInternal;
 		}
 		public TBoldSystemLocatorList()
 			: base()
@@ -42,8 +41,7 @@ namespace Elrevia.Eco.Internal
 		}
 		public ICollection GetLocators()
 		{
-			ICollection b = locators.Values;
-			return b;
+			return locators.Values;
 		}
 		public bool Contains(IDefaultCacheLocatorInternal Locator)
 		{
@@ -85,8 +83,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IDefaultCacheLocatorInternal b = FindLocator(ObjectID);
-				return b;
+				return FindLocator(ObjectID);
 			}
 		}
 		public void Free()

@@ -20,8 +20,7 @@ namespace Elrevia.Eco.Internal
 		{
 			public override object CreateInstance()
 			{
-				object Result = new TBoldSystemPersistenceHandler();
-				return Result;
+				return new TBoldSystemPersistenceHandler();
 			}
 			static HandlerClassInfo()
 			{
@@ -381,8 +380,7 @@ namespace Elrevia.Eco.Internal
 
 		protected override int GetTimeStampOfLatestUpdate()
 		{
-			int Result = latestUpdateTimestamp;
-			return Result;
+			return latestUpdateTimestamp;
 		}
 
 		/// <summary>
@@ -739,8 +737,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				Elrevia.Eco.Persistence.IPersistenceMapper Result = persistenceMapper;
-				return Result;
+				return persistenceMapper;
 			}
 			set
 			{
@@ -752,8 +749,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-			bool Result = (PersistenceMapper != null);
-			return Result;
+			return (PersistenceMapper != null);
 			}
 		}
 
@@ -762,8 +758,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				Elrevia.Eco.Cache.ICache Result = this.System.AsIEcoCacheSpace;
-				return Result;
+				return this.System.AsIEcoCacheSpace;
 			}
 		}
 
@@ -772,8 +767,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				Elrevia.Eco.Framework.IChangeHandler Result = this.System.ChangeHandler;
-				return Result;
+				return this.System.ChangeHandler;
 			}
 		}
 
@@ -789,8 +783,7 @@ namespace Elrevia.Eco.Internal
 				syncSupported = (this.PersistenceMapper != null) && this.PersistenceMapper.SupportsSync;
 				syncSupportKnown = true;
 			}
-			bool Result = syncSupported;
-			return Result;
+			return syncSupported;
 			}
 		}
 

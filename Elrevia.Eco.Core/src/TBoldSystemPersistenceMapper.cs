@@ -57,14 +57,12 @@ namespace Elrevia.Eco.Internal
         }
         TBoldSQLTableDescriptionList GetSQLTables()
         {
-            TBoldSQLTableDescriptionList tables = PSSystemDescription.SQLTablesList;
-            return tables;
+            return PSSystemDescription.SQLTablesList;
         }
         TBoldSQLSystemDescription EnsureSystemDescription()
         {
             InitialiseSystemDescription();
-            TBoldSQLSystemDescription description = systemDescription;
-            return description;
+            return systemDescription;
         }
         /// <summary>
         /// Guarded by stringMapper alone. The four mappers are always assigned together, so one
@@ -407,8 +405,7 @@ namespace Elrevia.Eco.Internal
         }
         TBoldSQLSystemDescription CreateSystemDescription()
         {
-            TBoldSQLSystemDescription description = new TBoldSQLSystemDescription(SQLDataBaseConfig);
-            return description;
+            return new TBoldSQLSystemDescription(SQLDataBaseConfig);
         }
         /// <summary>
         /// Objects are grouped by mapper and by the exact set of assigned members, so each group
@@ -869,8 +866,7 @@ namespace Elrevia.Eco.Internal
         /// </summary>
         public string ColumnTypeForId()
         {
-            string columnType = int32Mapper.ColumnType(0);
-            return columnType;
+            return int32Mapper.ColumnType(0);
         }
         /// <summary>
         /// Folds over the ids with FindConcreteSuperMapper, starting from the first id's mapper. An
@@ -948,8 +944,7 @@ namespace Elrevia.Eco.Internal
         public object MapperForName(String Name)
         {
             EnsureMappers();
-            object mapper = mappersByName[Name];
-            return mapper;
+            return mappersByName[Name];
         }
         /// <summary>
         /// When Mandatory is false, a missing or single-column-incapable mapper yields null instead
@@ -978,8 +973,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                SqlDatabaseConfig config = sqlDatabaseConfig;
-                return config;
+                return sqlDatabaseConfig;
             }
         }
         /// <summary>
@@ -1479,39 +1473,33 @@ namespace Elrevia.Eco.Internal
         }
         public string ColumnTypeForDateTime()
         {
-            string columnType = dateTimeMapper.ColumnType(0);
-            return columnType;
+            return dateTimeMapper.ColumnType(0);
         }
         public string ColumnTypeForInt32()
         {
-            string columnType = int32Mapper.ColumnType(0);
-            return columnType;
+            return int32Mapper.ColumnType(0);
         }
         public string ColumnTypeForString(int Length)
         {
-            string columnType = stringMapper.ColumnType(Length);
-            return columnType;
+            return stringMapper.ColumnType(Length);
         }
         /// <summary>
         /// Type columns use the Int16 column type.
         /// </summary>
         public string ColumnTypeForType()
         {
-            string columnType = int16Mapper.ColumnType(0);
-            return columnType;
+            return int16Mapper.ColumnType(0);
         }
         public string ColumnTypeForint16()
         {
-            string columnType = int16Mapper.ColumnType(0);
-            return columnType;
+            return int16Mapper.ColumnType(0);
         }
         [Browsable(false)]
         public TBoldSQLTableDescriptionList AllTables
         {
             get
             {
-                TBoldSQLTableDescriptionList tables = GetSQLTables();
-                return tables;
+                return GetSQLTables();
             }
         }
         [Browsable(false)]
@@ -1519,8 +1507,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                TimeSpan granularity = clockLogGranularity;
-                return granularity;
+                return clockLogGranularity;
             }
             set
             {
@@ -1532,8 +1519,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                TBoldSQLColumnDescription column = clockLogLastClockColumn;
-                return column;
+                return clockLogLastClockColumn;
             }
         }
         [Browsable(false)]
@@ -1541,8 +1527,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                TBoldSQLColumnDescription column = clockLogLastTimeStampColumn;
-                return column;
+                return clockLogLastTimeStampColumn;
             }
         }
         [Browsable(false)]
@@ -1550,8 +1535,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                TBoldSQLColumnDescription column = clockLogThisClockColumn;
-                return column;
+                return clockLogThisClockColumn;
             }
         }
         [Browsable(false)]
@@ -1559,8 +1543,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                TBoldSQLColumnDescription column = clockLogThisTimeStampColumn;
-                return column;
+                return clockLogThisTimeStampColumn;
             }
         }
         [Browsable(false)]
@@ -1568,8 +1551,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                TBoldSQLColumnDescription column = lastClockTableLastClockColumn;
-                return column;
+                return lastClockTableLastClockColumn;
             }
         }
         [Browsable(false)]
@@ -1577,8 +1559,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                TBoldSQLColumnDescription column = lastClockTableLastTimeStampColumn;
-                return column;
+                return lastClockTableLastTimeStampColumn;
             }
         }
         [Browsable(false)]
@@ -1586,15 +1567,13 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                TBoldObjectPersistenceMapperList mappers = objectPersistenceMappers;
-                return mappers;
+                return objectPersistenceMappers;
             }
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         public GetDateTimeDelegate get_OnGetCurrentTime()
         {
-            GetDateTimeDelegate handler = onGetCurrentTimeHandler;
-            return handler;
+            return onGetCurrentTimeHandler;
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         public void set_OnGetCurrentTime(GetDateTimeDelegate Value)
@@ -1623,8 +1602,7 @@ namespace Elrevia.Eco.Internal
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TBoldPreInitializeBoldDbType get_OnPreInitializeBoldDbType()
         {
-            TBoldPreInitializeBoldDbType handler = onPreInitializeBoldDbTypeHandler;
-            return handler;
+            return onPreInitializeBoldDbTypeHandler;
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         public void set_OnPreInitializeBoldDbType(TBoldPreInitializeBoldDbType Value)
@@ -1657,8 +1635,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                TBoldSQLSystemDescription description = EnsureSystemDescription();
-                return description;
+                return EnsureSystemDescription();
             }
         }
         [Browsable(false)]
@@ -1666,8 +1643,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                TBoldObjectPersistenceMapper mapper = rootClassMapper;
-                return mapper;
+                return rootClassMapper;
             }
         }
         [Browsable(false)]
@@ -1675,8 +1651,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                TBoldSQLColumnDescription column = timeStampColumn;
-                return column;
+                return timeStampColumn;
             }
         }
         [Browsable(false)]
@@ -1684,8 +1659,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                bool result = useClockLog;
-                return result;
+                return useClockLog;
             }
         }
         [Browsable(false)]
@@ -1693,8 +1667,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                bool result = useTimestamp;
-                return result;
+                return useTimestamp;
             }
         }
         [Browsable(false)]
@@ -1702,8 +1675,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                ISingleColumnAttributemapping mapper = int32Mapper;
-                return mapper;
+                return int32Mapper;
             }
         }
         [Browsable(false)]
@@ -1711,8 +1683,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                TAliasCollection result = aliases;
-                return result;
+                return aliases;
             }
         }
         [Browsable(false)]
@@ -1720,8 +1691,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                bool result = secondaryKeyLinks;
-                return result;
+                return secondaryKeyLinks;
             }
             set
             {

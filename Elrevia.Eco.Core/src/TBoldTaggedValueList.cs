@@ -59,18 +59,14 @@ namespace Elrevia.Eco.Internal
 		public Elrevia.Eco.UmlRt.ITaggedValue get_Item(int index)
 			{
 			// The index must be in the range 0 to Count - 1, or ArrayList throws.
-			Elrevia.Eco.UmlRt.ITaggedValue __result = (TBoldTaggedValueDefinition) (taggedValues[index]);
-			
-			return __result;
+			return (TBoldTaggedValueDefinition) (taggedValues[index]);
 			}			// get_Item
 		
 
 		/// <summary>The number of items in this collection</summary>
 		public int get_Count()
 			{
-			int __result = taggedValues.Count;
-			
-			return __result;
+			return taggedValues.Count;
 			}			// get_Count
 		
 
@@ -195,9 +191,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public System.String get_Value()
 			{
-			System.String __result = defaultValue;
-			
-			return __result;
+			return defaultValue;
 			}			// get_Value
 		
 
@@ -206,9 +200,7 @@ namespace Elrevia.Eco.Internal
 			{
 			// Adds the prefix that GetItemByTag strips, so Tag round-trips through the list's
 			// lookup. Example: tagName "Derived" gives "Eco.Derived".
-			System.String __result = "Eco." + tagName;
-			
-			return __result;
+			return "Eco." + tagName;
 			}			// get_Tag
 		
 
@@ -240,9 +232,7 @@ namespace Elrevia.Eco.Internal
 			{
 			get
 				{
-				System.String __result = typeName;
-				
-				return __result;
+				return typeName;
 				}
 			}
 		

@@ -43,8 +43,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TBoldTaggedValueList result = GetOrCreateList(ClassName);
-				return result;
+				return GetOrCreateList(ClassName);
 			}
 		}
 		static TBoldTaggedValuePerClassList()

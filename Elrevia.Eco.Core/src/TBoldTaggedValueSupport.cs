@@ -213,9 +213,7 @@ namespace Elrevia.Eco.Internal
 			{
 			// Unlike the other converters there is no fallback. Boolean.Parse throws on null or on
 			// text other than true or false, ignoring case and surrounding whitespace.
-			System.Boolean __result = Boolean.Parse( Value);
-			
-			return __result;
+			return Boolean.Parse( Value);
 			}			// StringToBoolean
 		
 

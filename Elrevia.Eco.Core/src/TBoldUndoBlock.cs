@@ -25,23 +25,20 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        TBoldFreeStandingValueSpace result = GetOwnValueSpace();
-        return result;
+        return GetOwnValueSpace();
       }
     }
     public bool ContainsChanges
     {
       get
       {
-        bool result = containsChanges;
-        return result;
+        return containsChanges;
       }
     }
 
     public string get_Name()
     {
-      string result = blockLabel;
-      return result;
+      return blockLabel;
     }
 
     private TBoldFreeStandingValueSpace GetOwnValueSpace()
@@ -50,8 +47,7 @@ namespace Elrevia.Eco.Internal
       {
         ownValueSpace = new TBoldFreeStandingValueSpace();
       }
-      TBoldFreeStandingValueSpace result = ownValueSpace;
-      return result;
+      return ownValueSpace;
     }
     private void SetOwnValueSpace(TBoldFreeStandingValueSpace value)
     {
@@ -150,8 +146,7 @@ namespace Elrevia.Eco.Internal
     internal bool HasContentsFor(Locator objectId)
     {
       // This uses the field directly, so a block without a space has no contents.
-      bool result = ownValueSpace != null && ownValueSpace.get_HasContentsForId(objectId);
-      return result;
+      return ownValueSpace != null && ownValueSpace.get_HasContentsForId(objectId);
     }
     internal bool HasContentsForAny(params Locator[] Locators)
     {
@@ -255,9 +250,8 @@ namespace Elrevia.Eco.Internal
     public bool ValueExists(Locator ObjectID, int MemberIndex)
     {
       TBoldFreeStandingObjectContents objectContents = FSValueSpace.GetFSObjectContentsByObjectId(ObjectID);
-      bool result = (objectContents != null) && (MemberIndex < objectContents.MemberCount)
+      return (objectContents != null) && (MemberIndex < objectContents.MemberCount)
         && (objectContents[MemberIndex] != null);
-      return result;
     }
     public bool ValueExists(Locator ObjectID, int MemberIndex, out TBoldFreeStandingValue Value)
     {
@@ -265,16 +259,14 @@ namespace Elrevia.Eco.Internal
       TBoldFreeStandingObjectContents objectContents = FSValueSpace.GetFSObjectContentsByObjectId(ObjectID);
       if ((objectContents != null) && (MemberIndex < objectContents.MemberCount))
         Value = objectContents[MemberIndex];
-      bool result = Value != null;
-      return result;
+      return Value != null;
     }
     [Browsable(false)]
     public string BlockName
     {
       get
       {
-        string result = get_Name();
-        return result;
+        return get_Name();
       }
     }
     [Browsable(false)]
@@ -282,8 +274,7 @@ namespace Elrevia.Eco.Internal
     {
       get
       {
-        TBoldFreeStandingValueSpace result = GetOwnValueSpace();
-        return result;
+        return GetOwnValueSpace();
       }
       set
       {

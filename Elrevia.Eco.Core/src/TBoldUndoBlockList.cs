@@ -179,8 +179,7 @@ namespace Elrevia.Eco.Internal
         /// <returns>If the index does not exist, nil is returned.</returns>
         public IUndoBlock get_Item(int index)
         {
-            IUndoBlock Result = this[index];
-            return Result;
+            return this[index];
         }
 
         /// <summary>
@@ -189,8 +188,7 @@ namespace Elrevia.Eco.Internal
         /// <returns><c>nil</c> if the block can't be found, otherwise a reference to the block.</returns>
         public IUndoBlock get_Item(string Name)
         {
-            IUndoBlock Result = this.get_BlocksByName(Name);
-            return Result;
+            return this.get_BlocksByName(Name);
         }
 
         /// <summary>
@@ -198,16 +196,14 @@ namespace Elrevia.Eco.Internal
         /// </summary>
         public IUndoBlock get_TopBlock()
         {
-            IUndoBlock Result = this.CurrentBlock;
-            return Result;
+            return this.CurrentBlock;
         }
 
         public int Count
         {
             get
             {
-                int Result = this.blocks.Count;
-                return Result;
+                return this.blocks.Count;
             }
         }
 
@@ -364,14 +360,12 @@ namespace Elrevia.Eco.Internal
 
         internal TBoldUndoBlock GetRequiredNamedBlock(string BlockName)
         {
-            TBoldUndoBlock Result = this.RequireNamedBlock(BlockName);
-            return Result;
+            return this.RequireNamedBlock(BlockName);
         }
 
         internal TBoldUndoBlock GetRequiredBlockAt(int Index)
         {
-            TBoldUndoBlock Result = this.RequireBlockAt(Index);
-            return Result;
+            return this.RequireBlockAt(Index);
         }
 
         internal int IndexOfExisting(string BlockName)
@@ -402,8 +396,7 @@ namespace Elrevia.Eco.Internal
 
         public bool CanMoveToTop(int CurIndex)
         {
-            bool Result = this.CanMoveBlock(CurIndex, this.blocks.Count - 1);
-            return Result;
+            return this.CanMoveBlock(CurIndex, this.blocks.Count - 1);
         }
 
         /// <summary>
@@ -564,64 +557,55 @@ namespace Elrevia.Eco.Internal
         [return: TAliasType(typeof(ClassReference))]
         public ClassReference ClassType()
         {
-            ClassReference RetVal = TObjectHelper.ClassType(this);
-            return RetVal;
+            return TObjectHelper.ClassType(this);
         }
 
         [TMethod(4u)]
         public static string ClassName(TBoldUndoBlockListMeta Self)
         {
-            string RetVal = TObjectHelper.ClassName((ClassReference)Self);
-            return RetVal;
+            return TObjectHelper.ClassName((ClassReference)Self);
         }
 
         [TMethod(4u)]
         public static bool ClassNameIs(TBoldUndoBlockListMeta Self, [In] string Name)
         {
-            bool RetVal = TObjectHelper.ClassNameIs((ClassReference)Self, Name);
-            return RetVal;
+            return TObjectHelper.ClassNameIs((ClassReference)Self, Name);
         }
 
         [TMethod(4u)]
         [return: TAliasType(typeof(ClassReference))]
         public static ClassReference ClassParent(TBoldUndoBlockListMeta Self)
         {
-            ClassReference RetVal = TObjectHelper.ClassParent((ClassReference)Self);
-            return RetVal;
+            return TObjectHelper.ClassParent((ClassReference)Self);
         }
 
         [TMethod(4u)]
         public static Type ClassInfo(TBoldUndoBlockListMeta Self)
         {
-            Type RetVal = TObjectHelper.ClassInfo((ClassReference)Self);
-            return RetVal;
+            return TObjectHelper.ClassInfo((ClassReference)Self);
         }
 
         [TMethod(4u)]
         public static bool InheritsFrom(TBoldUndoBlockListMeta Self, ClassReference AClass)
         {
-            bool RetVal = TObjectHelper.InheritsFrom((ClassReference)Self, AClass);
-            return RetVal;
+            return TObjectHelper.InheritsFrom((ClassReference)Self, AClass);
         }
 
         [TMethod(4u)]
         public static MemberInfo MethodAddress(TBoldUndoBlockListMeta Self, [In] string AName)
         {
-            MemberInfo RetVal = TObjectHelper.MethodAddress((ClassReference)Self, AName);
-            return RetVal;
+            return TObjectHelper.MethodAddress((ClassReference)Self, AName);
         }
 
         [TMethod(4u)]
         public static string MethodName(TBoldUndoBlockListMeta Self, MemberInfo ACode)
         {
-            string RetVal = TObjectHelper.MethodName((ClassReference)Self, ACode);
-            return RetVal;
+            return TObjectHelper.MethodName((ClassReference)Self, ACode);
         }
 
         public object FieldAddress([In] string AName)
         {
-            object RetVal = TObjectHelper.FieldAddress(this, AName);
-            return RetVal;
+            return TObjectHelper.FieldAddress(this, AName);
         }
 
         public void Dispatch(ref object Message)

@@ -10,22 +10,19 @@ namespace Elrevia.Eco.Internal
   {
   	public static object Box(DateTime Value)
   	{
-  		object Result = Value;
-  		return Result;
+  		return Value;
   	}
 
   	public static DateTime UnBox(object Boxed)
   	{
   		// Throws InvalidCastException if the object is not a boxed DateTime, and
   		// NullReferenceException if it is null.
-  		DateTime Result = (global::System.DateTime) Boxed;
-  		return Result;
+  		return (global::System.DateTime) Boxed;
   	}
   	
   	public static Type MetaType()
   	{
-  		Type Result = typeof(DateTime);
-  		return Result;
+  		return typeof(DateTime);
   	}
 
     static TBoxedDateTime()

@@ -43,9 +43,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			TAliasDefinition b = alias;
-  			
-  			return b;
+  			return alias;
   		}
   	}
   
@@ -54,9 +52,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			TBoldSQLColumnDescription b = column;
-  			
-  			return b;
+  			return column;
   		}
   	}
   	

@@ -17,17 +17,13 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			TColumnReference a = (TColumnReference)InternalList[index];
-  			
-  			return a;
+  			return (TColumnReference)InternalList[index];
   		}
   	}
   
   	public int Add(TColumnReference value)
   	{
-  		int a = InternalList.Add(value);
-  		
-  		return a;
+  		return InternalList.Add(value);
   	}
   	/// <summary>
   	/// Builds column names in list order, such as "p.NAME" with UseAlias or plain "NAME"

@@ -73,8 +73,7 @@ namespace Elrevia.Eco.Internal
 
 		public static TBoldTaggedValuePerClassList BoldDefaultTaggedValueList()
 		{
-			TBoldTaggedValuePerClassList result = perClassTaggedValues;
-			return result;
+			return perClassTaggedValues;
 		}
 		static TDefaultTaggedValueHandler()
 		{

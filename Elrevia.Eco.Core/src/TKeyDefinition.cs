@@ -20,9 +20,7 @@ namespace Elrevia.Eco.Internal
   		get
   		{
   			// The column count equals the number of key mappers.
-  			int c = KeyMappers.Count;
-  			
-  			return c;
+  			return KeyMappers.Count;
   		}
   	}
   	
@@ -49,9 +47,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			ArrayList c = keyMappers;
-  			
-  			return c;
+  			return keyMappers;
   		}
   	}
   
@@ -60,9 +56,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			bool c = isId;
-  			
-  			return c;
+  			return isId;
   		}
   	}
   
@@ -71,9 +65,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			bool c = isAutoInc;
-  			
-  			return c;
+  			return isAutoInc;
   		}
   	}
   
@@ -82,9 +74,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			ArrayList c = keyImplementations;
-  			
-  			return c;
+  			return keyImplementations;
   		}
   	}
   
@@ -96,9 +86,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			TKeyImplementation c = autoIncImpl;
-  			
-  			return c;
+  			return autoIncImpl;
   		}
   		set
   		{

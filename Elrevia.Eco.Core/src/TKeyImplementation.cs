@@ -47,9 +47,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			TKeyDefinition c = keyDefinition;
-  			
-  			return c;
+  			return keyDefinition;
   		}
   	}
   
@@ -58,9 +56,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			TColumnReferenceCollection c = keyColumns;
-  			
-  			return c;
+  			return keyColumns;
   		}
   	}
   
@@ -69,9 +65,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			TTypeDiscriminatorImplementationCollection c = discriminatorColumns;
-  			
-  			return c;
+  			return discriminatorColumns;
   		}
   	}
   
@@ -80,9 +74,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			TConstantColumnCollection c = constantColumns;
-  			
-  			return c;
+  			return constantColumns;
   		}
   	}
   
@@ -91,9 +83,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			TAliasDefinition c = alias;
-  			
-  			return c;
+  			return alias;
   		}
   	}
   
@@ -102,9 +92,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			bool c = autoInc;
-  			
-  			return c;
+  			return autoInc;
   		}
   	}
   
@@ -113,9 +101,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			ArrayList c = storedAsAttributes;
-  			
-  			return c;
+  			return storedAsAttributes;
   		}
   	}
   
@@ -124,9 +110,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			bool c = columnsCoveredByMember;
-  			
-  			return c;
+  			return columnsCoveredByMember;
   		}
   		set
   		{

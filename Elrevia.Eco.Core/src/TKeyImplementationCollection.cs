@@ -18,9 +18,7 @@ namespace Elrevia.Eco.Internal
   		// Cast to the key type; an unknown name gives whatever GetByName returns for a miss.
   		get
   		{
-  			TKeyImplementation a = (TKeyImplementation)GetByName(Name);
-  			
-  			return a;
+  			return (TKeyImplementation)GetByName(Name);
   		}
   	}
   

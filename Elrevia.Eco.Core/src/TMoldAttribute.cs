@@ -18,61 +18,47 @@ namespace Elrevia.Eco.Internal
   	{
   		// True only when the AllowNULL tag reads as true; a missing tag goes through the same
   		// check.
-  		bool c = Elrevia.Eco.Internal.Units.BoldDefaultTaggedValues.TVIsTrue(this["AllowNULL"]);
-  		
-  		return c;
+  		return Elrevia.Eco.Internal.Units.BoldDefaultTaggedValues.TVIsTrue(this["AllowNULL"]);
   	}
   	
   	private int ReadLengthTag()
   	{
   		// A missing or non-numeric Length tag yields 255.
-  		int c = Elrevia.Eco.Internal.Units.BoldUtils.StrToIntDef(this["Length"], 255);
-  		
-  		return c;
+  		return Elrevia.Eco.Internal.Units.BoldUtils.StrToIntDef(this["Length"], 255);
   	}
   	
   	private bool IsPersistentTag()
   	{
   		// The persistence tag falls back to the persistent value, so an attribute with no tag
   		// counts as persistent. The comparison ignores case.
-  		bool c = Elrevia.Eco.Internal.Units.BoldUtils.AnsiSameText(
+  		return Elrevia.Eco.Internal.Units.BoldUtils.AnsiSameText(
   			GetStdTVByName(
   				Elrevia.Eco.Internal.Units.BoldUMLTaggedValues.TAG_PERSISTENCE, 
   				Elrevia.Eco.Internal.Units.BoldUMLTaggedValues.TV_PERSISTENCE_PERSISTENT), 
   			Elrevia.Eco.Internal.Units.BoldUMLTaggedValues.TV_PERSISTENCE_PERSISTENT);
-  		
-  		return c;
   	}
   	
   	private string ReadDefaultDbValueTag()
   	{
-  		string c = this["DefaultDBValue"];
-  		
-  		return c;
+  		return this["DefaultDBValue"];
   	}
   	
   	private string GetBoxedTypeFullName()
   	{
-  		string c = BoxedType.FullName;
-  		
-  		return c;
+  		return BoxedType.FullName;
   	}
   	
   	protected override bool GetReverseDerived()
   	{
-  		bool c = Elrevia.Eco.Internal.Units.BoldDefaultTaggedValues.TVIsTrue(this["DerivedSettable"]);
-  		
-  		return c;
+  		return Elrevia.Eco.Internal.Units.BoldDefaultTaggedValues.TVIsTrue(this["DerivedSettable"]);
   	}
   	
   	protected override bool GetDerived()
   	{
   		// With no derived tag the "False" default is used, so attributes are non-derived unless
   		// tagged.
-  		bool c = Elrevia.Eco.Internal.Units.BoldDefaultTaggedValues.TVIsTrue(
+  		return Elrevia.Eco.Internal.Units.BoldDefaultTaggedValues.TVIsTrue(
   			GetStdTVByName(Elrevia.Eco.Internal.Units.BoldUMLTaggedValues.TAG_DERIVED, "False"));
-  		
-  		return c;
   	}
   	
   	protected override bool GetEffectivePersistent()
@@ -89,30 +75,22 @@ namespace Elrevia.Eco.Internal
   			d = 1;
   		}
   		
-  		bool c = d != 0;
-  		
-  		return c;
+  		return d != 0;
   	}
   	
   	protected override bool GetEffectiveDelayedFetch()
   	{
-  		bool c = base.GetEffectiveDelayedFetch();
-  		
-  		return c;
+  		return base.GetEffectiveDelayedFetch();
   	}
   	
   	protected override string GetUMLClassName()
   	{
-  		string c = "Attribute";
-  		
-  		return c;
+  		return "Attribute";
   	}
   	
   	protected override System.Type GetBoxedType()
   	{
-  		System.Type c = boxedType;
-  		
-  		return c;
+  		return boxedType;
   	}
   	
   	public TMoldAttribute(TMoldClass Parent, [In] string Name, System.Type BoxedType) : base(Name)
@@ -130,9 +108,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			bool c = ReadAllowNullTag();
-  			
-  			return c;
+  			return ReadAllowNullTag();
   		}
   	}
   
@@ -143,9 +119,7 @@ namespace Elrevia.Eco.Internal
   		{
   			// Throws if the constructor was given a null type, since FullName is read without a
   			// check.
-  			string c = GetBoxedTypeFullName();
-  			
-  			return c;
+  			return GetBoxedTypeFullName();
   		}
   	}
   
@@ -154,9 +128,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			int c = ReadLengthTag();
-  			
-  			return c;
+  			return ReadLengthTag();
   		}
   	}
   
@@ -165,9 +137,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			string c = initialValue;
-  			
-  			return c;
+  			return initialValue;
   		}
   		set
   		{
@@ -180,9 +150,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			bool c = GetDerived();
-  			
-  			return c;
+  			return GetDerived();
   		}
   	}
   
@@ -191,9 +159,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			bool c = IsPersistentTag();
-  			
-  			return c;
+  			return IsPersistentTag();
   		}
   	}
   
@@ -202,9 +168,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			bool c = GetReverseDerived();
-  			
-  			return c;
+  			return GetReverseDerived();
   		}
   	}
   
@@ -213,9 +177,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			string c = ReadDefaultDbValueTag();
-  			
-  			return c;
+  			return ReadDefaultDbValueTag();
   		}
   	}
   

@@ -24,26 +24,22 @@ namespace Elrevia.Eco.Internal
 
 		private string ReadDerivationOCL()
 		{
-			string result = this["DerivationOCL"];
-			return result;
+			return this["DerivationOCL"];
 		}
 
 		private string ReadColumnName()
 		{
-			string result = this["ColumnName"];
-			return result;
+			return this["ColumnName"];
 		}
 
 		protected virtual bool GetMemberExists()
 		{
-			bool result = true;
-			return result;
+			return true;
 		}
 
 		protected virtual bool GetEffectiveDelayedFetch()
 		{
-			bool result = BoldDefaultTaggedValues.TVIsTrue(this["DelayedFetch"]);
-			return result;
+			return BoldDefaultTaggedValues.TVIsTrue(this["DelayedFetch"]);
 		}
 
 		/// <summary>
@@ -52,14 +48,12 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		protected override TMoldModel GetModel()
 		{
-			TMoldModel result = MoldClass.Model;
-			return result;
+			return MoldClass.Model;
 		}
 
 		protected TMoldClass GetMoldClass()
 		{
-			TMoldClass result = moldClass;
-			return result;
+			return moldClass;
 		}
 
 		/// <summary>
@@ -77,8 +71,7 @@ namespace Elrevia.Eco.Internal
 			{
 				flag = 1;
 			}
-			bool result = flag != 0;
-			return result;
+			return flag != 0;
 		}
 
 		protected abstract bool GetDerived();
@@ -104,8 +97,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TMoldClass result = GetMoldClass();
-				return result;
+				return GetMoldClass();
 			}
 		}
 
@@ -113,8 +105,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				ChangeableKind result = changeability;
-				return result;
+				return changeability;
 			}
 			set
 			{
@@ -126,8 +117,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				string result = ReadColumnName();
-				return result;
+				return ReadColumnName();
 			}
 		}
 
@@ -135,8 +125,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = GetEffectiveDelayedFetch();
-				return result;
+				return GetEffectiveDelayedFetch();
 			}
 		}
 
@@ -144,8 +133,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				VisibilityKind result = visibility;
-				return result;
+				return visibility;
 			}
 			set
 			{
@@ -157,8 +145,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = GetDerived();
-				return result;
+				return GetDerived();
 			}
 		}
 
@@ -166,8 +153,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = GetManuallyDerived();
-				return result;
+				return GetManuallyDerived();
 			}
 		}
 
@@ -175,8 +161,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = GetReverseDerived();
-				return result;
+				return GetReverseDerived();
 			}
 		}
 
@@ -184,8 +169,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				string result = ReadDerivationOCL();
-				return result;
+				return ReadDerivationOCL();
 			}
 		}
 
@@ -193,8 +177,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = GetMemberExists();
-				return result;
+				return GetMemberExists();
 			}
 		}
 
@@ -202,8 +185,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = GetEffectivePersistent();
-				return result;
+				return GetEffectivePersistent();
 			}
 		}
 
@@ -211,8 +193,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				string result = GetFormerNames();
-				return result;
+				return GetFormerNames();
 			}
 		}
 
@@ -220,8 +201,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				int result = loopbackIndex;
-				return result;
+				return loopbackIndex;
 			}
 			set
 			{
@@ -233,8 +213,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				Type result = GetBoxedType();
-				return result;
+				return GetBoxedType();
 			}
 		}
 		static TMoldMember()

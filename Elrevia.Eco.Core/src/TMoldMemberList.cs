@@ -15,9 +15,7 @@ namespace Elrevia.Eco.Internal
 
 		protected TMoldMember GetItem(int index)
 			{
-			TMoldMember __result = BaseGetItem( index) as TMoldMember;
-			
-			return __result;
+			return BaseGetItem( index) as TMoldMember;
 			}			// GetItem
 		
 
@@ -26,9 +24,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		protected TMoldMember GetItemByName([In] System.String name)
 			{
-			TMoldMember __result = BaseGetItemByName( name) as TMoldMember;
-			
-			return __result;
+			return BaseGetItemByName( name) as TMoldMember;
 			}			// GetItemByName
 		
 
@@ -38,9 +34,7 @@ namespace Elrevia.Eco.Internal
 			{
 			get
 				{
-				TMoldMember __result = GetItem( index);
-				
-				return __result;
+				return GetItem( index);
 				}
 			}
 		
@@ -48,9 +42,7 @@ namespace Elrevia.Eco.Internal
 		[SpecialName]
 		public TMoldMember get_ItemsByName([In] System.String name)
 			{
-			TMoldMember __result = GetItemByName( name);
-			
-			return __result;
+			return GetItemByName( name);
 			}			// get_ItemsByName
 		
 
@@ -69,9 +61,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		private TMoldAttribute GetAttributeAt(int index)
 			{
-			TMoldAttribute __result = BaseGetItem( index) as TMoldAttribute;
-			
-			return __result;
+			return BaseGetItem( index) as TMoldAttribute;
 			}			// GetAttributeAt
 		
 
@@ -81,9 +71,7 @@ namespace Elrevia.Eco.Internal
 			{
 			get
 				{
-				TMoldAttribute __result = GetAttributeAt(index);
-				
-				return __result;
+				return GetAttributeAt(index);
 				}
 			}
 		

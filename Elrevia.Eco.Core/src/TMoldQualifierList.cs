@@ -21,9 +21,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		private TMoldQualifier GetQualifierAt(int index)
 			{
-			TMoldQualifier __result = BaseGetItem( index) as TMoldQualifier;
-			
-			return __result;
+			return BaseGetItem( index) as TMoldQualifier;
 			}			// GetQualifierAt
 		
 
@@ -33,9 +31,7 @@ namespace Elrevia.Eco.Internal
 			{
 			get
 				{
-				TMoldQualifier __result = GetQualifierAt(index);
-				
-				return __result;
+				return GetQualifierAt(index);
 				}
 			}
 		
@@ -58,9 +54,7 @@ namespace Elrevia.Eco.Internal
 		protected TMoldElement BaseGetItem(int index)
 			{
 			// An out-of-range index throws from ArrayList; an entry of the wrong type yields null.
-			TMoldElement __result = elements[index] as TMoldElement;
-			
-			return __result;
+			return elements[index] as TMoldElement;
 			}			// GetItem
 		
 
@@ -76,9 +70,7 @@ namespace Elrevia.Eco.Internal
 			{
 			get
 				{
-				int __result = elements.Count;
-				
-				return __result;
+				return elements.Count;
 				}
 			}
 		
@@ -174,9 +166,7 @@ namespace Elrevia.Eco.Internal
 			{
 			// The model is reached through the owning role, so a qualifier made with a null role
 			// throws here.
-			TMoldModel __result = MoldRole.Model;
-			
-			return __result;
+			return MoldRole.Model;
 			}			// GetModel
 		
 
@@ -185,9 +175,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		protected override System.String GetUMLClassName()
 			{
-			System.String __result = "Attribute";
-			
-			return __result;
+			return "Attribute";
 			}			// GetUMLClassName
 		
 
@@ -210,9 +198,7 @@ namespace Elrevia.Eco.Internal
 			{
 			get
 				{
-				TMoldRole __result = ownerRole;
-				
-				return __result;
+				return ownerRole;
 				}
 			}
 		

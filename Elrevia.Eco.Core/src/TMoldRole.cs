@@ -87,8 +87,7 @@ namespace Elrevia.Eco.Internal
 			{
 				flag = 1;
 			}
-			bool result = flag != 0;
-			return result;
+			return flag != 0;
 		}
 
 		private TMoldRole ResolveLinkRole()
@@ -128,8 +127,7 @@ namespace Elrevia.Eco.Internal
 
 		private bool ReadOrdered()
 		{
-			bool result = BoldDefaultTaggedValues.TVIsTrue(GetBoldTVByName("Ordered"));
-			return result;
+			return BoldDefaultTaggedValues.TVIsTrue(GetBoldTVByName("Ordered"));
 		}
 
 		private void WriteOrdered(bool value)
@@ -188,14 +186,12 @@ namespace Elrevia.Eco.Internal
 
 		private bool ComputeMandatory()
 		{
-			bool result = BoldUtils.GetLowerLimitForMultiplicity(Multiplicity) > 0;
-			return result;
+			return BoldUtils.GetLowerLimitForMultiplicity(Multiplicity) > 0;
 		}
 
 		private bool ReadEmbed()
 		{
-			bool result = TBoldTaggedValueSupport.StringToBoolean(this["Embed"]);
-			return result;
+			return TBoldTaggedValueSupport.StringToBoolean(this["Embed"]);
 		}
 
 		private bool ComputeEffectiveEmbedded()
@@ -212,8 +208,7 @@ namespace Elrevia.Eco.Internal
 			{
 				flag = 1;
 			}
-			bool result = flag != 0;
-			return result;
+			return flag != 0;
 		}
 
 		private bool ComputeEffectiveOrdered()
@@ -228,14 +223,12 @@ namespace Elrevia.Eco.Internal
 			{
 				flag = 1;
 			}
-			bool result = flag != 0;
-			return result;
+			return flag != 0;
 		}
 
 		private AssociationEndDefaultRegionMode ReadDefaultRegionMode()
 		{
-			AssociationEndDefaultRegionMode result = TBoldTaggedValueSupport.StringToDefaultRegionMode(this["DefaultRegionMode"]);
-			return result;
+			return TBoldTaggedValueSupport.StringToDefaultRegionMode(this["DefaultRegionMode"]);
 		}
 
 		/// <summary>
@@ -336,14 +329,12 @@ namespace Elrevia.Eco.Internal
 			{
 				flag = 1;
 			}
-			bool result = flag != 0;
-			return result;
+			return flag != 0;
 		}
 
 		protected override bool GetReverseDerived()
 		{
-			bool result = BoldDefaultTaggedValues.TVIsTrue(GetStdTVByName("DerivedSettable", "False"));
-			return result;
+			return BoldDefaultTaggedValues.TVIsTrue(GetStdTVByName("DerivedSettable", "False"));
 		}
 
 		protected override bool GetEffectiveDelayedFetch()
@@ -360,8 +351,7 @@ namespace Elrevia.Eco.Internal
 			{
 				flag = 1;
 			}
-			bool result = flag != 0;
-			return result;
+			return flag != 0;
 		}
 
 		protected override TMoldModel GetModel()
@@ -391,14 +381,12 @@ namespace Elrevia.Eco.Internal
 			{
 				flag = 1;
 			}
-			bool result = flag != 0;
-			return result;
+			return flag != 0;
 		}
 
 		protected TDeleteAction GetDeleteAction()
 		{
-			TDeleteAction result = TBoldTaggedValueSupport.StringToDeleteAction(this["DeleteAction"]);
-			return result;
+			return TBoldTaggedValueSupport.StringToDeleteAction(this["DeleteAction"]);
 		}
 
 		protected TDeleteAction GetEffectiveDeleteAction()
@@ -429,8 +417,7 @@ namespace Elrevia.Eco.Internal
 			{
 				flag = 1;
 			}
-			bool result = flag != 0;
-			return result;
+			return flag != 0;
 		}
 
 		protected override string GetUMLClassName()
@@ -501,8 +488,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TMoldAssociation result = owningAssociation;
-				return result;
+				return owningAssociation;
 			}
 		}
 
@@ -510,8 +496,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = ComputeMulti();
-				return result;
+				return ComputeMulti();
 			}
 		}
 
@@ -519,8 +504,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = isNavigable;
-				return result;
+				return isNavigable;
 			}
 			set
 			{
@@ -532,8 +516,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TMoldRole result = ResolveOtherEnd();
-				return result;
+				return ResolveOtherEnd();
 			}
 		}
 
@@ -541,8 +524,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = ReadOrdered();
-				return result;
+				return ReadOrdered();
 			}
 			set
 			{
@@ -554,8 +536,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = ComputeEffectiveOrdered();
-				return result;
+				return ComputeEffectiveOrdered();
 			}
 		}
 
@@ -563,8 +544,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = ComputeMandatory();
-				return result;
+				return ComputeMandatory();
 			}
 		}
 
@@ -572,8 +552,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = ReadEmbed();
-				return result;
+				return ReadEmbed();
 			}
 		}
 
@@ -581,8 +560,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = ComputeEffectiveEmbedded();
-				return result;
+				return ComputeEffectiveEmbedded();
 			}
 		}
 
@@ -590,8 +568,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TMoldQualifierList result = qualifierList;
-				return result;
+				return qualifierList;
 			}
 		}
 
@@ -599,8 +576,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result = ComputeHasLinkRole();
-				return result;
+				return ComputeHasLinkRole();
 			}
 		}
 
@@ -608,8 +584,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TMoldRole result = ResolveLinkRole();
-				return result;
+				return ResolveLinkRole();
 			}
 		}
 
@@ -617,8 +592,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TMoldRole result = ResolveMainRole();
-				return result;
+				return ResolveMainRole();
 			}
 		}
 
@@ -626,8 +600,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				AssociationEndKind result = roleKind;
-				return result;
+				return roleKind;
 			}
 		}
 
@@ -635,8 +608,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				AggregationKind result = aggregationKind;
-				return result;
+				return aggregationKind;
 			}
 			set
 			{
@@ -648,8 +620,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				string result = multiplicityText;
-				return result;
+				return multiplicityText;
 			}
 			set
 			{
@@ -661,8 +632,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TDeleteAction result = GetDeleteAction();
-				return result;
+				return GetDeleteAction();
 			}
 		}
 
@@ -670,8 +640,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TDeleteAction result = GetEffectiveDeleteAction();
-				return result;
+				return GetEffectiveDeleteAction();
 			}
 		}
 
@@ -679,8 +648,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				AssociationEndDefaultRegionMode result = ReadDefaultRegionMode();
-				return result;
+				return ReadDefaultRegionMode();
 			}
 		}
 
@@ -688,8 +656,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				AssociationEndDefaultRegionMode result = ComputeEffectiveDefaultRegionMode();
-				return result;
+				return ComputeEffectiveDefaultRegionMode();
 			}
 		}
 
@@ -697,8 +664,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TMoldClass result = referredClass;
-				return result;
+				return referredClass;
 			}
 			set
 			{
@@ -710,8 +676,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				string result = assocNameText;
-				return result;
+				return assocNameText;
 			}
 			set
 			{

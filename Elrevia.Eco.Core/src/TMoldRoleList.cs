@@ -18,9 +18,7 @@ namespace Elrevia.Eco.Internal
 
 		private TMoldRole GetRoleAt(int index)
 			{
-			TMoldRole __result = BaseGetItem( index) as TMoldRole;
-			
-			return __result;
+			return BaseGetItem( index) as TMoldRole;
 			}			// GetRoleAt
 		
 
@@ -30,9 +28,7 @@ namespace Elrevia.Eco.Internal
 			{
 			get
 				{
-				TMoldRole __result = GetRoleAt(index);
-				
-				return __result;
+				return GetRoleAt(index);
 				}
 			}
 		
@@ -53,9 +49,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public System.Int32 Compare(System.Object x, System.Object y)
 			{
-			System.Int32 __result = System.String.Compare(((TMoldClass) x).Name, ((TMoldClass) y).Name, false, System.Globalization.CultureInfo.InvariantCulture);
-			
-			return __result;
+			return System.String.Compare(((TMoldClass) x).Name, ((TMoldClass) y).Name, false, System.Globalization.CultureInfo.InvariantCulture);
 			}			// Compare
 		
 

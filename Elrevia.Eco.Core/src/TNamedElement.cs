@@ -19,9 +19,7 @@ namespace Elrevia.Eco.Internal
   	/// </summary>
   	public object GetHashKey()
   	{
-  		object a = Name;
-  		
-  		return a;
+  		return Name;
   	}
   	
   	public TNamedElement(string Name)
@@ -34,9 +32,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			string a = fName;
-  			
-  			return a;
+  			return fName;
   		}
   	}
   	

@@ -17,9 +17,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			TTypeCondition a = (TTypeCondition)GetByName(value);
-  			
-  			return a;
+  			return (TTypeCondition)GetByName(value);
   		}
   	}
   

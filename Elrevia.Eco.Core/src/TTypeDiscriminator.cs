@@ -50,9 +50,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			ISingleColumnAttributemapping b = mapper;
-  			
-  			return b;
+  			return mapper;
   		}
   	}
   
@@ -61,9 +59,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			TTypeConditionCollection b = discriminatorValues;
-  			
-  			return b;
+  			return discriminatorValues;
   		}
   	}
   	public TTypeCondition DiscriminatorValuesByClassId(int ClassId)
@@ -98,9 +94,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			bool b = isStringType;
-  			
-  			return b;
+  			return isStringType;
   		}
   	}
   

@@ -14,9 +14,7 @@ namespace Elrevia.Eco.Internal
   	internal TTypeDiscriminator discriminator;
   	public object GetHashKey()
   	{
-  		object b = Discriminator.GetHashKey();
-  		
-  		return b;
+  		return Discriminator.GetHashKey();
   	}
   	
   	/// <summary>
@@ -35,9 +33,7 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			TTypeDiscriminator b = discriminator;
-  			
-  			return b;
+  			return discriminator;
   		}
   	}
   

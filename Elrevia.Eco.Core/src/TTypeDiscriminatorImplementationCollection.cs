@@ -19,9 +19,7 @@ namespace Elrevia.Eco.Internal
   		{
   			// Cast to the discriminator column type; a missing key gives whatever GetByName
   			// returns for a miss.
-  			TTypeDiscriminatorImplementation a = (TTypeDiscriminatorImplementation)GetByName(Name);
-  			
-  			return a;
+  			return (TTypeDiscriminatorImplementation)GetByName(Name);
   		}
   	}
   

@@ -54,8 +54,7 @@ namespace Elrevia.Eco.Internal.Units
 		/// </summary>
 		public static object ObjectForInterface(object @int)
 		{
-			object Result = @int;
-			return Result;
+			return @int;
 		}
 
 		public static void InitializeBase()

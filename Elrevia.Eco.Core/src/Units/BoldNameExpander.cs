@@ -79,8 +79,7 @@ namespace Elrevia.Eco.Internal.Units
 		{
 			ExpansionContext _BoldExpanderArgs;
 			_BoldExpanderArgs.Prefix = Prefix;
-			string result = BoldExpandSqlName(ReplacePrefixTag(ref _BoldExpanderArgs, value), ReplacementName, MaxIdentifierLength);
-			return result;
+			return BoldExpandSqlName(ReplacePrefixTag(ref _BoldExpanderArgs, value), ReplacementName, MaxIdentifierLength);
 		}
 	}
 

@@ -280,8 +280,7 @@ namespace Elrevia.Eco.Internal.Units
 				builder.Append(strings[strings.Count - 1]);
 				builder.Append(PostString);
 			}
-			System.String result = builder.ToString();
-			return result;
+			return builder.ToString();
 		}
 		public static int StrToIntDef(System.String s, int @default)
 		{
@@ -369,8 +368,7 @@ namespace Elrevia.Eco.Internal.Units
 				if (index < strCollection.Count - 1)
 					builder.Append(',');
 			}
-			System.String result = builder.ToString();
-			return result;
+			return builder.ToString();
 		}
 		public static System.String StringCollectionToString(System.Collections.Specialized.StringCollection strCol)
 		{

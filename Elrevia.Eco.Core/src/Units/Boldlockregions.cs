@@ -76,8 +76,7 @@ namespace Elrevia.Eco.Internal.Units
         /// </summary>
         internal static Elrevia.Eco.ObjectRepresentation.IObjectList GetObjectList(Elrevia.Eco.ObjectRepresentation.IObject obj, Elrevia.Eco.UmlRt.IAssociationEnd associationEnd, Elrevia.Eco.Subscription.ISubscriber subscriber)
         {
-            Elrevia.Eco.ObjectRepresentation.IObjectList result = GetOrSubscribeObjectList(obj, associationEnd, subscriber);
-            return result;
+            return GetOrSubscribeObjectList(obj, associationEnd, subscriber);
         }
 
         public static void InitializeRegions()

@@ -46,16 +46,14 @@ namespace Elrevia.Eco{
      {
          get
          {
-             TMoldModel  result =  this.moldModel;
-             return result;
+             return  this.moldModel;
          }
      }
      public IEcoTypeSystem TypeSystem
      {
          get
          {
-             IEcoTypeSystem  result =  this.typeInfo;
-             return result;
+             return  this.typeInfo;
          }
      }
      /// <summary>
@@ -178,8 +176,7 @@ namespace Elrevia.Eco{
      {
          get
          {
-             TBoldRegionDefinitions  result = this.BuildRegionDefinitions();
-             return result;
+             return this.BuildRegionDefinitions();
          }
 
      }
@@ -189,8 +186,7 @@ namespace Elrevia.Eco{
      {
          get
          {
-             IVariableFactoryService  result =  this.variableFactoryService;
-             return result;
+             return  this.variableFactoryService;
          }
 
      }

@@ -42,16 +42,13 @@ namespace Elrevia.Eco{
      private TBoldUndoHandler undoHandler;
      private TBoldSystemPersistenceHandler bdo;
      public IPersistenceHandler get_PersistenceHandler(){
-         IPersistenceHandler  result =  bdo;
-         return result;
+         return  bdo;
      }
      public ITypeSystemService MakeTypeService(Type ecoSpaceType){
-         ITypeSystemService  result =  new EcoServiceProvider(ecoSpaceType);
-         return result;
+         return  new EcoServiceProvider(ecoSpaceType);
      }
      public bool  GetActive(){
-         bool  result =  this.isActive;
-         return result;
+         return  this.isActive;
      }
      /// <summary>
      /// Throws before touching any state when the type system is not runnable, so a failed
@@ -100,8 +97,7 @@ namespace Elrevia.Eco{
      {
          get
          {
-             bool  result =  this.optimisticLocking;
-             return result;
+             return  this.optimisticLocking;
          }
          set
          {
@@ -113,8 +109,7 @@ namespace Elrevia.Eco{
      {
          get
          {
-             bool  result =  this.updateWholeObjects;
-             return result;
+             return  this.updateWholeObjects;
          }
          set
          {
@@ -136,51 +131,40 @@ namespace Elrevia.Eco{
          undoCache = new UndoCacheWrapper(system.AsIEcoCacheSpace, system.UndoHandler);
      }
      public ICache get_UndoCache(){
-         ICache  result =  undoCache;
-         return result;
+         return  undoCache;
      }
      public ICache get_Cache(){
-         ICache  result =  system.AsIEcoCacheSpace;
-         return result;
+         return  system.AsIEcoCacheSpace;
      }
      public IExternalIdService get_ExternalIdService(){
-         IExternalIdService  result =  this.externalIdService;
-         return result;
+         return  this.externalIdService;
      }
      public IUndoService get_UndoService(){
-         IUndoService  result =  (IUndoService)system.UndoHandler;
-         return result;
+         return  (IUndoService)system.UndoHandler;
      }
      public IStateService get_StateService(){
-         IStateService  result =  system.StateService;
-         return result;
+         return  system.StateService;
      }
      public IPersistenceService get_PersistenceService(){
-         IPersistenceService  result =  system;
-         return result;
+         return  system;
      }
      public IVersionService get_VersionService(){
-         IVersionService  result =  system;
-         return result;
+         return  system;
      }
      public IDirtyListService get_DirtyListService(){
-         IDirtyListService  result =  system.DirtyListService;
-         return result;
+         return  system.DirtyListService;
      }
      public IExtentService get_ExtentService(){
-         IExtentService  result =  system.ExtentService;
-         return result;
+         return  system.ExtentService;
      }
      public IVariableFactoryService get_VariableFactoryService(){
-         IVariableFactoryService  result =  system.VariableFactoryService;
-         return result;
+         return  system.VariableFactoryService;
      }
      public IObjectRepresentationProvider ObjectRepresentationProvider
      {
          get
          {
-             IObjectRepresentationProvider  result =  system.ObjectRepresentationProvider;
-             return result;
+             return  system.ObjectRepresentationProvider;
          }
          // The undo handler keeps its own reference, so both are set together to stay consistent.
          set
@@ -194,8 +178,7 @@ namespace Elrevia.Eco{
      {
          get
          {
-             IObjectFactoryService  result =  system.ObjectFactory;
-             return result;
+             return  system.ObjectFactory;
          }
          set
          {
@@ -207,8 +190,7 @@ namespace Elrevia.Eco{
      {
          get
          {
-             AbstractDefaultCacheLocatorFactory  result =  system.LocatorFactory;
-             return result;
+             return  system.LocatorFactory;
          }
          set
          {
@@ -236,8 +218,7 @@ namespace Elrevia.Eco{
          }
          get
          {
-             ITypeSystemService  result =  this.typeSystemService;
-             return result;
+             return  this.typeSystemService;
          }
      }
      
@@ -245,8 +226,7 @@ namespace Elrevia.Eco{
      {
          get
          {
-             IEcoServiceProvider  result =  system.EcoServiceProvider;
-             return result;
+             return  system.EcoServiceProvider;
          }
          set
          {
@@ -258,8 +238,7 @@ namespace Elrevia.Eco{
      {
          get
          {
-             IChangeHandler  result =  system.ChangeHandler;
-             return result;
+             return  system.ChangeHandler;
          }
          set
          {

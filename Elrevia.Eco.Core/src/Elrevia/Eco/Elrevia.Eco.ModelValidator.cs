@@ -53,13 +53,11 @@ namespace Elrevia.Eco
 		}
 		internal bool IsSqlPersistenceEnabled()
 		{
-			bool Result = this.HasSqlDatabaseConfig();
-			return Result;
+			return this.HasSqlDatabaseConfig();
 		}
 		internal bool HasSqlDatabaseConfig()
 		{
-			bool Result = (this.SQLDataBaseConfig != null);
-			return Result;
+			return (this.SQLDataBaseConfig != null);
 		}
 		/// <summary>
 		/// Reads the TableName tagged value for a class and ColumnName for anything else, then
