@@ -277,7 +277,6 @@ public class TBoldNilTypeInfo : TBoldClassTypeInfo
     public override bool IsA(IClassifier C2)
     {
         // Reference equality is used, so an equal but separate type system does not match.
-        var SX000D_1 = ((C2.ClassifierType == Elrevia.Eco.UmlRt.ClassifierType.Class) && object.ReferenceEquals((C2.EcoClassifier.TypeSystem), (get_TypeSystem()))) ? true : false;
-        return SX000D_1;
+        return ((C2.ClassifierType == Elrevia.Eco.UmlRt.ClassifierType.Class) && object.ReferenceEquals((C2.EcoClassifier.TypeSystem), (get_TypeSystem()))) ? true : false;
     }
 }

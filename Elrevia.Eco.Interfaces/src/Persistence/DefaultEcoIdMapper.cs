@@ -47,9 +47,7 @@ namespace Elrevia.Eco.Persistence
     private string EffectiveIdTableName()
     {
       // The table name comes from replacing <Prefix> with the configured system table prefix.
-      string result = IDTABLE_NAME.Replace("<Prefix>",SqlDatabaseConfig.SystemTablePrefix);
-
-      return result;
+      return IDTABLE_NAME.Replace("<Prefix>",SqlDatabaseConfig.SystemTablePrefix);
     }
 
     private string InternalColumnType(int columnNum)

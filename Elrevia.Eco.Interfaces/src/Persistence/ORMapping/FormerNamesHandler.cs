@@ -92,8 +92,7 @@ namespace Elrevia.Eco.Persistence.ORMapping
 		public StringCollection FormerClassNames(string className)
         {
             // Returns null when no former name was recorded, not an empty collection.
-            StringCollection list = (StringCollection)classNames[className];
-            return list;
+            return (StringCollection)classNames[className];
         }
 
 		/// <summary>
