@@ -23,7 +23,7 @@ namespace Elrevia.Eco.Internal {
 		/// current index is returned.
 		/// </summary>
 		public override int Add(Elrevia.Eco.Cache.Locator locator, object value) {
-			var tempvar_result = new int();
+			var result = new int();
 			var c_locator = default(Elrevia.Eco.Cache.Locator);
 			var cache = default(Elrevia.Eco.Cache.ICache);
 			c_locator = Owner.Owner.GetLocatorFromFrontendObject(value);
@@ -51,9 +51,9 @@ namespace Elrevia.Eco.Internal {
 			    // The list is read after the link is made, so the index shows where the cache
 			    // placed the new item.
 			    IList AContents = (IList)cache.GetCurrentValue(locator, MemberIndex);
-			    tempvar_result  = AContents.IndexOf(c_locator);
+			    result  = AContents.IndexOf(c_locator);
 			}
-			return tempvar_result;
+			return result;
 		}
 		/// <summary>
 		/// Unlinks every item by clearing each item's opposite end, inside one undo transaction. If
@@ -240,15 +240,15 @@ namespace Elrevia.Eco.Internal {
 		IAssociationEnd awayEnd;
 		IClass classModel;
 		protected ClassFrontsidePolicy GetAssociationClassPolicy() {
-			var tempvar_result = default(ClassFrontsidePolicy);
-		  tempvar_result = Owner.Owner.GetClassPolicy(AssociationClass);
-		  return tempvar_result;
+			var result = default(ClassFrontsidePolicy);
+		  result = Owner.Owner.GetClassPolicy(AssociationClass);
+		  return result;
 		}
 		protected int EndPointingToAssociationClassIndex {
 			get {
-				var tempvar_result = new int();
-				tempvar_result = endPointingIndex;
-				return tempvar_result;
+				var result = new int();
+				result = endPointingIndex;
+				return result;
 			}
 		}
 		protected IAssociationEnd AssociationClassEndPointingHere {
@@ -275,26 +275,26 @@ namespace Elrevia.Eco.Internal {
 		public override void ApplyMemberValue(Locator locator, object value) {
 			var c_locator = default(Elrevia.Eco.Cache.Locator);
 			c_locator = Owner.Owner.GetLocatorFromFrontendObject(value);
-			var tempvar_selectlocator = default(Elrevia.Eco.Cache.Locator);
+			var selectlocator = default(Elrevia.Eco.Cache.Locator);
 			var oppositePolicy = default(MemberFrontsidePolicy);
 			oppositePolicy = (MemberFrontsidePolicy)GetOppositeEndPolicy();
-			var tempvar_assoclocator = default(Elrevia.Eco.Cache.Locator);
+			var assoclocator = default(Elrevia.Eco.Cache.Locator);
 			var cache = default(Elrevia.Eco.Cache.ICache);
 			cache = (Elrevia.Eco.Cache.ICache)GetCache();
 			EnsureContentsCurrent(locator);
-			tempvar_selectlocator = (Elrevia.Eco.Cache.Locator)cache.GetCurrentValue(locator, MemberIndex);
+			selectlocator = (Elrevia.Eco.Cache.Locator)cache.GetCurrentValue(locator, MemberIndex);
 			Owner.Owner.EnsureSameEcoSpace(locator, c_locator);
-			if (!(object.Equals(c_locator, tempvar_selectlocator))) {
+			if (!(object.Equals(c_locator, selectlocator))) {
 				if (!(StartModify(locator))) {
 				  ThrowException("ApplyMemberValue");
 				}
-				if ((object)tempvar_selectlocator != null) {
-					tempvar_assoclocator = (Elrevia.Eco.Cache.Locator)cache.GetCurrentValue(locator, EndPointingToAssociationClassIndex);
+				if ((object)selectlocator != null) {
+					assoclocator = (Elrevia.Eco.Cache.Locator)cache.GetCurrentValue(locator, EndPointingToAssociationClassIndex);
 					// The opposite object is put in modification around the delete, because
 					// deleting the link object changes its side of the association too.
-					oppositePolicy.StartModify(tempvar_selectlocator);
-					((DefaultFrontsideLocator)(object)tempvar_assoclocator).Delete();
-					oppositePolicy.EndModify(tempvar_selectlocator);
+					oppositePolicy.StartModify(selectlocator);
+					((DefaultFrontsideLocator)(object)assoclocator).Delete();
+					oppositePolicy.EndModify(selectlocator);
 				}
 				if ((object)c_locator != null) {
 					// A single-valued opposite end can hold only one link. Clearing its current
@@ -322,16 +322,16 @@ namespace Elrevia.Eco.Internal {
 
 		#region Methods
 		public override void ApplyMemberValue(Locator locator, object value) {
-			var tempvar_newvalue = default(Elrevia.Eco.Cache.Locator);
-			tempvar_newvalue = Owner.Owner.GetLocatorFromFrontendObject(value);
+			var newvalue = default(Elrevia.Eco.Cache.Locator);
+			newvalue = Owner.Owner.GetLocatorFromFrontendObject(value);
 			var cache = default(Elrevia.Eco.Cache.ICache);
 			cache = (Elrevia.Eco.Cache.ICache)GetCache();
 			EnsureContentsCurrent(locator);
-			if (!(object.Equals(tempvar_newvalue, cache.GetCurrentValue(locator, MemberIndex)))) {
+			if (!(object.Equals(newvalue, cache.GetCurrentValue(locator, MemberIndex)))) {
 				if (!(StartModify(locator))) {
 				  ThrowException("ApplyMemberValue");
 				}
-				cache.SetCurrentValue(locator, MemberIndex, tempvar_newvalue);
+				cache.SetCurrentValue(locator, MemberIndex, newvalue);
 				EndModify(locator);
 			}
 		}
@@ -350,32 +350,32 @@ namespace Elrevia.Eco.Internal {
 
 		#region Methods
 		public override void ApplyMemberValue(Locator locator, object value) {
-			var tempvar_newContents = default(Elrevia.Eco.Cache.Locator);
+			var newContents = default(Elrevia.Eco.Cache.Locator);
 		  var cache = default(Elrevia.Eco.Cache.ICache);
-		  tempvar_newContents = Owner.Owner.GetLocatorFromFrontendObject(value);
-		  Owner.Owner.EnsureSameEcoSpace(locator, tempvar_newContents);
+		  newContents = Owner.Owner.GetLocatorFromFrontendObject(value);
+		  Owner.Owner.EnsureSameEcoSpace(locator, newContents);
 		  cache = (Elrevia.Eco.Cache.ICache)GetCache();
 		  EnsureContentsCurrent(locator);
-		  if (!(object.Equals(tempvar_newContents, cache.GetCurrentValue(locator, MemberIndex)))) {
+		  if (!(object.Equals(newContents, cache.GetCurrentValue(locator, MemberIndex)))) {
 		    // The new target may already be referenced by another object through this end. That
 		    // object's reference is cleared first so the target is referenced from only one place.
-		    if ((object)tempvar_newContents != null) {
+		    if ((object)newContents != null) {
 		      // The opposite end is brought current before it is read, so the previous owner found
 		      // is up to date.
-		      this.GetOppositeEndPolicy().EnsureContentsCurrent(tempvar_newContents);
-		      Elrevia.Eco.Cache.Locator tempvar_oldContents = (Elrevia.Eco.Cache.Locator)cache.GetCurrentValue(tempvar_newContents, this.OppositeEndIndex);
-		      if ((object)tempvar_oldContents != null) {
-		        if (!(StartModify(tempvar_oldContents))) {
+		      this.GetOppositeEndPolicy().EnsureContentsCurrent(newContents);
+		      Elrevia.Eco.Cache.Locator oldContents = (Elrevia.Eco.Cache.Locator)cache.GetCurrentValue(newContents, this.OppositeEndIndex);
+		      if ((object)oldContents != null) {
+		        if (!(StartModify(oldContents))) {
 		          ThrowException("ApplyMemberValue");
 		        }
-		        cache.SetCurrentValue(tempvar_oldContents, MemberIndex, null);
-		        EndModify(tempvar_oldContents);
+		        cache.SetCurrentValue(oldContents, MemberIndex, null);
+		        EndModify(oldContents);
 		      }
 		    }
 		    if (!(StartModify(locator))) {
 		      ThrowException("ApplyMemberValue");
 		    }
-		    cache.SetCurrentValue(locator, MemberIndex, tempvar_newContents);
+		    cache.SetCurrentValue(locator, MemberIndex, newContents);
 		    EndModify(locator);
 		  }
 		}
@@ -394,33 +394,33 @@ namespace Elrevia.Eco.Internal {
 
 		#region Methods
 		public override void ApplyMemberValue(Locator locator, object value) {
-			var tempvar_newContents = default(Elrevia.Eco.Cache.Locator);
+			var newContents = default(Elrevia.Eco.Cache.Locator);
 		  var cache = default(Elrevia.Eco.Cache.ICache);
-		  tempvar_newContents = Owner.Owner.GetLocatorFromFrontendObject(value);
-		  Owner.Owner.EnsureSameEcoSpace(locator, tempvar_newContents);
+		  newContents = Owner.Owner.GetLocatorFromFrontendObject(value);
+		  Owner.Owner.EnsureSameEcoSpace(locator, newContents);
 		  cache = (Elrevia.Eco.Cache.ICache)GetCache();
 		  EnsureContentsCurrent(locator);
-		  var tempvar_oldContents = (Elrevia.Eco.Cache.Locator)cache.GetCurrentValue(locator, MemberIndex);
-		  if (!(object.Equals(tempvar_newContents, tempvar_oldContents))) {
+		  var oldContents = (Elrevia.Eco.Cache.Locator)cache.GetCurrentValue(locator, MemberIndex);
+		  if (!(object.Equals(newContents, oldContents))) {
 		    var oppositeEndPolicy = (MemberFrontsidePolicy)this.GetOppositeEndPolicy();
 		    if (!(StartModify(locator))) {
 		      ThrowException("ApplyMemberValue");
 		    }
 		    // A null old value means nothing was linked, so there is nothing to clear. A null new
 		    // value leaves the link removed.
-		    if ((object)tempvar_oldContents != null) {
-		      if (!(oppositeEndPolicy.StartModify(tempvar_oldContents))) {
+		    if ((object)oldContents != null) {
+		      if (!(oppositeEndPolicy.StartModify(oldContents))) {
 		        ThrowException("ApplyMemberValue");
 		      }
-		      cache.SetCurrentValue(tempvar_oldContents, this.OppositeEndIndex, null);
-		      oppositeEndPolicy.EndModify(tempvar_oldContents);
+		      cache.SetCurrentValue(oldContents, this.OppositeEndIndex, null);
+		      oppositeEndPolicy.EndModify(oldContents);
 		    }
-		    if ((object)tempvar_newContents != null) {
-		      if (!(oppositeEndPolicy.StartModify(tempvar_newContents))) {
+		    if ((object)newContents != null) {
+		      if (!(oppositeEndPolicy.StartModify(newContents))) {
 		        ThrowException("ApplyMemberValue");
 		      }
-		      cache.SetCurrentValue(tempvar_newContents, this.OppositeEndIndex, locator);
-		      oppositeEndPolicy.EndModify(tempvar_newContents);
+		      cache.SetCurrentValue(newContents, this.OppositeEndIndex, locator);
+		      oppositeEndPolicy.EndModify(newContents);
 		    }
 		    EndModify(locator);
 		  }
@@ -462,12 +462,12 @@ namespace Elrevia.Eco.Internal {
 			}
 		}
 		public override object RetrieveMemberValue(Locator locator) {
-			var tempvar_result = new object();
+			var result = new object();
 			var cache = default(Elrevia.Eco.Cache.ICache);
 			cache = (Elrevia.Eco.Cache.ICache)GetCache();
 			EnsureContentsCurrent(locator);
-			tempvar_result = cache.GetCurrentValue(locator, MemberIndex);
-			return tempvar_result;
+			result = cache.GetCurrentValue(locator, MemberIndex);
+			return result;
 		}
 		#endregion
 	}
@@ -489,17 +489,17 @@ namespace Elrevia.Eco.Internal {
 
 		#region Methods
 		public object get_MemberByIndex(int index) {
-			var tempvar_result = new object();
-			tempvar_result = ((IContent)content).get_MemberByIndex(index);
-			return tempvar_result;
+			var result = new object();
+			result = ((IContent)content).get_MemberByIndex(index);
+			return result;
 		}
 		public void set_MemberByIndex(int index, object value) {
 			((IContent)content).set_MemberByIndex(index, value);
 		}
 		public IObject AsIObject() {
-			var tempvar_result = default(IObject);
-		  tempvar_result = ((IContent)content).AsIObject();
-		  return tempvar_result;
+			var result = default(IObject);
+		  result = ((IContent)content).AsIObject();
+		  return result;
 		}
 		#endregion
 	}
