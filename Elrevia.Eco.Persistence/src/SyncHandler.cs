@@ -29,7 +29,7 @@ namespace Elrevia.Eco.Persistence
     private bool fActive = false;
     private int fHistoryLength = 10000;
     private Guid id;
-    private int nr0;
+    private int firstBlockVersion;
     private int version;
 
     /// <summary>
@@ -62,7 +62,7 @@ namespace Elrevia.Eco.Persistence
           incomingBlocks = new Queue();
           blocks = new ArrayList();
           id = Guid.NewGuid();
-          nr0 = 1;
+          firstBlockVersion = 1;
           version = 0;
         }
         else
@@ -180,7 +180,7 @@ namespace Elrevia.Eco.Persistence
       {
         Assimilate();
         lastVersion = new SyncVersion(this.version, this.id);
-        if (syncVersion.Version + 1 < nr0)
+        if (syncVersion.Version + 1 < firstBlockVersion)
         {
           result.All = true;
         }
@@ -190,13 +190,13 @@ namespace Elrevia.Eco.Persistence
           {
             if (excludeList == null || !excludedVersions.Contains(i))
             {
-              cbs.Add(blocks[i - nr0]);
+              cbs.Add(blocks[i - firstBlockVersion]);
             }
           }
           if (blocks.Count > fHistoryLength + 100)
           {
             blocks.RemoveRange(0, 100);
-            nr0 += 100;
+            firstBlockVersion += 100;
           }
         }
       }
