@@ -595,7 +595,7 @@ namespace Elrevia.Eco.Internal
 				// object is stored for the Delphi runtime before the rollback runs and the
 				// exception is rethrown unchanged.
 				object exceptionObject = ex is System.Runtime.CompilerServices.RuntimeWrappedException ? ((System.Runtime.CompilerServices.RuntimeWrappedException) ex).WrappedException : ex;
-				Elrevia.Delphi.Units.System.__n27183e02080b4dd4d85181a9 = exceptionObject;
+				Elrevia.Delphi.Units.System.CurrentException = exceptionObject;
 				base.Owner.Owner.UndoService.RollbackTransaction();
 				throw;
 			}

@@ -102,13 +102,13 @@ namespace Elrevia.Eco.Internal
                 {
                     // The exception is held in the runtime's current-exception slot only while the
                     // failure message is built, then cleared.
-                    Elrevia.Delphi.Units.System.__n27183e02080b4dd4d85181a9 = ex;
+                    Elrevia.Delphi.Units.System.CurrentException = ex;
                     Exception e = ex;
                     string format = Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(BoldPMConsts), "Elrevia.Eco.Internal.BoldPMConsts:sLogValidationFailed");
                     var args = new object[1];
                     args[0] = e.Message;
                     BoldDbValidator.ValidationLog(BoldUtils.Format(format, args));
-                    Elrevia.Delphi.Units.System.__n27183e02080b4dd4d85181a9 = null;
+                    Elrevia.Delphi.Units.System.CurrentException = null;
                 }
             }
             else

@@ -100,7 +100,7 @@ public class TBoldOLWNodeMaker : TBoldOclVisitor
                 // For = and <>, a named enum literal compared with a non-literal is resolved to
                 // its integer value using the other operand's enumeration type. Comparing two
                 // literals resolves nothing.
-                if ((Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(N.OperationName, "=") == 0) || (Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(N.OperationName, "<>") == 0))
+                if ((Elrevia.Delphi.Units.System.CompareStrings(N.OperationName, "=") == 0) || (Elrevia.Delphi.Units.System.CompareStrings(N.OperationName, "<>") == 0))
                 {
                     int j;
                     string EnumName;

@@ -165,7 +165,7 @@ namespace Elrevia.Eco.Internal
             // The loop does not stop at the first match, so the last matching index is returned.
             for (i = 0; i <= this.blocks.Count - 1; i++)
             {
-                if (Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(this.get_Item(i).Name, BlockName) == 0)
+                if (Elrevia.Delphi.Units.System.CompareStrings(this.get_Item(i).Name, BlockName) == 0)
                 {
                     Result = i;
                 }

@@ -293,9 +293,9 @@ namespace Elrevia.Eco.Internal.Units
 			catch (System.Exception exception)
 			{
 				System.Object raised = exception is System.Runtime.CompilerServices.RuntimeWrappedException ? ((System.Runtime.CompilerServices.RuntimeWrappedException) exception).WrappedException : exception;
-				Elrevia.Delphi.Units.System.__n27183e02080b4dd4d85181a9 = raised;
+				Elrevia.Delphi.Units.System.CurrentException = raised;
 				result = @default;
-				Elrevia.Delphi.Units.System.__n27183e02080b4dd4d85181a9 = null;
+				Elrevia.Delphi.Units.System.CurrentException = null;
 			}
 			return result;
 		}
@@ -304,11 +304,11 @@ namespace Elrevia.Eco.Internal.Units
 			// Pos gives a 1-based position, or 0 when ".." is absent.
 			int rangePosition = Elrevia.Delphi.Units.System.Pos("..", Multiplicity);
 			int result;
-			if (Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(Multiplicity, System.String.Empty) == 0 || Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(Multiplicity.Trim(), System.String.Empty) == 0)
+			if (Elrevia.Delphi.Units.System.CompareStrings(Multiplicity, System.String.Empty) == 0 || Elrevia.Delphi.Units.System.CompareStrings(Multiplicity.Trim(), System.String.Empty) == 0)
 				result = 0;
 			else if (rangePosition == 0)
 			{
-				if (Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(Multiplicity, "n") == 0 || Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(Multiplicity, "*") == 0)
+				if (Elrevia.Delphi.Units.System.CompareStrings(Multiplicity, "n") == 0 || Elrevia.Delphi.Units.System.CompareStrings(Multiplicity, "*") == 0)
 					result = 0;
 				else
 				{
@@ -319,14 +319,14 @@ namespace Elrevia.Eco.Internal.Units
 			{
 				// In the range case an unparsable lower bound gives -1, while an unparsable bare
 				// value gives 0.
-				result = StrToIntDef(Elrevia.Delphi.Units.System.__n96faef23f3f411bd0cf79c45(Multiplicity, 1, rangePosition - 1).Trim(), -1);
+				result = StrToIntDef(Elrevia.Delphi.Units.System.Copy(Multiplicity, 1, rangePosition - 1).Trim(), -1);
 			}
 			return result;
 		}
 		public static int GetUpperLimitForMultiplicity([System.Runtime.InteropServices.In] System.String Multiplicity)
 		{
 			int result;
-			if (Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(Multiplicity, System.String.Empty) == 0 || Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(Multiplicity.Trim(), System.String.Empty) == 0)
+			if (Elrevia.Delphi.Units.System.CompareStrings(Multiplicity, System.String.Empty) == 0 || Elrevia.Delphi.Units.System.CompareStrings(Multiplicity.Trim(), System.String.Empty) == 0)
 				result = 1;
 			else
 			{
@@ -336,9 +336,9 @@ namespace Elrevia.Eco.Internal.Units
 				if (rangePosition == 0)
 					upperText = Multiplicity;
 				else
-					upperText = Elrevia.Delphi.Units.System.__n96faef23f3f411bd0cf79c45(Multiplicity, rangePosition + 2, System.Int32.MaxValue);
+					upperText = Elrevia.Delphi.Units.System.Copy(Multiplicity, rangePosition + 2, System.Int32.MaxValue);
 				upperText = upperText.Trim();
-				if (Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(upperText, "n") == 0 || Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(upperText, "*") == 0)
+				if (Elrevia.Delphi.Units.System.CompareStrings(upperText, "n") == 0 || Elrevia.Delphi.Units.System.CompareStrings(upperText, "*") == 0)
 				{
 					result = System.Int32.MaxValue;
 				}
@@ -401,7 +401,7 @@ namespace Elrevia.Eco.Internal.Units
 			{
 				do 
 				{
-					strCol.Add(Elrevia.Delphi.Units.System.__n96faef23f3f411bd0cf79c45(Value, start, position - start));
+					strCol.Add(Elrevia.Delphi.Units.System.Copy(Value, start, position - start));
 					start = position + separatorLength;
 					// IndexOf is zero-based. Passing start - 1 and adding 1 keeps Pos semantics: a
 					// 1-based position, or 0 when not found.
@@ -412,7 +412,7 @@ namespace Elrevia.Eco.Internal.Units
 			// Text after the last CRLF is added only if non-empty, so "a\r\nb\r\n" gives
 			// ["a","b"].
 			if (start <= (Value == null?0:Value.Length))
-				strCol.Add(Elrevia.Delphi.Units.System.__n96faef23f3f411bd0cf79c45(Value, start, (Value == null?0:Value.Length) - start + 1));
+				strCol.Add(Elrevia.Delphi.Units.System.Copy(Value, start, (Value == null?0:Value.Length) - start + 1));
 		}
 		
 		/// <summary>
@@ -426,7 +426,7 @@ namespace Elrevia.Eco.Internal.Units
 			bool done;
 			StringBuilder builder = null;
 			System.String result;
-			if (Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(text, System.String.Empty) == 0 || text[position - 1] != quote)
+			if (Elrevia.Delphi.Units.System.CompareStrings(text, System.String.Empty) == 0 || text[position - 1] != quote)
 			{
 				result = System.String.Empty;
 			}
@@ -443,13 +443,13 @@ namespace Elrevia.Eco.Internal.Units
 					{
 						if (position == length || text[position + 1 - 1] != quote)
 						{
-							builder.Append(Elrevia.Delphi.Units.System.__n96faef23f3f411bd0cf79c45(text, start, position - start));
+							builder.Append(Elrevia.Delphi.Units.System.Copy(text, start, position - start));
 							done = true;
 						}
 						else
 						{
 							position = position + 1;
-							builder.Append(Elrevia.Delphi.Units.System.__n96faef23f3f411bd0cf79c45(text, start, position - start));
+							builder.Append(Elrevia.Delphi.Units.System.Copy(text, start, position - start));
 							start = position + 1;
 						}
 					}
@@ -482,7 +482,7 @@ namespace Elrevia.Eco.Internal.Units
 						// An unquoted item ends at a comma or at any character up to 32.
 						while (position <= length && (Value[position - 1] > 32 && Value[position - 1] != ','))
 							position = position + 1;
-						item = Elrevia.Delphi.Units.System.__n96faef23f3f411bd0cf79c45(Value, start, position - start);
+						item = Elrevia.Delphi.Units.System.Copy(Value, start, position - start);
 					}
 					strCol.Add(item);
 					while (position <= length && ((int) Value[position - 1] >= 1 && (int) Value[position - 1] <= 32))

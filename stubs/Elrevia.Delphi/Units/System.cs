@@ -5,7 +5,7 @@ namespace Elrevia.Delphi.Units
 	public class System
 	{
 		/// <summary>The exception being handled, held while a handler runs; null outside one.</summary>
-		public static object __n27183e02080b4dd4d85181a9;
+		public static object CurrentException;
 
 		/// <summary>
 		/// Looks a resource string up in the resources of the unit type's assembly. A key
@@ -53,11 +53,6 @@ namespace Elrevia.Delphi.Units
 			return string.CompareOrdinal(s1 ?? "", s2 ?? "");
 		}
 
-		public static int __n5c13c701d68c16d38d30a747(string s1, string s2)
-		{
-			return CompareStrings(s1, s2);
-		}
-
 		/// <summary>
 		/// Up to count characters of s from the 1-based index; an index below 1 counts as 1, and
 		/// nothing past the end is taken.
@@ -71,11 +66,6 @@ namespace Elrevia.Delphi.Units
 			if (index > s.Length || count <= 0)
 				return "";
 			return s.Substring(index - 1, global::System.Math.Min(count, s.Length - index + 1));
-		}
-
-		public static string __n96faef23f3f411bd0cf79c45(string s, int index, int count)
-		{
-			return Copy(s, index, count);
 		}
 
 		/// <summary>The 1-based position of the first substr in s; 0 where there is none.</summary>

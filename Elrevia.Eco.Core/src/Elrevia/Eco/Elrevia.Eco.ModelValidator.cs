@@ -130,7 +130,7 @@ namespace Elrevia.Eco
 				}
 				// Both ends are compared by name. The error names the association and the shared
 				// end name.
-				if (Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(vEnd1.Name, vEnd2.Name) == 0)
+				if (Elrevia.Delphi.Units.System.CompareStrings(vEnd1.Name, vEnd2.Name) == 0)
 				{
 					this.AddError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(BoldMoldConsts), @"Elrevia.Eco.Internal.BoldMoldConsts:sUMVDuplicateAssociationEndName"), new object[] {anAssociation.Name, vEnd1.Name}, anAssociation);
 				}
@@ -214,7 +214,7 @@ namespace Elrevia.Eco
 					while (lcv_1 != to_1);
 				}
 				// The navigation checks below apply only to ends that have a name.
-				if (Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(anEnd.Name, "") != 0)
+				if (Elrevia.Delphi.Units.System.CompareStrings(anEnd.Name, "") != 0)
 				{
 					// A navigable many end is refused when the opposite end is a composite.
 					if ((((anEnd.Navigable && anEnd.Multi) && anEnd.OtherEnd.Aggregation == AggregationKind.Composite)))
@@ -253,7 +253,7 @@ namespace Elrevia.Eco
 		internal void ValidateAttribute(TMoldAttribute anAttribute)
 		{
 			this.ValidateMember(anAttribute);
-			if ((Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(anAttribute.Name, "") != 0 && anAttribute.EffectivePersistent && this.HasSqlDatabaseConfig()))
+			if ((Elrevia.Delphi.Units.System.CompareStrings(anAttribute.Name, "") != 0 && anAttribute.EffectivePersistent && this.HasSqlDatabaseConfig()))
 			{
 				string mapperName = anAttribute["PMapper"];
 				if ((!(BoldUtils.AnsiSameText(mapperName, BoldTaggedValueSupport.DEFAULTNAME)) && (object)this.SQLDataBaseConfig.PersistenceMappers.FindByName(mapperName) == null))
@@ -270,7 +270,7 @@ namespace Elrevia.Eco
 		{
 			TMoldClass currentClass;
 			int lcv_4;
-			if (Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(aClass.Name, "") == 0)
+			if (Elrevia.Delphi.Units.System.CompareStrings(aClass.Name, "") == 0)
 			{
 				this.AddError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(BoldMoldConsts), @"Elrevia.Eco.Internal.BoldMoldConsts:sUMVClassNameEmpty"), new object[] {}, aClass);
 			}
@@ -281,19 +281,19 @@ namespace Elrevia.Eco
 				{
 					// A class mapped to Children cannot be instantiated itself, so it must be
 					// abstract.
-					if ((((Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(aClass["TableMapping"], "Children") == 0) && !(aClass.IsAbstract))))
+					if ((((Elrevia.Delphi.Units.System.CompareStrings(aClass["TableMapping"], "Children") == 0) && !(aClass.IsAbstract))))
 					{
 						this.AddError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(BoldMoldConsts), @"Elrevia.Eco.Internal.BoldMoldConsts:sUMVChildrenMappedClass"), new object[] {aClass.Name}, aClass);
 					}
 					// Parent mapping stores the class in its superclass's table, so a class
 					// without a superclass cannot use it.
-					if ((aClass.SuperClass == null && Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(aClass["TableMapping"], "Parent") == 0))
+					if ((aClass.SuperClass == null && Elrevia.Delphi.Units.System.CompareStrings(aClass["TableMapping"], "Parent") == 0))
 					{
 						this.AddError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(BoldMoldConsts), @"Elrevia.Eco.Internal.BoldMoldConsts:sUMVParentMappedClass"), new object[] {aClass.Name}, aClass);
 					}
 					// This is a warning only. Sharing a parent table means columns that other
 					// classes leave empty, which clashes with attributes that disallow NULL.
-					if ((Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(aClass["TableMapping"], "Parent") == 0 && HasNotNullAttribute(aClass)))
+					if ((Elrevia.Delphi.Units.System.CompareStrings(aClass["TableMapping"], "Parent") == 0 && HasNotNullAttribute(aClass)))
 					{
 						this.AddWarning(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(BoldMoldConsts), @"Elrevia.Eco.Internal.BoldMoldConsts:sUMVParentMappedWithNotNullAttribute"), new object[] {aClass.Name}, aClass);
 					}
@@ -303,7 +303,7 @@ namespace Elrevia.Eco
 					}
 					// A Parent-mapped class whose superclass is Children-mapped would push its
 					// storage back and forth between the two, so the combination is refused.
-					if ((aClass.SuperClass != null && aClass.SuperClass.Persistent && Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(aClass["TableMapping"], "Parent") == 0 && Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(aClass.SuperClass["TableMapping"], "Children") == 0))
+					if ((aClass.SuperClass != null && aClass.SuperClass.Persistent && Elrevia.Delphi.Units.System.CompareStrings(aClass["TableMapping"], "Parent") == 0 && Elrevia.Delphi.Units.System.CompareStrings(aClass.SuperClass["TableMapping"], "Children") == 0))
 					{
 						this.AddError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(BoldMoldConsts), @"Elrevia.Eco.Internal.BoldMoldConsts:sUMVRecursiveMapping"), new object[] {aClass.Name, aClass.SuperClass.Name}, aClass);
 					}
@@ -380,7 +380,7 @@ namespace Elrevia.Eco
 		}
 		internal void ValidateMember(TMoldMember member)
 		{
-			if (Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(member.Name, "") == 0)
+			if (Elrevia.Delphi.Units.System.CompareStrings(member.Name, "") == 0)
 			{
 				this.AddError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(BoldMoldConsts), @"Elrevia.Eco.Internal.BoldMoldConsts:sUMVMemberNameEmpty"), new object[] {member.MoldClass.Name}, member);
 			}
@@ -398,7 +398,7 @@ namespace Elrevia.Eco
 			bool persistent;
 			persistent = false;
 			string expName, sqlName, reservedName, dbName;
-			if (Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(element.Name, "") == 0)
+			if (Elrevia.Delphi.Units.System.CompareStrings(element.Name, "") == 0)
 			{
 				this.AddError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(BoldMoldConsts), @"Elrevia.Eco.Internal.BoldMoldConsts:sUMVExpressionNameEmpty"), new object[] {sourceName}, element);
 			}
@@ -449,7 +449,7 @@ namespace Elrevia.Eco
 				dbName = this.ExpandTableOrColumnName(element);
 				// The checks are ordered: an empty name is reported first, then an invalid
 				// identifier, then a reserved word. At most one of them is reported.
-				if (Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(dbName, "") == 0)
+				if (Elrevia.Delphi.Units.System.CompareStrings(dbName, "") == 0)
 				{
 					this.AddError(expName, new object[] {sourceName}, element);
 				}
@@ -478,7 +478,7 @@ namespace Elrevia.Eco
 			else
 			{
 				// A model whose only class is named ECOModelRoot counts as having no classes.
-				if ((this.UMLModel.Classes.Count == 0 || (this.UMLModel.Classes.Count == 1 && Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(this.UMLModel.Classes[0].Name, "ECOModelRoot") == 0)))
+				if ((this.UMLModel.Classes.Count == 0 || (this.UMLModel.Classes.Count == 1 && Elrevia.Delphi.Units.System.CompareStrings(this.UMLModel.Classes[0].Name, "ECOModelRoot") == 0)))
 				{
 					this.AddWarning(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(BoldMoldConsts), @"Elrevia.Eco.Internal.BoldMoldConsts:sUMVNoClassesInModel"), new object[] {}, this.UMLModel);
 				}
@@ -548,7 +548,7 @@ namespace Elrevia.Eco
 				int lcv_8, to_8;
 				int lcv_9, to_9;
 				int for_limit_1;
-				if (Elrevia.Delphi.Units.System.__n5c13c701d68c16d38d30a747(this.UMLModel.Name, "") == 0)
+				if (Elrevia.Delphi.Units.System.CompareStrings(this.UMLModel.Name, "") == 0)
 				{
 					this.AddError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(BoldMoldConsts), @"Elrevia.Eco.Internal.BoldMoldConsts:sUMVModelNameEmpty"), new object[] {}, this.UMLModel);
 				}
