@@ -576,13 +576,13 @@ public class TBoldHashIndexTraverser : TBoldIndexTraverser, System.IDisposable {
 	protected internal bool Disposed_;
 	internal TBoldHashIndexItemEntry FindNextEntry() {
 		TBoldHashIndexItemEntry tempResult = null;
-		// Each pass advances BucketIndex first and then reads HashIndex.air at that position, so
+		// Each pass advances BucketIndex first and then reads HashIndex.buckets at that position, so
 		// the first call after the constructor sets BucketIndex to -1 reads position 0. The loop
-		// stops at the first non-null entry, or once BucketIndex reaches HashIndex.aiq - 1, and
+		// stops at the first non-null entry, or once BucketIndex reaches HashIndex.bucketCount - 1, and
 		// then returns null.
-		while ((tempResult == null) && (BucketIndex < HashIndex.aiq - 1)) {
+		while ((tempResult == null) && (BucketIndex < HashIndex.bucketCount - 1)) {
 			BucketIndex++;
-			tempResult = HashIndex.air[BucketIndex];
+			tempResult = HashIndex.buckets[BucketIndex];
 		}
 		return tempResult;
 	}
@@ -607,10 +607,10 @@ public class TBoldHashIndexTraverser : TBoldIndexTraverser, System.IDisposable {
 		Next();
 	}
 	public virtual void Dispose() {
-		// The Disposed_ flag makes HashIndex.cuy run at most once, even if Dispose is called
+		// The Disposed_ flag makes HashIndex.ReleaseTraverser run at most once, even if Dispose is called
 		// repeatedly.
 		if (!Disposed_) {
-			HashIndex.cuy();
+			HashIndex.ReleaseTraverser();
 			Disposed_ = true;
 		}
 	}

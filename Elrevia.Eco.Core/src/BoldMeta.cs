@@ -415,8 +415,8 @@ namespace Elrevia.Eco.Internal
             isBoldified = true;
             for (classIndex = 0, lastClass = Classes.Count - 1; classIndex <= lastClass; classIndex++)
             {
-                Classes[classIndex].cvu();
-                Classes[classIndex].cvw();
+                Classes[classIndex].FillAllBoldMembers();
+                Classes[classIndex].ReadDerivationExpressions();
             }
             for (classIndex = 0, lastClass = Classes.Count - 1; classIndex <= lastClass; classIndex++)
             {
@@ -562,7 +562,7 @@ namespace Elrevia.Eco.Internal
         /// </summary>
         private static void AddClass([In] TMoldModel model, TMoldClass moldClass)
         {
-            moldClass.amh = model.Classes.Count;
+            moldClass.topSortedIndex = model.Classes.Count;
             model.Classes.Add(moldClass);
         }
     }

@@ -1190,11 +1190,11 @@ Result = Count;
 		[CLSCompliant(false)]
 		public class FeatureRTInfoFactory : ClassReference
 		{
-			public static FeatureRTInfoFactory bnr;
+			public static FeatureRTInfoFactory Instance;
 
 			static FeatureRTInfoFactory()
 			{
-				bnr = new FeatureRTInfoFactory();
+				Instance = new FeatureRTInfoFactory();
 				RuntimeHelpers.RunClassConstructor(typeof(TBoldFeatureRTInfo).TypeHandle);
 			}
 

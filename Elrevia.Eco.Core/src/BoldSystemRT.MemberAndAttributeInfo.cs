@@ -32,12 +32,12 @@ namespace Elrevia.Eco.Internal
 		ITaggedValueCollection IModelElement.TaggedValues { get => get_TaggedValues(); }
 		ScopeKind IFeature.OwnerScope { get => get_OwnerScope(); }
 		IClassifier IFeature.Owner { get => get_Owner(); }
-		private int ati;
-		private int atj;
-		private SaveAction atk;
-		private ChangeableKind ath;
-		private string b;
-		private string a;
+		private int memberIndex;
+		private int loopbackIndex;
+		private SaveAction saveAction;
+		private ChangeableKind changeability;
+		private string stereotype;
+		private string deriveExpression;
 		protected TBoldMultiplicityAdapter fMultiplicityAdapter;
 
 		public abstract Type get_StreamType();
@@ -141,7 +141,7 @@ namespace Elrevia.Eco.Internal
 			{
 				int Result;
 
-				Result = this.atj;
+				Result = this.loopbackIndex;
 				return Result;
 			}
 		}
@@ -167,7 +167,7 @@ namespace Elrevia.Eco.Internal
 		{
 			SaveAction Result;
 
-			Result = this.atk;
+			Result = this.saveAction;
 			return Result;
 		}
 
@@ -194,7 +194,7 @@ namespace Elrevia.Eco.Internal
 		{
 			ChangeableKind Result;
 
-			Result = this.ath;
+			Result = this.changeability;
 			return Result;
 		}
 
@@ -217,7 +217,7 @@ namespace Elrevia.Eco.Internal
 			{
 				int Result;
 
-				Result = this.ati;
+				Result = this.memberIndex;
 				return Result;
 			}
 		}
@@ -229,7 +229,7 @@ namespace Elrevia.Eco.Internal
 			{
 				string Result;
 
-				Result = this.b;
+				Result = this.stereotype;
 				return Result;
 			}
 		}
@@ -241,7 +241,7 @@ namespace Elrevia.Eco.Internal
 			{
 				string Result;
 
-				Result = this.a;
+				Result = this.deriveExpression;
 				return Result;
 			}
 		}
@@ -254,52 +254,52 @@ namespace Elrevia.Eco.Internal
 		public TBoldMemberRTInfo(TBoldClassTypeInfo ClassTypeInfo, TMoldMember moldMember, ChangeableKind Changeability) : 
 			base(ClassTypeInfo, moldMember, moldMember.Name, ClassTypeInfo.SystemTypeInfo, moldMember.Visibility)
 		{
-			this.ath = Changeability;
-			this.b = moldMember.Stereotype;
+			this.changeability = Changeability;
+			this.stereotype = moldMember.Stereotype;
 			this.SetElementFlag(128, moldMember.Derived);
 			this.SetElementFlag(256, moldMember.ReverseDerived);
 			this.SetElementFlag(4, moldMember.EffectivePersistent);
 			this.SetElementFlag(8, moldMember.EffectiveDelayedFetch);
-			this.atk = SaveAction.None;
+			this.saveAction = SaveAction.None;
 			// SaveAction is matched by exact ordinal comparison, so case or spacing variants such
 			// as "freeze" fall through and leave the default of None.
 			if (String.CompareOrdinal(moldMember["SaveAction"], "Freeze") == 0)
-				this.atk = SaveAction.Freeze;
+				this.saveAction = SaveAction.Freeze;
 			else if (String.CompareOrdinal(moldMember["SaveAction"], "DbAssign") == 0)
-				this.atk = SaveAction.DbAssign;
+				this.saveAction = SaveAction.DbAssign;
 			// The member's index is the count of members already registered on the class, so
 			// members are numbered 0, 1, 2 in the order they are constructed. This line must stay
 			// before the Add below, or every index would be off by one.
-			this.ati = ((TBoldMetaElementList) ClassTypeInfo.AllMembers).Count;
+			this.memberIndex = ((TBoldMetaElementList) ClassTypeInfo.AllMembers).Count;
 			// When the model's loopback indexes are not valid, a synthetic one is derived from the
 			// member index plus 3; for example, member index 5 gets loopback index 8.
 			if (moldMember.Model.LoopBackIndexesValid)
-				this.atj = moldMember.LoopbackIndex;
+				this.loopbackIndex = moldMember.LoopbackIndex;
 			else
-				this.atj = this.ati + 3;
+				this.loopbackIndex = this.memberIndex + 3;
 			// A loopback index of -1 is never entered into the class's internal index table.
-			if (this.atj != -1)
+			if (this.loopbackIndex != -1)
 			{
 				// Two members of the same class may not claim one loopback index. The error
 				// message reports both member names, the class's expression name and the disputed
 				// index.
-				if (ClassTypeInfo.LookupInternalIndex(this.atj) != -1)
+				if (ClassTypeInfo.LookupInternalIndex(this.loopbackIndex) != -1)
 					throw new EcoException(RTModelConst.sConflictingLoopBackIndexes, new object[] {
 							moldMember.Name,
-							((IModelElement) ClassTypeInfo.AllMembers[ClassTypeInfo.LookupInternalIndex(this.atj)]).Name,
+							((IModelElement) ClassTypeInfo.AllMembers[ClassTypeInfo.LookupInternalIndex(this.loopbackIndex)]).Name,
 							ClassTypeInfo.ExpressionName,
-							this.atj}, 0);
+							this.loopbackIndex}, 0);
 				// This maps the loopback index back to the member index, so LookupInternalIndex
 				// finds this member from then on. It runs before the Add, so if the conflict check
 				// throws, neither the table nor AllMembers has been changed.
-				ClassTypeInfo.internalIndexes[this.atj] = this.ati;
+				ClassTypeInfo.internalIndexes[this.loopbackIndex] = this.memberIndex;
 			}
 			ClassTypeInfo.AllMembers.Add(this);
 			if (this.IsDerived)
 			{
 				// The derivation expression is taken only for derived members. For a non-derived
 				// member DeriveExpression keeps its default.
-				this.a = moldMember.DerivationOCL;
+				this.deriveExpression = moldMember.DerivationOCL;
 				// An override is searched for only when the member itself declares a non-empty
 				// expression.
 				if (!String.IsNullOrEmpty(this.DeriveExpression))
@@ -313,7 +313,7 @@ namespace Elrevia.Eco.Internal
 					{
 						if (c.DerivationExpressions.ContainsKey(this.ExpressionName))
 						{
-							this.a = (string) c.DerivationExpressions[this.ExpressionName];
+							this.deriveExpression = (string) c.DerivationExpressions[this.ExpressionName];
 							break;
 						}
 					}
@@ -324,13 +324,13 @@ namespace Elrevia.Eco.Internal
 		public partial class MemberRTInfoFactory : 
 			TBoldFeatureRTInfo.FeatureRTInfoFactory
 		{
-			public static MemberRTInfoFactory bnt;
+			public static MemberRTInfoFactory instance;
 
 			public static new MemberRTInfoFactory Instance
 			{
 				get
 				{
-					return bnt;
+					return instance;
 				}
 			}
 			
@@ -339,12 +339,12 @@ namespace Elrevia.Eco.Internal
 				this.FInstanceTypeHandle = typeof(TBoldMemberRTInfo).TypeHandle;
 				// The parent factory is the feature factory's static instance, which sets up the
 				// factory chain.
-				this.FClassParent = TBoldFeatureRTInfo.FeatureRTInfoFactory.bnr;
+				this.FClassParent = TBoldFeatureRTInfo.FeatureRTInfoFactory.Instance;
 			}
 
 			static MemberRTInfoFactory()
 			{
-				TBoldMemberRTInfo.MemberRTInfoFactory.bnt = new TBoldMemberRTInfo.MemberRTInfoFactory();
+				TBoldMemberRTInfo.MemberRTInfoFactory.instance = new TBoldMemberRTInfo.MemberRTInfoFactory();
 				// This forces the static constructor of TBoldMemberRTInfo to run once the factory
 				// singleton exists.
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TBoldMemberRTInfo).TypeHandle);
@@ -466,10 +466,10 @@ namespace Elrevia.Eco.Internal
 		bool IEcoStructuralFeature.IsDelayedFetch { get => get_IsDelayedFetch(); }
 		string IEcoStructuralFeature.DerivationOcl { get => get_DerivationOcl(); }
 		SaveAction IEcoStructuralFeature.SaveAction { get => get_SaveAction(); }
-		private ISimpleType a;
-		private int atq;
-		private string atr;
-		private object ats;
+		private ISimpleType attributeType;
+		private int length;
+		private string internalInitialValue;
+		private object initialValue;
 
 		IExpression IAttribute.InitialValue
 		{
@@ -506,10 +506,8 @@ namespace Elrevia.Eco.Internal
 			Type Result;
 
 
-			// The field a holds the attribute's classifier in this class, but in the base class it
-			// is the derivation expression string. The cast depends on the attribute constructor
-			// having stored the type.
-			Result = ((IClassifier) this.a).ObjectType;
+			// The cast depends on the attribute constructor having stored the type.
+			Result = ((IClassifier) this.attributeType).ObjectType;
 			return Result;
 		}
 
@@ -527,7 +525,7 @@ namespace Elrevia.Eco.Internal
 			object Result;
 
 
-			Result = this.ats;
+			Result = this.initialValue;
 			return Result;
 		}
 
@@ -538,7 +536,7 @@ namespace Elrevia.Eco.Internal
 				int Result;
 
 
-				Result = this.atq;
+				Result = this.length;
 				return Result;
 			}
 		}
@@ -548,7 +546,7 @@ namespace Elrevia.Eco.Internal
 			IClassifier Result;
 
 
-			Result = this.a;
+			Result = this.attributeType;
 			return Result;
 		}
 
@@ -561,31 +559,31 @@ namespace Elrevia.Eco.Internal
 		{
 			this.SetElementFlag(16, true);
 			this.SetElementFlag(1024, MoldAttribute.AllowNull);
-			this.atq = MoldAttribute.Length;
+			this.length = MoldAttribute.Length;
 			// The raw initial value string is kept as it stands for InternalInitialValue, and its
-			// converted form goes in the separate field ats.
-			this.atr = MoldAttribute.InitialValue;
+			// converted form goes in the separate field initialValue.
+			this.internalInitialValue = MoldAttribute.InitialValue;
 			// This multiplicity adapter comes from the system type info, and the explicit
 			// IStructuralFeature.Multiplicity implementation returns it.
 			this.fMultiplicityAdapter = this.SystemTypeInfo.GetMultiplicityAdapter("1");
 			ISimpleType attributeType = ClassTypeInfo.SystemTypeInfo.GetEnsuredAttributeType(MoldAttribute.EffectiveTypeName, MoldAttribute.BoxedType, null);
-			this.a = attributeType;
+			this.attributeType = attributeType;
 			// The comparison with "<NULL>" ignores case and uses the invariant culture, so
 			// "<null>" also gives a null initial value. This test comes before the empty check on
 			// purpose.
-			if (String.Compare(this.atr, "<NULL>", true, System.Globalization.CultureInfo.InvariantCulture) == 0)
-				this.ats = null;
-			else if (!String.IsNullOrEmpty(this.atr))
+			if (String.Compare(this.internalInitialValue, "<NULL>", true, System.Globalization.CultureInfo.InvariantCulture) == 0)
+				this.initialValue = null;
+			else if (!String.IsNullOrEmpty(this.internalInitialValue))
 			{
 				// Enumeration types are parsed by member name with Enum.Parse, and other types
 				// through TBoxed. An unparsable string throws here, during construction.
 				if (((IClassifier) attributeType).ClassifierType == ClassifierType.Enumeration)
-					this.ats = Enum.Parse(((IClassifier) attributeType).ObjectType, this.atr);
+					this.initialValue = Enum.Parse(((IClassifier) attributeType).ObjectType, this.internalInitialValue);
 				else
-					this.ats = TBoxed.CreateBoxedFromString(((IClassifier) attributeType).ObjectType, this.atr, false);
+					this.initialValue = TBoxed.CreateBoxedFromString(((IClassifier) attributeType).ObjectType, this.internalInitialValue, false);
 			}
 			else
-				this.ats = attributeType.EcoSimpleType.DefaultContent;
+				this.initialValue = attributeType.EcoSimpleType.DefaultContent;
 		}
 
 		[BrowsableAttribute(false)]
@@ -609,24 +607,24 @@ namespace Elrevia.Eco.Internal
 				string Result;
 
 
-				Result = this.atr;
+				Result = this.internalInitialValue;
 				return Result;
 			}
 		}
 
 		public partial class AttributeRTInfoFactory : TBoldMemberRTInfo.MemberRTInfoFactory
 		{
-			public static AttributeRTInfoFactory bod;
+			public static new AttributeRTInfoFactory Instance;
 			
 			public AttributeRTInfoFactory() : base()
 			{
 				this.FInstanceTypeHandle = typeof(TBoldAttributeRTInfo).TypeHandle;
-				this.FClassParent = TBoldMemberRTInfo.MemberRTInfoFactory.bnt;
+				this.FClassParent = TBoldMemberRTInfo.MemberRTInfoFactory.instance;
 			}
 
 		    static AttributeRTInfoFactory()
 		    {
-				TBoldAttributeRTInfo.AttributeRTInfoFactory.bod = new TBoldAttributeRTInfo.AttributeRTInfoFactory();
+				TBoldAttributeRTInfo.AttributeRTInfoFactory.Instance = new TBoldAttributeRTInfo.AttributeRTInfoFactory();
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TBoldAttributeRTInfo).TypeHandle);
 			}
 

@@ -6,25 +6,25 @@ using Elrevia.Eco.Internal.Units;
 namespace Elrevia.Eco.Internal
 {
 	/// <summary>
-	/// An index that keeps its items in hash buckets: air holds the chain of entries of each of the
-	/// aiq buckets. Subclasses give the hash of an item and of a key; Match decides which item of a
+	/// An index that keeps its items in hash buckets: buckets holds the chain of entries of each of the
+	/// bucketCount buckets. Subclasses give the hash of an item and of a key; Match decides which item of a
 	/// bucket a key finds. While traversers are out the buckets are not rebuilt, so a traverser
-	/// never loses its place; a traverser reports its end through cuy.
+	/// never loses its place; a traverser reports its end through ReleaseTraverser.
 	/// </summary>
 	[TUnitName("Elrevia.Eco.Internal.BoldHashIndexes")]
 	public abstract class TBoldHashIndex : TBoldIndex
 	{
 		private const int InitialBucketCount = 16;
 
-		internal int aiq;
-		internal TBoldHashIndexItemEntry[] air;
+		internal int bucketCount;
+		internal TBoldHashIndexItemEntry[] buckets;
 		private int count;
 		private int activeTraversers;
 
 		protected TBoldHashIndex()
 		{
-			aiq = InitialBucketCount;
-			air = new TBoldHashIndexItemEntry[aiq];
+			bucketCount = InitialBucketCount;
+			buckets = new TBoldHashIndexItemEntry[bucketCount];
 		}
 
 		/// <summary>
@@ -39,23 +39,23 @@ namespace Elrevia.Eco.Internal
 
 		private int BucketOf(int Hash)
 		{
-			return (int)((uint)Hash % (uint)aiq);
+			return (int)((uint)Hash % (uint)bucketCount);
 		}
 
 		/// <summary>
 		/// Called when a traverser made by CreateTraverser is released.
 		/// </summary>
-		internal void cuy()
+		internal void ReleaseTraverser()
 		{
 			activeTraversers--;
 		}
 
 		protected internal override object GetAny()
 		{
-			for (int i = 0; i < aiq; i++)
+			for (int i = 0; i < bucketCount; i++)
 			{
-				if (air[i] != null)
-					return air[i].Item;
+				if (buckets[i] != null)
+					return buckets[i].Item;
 			}
 			return null;
 		}
@@ -78,9 +78,9 @@ namespace Elrevia.Eco.Internal
 
 		public override void FillEmptyIndex(TBoldIndex BoldIndex)
 		{
-			for (int i = 0; i < aiq; i++)
+			for (int i = 0; i < bucketCount; i++)
 			{
-				for (TBoldHashIndexItemEntry entry = air[i]; entry != null; entry = entry.Next)
+				for (TBoldHashIndexItemEntry entry = buckets[i]; entry != null; entry = entry.Next)
 					BoldIndex.Add(entry.Item);
 			}
 		}
@@ -91,20 +91,20 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public override void Add(object Item)
 		{
-			if (count >= 2 * aiq && activeTraversers == 0)
-				Rehash(2 * aiq);
+			if (count >= 2 * bucketCount && activeTraversers == 0)
+				Rehash(2 * bucketCount);
 			int bucket = BucketOf(HashItem(Item));
 			TBoldHashIndexItemEntry entry = new TBoldHashIndexItemEntry(Item);
-			entry.Next = air[bucket];
-			air[bucket] = entry;
+			entry.Next = buckets[bucket];
+			buckets[bucket] = entry;
 			count++;
 		}
 
 		private void Rehash(int BucketCount)
 		{
-			TBoldHashIndexItemEntry[] oldBuckets = air;
-			aiq = BucketCount;
-			air = new TBoldHashIndexItemEntry[aiq];
+			TBoldHashIndexItemEntry[] oldBuckets = buckets;
+			bucketCount = BucketCount;
+			buckets = new TBoldHashIndexItemEntry[bucketCount];
 			for (int i = 0; i < oldBuckets.Length; i++)
 			{
 				TBoldHashIndexItemEntry entry = oldBuckets[i];
@@ -112,8 +112,8 @@ namespace Elrevia.Eco.Internal
 				{
 					TBoldHashIndexItemEntry next = entry.Next;
 					int bucket = BucketOf(HashItem(entry.Item));
-					entry.Next = air[bucket];
-					air[bucket] = entry;
+					entry.Next = buckets[bucket];
+					buckets[bucket] = entry;
 					entry = next;
 				}
 			}
@@ -121,17 +121,17 @@ namespace Elrevia.Eco.Internal
 
 		public override void Clear([System.Runtime.InteropServices.DefaultParameterValue(false)] bool DestroyObjects)
 		{
-			for (int i = 0; i < aiq; i++)
+			for (int i = 0; i < bucketCount; i++)
 			{
-				BoldIndex.ReturnItemEntry(air[i], DestroyObjects);
-				air[i] = null;
+				BoldIndex.ReturnItemEntry(buckets[i], DestroyObjects);
+				buckets[i] = null;
 			}
 			count = 0;
 		}
 
 		public override object Find(object Key)
 		{
-			for (TBoldHashIndexItemEntry entry = air[BucketOf(HashKey(Key))]; entry != null; entry = entry.Next)
+			for (TBoldHashIndexItemEntry entry = buckets[BucketOf(HashKey(Key))]; entry != null; entry = entry.Next)
 			{
 				if (Match(Key, entry.Item))
 					return entry.Item;
@@ -144,7 +144,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public override bool IsCorrectlyIndexed(object Item)
 		{
-			for (TBoldHashIndexItemEntry entry = air[BucketOf(HashItem(Item))]; entry != null; entry = entry.Next)
+			for (TBoldHashIndexItemEntry entry = buckets[BucketOf(HashItem(Item))]; entry != null; entry = entry.Next)
 			{
 				if (entry.Item == Item)
 					return true;
@@ -162,7 +162,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public override void RemoveChanged(object Item)
 		{
-			for (int i = 0; i < aiq; i++)
+			for (int i = 0; i < bucketCount; i++)
 			{
 				if (RemoveFromBucket(i, Item))
 					return;
@@ -172,12 +172,12 @@ namespace Elrevia.Eco.Internal
 		private bool RemoveFromBucket(int Bucket, object Item)
 		{
 			TBoldHashIndexItemEntry previous = null;
-			for (TBoldHashIndexItemEntry entry = air[Bucket]; entry != null; entry = entry.Next)
+			for (TBoldHashIndexItemEntry entry = buckets[Bucket]; entry != null; entry = entry.Next)
 			{
 				if (entry.Item == Item)
 				{
 					if (previous == null)
-						air[Bucket] = entry.Next;
+						buckets[Bucket] = entry.Next;
 					else
 						previous.Next = entry.Next;
 					count--;

@@ -17,14 +17,14 @@ namespace Elrevia.Eco.Internal
 		internal TBoldRegion GetFirstRegion()
 		{
 			TBoldRegion region;
-			region = (TBoldRegion)(((TBoldIntegerIndex)(this.get_Indexes(BoldLockRegions.cow)))[0]);
+			region = (TBoldRegion)(((TBoldIntegerIndex)(this.get_Indexes(BoldLockRegions.OrderedRegionIndex)))[0]);
 			return region;
 		}
 		
 		public TBoldOrderedRegionLookup(IEcoTypeSystem typeSystem) : 
 				base(typeSystem)
 		{
-			BoldIndexableList.SetIndexVariable(ref BoldLockRegions.cow, this.AddIndex(new TBoldIntegerIndex()));
+			BoldIndexableList.SetIndexVariable(ref BoldLockRegions.OrderedRegionIndex, this.AddIndex(new TBoldIntegerIndex()));
 		}
 		
 		[System.ComponentModel.BrowsableAttribute(false)]

@@ -24,17 +24,17 @@ namespace Elrevia.Eco.Internal
 		/// <summary>
 		/// The core definition of the region.
 		/// </summary>
-		internal TBoldRegionCoreDefinition bar;
+		internal TBoldRegionCoreDefinition coreDefinition;
 		/// <summary>
 		/// Subscriber told when the objects along the region's navigations change; none is kept,
 		/// so the lists are read without subscribing.
 		/// </summary>
-		internal ISubscriber bav;
+		internal ISubscriber navigationSubscriber;
 
 		internal TBoldRegion(TBoldRegionFactory Factory, TBoldRegionCoreDefinition CoreDefinition, TBoldConcreteRegionDefinition Definition, IDefaultCacheLocatorInternal RootLocator, string Id)
 		{
 			factory = Factory;
-			bar = CoreDefinition;
+			coreDefinition = CoreDefinition;
 			definition = Definition;
 			rootLocator = RootLocator;
 			id = Id;

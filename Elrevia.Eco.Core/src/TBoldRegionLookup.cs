@@ -28,13 +28,13 @@ namespace Elrevia.Eco.Internal
 			OwnsEntries = false;
 			// The hash index is stored in a shared static slot, so FindByID works through that
 			// slot for every instance.
-			BoldIndexableList.SetIndexVariable(ref BoldLockRegions.cov, AddIndex(new DefaultStringHashIndex()));
+			BoldIndexableList.SetIndexVariable(ref BoldLockRegions.RegionIdIndex, AddIndex(new DefaultStringHashIndex()));
 		}
 
 		public TBoldRegion FindByID(string RegionId)
 		{
 			TBoldRegion Result;
-			Result = (TBoldRegion)(((DefaultStringHashIndex)(this.get_Indexes(BoldLockRegions.cov))).FindByString(RegionId));
+			Result = (TBoldRegion)(((DefaultStringHashIndex)(this.get_Indexes(BoldLockRegions.RegionIdIndex))).FindByString(RegionId));
 			return Result;
 		}
 
@@ -215,7 +215,7 @@ namespace Elrevia.Eco.Internal
 					while (!traverser.EndOfList)
 					{
 						Region = (TBoldRegion)(traverser.Item);
-						if (((IClassifier)(Region.bar.RootClass)).EcoClassifier.IsA((IClassifier)(ParentRegionRootClass))) {
+						if (((IClassifier)(Region.coreDefinition.RootClass)).EcoClassifier.IsA((IClassifier)(ParentRegionRootClass))) {
 							MatchingRootObjects.Add((IObject)(Region.RootLocator));
 						}
 						traverser.Next();
@@ -234,7 +234,7 @@ namespace Elrevia.Eco.Internal
 		{
 			TBoldRegion SubRegion;
 			int previousCount;
-			IObjectList BranchRootObjects = Elrevia.Eco.Internal.Units.BoldLockRegions.GetObjectList(region.Factory.ObjectRepresentationProvider.IObjectForLocator((Locator)(region.RootLocator)), args.Navigation, region.bav);
+			IObjectList BranchRootObjects = Elrevia.Eco.Internal.Units.BoldLockRegions.GetObjectList(region.Factory.ObjectRepresentationProvider.IObjectForLocator((Locator)(region.RootLocator)), args.Navigation, region.navigationSubscriber);
 			if (BranchRootObjects != null) {
 				previousCount = args.Regions.Count;
 				for (int i = 0; i < ((IObjectContainer)(BranchRootObjects)).Count; i++) {

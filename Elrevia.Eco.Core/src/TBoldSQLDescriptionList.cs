@@ -30,7 +30,7 @@ public class TBoldSQLDescriptionList : TBoldIndexableList {
         TBoldSQLDescriptionElement e;
         // Index slot a holds the SqlNameIndex added in the constructor; returns null when the name
         // is absent.
-        e = (((object)base.get_Indexes(Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL.a)) as SqlNameIndex).FindByString(d) as TBoldSQLDescriptionElement;
+        e = (((object)base.get_Indexes(Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL.sqlNameIndex)) as SqlNameIndex).FindByString(d) as TBoldSQLDescriptionElement;
         return e;
     }
     
@@ -38,7 +38,7 @@ public class TBoldSQLDescriptionList : TBoldIndexableList {
         TBoldSQLDescriptionElement e;
         // Index slot b holds the StringHashIndexThree, keyed by UnquotedName, so a name without
         // quoting can still be found.
-        e = (((object)base.get_Indexes(Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL.b)) as StringHashIndexThree).FindByString(d) as TBoldSQLDescriptionElement;
+        e = (((object)base.get_Indexes(Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL.unquotedNameIndex)) as StringHashIndexThree).FindByString(d) as TBoldSQLDescriptionElement;
         return e;
     }
     
@@ -48,8 +48,8 @@ public class TBoldSQLDescriptionList : TBoldIndexableList {
     /// </summary>
     public TBoldSQLDescriptionList(TBoldSQLSystemDescription SystemDescription) {
         this.SetIndexCapacity(2);
-        Elrevia.Eco.Internal.Units.BoldIndexableList.SetIndexVariable(ref Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL.a, this.AddIndex(new SqlNameIndex()));
-        Elrevia.Eco.Internal.Units.BoldIndexableList.SetIndexVariable(ref Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL.b, this.AddIndex(new StringHashIndexThree()));
+        Elrevia.Eco.Internal.Units.BoldIndexableList.SetIndexVariable(ref Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL.sqlNameIndex, this.AddIndex(new SqlNameIndex()));
+        Elrevia.Eco.Internal.Units.BoldIndexableList.SetIndexVariable(ref Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL.unquotedNameIndex, this.AddIndex(new StringHashIndexThree()));
         this.SystemDescription = SystemDescription;
     }
     

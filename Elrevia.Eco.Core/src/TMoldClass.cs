@@ -33,7 +33,7 @@ namespace Elrevia.Eco.Internal
 		/// <summary>
 		/// Position in the model's class list, set when the model adds the class.
 		/// </summary>
-		internal int amh;
+		internal int topSortedIndex;
 
 		protected override TMoldModel GetModel()
 		{
@@ -57,7 +57,7 @@ namespace Elrevia.Eco.Internal
 			attributes = new TMoldAttributeList();
 			roles = new TMoldRoleList();
 			allBoldMembers = new TMoldMemberList();
-			amh = model.Classes.Count;
+			topSortedIndex = model.Classes.Count;
 			model.Classes.Add(this);
 		}
 
@@ -82,7 +82,7 @@ namespace Elrevia.Eco.Internal
 		/// Superclasses come before subclasses in the model's sorted class list, so the
 		/// superclass's list is complete when this runs.
 		/// </summary>
-		internal void cvu()
+		internal void FillAllBoldMembers()
 		{
 			int i;
 			allBoldMembers = new TMoldMemberList();
@@ -125,7 +125,7 @@ namespace Elrevia.Eco.Internal
 		/// Reads the DerivationExpressions tagged value, a comma text of "member=expression"
 		/// entries split at the first '=', into the table subclasses use to respecify derivations.
 		/// </summary>
-		internal void cvw()
+		internal void ReadDerivationExpressions()
 		{
 			StringCollection entries = new StringCollection();
 			char[] separator = new char[] { '=' };
@@ -268,7 +268,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				return amh;
+				return topSortedIndex;
 			}
 		}
 
@@ -432,7 +432,7 @@ namespace Elrevia.Eco.Internal
 			{
 				if (derivationExpressions == null)
 				{
-					cvw();
+					ReadDerivationExpressions();
 				}
 				return derivationExpressions;
 			}

@@ -173,9 +173,9 @@ public sealed class BoldPSDescriptionsSQL
     internal static int systemDescriptionId;
     internal static int tableDescriptionId;
     internal static int columnDescriptionId;
-    // Index slots of TBoldSQLDescriptionList: a holds the SqlNameIndex, b the UnquotedName index.
-    internal static int a;
-    internal static int b;
+    // Index slots of TBoldSQLDescriptionList: the SqlNameIndex and the UnquotedName index.
+    internal static int sqlNameIndex;
+    internal static int unquotedNameIndex;
     /// <summary>
     /// The three ids are set to -1 before the dependent units start. Any code those units reach
     /// here then reads -1, not the default 0.

@@ -22,8 +22,8 @@ namespace Elrevia.Eco.Internal.Units
 	    internal static int ParentsChangedIndex;
         internal static int SubregionsChangedIndex;
         // Index slots of the region lookups: the id hash index and the ordered index.
-        internal static int cov;
-        internal static int cow;
+        internal static int RegionIdIndex;
+        internal static int OrderedRegionIndex;
 
         static BoldLockRegions()
         {
@@ -31,8 +31,8 @@ namespace Elrevia.Eco.Internal.Units
             // than the default 0.
             ParentsChangedIndex = -1;
             SubregionsChangedIndex = -1;
-            cov = -1;
-            cow = -1;
+            RegionIdIndex = -1;
+            OrderedRegionIndex = -1;
             RuntimeHelpers.RunClassConstructor(typeof(Elrevia.Delphi.Units.System).TypeHandle);
             RuntimeHelpers.RunClassConstructor(typeof(BoldSystem).TypeHandle);
             RuntimeHelpers.RunClassConstructor(typeof(BoldDefs).TypeHandle);

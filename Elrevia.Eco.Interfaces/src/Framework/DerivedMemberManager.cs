@@ -60,7 +60,7 @@ namespace Elrevia.Eco.Framework
 			return derivedMember;
 		}
 
-		private ValueChangedDelegate d=null;
+		private ValueChangedDelegate valueChanged=null;
 		public event ValueChangedDelegate ValueChanged
 		{
 			// Synchronized accessors keep concurrent subscribe and unsubscribe calls from losing a
@@ -68,12 +68,12 @@ namespace Elrevia.Eco.Framework
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			add	
 			{
-				d += value;
+				valueChanged += value;
 			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			remove	
 			{
-				d -= value;
+				valueChanged -= value;
 			}
 		}
 		public DerivedMemberManager()
@@ -113,8 +113,8 @@ namespace Elrevia.Eco.Framework
 		/// </summary>
 		internal void SendEvent(IProperty prop, EventArgs args)
 		{
-			if (d != null)			
-				d(prop, args);
+			if (valueChanged != null)			
+				valueChanged(prop, args);
 		}
 
 	}

@@ -40,9 +40,9 @@ namespace Elrevia.Eco{
      private ICache undoCache;
      private ITypeSystemService typeSystemService;
      private TBoldUndoHandler undoHandler;
-     private TBoldSystemPersistenceHandler bdo;
+     private TBoldSystemPersistenceHandler persistenceHandler;
      public IPersistenceHandler get_PersistenceHandler(){
-         return  bdo;
+         return  persistenceHandler;
      }
      public ITypeSystemService MakeTypeService(Type ecoSpaceType){
          return  new EcoServiceProvider(ecoSpaceType);
@@ -66,15 +66,15 @@ namespace Elrevia.Eco{
          // expression surfaces here as EBoldBadLockExpression.
          factory = new TBoldRegionFactory(ts.RegionDefinitions, typeSystemService.TypeSystem);
          system.Active = true;
-         system.SystemPersistenceHandler = bdo;
+         system.SystemPersistenceHandler = persistenceHandler;
          system.OptimisticLocking = this.OptimisticLocking;
          system.UpdateWholeObjects = this.UpdateWholeObjects;
          system.RegionFactory = factory;
          // The factory receives the representation provider current at activation; a provider
          // assigned later reaches the system and undo handler but not this factory.
          factory.ObjectRepresentationProvider = this.ObjectRepresentationProvider;
-         bdo.PersistenceMapper = PersistenceMapper;
-         bdo.System = system;
+         persistenceHandler.PersistenceMapper = PersistenceMapper;
+         persistenceHandler.System = system;
          // Subscribers are notified only after the system, factory and persistence handler are all
          // wired, so a handler that reads GetActive sees true and a usable space.
          isActive=true;
@@ -84,7 +84,7 @@ namespace Elrevia.Eco{
          IPersistenceMapper  result;
          // The mapper is captured before deactivation and handed back so the caller can pass it to
          // a later Activate.
-         result=bdo.PersistenceMapper;
+         result=persistenceHandler.PersistenceMapper;
          system.Active = false;
          isActive=false;
          publisher.Send(this, EventArgs.Empty);
@@ -122,7 +122,7 @@ namespace Elrevia.Eco{
      /// </summary>
      public EcoSpaceImpl(){
          publisher = new Publisher();
-         bdo = new TBoldSystemPersistenceHandler();
+         persistenceHandler = new TBoldSystemPersistenceHandler();
          system = new TBoldSystem();
          // get_Cache reads the system field, so the system must be created on the line above.
          undoHandler = new TBoldUndoHandler(system, get_Cache());
