@@ -156,7 +156,7 @@ namespace Elrevia.Eco.Internal
 
 		internal void ApplyLinkRecords(ArrayList records, Datablock valueSpace, ObjectIdCollection idList, IdTranslationList translationList, int timeStamp, int fetchMode, Datablock failureList)
 		{
-			an block;
+			LinkFetchBlock block;
 			block.FailureList = failureList;
 			block.FetchMode = fetchMode;
 			block.TranslationList = translationList;
@@ -457,7 +457,7 @@ namespace Elrevia.Eco.Internal
 			fIsStoredInObject = storedInObject;
 		}
 
-		private static void ProcessLinkObject([In] TBoldNonEmbeddedLinkDefaultMapper link, [In] ref an block, ObjectId owningId)
+		private static void ProcessLinkObject([In] TBoldNonEmbeddedLinkDefaultMapper link, [In] ref LinkFetchBlock block, ObjectId owningId)
 		{
 			ObjectContents contents = block.ValueSpace.GetEnsuredObjectContents(owningId);
 			AssociationEnd storedValue;

@@ -266,7 +266,7 @@ namespace Elrevia.Eco.Internal
     /// State shared by the link records of one fetch while they are applied owner by owner.
     /// </summary>
     [StructLayout(LayoutKind.Auto)]
-    internal struct an
+    internal struct LinkFetchBlock
     {
         public Datablock FailureList;
         public int FetchMode;
