@@ -29,7 +29,7 @@ namespace Elrevia.Eco.Internal
   		{
   			// Yields "table alias", for example "PERSON p" for table PERSON and alias p, as used
   			// in a FROM clause.
-  			return string.Format("{0} {1}", (object)Table.SQLName, (object)Name);
+  			return string.Format("{0} {1}", Table.SQLName, Name);
   		}
   	}
   	
@@ -40,24 +40,22 @@ namespace Elrevia.Eco.Internal
   		// found the field stays null, so the search runs again on the next read.
   		get
   		{
-  			TKeyImplementation c, d;
+  			TKeyImplementation key;
   			if (idKey == null)
   			{
-  				System.Collections.IEnumerator e;
-  				e = Keys.GetEnumerator();
+  				System.Collections.IEnumerator enumerator;
+  				enumerator = Keys.GetEnumerator();
   				// Stops as soon as an id key is found, so a later id key is ignored.
-  				while (e.MoveNext() && idKey == null)
+  				while (enumerator.MoveNext() && idKey == null)
   				{
-  					c = (TKeyImplementation)e.Current;
-  					if (c.KeyDefinition.IsId == true)
+  					key = (TKeyImplementation)enumerator.Current;
+  					if (key.KeyDefinition.IsId == true)
   					{
-  						idKey = c;
+  						idKey = key;
   					}
   				}
   			}
-  			d = idKey;
-  			
-  			return d;
+  			return idKey;
   		}
   	}
   	
@@ -79,29 +77,29 @@ namespace Elrevia.Eco.Internal
   	/// </summary>
   	public TKeyJoinPair FindJoinKey(TAliasDefinition Alias)
   	{
-  		TKeyImplementation c;
-  		TKeyJoinPair d = null;
-  		TKeyImplementation e;
-  		foreach (object h in (System.Collections.IEnumerable)Keys)
+  		TKeyImplementation otherKey;
+  		TKeyJoinPair result = null;
+  		TKeyImplementation key;
+  		foreach (object item in (System.Collections.IEnumerable)Keys)
   		{
-  			e = h as TKeyImplementation;
-  			c = Alias.Keys[e.Name];
-  			if (c != null)
+  			key = item as TKeyImplementation;
+  			otherKey = Alias.Keys[key.Name];
+  			if (otherKey != null)
   			{
   				// A pair is replaced by an id key when the current choice is not an id. Among
   				// non-id keys, one whose other side uses no more discriminator, key and constant
   				// columns replaces it; ties go to the later key. Once an id pair is held it is
   				// kept.
-  				if (d == null || ((!(d.Key1.KeyDefinition.IsId)) && e.KeyDefinition.IsId == true || 
-  					((!(d.Key1.KeyDefinition.IsId)) && c.DiscriminatorColumns.Count <= d.Key2.DiscriminatorColumns.Count && 
-  					c.KeyColumns.Count <= d.Key2.KeyColumns.Count && c.ConstantColumns.Count <= d.Key2.ConstantColumns.Count)))
+  				if (result == null || ((!(result.Key1.KeyDefinition.IsId)) && key.KeyDefinition.IsId == true || 
+  					((!(result.Key1.KeyDefinition.IsId)) && otherKey.DiscriminatorColumns.Count <= result.Key2.DiscriminatorColumns.Count && 
+  					otherKey.KeyColumns.Count <= result.Key2.KeyColumns.Count && otherKey.ConstantColumns.Count <= result.Key2.ConstantColumns.Count)))
   				{
-  					d = new TKeyJoinPair(e, c);
+  					result = new TKeyJoinPair(key, otherKey);
   				}
   			}
   		}
   		
-  		return d;
+  		return result;
   	}
   	
   	public bool HasIdKey()

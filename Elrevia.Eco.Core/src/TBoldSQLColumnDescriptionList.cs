@@ -14,25 +14,19 @@ public class TBoldSQLColumnDescriptionList : TBoldSQLDescriptionList {
     /// Uses "as", so an item that is not a column description comes back as null rather than
     /// throwing.
     /// </summary>
-    internal TBoldSQLColumnDescription GetAt(int d) {
-        TBoldSQLColumnDescription e;
-        e = (TBoldSQLColumnDescription) ((TBoldSQLColumnDescription)( (object)(base[d] as TBoldSQLColumnDescription)));
-        return e;
+    internal TBoldSQLColumnDescription GetAt(int index) {
+        return base[index] as TBoldSQLColumnDescription;
     }
     
     /// <summary>
     /// Returns null when no column matches, or when the match is not a column description.
     /// </summary>
-    internal TBoldSQLColumnDescription FindBySqlName(string d) {
-        TBoldSQLColumnDescription e;
-        e = (TBoldSQLColumnDescription) ((TBoldSQLColumnDescription)( (object)(base.FindBySqlName(d) as TBoldSQLColumnDescription)));
-        return e;
+    internal TBoldSQLColumnDescription FindBySqlName(string sqlName) {
+        return base.FindBySqlName(sqlName) as TBoldSQLColumnDescription;
     }
     
-    internal TBoldSQLColumnDescription FindByUnquotedName(string d) {
-        TBoldSQLColumnDescription e;
-        e = (TBoldSQLColumnDescription) ((TBoldSQLColumnDescription)( (object)(base.FindByUnquotedName(d) as TBoldSQLColumnDescription)));
-        return e;
+    internal TBoldSQLColumnDescription FindByUnquotedName(string name) {
+        return base.FindByUnquotedName(name) as TBoldSQLColumnDescription;
     }
     
     [IndexerName("Items")]

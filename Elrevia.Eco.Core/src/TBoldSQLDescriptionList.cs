@@ -20,26 +20,20 @@ public class TBoldSQLDescriptionList : TBoldIndexableList {
         RuntimeHelpers.RunClassConstructor(typeof(Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL).TypeHandle);
     }
     
-    internal TBoldSQLDescriptionElement GetAt(int d) {
-        TBoldSQLDescriptionElement e;
-        e = base[d] as TBoldSQLDescriptionElement;
-        return e;
+    internal TBoldSQLDescriptionElement GetAt(int index) {
+        return base[index] as TBoldSQLDescriptionElement;
     }
     
-    internal TBoldSQLDescriptionElement FindBySqlName(string d) {
-        TBoldSQLDescriptionElement e;
+    internal TBoldSQLDescriptionElement FindBySqlName(string sqlName) {
         // Index slot a holds the SqlNameIndex added in the constructor; returns null when the name
         // is absent.
-        e = (((object)base.get_Indexes(Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL.sqlNameIndex)) as SqlNameIndex).FindByString(d) as TBoldSQLDescriptionElement;
-        return e;
+        return (base.get_Indexes(Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL.sqlNameIndex) as SqlNameIndex).FindByString(sqlName) as TBoldSQLDescriptionElement;
     }
     
-    internal TBoldSQLDescriptionElement FindByUnquotedName(string d) {
-        TBoldSQLDescriptionElement e;
+    internal TBoldSQLDescriptionElement FindByUnquotedName(string name) {
         // Index slot b holds the StringHashIndexThree, keyed by UnquotedName, so a name without
         // quoting can still be found.
-        e = (((object)base.get_Indexes(Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL.unquotedNameIndex)) as StringHashIndexThree).FindByString(d) as TBoldSQLDescriptionElement;
-        return e;
+        return (base.get_Indexes(Elrevia.Eco.Internal.Units.BoldPSDescriptionsSQL.unquotedNameIndex) as StringHashIndexThree).FindByString(name) as TBoldSQLDescriptionElement;
     }
     
     /// <summary>

@@ -10,47 +10,40 @@ namespace Elrevia.Eco.Internal {
 [TUnitNameAttribute("Elrevia.Eco.Internal.BoldPSDescriptionsSQL")]
 public class TBoldSQLTableDescriptionList : TBoldSQLDescriptionList {
     
-    internal TBoldSQLTableDescription GetAt(int d) {
-        TBoldSQLTableDescription e;
-        e = (TBoldSQLTableDescription) ((TBoldSQLTableDescription)( (object)(base[d] as TBoldSQLTableDescription)));
-        return e;
+    internal TBoldSQLTableDescription GetAt(int index) {
+        return base[index] as TBoldSQLTableDescription;
     }
     
-    internal TBoldSQLTableDescription FindBySqlName(string d) {
-        TBoldSQLTableDescription e;
-        e = (TBoldSQLTableDescription) ((TBoldSQLTableDescription)( (object)(base.FindBySqlName(d) as TBoldSQLTableDescription)));
-        return e;
+    internal TBoldSQLTableDescription FindBySqlName(string sqlName) {
+        return base.FindBySqlName(sqlName) as TBoldSQLTableDescription;
     }
     
-    internal TBoldSQLTableDescription FindByUnquotedName(string d) {
-        TBoldSQLTableDescription e;
-        e = (TBoldSQLTableDescription) ((TBoldSQLTableDescription)( (object)(base.FindByUnquotedName(d) as TBoldSQLTableDescription)));
-        return e;
+    internal TBoldSQLTableDescription FindByUnquotedName(string name) {
+        return base.FindByUnquotedName(name) as TBoldSQLTableDescription;
     }
     
     /// <summary>
     /// Collects each table's UnquotedName in list order. An empty list skips the loop and returns
-    /// an empty collection. Example: Count 3 gives upper bound e = 2, raised to 3, so f visits 0,
+    /// an empty collection. Example: Count 3 gives upper bound limit = 2, raised to 3, so i visits 0,
     /// 1, 2.
     /// </summary>
     public StringCollection AsStringCollection() {
-        StringCollection d;
-        int e;
-        int f;
-        d = new StringCollection();
-        int g = 0;
-        e = this.Count - 1;
-        f = g;
-        if (e >= f) {
-            // e becomes one past the last index, so the do-while stops after the final element.
-            e++;
+        StringCollection result;
+        int limit;
+        int i;
+        result = new StringCollection();
+        limit = this.Count - 1;
+        i = 0;
+        if (limit >= i) {
+            // limit becomes one past the last index, so the do-while stops after the final element.
+            limit++;
             do {
-                d.Add(this[f].UnquotedName);
-                f++;
+                result.Add(this[i].UnquotedName);
+                i++;
             }
-            while (f != e);
+            while (i != limit);
         }
-        return d;
+        return result;
     }
     
     [IndexerName("Items")]

@@ -13,17 +13,14 @@ namespace Elrevia.Eco.Internal
   	{
   		get
   		{
-  			string d;
-  			string b;
-  			System.Object[] c;
+  			string format;
+  			System.Object[] args;
   			// Yields "alias.column", for example "p.NAME", the qualified form used in SQL.
-  			d = "{0}.{1}";
-  			c = new System.Object[2];
-  			c[0] = Alias.Name;
-  			c[1] = Column.SQLName;
-  			b = string.Format(d, c);
-  			
-  			return b;
+  			format = "{0}.{1}";
+  			args = new System.Object[2];
+  			args[0] = Alias.Name;
+  			args[1] = Column.SQLName;
+  			return string.Format(format, args);
   		}
   	}
   	
@@ -71,10 +68,7 @@ namespace Elrevia.Eco.Internal
   	]
   	public ClassReference ClassType()
   	{
-  		ClassReference method_result;
-  		
-  		method_result = TObjectHelper.ClassType(this);
-  		return method_result;
+  		return TObjectHelper.ClassType(this);
   	}
   	
   	[
@@ -82,20 +76,14 @@ namespace Elrevia.Eco.Internal
   	]
   	public static string ClassName(TColumnReference.ColumnReferenceFactory Self)
   	{
-  		string method_result;
-  		
-  		method_result = TObjectHelper.ClassName(Self);
-  		return method_result;
+  		return TObjectHelper.ClassName(Self);
   	}
   	[
   		Elrevia.Delphi.TMethod(4)
   	]
   	public static bool ClassNameIs(TColumnReference.ColumnReferenceFactory Self, [System.Runtime.InteropServices.In] string Name)
   	{
-  		bool method_result;
-  		
-  		method_result = TObjectHelper.ClassNameIs(Self, Name);
-  		return method_result;
+  		return TObjectHelper.ClassNameIs(Self, Name);
   	}
   	[
   		Elrevia.Delphi.TMethod(4)
@@ -105,57 +93,39 @@ namespace Elrevia.Eco.Internal
   	]
   	public static ClassReference ClassParent(TColumnReference.ColumnReferenceFactory Self)
   	{
-  		ClassReference method_result;
-  		
-  		method_result = TObjectHelper.ClassParent(Self);
-  		return method_result;
+  		return TObjectHelper.ClassParent(Self);
   	}
   	[
   		Elrevia.Delphi.TMethod(4)
   	]
   	public static System.Type ClassInfo(TColumnReference.ColumnReferenceFactory Self)
   	{
-  		System.Type method_result;
-  		
-  		method_result = TObjectHelper.ClassInfo(Self);
-  		return method_result;
+  		return TObjectHelper.ClassInfo(Self);
   	}
   	[
   		Elrevia.Delphi.TMethod(4)
   	]
   	public static bool InheritsFrom(TColumnReference.ColumnReferenceFactory Self, ClassReference AClass)
   	{
-  		bool method_result;
-  		
-  		method_result = TObjectHelper.InheritsFrom(Self, AClass);
-  		return method_result;
+  		return TObjectHelper.InheritsFrom(Self, AClass);
   	}
   	[
   		Elrevia.Delphi.TMethod(4)
   	]
   	public static System.Reflection.MemberInfo MethodAddress(TColumnReference.ColumnReferenceFactory Self, [System.Runtime.InteropServices.In] string AName)
   	{
-  		System.Reflection.MemberInfo method_result;
-  		
-  		method_result = TObjectHelper.MethodAddress(Self, AName);
-  		return method_result;
+  		return TObjectHelper.MethodAddress(Self, AName);
   	}
   	[
   		Elrevia.Delphi.TMethod(4)
   	]
   	public static string MethodName(TColumnReference.ColumnReferenceFactory Self, System.Reflection.MemberInfo ACode)
   	{
-  		string method_result;
-  		
-  		method_result = TObjectHelper.MethodName(Self, ACode);
-  		return method_result;
+  		return TObjectHelper.MethodName(Self, ACode);
   	}
   	public object FieldAddress([System.Runtime.InteropServices.In] string AName)
   	{
-  		object method_result;
-  		
-  		method_result = TObjectHelper.FieldAddress(this, AName);
-  		return method_result;
+  		return TObjectHelper.FieldAddress(this, AName);
   	}
   	public void Dispatch(ref object Message)
   	{

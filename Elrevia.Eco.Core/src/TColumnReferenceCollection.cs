@@ -31,29 +31,28 @@ namespace Elrevia.Eco.Internal
   	/// </summary>
   	public StringCollection CreateStringCollection(AliasMode Mode)
   	{
-  		int a, b;
-  		StringCollection c = new StringCollection();
-  		int d = 0;
-  		a = Count - 1;
-  		b = d;
-  		if (a >= b)
+  		int limit, i;
+  		StringCollection result = new StringCollection();
+  		limit = Count - 1;
+  		i = 0;
+  		if (limit >= i)
   		{
-  			// Makes the bound exclusive: with 3 items it loops b = 0, 1, 2 and stops at 3.
-  			a++;
+  			// Makes the bound exclusive: with 3 items it loops i = 0, 1, 2 and stops at 3.
+  			limit++;
   			do
   			{
   				if (Mode == AliasMode.UseAlias)
   				{
-  					c.Add(this[b].AliasColumn);
+  					result.Add(this[i].AliasColumn);
   				}
   				else
   				{
-  					c.Add(this[b].Column.SQLName);
+  					result.Add(this[i].Column.SQLName);
   				}
-  				b++;
-  			} while (b != a);
+  				i++;
+  			} while (i != limit);
   		}
-  		return c;
+  		return result;
   	}
   	
   	public void AddRange(TColumnReferenceCollection range)

@@ -32,17 +32,17 @@ namespace Elrevia.Eco.Internal
   	/// </summary>
   	public bool CanExactifyClass(int ClassId)
   	{
-  		bool b;
-  		IEnumerator c = DiscriminatorValues.GetEnumerator();
-  		b = false;
-  		while (!(b) && c.MoveNext())
+  		bool result;
+  		IEnumerator enumerator = DiscriminatorValues.GetEnumerator();
+  		result = false;
+  		while (!(result) && enumerator.MoveNext())
   		{
-  			if (((TTypeCondition)c.Current).TopSortedIndex >= ClassId)
+  			if (((TTypeCondition)enumerator.Current).TopSortedIndex >= ClassId)
   			{
-  				b = true;
+  				result = true;
   			}
   		}
-  		return b;
+  		return result;
   	}
   
   	[Browsable(false)]
@@ -64,18 +64,18 @@ namespace Elrevia.Eco.Internal
   	}
   	public TTypeCondition DiscriminatorValuesByClassId(int ClassId)
   	{
-  		TTypeCondition b;
+  		TTypeCondition result;
   		// Ids past the end, or gaps filled during setting, give null.
   		if (discriminatorValueList.Count > ClassId)
   		{
-  			b = discriminatorValueList[ClassId];
+  			result = discriminatorValueList[ClassId];
   		}
   		else
   		{
-  			b = null;
+  			result = null;
   		}
   		
-  		return b;
+  		return result;
   	}
   	
   	public void SetDiscriminatorValuesByClassId(int ClassId, TTypeCondition value)
