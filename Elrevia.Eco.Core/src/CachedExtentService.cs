@@ -22,53 +22,51 @@ namespace Elrevia.Eco.Internal
 		private IDirtyListService dirtyListService;
 		
 		/// <summary>
-		/// Gathers only cached locators in the existent state whose class is b or a subclass. A
+		/// Gathers only cached locators in the existent state whose class is umlClass or a subclass. A
 		/// null locator array gives an empty result.
 		/// </summary>
-		private ICollection CollectLocatorsOfClass(IClass b)
+		private ICollection CollectLocatorsOfClass(IClass umlClass)
 		{
-			uint c;
-			Locator d;
-			ArrayList e = new ArrayList();
-			ICollection f;
+			uint i;
+			Locator locator;
+			ArrayList result = new ArrayList();
 			
-			Locator[] g = cache.GetAllLocators();
-			c = 0;
-			while (c < ((g != null)?g.Length:0))
+			Locator[] allLocators = cache.GetAllLocators();
+			i = 0;
+			while (i < ((allLocators != null)?allLocators.Length:0))
 			{
-				d = g[(int)c];
-				if ((cache.GetExistenceState(d) == ExistenceState.Existing) && cache.GetUmlClass(d).EcoClass.IsA(b))
+				locator = allLocators[(int)i];
+				if ((cache.GetExistenceState(locator) == ExistenceState.Existing) && cache.GetUmlClass(locator).EcoClass.IsA(umlClass))
 				{
-					e.Add(d);
+					result.Add(locator);
 				}
 				
-				c++;
+				i++;
 			}
 			
-			g = null;
-			f = e;
-			return f;
+			allLocators = null;
+			return result;
 		}
 
 		/// <summary>
 		/// Adds unsaved objects that are not yet in the stored result. Contains prevents
 		/// duplicates, and objects that are not in the existent state are skipped.
 		/// </summary>
-		private IObjectList GetInstancesIncludingDirty(IClass b)
+		private IObjectList GetInstancesIncludingDirty(IClass umlClass)
 		{
-			IObject c;
+			IObject dirtyObject;
 			
-			IObjectList d = boldSystem.GetAllWithCondition((AbstractCondition)(new AllInstancesCondition(b.EcoClass.InternalIndex, int.MaxValue)));
-			foreach (Object g in dirtyListService.AllDirtyObjects())
+			IObjectList result = boldSystem.GetAllWithCondition((AbstractCondition)(new AllInstancesCondition(umlClass.EcoClass.InternalIndex, int.MaxValue)));
+			foreach (Object item in dirtyListService.AllDirtyObjects())
 			{
-				c = g as IObject;
-				if (c.UmlClass.EcoClass.IsA(b) && (cache.GetExistenceState(boldSystem.ObjectRepresentationProvider.LocatorForIObject(c)) == ExistenceState.Existing) && !d.Contains(c))
+				dirtyObject = item as IObject;
+				if (dirtyObject.UmlClass.EcoClass.IsA(umlClass) && (cache.GetExistenceState(boldSystem.ObjectRepresentationProvider.LocatorForIObject(dirtyObject)) == ExistenceState.Existing) && !result.Contains(dirtyObject))
 				{
-					d.Add(c);
+					result.Add(dirtyObject);
 				}
 			}
 			
-			return d;
+			return result;
 		}
 
 		protected override void ExternalFill(ExtentListImpl ec)

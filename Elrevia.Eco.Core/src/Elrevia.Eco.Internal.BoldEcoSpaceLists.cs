@@ -89,34 +89,34 @@ namespace Elrevia.Eco.Internal
 			// Move and Exchange only reorder, so the membership table needs no update.
 			if (CurIndex != NewIndex)
 			{
-				object ecol = this.locators[CurIndex];
+				object locator = this.locators[CurIndex];
 				this.locators.RemoveAt(CurIndex);
 				// NewIndex counts positions after the removal: moving index 0 to 2 in [a,b,c]
 				// gives [b,c,a].
-				this.locators.Insert(NewIndex, ecol);
+				this.locators.Insert(NewIndex, locator);
 			}
 		}
 		public void Exchange(int CurIndex, int NewIndex)
 		{
 			if (CurIndex != NewIndex)
 			{
-				object b = this.locators[CurIndex];
+				object temp = this.locators[CurIndex];
 				this.locators[CurIndex] = this.locators[NewIndex];
-				this.locators[NewIndex] = b;
+				this.locators[NewIndex] = temp;
 			}
 		}
 		public bool Contains(IDefaultCacheLocatorInternal Locator)
 		{
-			bool b;
+			bool result;
 			if (this.locatorTable != null)
 			{
-				b = this.locatorTable.ContainsKey(Locator);
+				result = this.locatorTable.ContainsKey(Locator);
 			}
 			else
 			{
-				b = this.locators.Contains(Locator);
+				result = this.locators.Contains(Locator);
 			}
-			return b;
+			return result;
 		}
 		[IndexerName("Locators"), System.ComponentModel.Browsable(false)]
 		public IDefaultCacheLocatorInternal this[int index]
@@ -127,15 +127,15 @@ namespace Elrevia.Eco.Internal
 			}
 			set
 			{
-				IDefaultCacheLocatorInternal value2 = (IDefaultCacheLocatorInternal)this.locators[index];
+				IDefaultCacheLocatorInternal oldLocator = (IDefaultCacheLocatorInternal)this.locators[index];
 				// Reference comparison; assigning the same object again leaves both list and table
 				// untouched.
-				if (value2 != value)
+				if (oldLocator != value)
 				{
 					this.locators[index] = value;
 					if (this.locatorTable != null)
 					{
-						this.locatorTable.Remove(value2);
+						this.locatorTable.Remove(oldLocator);
 						this.locatorTable.Add(value, value);
 					}
 				}

@@ -27,29 +27,26 @@ namespace Elrevia.Eco.Internal
 		
 		public IObjectList AllDirtyObjects()
 		{
-			int d;
-			int e;
-			IObjectList f;
+			int limit;
+			int i;
 
-			IObjectList g = boldSystem.VariableFactoryService.CreateUntypedObjectList(false);
-			int h = 0;
+			IObjectList list = boldSystem.VariableFactoryService.CreateUntypedObjectList(false);
 			// The cleaned list is fetched again on every pass; only the first fetch can run a
 			// cleanup, because it clears the pending flag.
-			d = GetCleanedDirtyList().Count - 1;
-			e = h;
-			if (d >= e)
+			limit = GetCleanedDirtyList().Count - 1;
+			i = 0;
+			if (limit >= i)
 			{
-				d++;
+				limit++;
 				do 
 				{
-					g.Add((IObject)(GetCleanedDirtyList()[e]));
-					e++;
-				} while (e != d);
+					list.Add((IObject)(GetCleanedDirtyList()[i]));
+					i++;
+				} while (i != limit);
 			}
 			
 			// The result is a clone, so callers can change it without touching the tracked list.
-			f = (IObjectList)g.CloneValue(true);
-			return f;
+			return (IObjectList)list.CloneValue(true);
 		}
 
 		/// <summary>
@@ -72,56 +69,54 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		private ArrayList GetCleanedDirtyList()
 		{
-			int d;
-			TBoldObject e;
-			ArrayList f;
+			int index;
+			TBoldObject boldObject;
 
 			if (cleanupPending)
 			{
-				d = 0;
+				index = 0;
 				// The index moves on only past objects that are still dirty. For a clean object
 				// the loop relies on MarkObjectClean taking it out of dirtyObjects; if it stays,
 				// the loop never ends.
-				while (d < dirtyObjects.Count)
+				while (index < dirtyObjects.Count)
 				{
-					e = TLocatorHelper.GetBoldObject((IDefaultCacheLocatorInternal)(boldSystem.ObjectRepresentationProvider.LocatorForIObject(dirtyObjects[d] as IObject)));
-					if (!e.BoldDirty)
+					boldObject = TLocatorHelper.GetBoldObject((IDefaultCacheLocatorInternal)(boldSystem.ObjectRepresentationProvider.LocatorForIObject(dirtyObjects[index] as IObject)));
+					if (!boldObject.BoldDirty)
 					{
-						boldSystem.MarkObjectClean(e);
+						boldSystem.MarkObjectClean(boldObject);
 					}
 					else
 					{
-						d++;
+						index++;
 					}
 				}
 				// The flag is reset only after the whole list has been scanned.
 				cleanupPending = false;
 			}
 			
-			f = dirtyObjects;
-			return f;
+			return dirtyObjects;
 		}
 
-		internal void AddDirtyObject(IObject d)
+		internal void AddDirtyObject(IObject dirtyObject)
 		{
-			dirtyObjects.Add(d);
-			changePublisher.Send(this, new ElementChangedEventArgs(d));
+			dirtyObjects.Add(dirtyObject);
+			changePublisher.Send(this, new ElementChangedEventArgs(dirtyObject));
 		}
 
-		internal void RemoveDirtyObject(IObject d)
+		internal void RemoveDirtyObject(IObject dirtyObject)
 		{
-			dirtyObjects.Remove(d);
-			changePublisher.Send(this, new ElementChangedEventArgs(d));
+			dirtyObjects.Remove(dirtyObject);
+			changePublisher.Send(this, new ElementChangedEventArgs(dirtyObject));
 		}
 
 		/// <summary>
 		/// Only marks the list for a later cleanup. Subscribers are notified now, before any entry
 		/// is removed.
 		/// </summary>
-		internal void RequestCleanup(IObject d)
+		internal void RequestCleanup(IObject changedObject)
 		{
 			cleanupPending = true;
-			changePublisher.Send(this, new ElementChangedEventArgs(d));
+			changePublisher.Send(this, new ElementChangedEventArgs(changedObject));
 		}
 
 		public TBoldDirtyListHandler(TBoldSystem system)

@@ -12,18 +12,18 @@ namespace Elrevia.Eco.Internal
         /// Returns null instead of throwing when the entry at that position is not a
         /// TBoldMemberPersistenceMapper.
         /// </summary>
-        private TBoldMemberPersistenceMapper MapperByIndex(int d)
+        private TBoldMemberPersistenceMapper MapperByIndex(int index)
         {
-            return base[d] as TBoldMemberPersistenceMapper;
+            return base[index] as TBoldMemberPersistenceMapper;
         }
 
         /// <summary>
         /// Looks up by name through the index registered in the constructor. The result is cast
         /// directly, so a non-mapper entry throws rather than yielding null.
         /// </summary>
-        private TBoldMemberPersistenceMapper FindMapperByName(string d)
+        private TBoldMemberPersistenceMapper FindMapperByName(string name)
         {
-            return (TBoldMemberPersistenceMapper)((TBoldMemberMapperIndex)base.get_Indexes(BoldPMappers.cachedIndex)).FindByString(d);
+            return (TBoldMemberPersistenceMapper)((TBoldMemberMapperIndex)base.get_Indexes(BoldPMappers.cachedIndex)).FindByString(name);
         }
 
         /// <summary>

@@ -13,20 +13,16 @@ public class TBoldObjectPersistenceMapperList : TBoldIndexableList {
     /// <summary>
     /// Uses "as", so an item that is not a TBoldObjectPersistenceMapper yields null.
     /// </summary>
-    private TBoldObjectPersistenceMapper GetMapperAt(int d) {
-        TBoldObjectPersistenceMapper e;
-        e = (TBoldObjectPersistenceMapper) ((TBoldObjectPersistenceMapper)( (object)(base[d] as TBoldObjectPersistenceMapper)));
-        return e;
+    private TBoldObjectPersistenceMapper GetMapperAt(int index) {
+        return base[index] as TBoldObjectPersistenceMapper;
     }
     
     /// <summary>
     /// Reads the index in slot cachedIndexOther and casts its result; null comes back when no
     /// mapper has the given expression name.
     /// </summary>
-    private TBoldObjectPersistenceMapper FindMapperByExpressionName(string d) {
-        TBoldObjectPersistenceMapper e;
-        e = (TBoldObjectPersistenceMapper) ((TBoldObjectPersistenceMapper)( (object)((TBoldObjectMapperIndex)( (object)(base.get_Indexes(Elrevia.Eco.Internal.Units.BoldPMappers.cachedIndexOther)))).FindByString(d)));
-        return e;
+    private TBoldObjectPersistenceMapper FindMapperByExpressionName(string expressionName) {
+        return (TBoldObjectPersistenceMapper)((TBoldObjectMapperIndex)base.get_Indexes(Elrevia.Eco.Internal.Units.BoldPMappers.cachedIndexOther)).FindByString(expressionName);
     }
     
     /// <summary>

@@ -18,11 +18,11 @@ namespace Elrevia.Eco.Internal
 		/// Keyed by each locator's ObjectId, so at most one locator is held per identifier.
 		/// </summary>
 		private Hashtable locators;
-		private IDefaultCacheLocatorInternal FindLocator(ObjectId b)
+		private IDefaultCacheLocatorInternal FindLocator(ObjectId objectId)
 		{
 			// A missing key yields null, so callers get null rather than an exception for an
 			// unknown identifier.
-			return locators[b] as IDefaultCacheLocatorInternal;
+			return locators[objectId] as IDefaultCacheLocatorInternal;
 		}
 		public TBoldSystemLocatorList()
 			: base()
@@ -45,12 +45,10 @@ namespace Elrevia.Eco.Internal
 		}
 		public bool Contains(IDefaultCacheLocatorInternal Locator)
 		{
-			bool b;
-			IDefaultCacheLocatorInternal c = FindLocator(TLocatorHelper.GetBoldObjectId(Locator));
+			IDefaultCacheLocatorInternal registered = FindLocator(TLocatorHelper.GetBoldObjectId(Locator));
 			// Reference comparison: true only when this exact instance is registered, not merely
 			// another locator with an equal identifier.
-			b = (object)c == (object)Locator;
-			return b;
+			return (object)registered == (object)Locator;
 		}
 		/// <summary>
 		/// Rekeys a locator; only storable identifiers are accepted unless AllowInternal is true.
@@ -69,10 +67,10 @@ namespace Elrevia.Eco.Internal
 			}
 			else
 			{
-				string c = "%s.UpdateId: Tried to update ID to an internal ID";
-				object[] b = new object[] { ((MemberInfo)GetType()).Name };
+				string message = "%s.UpdateId: Tried to update ID to an internal ID";
+				object[] args = new object[] { ((MemberInfo)GetType()).Name };
 				// The message is formatted with this list's type name in place of %s.
-				throw new EBoldInternal(c, b, ExceptionOptions.Default);
+				throw new EBoldInternal(message, args, ExceptionOptions.Default);
 			}
 		}
 
