@@ -35,16 +35,16 @@ namespace Elrevia.Eco.Internal
 		// Only the context element is used, top level environments are currently not used in query evaluation
 		public void AddToContext(IElement Element, ICache cache, IObjectRepresentationProvider objRepProv)
 		{
-			CacheContext e;
-			e.objRepProv = objRepProv;
-			e.cache = cache;
+			CacheContext cacheContext;
+			cacheContext.objRepProv = objRepProv;
+			cacheContext.cache = cache;
 
 			// A null element adds nothing to the context.
 			if ((Element != null))
 			{
 				if (Element.ContentType == ContentType.Object)
 				{
-					ObjectId ObjId = FindObjectId(ref e, (IObject) Element);
+					ObjectId ObjId = FindObjectId(ref cacheContext, (IObject) Element);
 					if (ObjId != null)
 						Context.Add(ObjId);
 				}
@@ -67,7 +67,7 @@ namespace Elrevia.Eco.Internal
 						stop++;
 						do
 						{
-							Context.Add(FindObjectId(ref e, (IObject) ElemColl[i]));
+							Context.Add(FindObjectId(ref cacheContext, (IObject) ElemColl[i]));
 							i++;
 						} while (i != stop);
 					}
@@ -132,13 +132,13 @@ namespace Elrevia.Eco.Internal
 		/// Returns null for a null object or one with Count 0. Otherwise the id is found through
 		/// the cache from the object's locator.
 		/// </summary>
-		private static ObjectId FindObjectId(ref CacheContext e, IObject f)
+		private static ObjectId FindObjectId(ref CacheContext cacheContext, IObject obj)
 		{
 			ObjectId Result;
-			if ((f != null))
+			if ((obj != null))
 				{
-					if (f.Count>0)
-						Result = e.cache.GetIdByLocator(e.objRepProv.LocatorForIObject(f));
+					if (obj.Count>0)
+						Result = cacheContext.cache.GetIdByLocator(cacheContext.objRepProv.LocatorForIObject(obj));
 					else
 						Result = null;
 				}

@@ -17,37 +17,27 @@ namespace Elrevia.Eco.Internal {
         bool isSingle;
         public int Lower {
             get {
-                int result;
-                result = @lower;
-                return result;
+                return @lower;
             }
         }
         public int Upper {
             get {
-                int result;
-                result = @upper;
-                return result;
+                return @upper;
             }
         }
         public bool IsUnbounded {
             get {
-                bool result;
-                result = @isUnbounded;
-                return result;
+                return @isUnbounded;
             }
         }
         public bool IsSingle {
             get {
-                bool result;
-                result = @isSingle;
-                return result;
+                return @isSingle;
             }
         }
         public string Multiplicity {
             get {
-                string result;
-                result = this.multiplicity;
-                return result;
+                return this.multiplicity;
             }
         }
         /// <summary>
@@ -131,41 +121,33 @@ namespace Elrevia.Eco.Internal {
         }
         public Elrevia.Eco.UmlRt.ITaggedValueCollection TaggedValues {
             get {
-                Elrevia.Eco.UmlRt.ITaggedValueCollection result;
-                result = @taggedValues;
-                return result;
+                return @taggedValues;
             }
         }
         public bool IsSame(Elrevia.Eco.UmlRt.IModelElement Value) {
-            bool result;
             // Identity is decided by the object behind the interface, so two interface references
             // wrapping the same element compare equal.
-            result = object.Equals(this, Elrevia.Eco.Internal.Units.BoldBase.ObjectForInterface(Value));
-            return result;
+            return object.Equals(this, Elrevia.Eco.Internal.Units.BoldBase.ObjectForInterface(Value));
         }
         /// <summary>
         /// Matches IsSame, which compares by the underlying object, so the plain object hash code
         /// is used.
         /// </summary>
         public int GetIsSameHashCode() {
-            int result;
-            result = GetHashCode();
-            return result;
+            return GetHashCode();
         }
         public string Name {
             get {
-                string result;
-                result = @name;
-                return result;
+                return @name;
             }
         }
         protected void InitFromMoldElement(TMoldElement MoldElement, TBoldSystemTypeInfo SystemTypeInfo) {
             int i;
             int last;
-            TBoldConstraintRTInfo c;
-            string s;
-            string e;
-            string[] ss;
+            TBoldConstraintRTInfo constraint;
+            string constraintName;
+            string expression;
+            string[] parts;
             char[] separators = new char[1];
             // A null element is rejected before anything is assigned, so a failed call leaves the
             // tagged values and constraints unchanged.
@@ -184,20 +166,20 @@ namespace Elrevia.Eco.Internal {
                     // "expr", and any later '=' stays inside the expression. A line with no '='
                     // becomes a constraint with that whole text as its name and an empty
                     // expression.
-                    ss = MoldElement.@Constraints[i].Trim('"').Split(separators, 2);
-                    s = ss[0];
+                    parts = MoldElement.@Constraints[i].Trim('"').Split(separators, 2);
+                    constraintName = parts[0];
                     // Split never returns null here, so the null check only guards the length
                     // test; a length of 2 means an '=' was found.
-                    if ((ss != null ? ss.Length : 0) == 2) {
-                        e = ss[1];
+                    if ((parts != null ? parts.Length : 0) == 2) {
+                        expression = parts[1];
                     }
                     else {
-                        e = "";
+                        expression = "";
                     }
                     // The third argument is always passed as an empty string for constraints read
                     // from the model.
-                    c = new TBoldConstraintRTInfo(s, e, "");
-                    AddConstraint(c);
+                    constraint = new TBoldConstraintRTInfo(constraintName, expression, "");
+                    AddConstraint(constraint);
                 }
             }
         }
@@ -216,9 +198,7 @@ namespace Elrevia.Eco.Internal {
         }
         [System.ComponentModel.Browsable(false)]public string ExpressionName {
             get {
-                string result;
-                result = Name;
-                return result;
+                return Name;
             }
         }
         static TModelElementImpl() {
@@ -232,9 +212,7 @@ namespace Elrevia.Eco.Internal {
         static Elrevia.Eco.UmlRt.IConstraintCollection emptyInstance;
         public new Elrevia.Eco.UmlRt.IConstraint this[int Index] {
             get {
-                Elrevia.Eco.UmlRt.IConstraint result;
-                result = (Elrevia.Eco.UmlRt.IConstraint) BaseGetItem(Index);
-                return result;
+                return (Elrevia.Eco.UmlRt.IConstraint) BaseGetItem(Index);
             }
         }
         /// <summary>
@@ -242,9 +220,7 @@ namespace Elrevia.Eco.Internal {
         /// rather than an exception.
         /// </summary>
         public new Elrevia.Eco.UmlRt.IConstraint GetItemByName(string Name) {
-            Elrevia.Eco.UmlRt.IConstraint result;
-            result = (Elrevia.Eco.UmlRt.IConstraint) BaseGetItemByExpressionName(Name);
-            return result;
+            return (Elrevia.Eco.UmlRt.IConstraint) BaseGetItemByExpressionName(Name);
         }
         /// <summary>
         /// The unit's initialisation runs before the shared empty instance is built.
@@ -257,18 +233,14 @@ namespace Elrevia.Eco.Internal {
         }
         [System.ComponentModel.Browsable(false)]public static Elrevia.Eco.UmlRt.IConstraintCollection Empty {
             get {
-                Elrevia.Eco.UmlRt.IConstraintCollection result;
-                result = emptyInstance;
-                return result;
+                return emptyInstance;
             }
         }
         public TBoldConstraintRTInfoList() : base() {
         }
         public new int Count {
             get {
-                int result;
-                result = base.Count;
-                return result;
+                return base.Count;
             }
         }
     }
@@ -280,35 +252,25 @@ namespace Elrevia.Eco.Internal {
         internal System.Collections.Hashtable itemsByName;
         public Elrevia.Eco.UmlRt.IModelElement this[int Index] {
             get {
-                Elrevia.Eco.UmlRt.IModelElement result;
-                result = (Elrevia.Eco.UmlRt.IModelElement) BaseGetItem(Index);
-                return result;
+                return (Elrevia.Eco.UmlRt.IModelElement) BaseGetItem(Index);
             }
         }
         public Elrevia.Eco.UmlRt.IModelElement GetItemByName(string Name) {
-            Elrevia.Eco.UmlRt.IModelElement result;
-            result = (Elrevia.Eco.UmlRt.IModelElement) BaseGetItemByExpressionName(Name);
-            return result;
+            return (Elrevia.Eco.UmlRt.IModelElement) BaseGetItemByExpressionName(Name);
         }
         public int Count {
             get {
-                int result;
-                result = @items.Count;
-                return result;
+                return @items.Count;
             }
         }
         /// <summary>
         /// Out-of-range indexes throw from ArrayList, unlike name lookup which returns null.
         /// </summary>
         protected internal object BaseGetItem(int index) {
-            object result;
-            result = @items[index];
-            return result;
+            return @items[index];
         }
         protected internal object BaseGetItemByExpressionName(string ExpressionName) {
-            object result;
-            result = @itemsByName[ExpressionName];
-            return result;
+            return @itemsByName[ExpressionName];
         }
         public TBoldMetaElementList() : base() {
             @items = new System.Collections.ArrayList();

@@ -70,21 +70,20 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public void CopyTo(Array arr, int index)
 		{
-			int b;
-			int c;
+			int i;
+			int stop;
 			
-			IList d = arr;
-			int e = 0;
-			c = Count - 1;
-			b = e;
-			if (c >= b)
+			IList list = arr;
+			stop = Count - 1;
+			i = 0;
+			if (stop >= i)
 			{
-				c++;
+				stop++;
 				do 
 				{
-					d[b + index] = this[b];
-					b++;
-				} while (b != c);
+					list[i + index] = this[i];
+					i++;
+				} while (i != stop);
 			}
 		}
 

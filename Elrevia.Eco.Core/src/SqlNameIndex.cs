@@ -13,9 +13,7 @@ internal class SqlNameIndex : TBoldStringHashIndex {
     /// access throw NullReferenceException.
     /// </summary>
     protected internal override string ItemAsKeyString(object Item) {
-        string d;
-        d = ((TBoldSQLDescriptionElement) ((TBoldSQLDescriptionElement)( ((TBoldSQLDescriptionElement)( (Item as TBoldSQLDescriptionElement)))))).SQLName;
-        return d;
+        return (Item as TBoldSQLDescriptionElement).SQLName;
     }
 }
 }

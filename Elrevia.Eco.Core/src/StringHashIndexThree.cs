@@ -12,9 +12,7 @@ internal class StringHashIndexThree : TBoldStringHashIndex {
     /// Key is UnquotedName, so lookups here match the name as stored without quoting.
     /// </summary>
     protected internal override string ItemAsKeyString(object Item) {
-        string d;
-        d = ((TBoldSQLDescriptionElement) ((TBoldSQLDescriptionElement)( ((TBoldSQLDescriptionElement)( (Item as TBoldSQLDescriptionElement)))))).UnquotedName;
-        return d;
+        return (Item as TBoldSQLDescriptionElement).UnquotedName;
     }
 }
 }

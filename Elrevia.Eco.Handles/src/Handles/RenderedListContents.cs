@@ -23,11 +23,11 @@ namespace Elrevia.Eco.Handles
 
 		public override string ToString()
 		{
-			IElementProvider p = m_Owner.Context;
-			if(p.Element == null)
+			IElementProvider provider = m_Owner.Context;
+			if(provider.Element == null)
 				return base.ToString();
 			else
-				return p.Element.AsObject.ToString();
+				return provider.Element.AsObject.ToString();
 		}
 
 
@@ -102,18 +102,18 @@ namespace Elrevia.Eco.Handles
 		/// Single-step sync: an equal row is kept, a row one ahead means the current row was
 		/// removed, anything else inserts a new row.
 		/// </summary>
-		private ListChangedEventArgs EnsureElement(int index, IElement e, ListChangedEventArgs oldEvent)
+		private ListChangedEventArgs EnsureElement(int index, IElement element, ListChangedEventArgs oldEvent)
 		{
-			if(m_ItemList.Count > index && this[index].Element.IsEqual(e))
+			if(m_ItemList.Count > index && this[index].Element.IsEqual(element))
 				return oldEvent;
-			else if(m_ItemList.Count > index + 1 &&  this[index+1].Element.IsEqual(e))
+			else if(m_ItemList.Count > index + 1 &&  this[index+1].Element.IsEqual(element))
 			{
 				m_ItemList.RemoveAt(index);
 				return MergeEvents(oldEvent, new ListChangedEventArgs(ListChangedType.ItemDeleted, index));
 			}
 			else
 			{
-				m_ItemList.Insert(index, new RenderedTuple(e, m_Owner.Context));
+				m_ItemList.Insert(index, new RenderedTuple(element, m_Owner.Context));
 				return MergeEvents(oldEvent, new ListChangedEventArgs(ListChangedType.ItemAdded, index));
 			}
 		}
@@ -149,8 +149,8 @@ namespace Elrevia.Eco.Handles
 				e = Trim(0, e);
 			else
 			{
-				IElementCollection c = ((IElementProvider)m_Owner.Context).Element as IElementCollection;
-				if(c == null)
+				IElementCollection collection = ((IElementProvider)m_Owner.Context).Element as IElementCollection;
+				if(collection == null)
 				{
 					// A single non-collection value is shown as a one-row list.
 					e = EnsureElement(0, element, e);
@@ -158,11 +158,11 @@ namespace Elrevia.Eco.Handles
 				}
 				else
 				{
-					for(int i = 0; i < c.Count; i++)
+					for(int i = 0; i < collection.Count; i++)
 					{
-						e = EnsureElement(i,  c[i], e);
+						e = EnsureElement(i,  collection[i], e);
 					}
-					e = Trim(c.Count, e);
+					e = Trim(collection.Count, e);
 				}
 			}
 

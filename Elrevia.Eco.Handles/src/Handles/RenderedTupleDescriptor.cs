@@ -122,9 +122,9 @@ namespace Elrevia.Eco.Handles
 
 			//add all of the columns
 			if(columns != null)
-				foreach(AbstractColumn c in columns)
+				foreach(AbstractColumn column in columns)
 				{
-					AddDescriptor(new RenderedTuplePropertyDescriptor(this, c), designMode);
+					AddDescriptor(new RenderedTuplePropertyDescriptor(this, column), designMode);
 				}
 	
 			// Default columns need a class or primitive static type; with no static context only
@@ -133,14 +133,14 @@ namespace Elrevia.Eco.Handles
 			{
 				if(m_StaticContext != null && m_StaticContext.StaticUmlType != null)
 				{
-					IClassifier t = m_StaticContext.StaticUmlType;
+					IClassifier staticType = m_StaticContext.StaticUmlType;
 
-					if(t is ICollectionType)
+					if(staticType is ICollectionType)
 					{
 						// A static type here must be a single element type, never a collection.
 						throw new Exception("Internal error");
 					}
-					else if(t is IClass)
+					else if(staticType is IClass)
 					{
 
 						if (addExternalId && NonExistingPropDesc("ExternalId"))
@@ -149,22 +149,22 @@ namespace Elrevia.Eco.Handles
 
 						//First, add the default columns (=attributes of static type
 						//as properties)
-						IClass c = (IClass)t;
-						for(int i = 0; i < c.EcoClass.AllStructuralFeatures.Count; i++)
+						IClass umlClass = (IClass)staticType;
+						for(int i = 0; i < umlClass.EcoClass.AllStructuralFeatures.Count; i++)
 						{
-							IStructuralFeature f = ((IClass)t).EcoClass.AllStructuralFeatures[i];
+							IStructuralFeature feature = umlClass.EcoClass.AllStructuralFeatures[i];
 							// Attributes are added only when default properties are requested;
 							// links can still be added when only nestings are requested.
-							if(f is IAttribute && addDefaultProperties != false)
+							if(feature is IAttribute && addDefaultProperties != false)
 							{
-								IAttribute attr = (IAttribute)f;
+								IAttribute attr = (IAttribute)feature;
 
 								if(NonExistingPropDesc(attr.Name))
 									AddDescriptor(new RenderedTuplePropertyDescriptor(attr.Name, this, "self." + attr.Name, false), designMode);
 							}
-							else if(f is IAssociationEnd)
+							else if(feature is IAssociationEnd)
 							{
-								IAssociationEnd ae = (IAssociationEnd)f;
+								IAssociationEnd ae = (IAssociationEnd)feature;
 
 								// Unnamed or non-navigable ends get no column.
 								if(ae.Name.Length > 0 && ae.IsNavigable)
@@ -180,7 +180,7 @@ namespace Elrevia.Eco.Handles
 							}
 						}
 					}
-					else if(t is IPrimitiveType)
+					else if(staticType is IPrimitiveType)
 						AddDescriptor(new RenderedTuplePropertyDescriptor("self", this, "self", false), designMode);
 				}
 			}

@@ -164,11 +164,11 @@ namespace Elrevia.Eco.Handles
 		/// </summary>
 		private AbstractRenderedTupleProperty GetTupleProperty(object component)
 		{
-			AbstractRenderedTupleProperty p = ((AbstractRenderedTuple)component).GetProperty(this);
-			if(p == null)
+			AbstractRenderedTupleProperty property = ((AbstractRenderedTuple)component).GetProperty(this);
+			if(property == null)
 				throw new ArgumentException();
 
-			return p;
+			return property;
 		}
 
 		public override object GetValue(object component)
@@ -201,20 +201,20 @@ namespace Elrevia.Eco.Handles
 				if(IsNested)
 					return typeof(IList);
 
-				Type t = null;
+				Type type = null;
 
 				if(StaticType != null)
 				{
 				   if(StaticType.ClassifierType == ClassifierType.Enumeration)
-				     t = typeof(int);
+				     type = typeof(int);
                    else
-				     t = StaticType.ObjectType;
+				     type = StaticType.ObjectType;
 				}
 
-				if(t == null)
-					t = typeof(object);
+				if(type == null)
+					type = typeof(object);
 
-				return t;
+				return type;
 			}
 		}
 
@@ -300,9 +300,9 @@ namespace Elrevia.Eco.Handles
 
 		//Have to raise this event internaly in property because DeriveHelper is private and therefore we cannot
 		//raise OnPropertyValueChanged(this, null); in enter scope
-		internal void DoOnValueChanged(object o, EventArgs e)
+		internal void DoOnValueChanged(object component, EventArgs e)
 		{
-			OnValueChanged(o, e);
+			OnValueChanged(component, e);
 		}
 	}
 }
