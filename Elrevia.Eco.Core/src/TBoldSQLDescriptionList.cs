@@ -13,7 +13,7 @@ public class TBoldSQLDescriptionList : TBoldIndexableList {
     internal TBoldSQLSystemDescription SystemDescription;
     
     /// <summary>
-    /// Makes sure the unit's static state, including the index slots a and b, is initialised before
+    /// Makes sure the unit's static state, including the index slots sqlNameIndex and unquotedNameIndex, is initialised before
     /// use.
     /// </summary>
     static TBoldSQLDescriptionList() {
