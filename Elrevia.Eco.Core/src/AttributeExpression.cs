@@ -22,9 +22,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public string get_Body()
 		{
-			string result;
-			result = this.attribute.InternalInitialValue;
-			return result;
+			return this.attribute.InternalInitialValue;
 		}
 
 		/// <summary>
@@ -33,9 +31,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public string get_Language()
 		{
-			string result;
-			result = "OCL";
-			return result;
+			return "OCL";
 		}
 
 		#endregion
@@ -65,35 +61,27 @@ namespace Elrevia.Eco.Internal
 		[return: TAliasType(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{
-			ClassReference result;
-			result = TObjectHelper.ClassType(this);
-			return result;
+			return TObjectHelper.ClassType(this);
 		}
 
 		[TMethod(4u)]
 		public static string ClassName(AttributeExpressionFactory Self)
 		{
-			string result;
-			result = TObjectHelper.ClassName(Self);
-			return result;
+			return TObjectHelper.ClassName(Self);
 		}
 
 		[TMethod(4u)]
 		public static bool ClassNameIs(AttributeExpressionFactory Self,
 			[System.Runtime.InteropServices.In] string Name)
 		{
-			bool result;
-			result = TObjectHelper.ClassNameIs(Self, Name);
-			return result;
+			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 
 		[TMethod(4u)]
 		[return: TAliasType(typeof(ClassReference))]
 		public static ClassReference ClassParent(AttributeExpressionFactory Self)
 		{
-			ClassReference result;
-			result = TObjectHelper.ClassParent(Self);
-			return result;
+			return TObjectHelper.ClassParent(Self);
 		}
 
 		[TMethod(4u)]
@@ -107,9 +95,7 @@ namespace Elrevia.Eco.Internal
 		[TMethod(4u)]
 		public static bool InheritsFrom(AttributeExpressionFactory Self, ClassReference AClass)
 		{
-			bool result;
-			result = TObjectHelper.InheritsFrom(Self, AClass);
-			return result;
+			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 
 		[TMethod(4u)]
@@ -117,18 +103,14 @@ namespace Elrevia.Eco.Internal
 			 AttributeExpressionFactory Self,
 			[System.Runtime.InteropServices.In] string AName)
 		{
-			System.Reflection.MemberInfo result;
-			result = TObjectHelper.MethodAddress(Self, AName);
-			return result;
+			return TObjectHelper.MethodAddress(Self, AName);
 		}
 
 		[TMethod(4u)]
 		public static string MethodName(
 			 AttributeExpressionFactory Self, System.Reflection.MemberInfo ACode)
 		{
-			string result;
-			result = TObjectHelper.MethodName(Self, ACode);
-			return result;
+			return TObjectHelper.MethodName(Self, ACode);
 		}
 
 		public object FieldAddress([System.Runtime.InteropServices.In] string AName)

@@ -121,19 +121,13 @@ namespace Elrevia.Eco.Internal
   // function GetfLinkObjectLocator
   public IDefaultCacheLocatorInternal GetfLinkObjectLocator(TBoldObject OwningObject)
   {
-    IDefaultCacheLocatorInternal IDefaultCacheLocatorInternalResult;
-
-    IDefaultCacheLocatorInternalResult = (IDefaultCacheLocatorInternal)OwningObject[AssociationEnd.EcoAssociationEnd.EndPointingToAssociationClass];
-    return IDefaultCacheLocatorInternalResult;
+    return (IDefaultCacheLocatorInternal)OwningObject[AssociationEnd.EcoAssociationEnd.EndPointingToAssociationClass];
   }
 
   // function GetfOtherEndLocator
   public IDefaultCacheLocatorInternal GetfOtherEndLocator(TBoldObject OwningObject)
   {
-    IDefaultCacheLocatorInternal IDefaultCacheLocatorInternalResult;
-
-    IDefaultCacheLocatorInternalResult = (IDefaultCacheLocatorInternal)OwningObject[AssociationEnd];
-    return IDefaultCacheLocatorInternalResult;
+    return (IDefaultCacheLocatorInternal)OwningObject[AssociationEnd];
   }
 
   // procedure SetfLocators
@@ -152,10 +146,7 @@ namespace Elrevia.Eco.Internal
   // function GetLocator
   public override IDefaultCacheLocatorInternal GetLocator(TBoldObject OwningObject)
   {
-    IDefaultCacheLocatorInternal IDefaultCacheLocatorInternalResult;
-
-    IDefaultCacheLocatorInternalResult = GetfOtherEndLocator(OwningObject);
-    return IDefaultCacheLocatorInternalResult;
+    return GetfOtherEndLocator(OwningObject);
   }
 
   // procedure SetLocator_fcache
@@ -281,10 +272,7 @@ namespace Elrevia.Eco.Internal
   // function GetLinkLocatorList
   private TBoldObjectLocatorList GetLinkLocatorList(TBoldObject OwningObject)
   {
-    TBoldObjectLocatorList TBoldObjectLocatorListResult;
-
-    TBoldObjectLocatorListResult = (TBoldObjectLocatorList)OwningObject[AssociationEnd.EcoAssociationEnd.EndPointingToAssociationClass];
-    return TBoldObjectLocatorListResult;
+    return (TBoldObjectLocatorList)OwningObject[AssociationEnd.EcoAssociationEnd.EndPointingToAssociationClass];
   }
 
   // function GetLinkOrderNo
@@ -434,10 +422,7 @@ namespace Elrevia.Eco.Internal
   {
     // The count comes from the link list. The referred list is expected to have the same length,
     // which GetBoxedContent relies on when it indexes both.
-    int intResult;
-
-    intResult = GetLinkLocatorCount(OwningObject);
-    return intResult;
+    return GetLinkLocatorCount(OwningObject);
   }
 
   // function GetLocator
@@ -536,10 +521,7 @@ namespace Elrevia.Eco.Internal
   // function GetLocator
   public override IDefaultCacheLocatorInternal GetLocator(TBoldObject OwningObject)
   {
-    IDefaultCacheLocatorInternal IDefaultCacheLocatorInternalResult;
-
-    IDefaultCacheLocatorInternalResult = GetObjectMainController(OwningObject).GetfLinkObjectLocator(OwningObject);
-    return IDefaultCacheLocatorInternalResult;
+    return GetObjectMainController(OwningObject).GetfLinkObjectLocator(OwningObject);
   }
 
   // procedure SetLocator_fcache
@@ -589,19 +571,13 @@ namespace Elrevia.Eco.Internal
   // function GetCount
   public override int GetCount(TBoldObject OwningObject)
   {
-    int intResult;
-
-    intResult = GetObjectMainController(OwningObject).GetCount(OwningObject);
-    return intResult;
+    return GetObjectMainController(OwningObject).GetCount(OwningObject);
   }
 
   // function GetLocator
   public override IDefaultCacheLocatorInternal GetLocator(int index, TBoldObject OwningObject)
   {
-    IDefaultCacheLocatorInternal IDefaultCacheLocatorInternalResult;
-
-    IDefaultCacheLocatorInternalResult = GetObjectMyMainContoller(OwningObject)[index];
-    return IDefaultCacheLocatorInternalResult;
+    return GetObjectMyMainContoller(OwningObject)[index];
   }
 
   // function GetLocatorByQualifiersAndSubscribe
@@ -613,19 +589,13 @@ namespace Elrevia.Eco.Internal
   // function IncludesLocator
   public override bool IncludesLocator(IDefaultCacheLocatorInternal Locator, TBoldObject OwningObject)
   {
-    bool boolResult;
-
-    boolResult = (GetObjectMyMainContoller(OwningObject).Contains(Locator));
-    return boolResult;
+    return (GetObjectMyMainContoller(OwningObject).Contains(Locator));
   }
 
   // function IndexOfLocator
   public override int IndexOfLocator(IDefaultCacheLocatorInternal Locator, TBoldObject OwningObject)
   {
-    int intResult;
-
-    intResult = GetObjectMyMainContoller(OwningObject).IndexOf(Locator);
-    return intResult;
+    return GetObjectMyMainContoller(OwningObject).IndexOf(Locator);
   }
 
   // function GetBoxedContent

@@ -26,9 +26,7 @@ namespace Elrevia.Eco.Internal
 		protected abstract void Resort(TBoldObject OwningObject);
 		protected bool GetMayBeOutOfOrder(TBoldObject OwningObject)
 		{
-			bool result;
-			result = OwningObject.GetMemberMayBeOutOfOrder(AssociationEnd);
-			return result;
+			return OwningObject.GetMemberMayBeOutOfOrder(AssociationEnd);
 		}
 		
 		protected void SetMayBeOutOfOrder(TBoldObject OwningObject, bool Value)

@@ -280,16 +280,12 @@ namespace Elrevia.Eco.Internal
 
 		internal int GetSystemPersistenceMapper()
 		{
-			int result;
-			result = ClosestOtherEndObjectMapper[closestOtherEndIndex];
-			return result;
+			return ClosestOtherEndObjectMapper[closestOtherEndIndex];
 		}
 
 		internal string GetLinkClassTableName()
 		{
-			string result;
-			result = LinkClassObjectMapper.MainAlias.Table.SQLName;
-			return result;
+			return LinkClassObjectMapper.MainAlias.Table.SQLName;
 		}
 
 		internal int ownerClassIndex;
@@ -335,9 +331,7 @@ namespace Elrevia.Eco.Internal
 
 		internal int GetOwnerClassIndex()
 		{
-			int result;
-			result = ownerClassIndex;
-			return result;
+			return ownerClassIndex;
 		}
 
 		internal TBoldEmbeddedSingleLinkDefaultMapper GetRemoteInnerLinkMapper()
@@ -388,9 +382,7 @@ namespace Elrevia.Eco.Internal
 
 		protected internal override TBoldObjectPersistenceMapper GetOtherEndObjectMapper()
 		{
-			TBoldObjectPersistenceMapper result;
-			result = this[GetOtherEndObjectIndex()];
-			return result;
+			return this[GetOtherEndObjectIndex()];
 		}
 
 		protected internal abstract bool GetIsOrdered();
@@ -398,16 +390,12 @@ namespace Elrevia.Eco.Internal
 
 		internal TBoldObjectPersistenceMapper GetClosestOtherEndObjectMapper()
 		{
-			TBoldObjectPersistenceMapper result;
-			result = this[GetOwnerClassIndex()];
-			return result;
+			return this[GetOwnerClassIndex()];
 		}
 
 		protected internal override bool GetSupportsPolymorphicFetch()
 		{
-			bool result;
-			result = true;
-			return result;
+			return true;
 		}
 
 		public TBoldEmbeddedSingleLinkDefaultMapper EmbeddingMapper()
@@ -426,16 +414,12 @@ namespace Elrevia.Eco.Internal
 
 		internal int GetEmbeddingMemberIndex()
 		{
-			int result;
-			result = GetSystemPersistenceMapper();
-			return result;
+			return GetSystemPersistenceMapper();
 		}
 
 		internal int GetOtherEndObjectIndex()
 		{
-			int result;
-			result = otherEndObjectIndex;
-			return result;
+			return otherEndObjectIndex;
 		}
 
 		public TBoldNonEmbeddedLinkDefaultMapper(TMoldMember moldMember, TMoldClass moldClass, TBoldObjectPersistenceMapper Owner, [In] int MemberIndex, IStructuralFeature StructuralFeature) : base(moldMember, moldClass, Owner, MemberIndex, StructuralFeature)

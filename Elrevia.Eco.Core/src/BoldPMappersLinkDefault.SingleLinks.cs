@@ -152,10 +152,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		protected internal override TBoldObjectPersistenceMapper GetLinkClassObjectMapper()
 		{
-			TBoldObjectPersistenceMapper Result;
-
-			Result = this[GetOwnerClassIndex()];
-			return Result;
+			return this[GetOwnerClassIndex()];
 		}
 		/// <summary>
 		/// Indexes point into the link class: the closest index is the link role facing this end,

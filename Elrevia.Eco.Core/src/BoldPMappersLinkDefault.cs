@@ -18,9 +18,7 @@ namespace Elrevia.Eco.Internal
 		internal bool isOrdered;
 		protected internal override bool GetIsOrdered()
 		{
-			bool result;
-			result = isOrdered;
-			return result;
+			return isOrdered;
 		}
 
 		#region .ctor

@@ -25,9 +25,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TBoldSQLQuery result;
-				result = sourceQuery;
-				return result;
+				return sourceQuery;
 			}
 		}
 
@@ -163,9 +161,7 @@ namespace Elrevia.Eco.Internal
 	{
 		public override string GetAsString(TBoldSQLQuery Query)
 		{
-			string result;
-			result = "(" + symbol + "(" + operand.GetAsString(Query) + "))";
-			return result;
+			return "(" + symbol + "(" + operand.GetAsString(Query) + "))";
 		}
 
 		#region .ctor

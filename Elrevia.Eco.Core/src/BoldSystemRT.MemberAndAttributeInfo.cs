@@ -49,28 +49,19 @@ namespace Elrevia.Eco.Internal
 		
 		public int get_IndexInAllStructuralFeatures()
 		{
-			int Result;
-
-			Result = this.index;
-			return Result;
+			return this.index;
 		}
 
 		public IEcoStructuralFeature get_EcoStructuralFeature()
 		{
-			IEcoStructuralFeature Result;
-
-			Result = this;
-			return Result;
+			return this;
 		}
 
 		public bool IsStoredInObject
 		{
 			get
 			{
-				bool Result;
-
-				Result = this.GetElementFlag(16);
-				return Result;
+				return this.GetElementFlag(16);
 			}
 		}
 
@@ -78,10 +69,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool Result;
-
-				Result = this.GetElementFlag(4);
-				return Result;
+				return this.GetElementFlag(4);
 			}
 		}
 
@@ -89,10 +77,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool Result;
-
-				Result = this.GetElementFlag(128);
-				return Result;
+				return this.GetElementFlag(128);
 			}
 		}
 
@@ -100,10 +85,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool Result;
-
-				Result = this.GetElementFlag(256);
-				return Result;
+				return this.GetElementFlag(256);
 			}
 		}
 
@@ -112,37 +94,25 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool Result;
-
-				Result = this.GetElementFlag(512);
-				return Result;
+				return this.GetElementFlag(512);
 			}
 		}
 
 		public bool get_IsDelayedFetch()
 		{
-			bool Result;
-
-			Result = this.DelayedFetch;
-			return Result;
+			return this.DelayedFetch;
 		}
 
 		public string get_DerivationOcl()
 		{
-			string Result;
-
-			Result = this.DeriveExpression;
-			return Result;
+			return this.DeriveExpression;
 		}
 
 		public int LoopbackIndex
 		{
 			get
 			{
-				int Result;
-
-				Result = this.loopbackIndex;
-				return Result;
+				return this.loopbackIndex;
 			}
 		}
 
@@ -157,45 +127,30 @@ namespace Elrevia.Eco.Internal
 
 		public virtual bool get_EncouragesOptimisticLockingOnDeletedOnly()
 		{
-			bool Result;
-
-			Result = false;
-			return Result;
+			return false;
 		}
 
 		public SaveAction get_SaveAction()
 		{
-			SaveAction Result;
-
-			Result = this.saveAction;
-			return Result;
+			return this.saveAction;
 		}
 
 		IMultiplicity IStructuralFeature.Multiplicity
 		{
 			get
 			{
-				IMultiplicity Result;
-
-				Result = this.fMultiplicityAdapter;
-				return Result;
+				return this.fMultiplicityAdapter;
 			}
 		}
 
 		protected internal virtual IClassifier get_Type_()
 		{
-			IClassifier Result;
-
-			Result = null;
-			return Result;
+			return null;
 		}
 
 		protected internal ChangeableKind get_Changeability()
 		{
-			ChangeableKind Result;
-
-			Result = this.changeability;
-			return Result;
+			return this.changeability;
 		}
 
 		[BrowsableAttribute(false)]
@@ -203,10 +158,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool Result;
-
-				Result = this.GetElementFlag(8);
-				return Result;
+				return this.GetElementFlag(8);
 			}
 		}
 
@@ -215,10 +167,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				int Result;
-
-				Result = this.memberIndex;
-				return Result;
+				return this.memberIndex;
 			}
 		}
 
@@ -227,10 +176,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				string Result;
-
-				Result = this.stereotype;
-				return Result;
+				return this.stereotype;
 			}
 		}
 
@@ -239,10 +185,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				string Result;
-
-				Result = this.deriveExpression;
-				return Result;
+				return this.deriveExpression;
 			}
 		}
 
@@ -352,10 +295,7 @@ namespace Elrevia.Eco.Internal
 
 			public override object CreateInstance(TBoldClassTypeInfo ClassTypeInfo, TMoldMember moldMember, ChangeableKind Changeability)
 			{
-				object Result;
-
-				Result = Activator.CreateInstance(typeof(TBoldMemberRTInfo), new object[] { ClassTypeInfo, moldMember, Changeability });
-				return Result;
+				return Activator.CreateInstance(typeof(TBoldMemberRTInfo), new object[] { ClassTypeInfo, moldMember, Changeability });
 			}
 
 		}
@@ -367,77 +307,45 @@ namespace Elrevia.Eco.Internal
 
 		public bool IsSame(IModelElement Value)
 		{
-			bool Result;
-
-
-			Result = base.IsSame(Value);
-			return Result;
+			return base.IsSame(Value);
 		}
 
 		public int GetIsSameHashCode()
 		{
-			int Result;
-
-
-			Result = base.GetIsSameHashCode();
-			return Result;
+			return base.GetIsSameHashCode();
 		}
 
 		public string get_Name()
 		{
-			string Result;
-
-
-			Result = base.get_Name();
-			return Result;
+			return base.get_Name();
 		}
 
 		public IConstraintCollection get_Constraints()
 		{
-			IConstraintCollection Result;
-
-
-			Result = base.get_Constraints();
-			return Result;
+			return base.get_Constraints();
 		}
 
 		public ITaggedValueCollection get_TaggedValues()
 		{
-			ITaggedValueCollection Result;
-
-
-			Result = base.get_TaggedValues();
-			return Result;
+			return base.get_TaggedValues();
 		}
 
 		public ScopeKind get_OwnerScope()
 		{
-			ScopeKind Result;
-
-
-			Result = base.get_OwnerScope();
-			return Result;
+			return base.get_OwnerScope();
 		}
 
 		VisibilityKind IFeature.Visibility
 		{
 			get
 			{
-				VisibilityKind Result;
-
-
-				Result = base.IFeature_get_Visibility();
-				return Result;
+				return base.IFeature_get_Visibility();
 			}
 		}
 
 		public IClassifier get_Owner()
 		{
-			IClassifier Result;
-
-
-			Result = base.get_Owner();
-			return Result;
+			return base.get_Owner();
 		}
 	}
 
@@ -475,30 +383,18 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IExpression Result;
-
-
-				Result = new AttributeExpression(this);
-				return Result;
+				return new AttributeExpression(this);
 			}
 		}
 
 		public override FeatureType get_FeatureType()
 		{
-			FeatureType Result;
-
-
-			Result = FeatureType.Attribute;
-			return Result;
+			return FeatureType.Attribute;
 		}
 
 		public IEcoAttribute get_EcoAttribute()
 		{
-			IEcoAttribute Result;
-
-
-			Result = this;
-			return Result;
+			return this;
 		}
 
 		public override Type get_StreamType()
@@ -513,41 +409,25 @@ namespace Elrevia.Eco.Internal
 
 		public bool get_AllowNull()
 		{
-			bool Result;
-
-
-			Result = this.GetElementFlag(1024);
-			return Result;
+			return this.GetElementFlag(1024);
 		}
 
 		public object get_InitialValueAsObject()
 		{
-			object Result;
-
-
-			Result = this.initialValue;
-			return Result;
+			return this.initialValue;
 		}
 
 		public int Length
 		{
 			get
 			{
-				int Result;
-
-
-				Result = this.length;
-				return Result;
+				return this.length;
 			}
 		}
 
 		protected internal override IClassifier get_Type_()
 		{
-			IClassifier Result;
-
-
-			Result = this.attributeType;
-			return Result;
+			return this.attributeType;
 		}
 
 		/// <summary>
@@ -591,11 +471,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool Result;
-
-
-				Result = this.GetElementFlag(1024);
-				return Result;
+				return this.GetElementFlag(1024);
 			}
 		}
 
@@ -604,11 +480,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				string Result;
-
-
-				Result = this.internalInitialValue;
-				return Result;
+				return this.internalInitialValue;
 			}
 		}
 
@@ -630,11 +502,7 @@ namespace Elrevia.Eco.Internal
 
 			protected internal override object CreateInstance(TBoldClassTypeInfo ClassTypeInfo, TMoldAttribute MoldAttribute)
 			{
-				object Result;
-
-
-				Result = new TBoldAttributeRTInfo(ClassTypeInfo, MoldAttribute);
-				return Result;
+				return new TBoldAttributeRTInfo(ClassTypeInfo, MoldAttribute);
 			}
 
 		}
@@ -646,206 +514,118 @@ namespace Elrevia.Eco.Internal
 
 		public bool IsSame(IModelElement Value)
 		{
-			bool Result;
-
-
-			Result = base.IsSame(Value);
-			return Result;
+			return base.IsSame(Value);
 		}
 
 		public int GetIsSameHashCode()
 		{
-			int Result;
-
-
-			Result = base.GetIsSameHashCode();
-			return Result;
+			return base.GetIsSameHashCode();
 		}
 
 		public string get_Name()
 		{
-			string Result;
-
-
-			Result = base.get_Name();
-			return Result;
+			return base.get_Name();
 		}
 
 		public IConstraintCollection get_Constraints()
 		{
-			IConstraintCollection Result;
-
-
-			Result = base.get_Constraints();
-			return Result;
+			return base.get_Constraints();
 		}
 
 		public ITaggedValueCollection get_TaggedValues()
 		{
-			ITaggedValueCollection Result;
-
-
-			Result = base.get_TaggedValues();
-			return Result;
+			return base.get_TaggedValues();
 		}
 
 		public ScopeKind get_OwnerScope()
 		{
-			ScopeKind Result;
-
-
-			Result = base.get_OwnerScope();
-			return Result;
+			return base.get_OwnerScope();
 		}
 
 		VisibilityKind IFeature.Visibility
 		{
 			get
 			{
-				VisibilityKind Result;
-
-
-				Result = base.IFeature_get_Visibility();
-				return Result;
+				return base.IFeature_get_Visibility();
 			}
 		}
 
 		public IClassifier get_Owner()
 		{
-			IClassifier Result;
-
-
-			Result = base.get_Owner();
-			return Result;
+			return base.get_Owner();
 		}
 
 		IMultiplicity IStructuralFeature.Multiplicity
 		{
 			get
 			{
-				IMultiplicity Result;
-
-
-				Result = base.IStructuralFeature_get_Multiplicity();
-				return Result;
+				return base.IStructuralFeature_get_Multiplicity();
 			}
 		}
 
 		protected internal ChangeableKind get_Changeability()
 		{
-			ChangeableKind Result;
-
-
-			Result = base.get_Changeability();
-			return Result;
+			return base.get_Changeability();
 		}
 
 		public IEcoStructuralFeature get_EcoStructuralFeature()
 		{
-			IEcoStructuralFeature Result;
-
-
-			Result = base.get_EcoStructuralFeature();
-			return Result;
+			return base.get_EcoStructuralFeature();
 		}
 
 		public int get_IndexInAllStructuralFeatures()
 		{
-			int Result;
-
-
-			Result = base.get_IndexInAllStructuralFeatures();
-			return Result;
+			return base.get_IndexInAllStructuralFeatures();
 		}
 
 		public bool get_IsStoredInObject()
 		{
-			bool Result;
-
-
-			Result = base.IsStoredInObject;
-			return Result;
+			return base.IsStoredInObject;
 		}
 
 		public bool get_Persistent()
 		{
-			bool Result;
-
-
-			Result = base.Persistent;
-			return Result;
+			return base.Persistent;
 		}
 
 		public bool get_IsDerived()
 		{
-			bool Result;
-
-
-			Result = base.IsDerived;
-			return Result;
+			return base.IsDerived;
 		}
 
 		public bool get_IsReverseDerived()
 		{
-			bool Result;
-
-
-			Result = base.IsReverseDerived;
-			return Result;
+			return base.IsReverseDerived;
 		}
 
 		public bool get_IsDelayedFetch()
 		{
-			bool Result;
-
-
-			Result = base.get_IsDelayedFetch();
-			return Result;
+			return base.get_IsDelayedFetch();
 		}
 
 		public override bool get_CanHaveOldValue()
 		{
-			bool Result;
-
-
-			Result = base.get_CanHaveOldValue();
-			return Result;
+			return base.get_CanHaveOldValue();
 		}
 
 		public override bool get_EncouragesOptimisticLockingOnDeletedOnly()
 		{
-			bool Result;
-
-
-			Result = base.get_EncouragesOptimisticLockingOnDeletedOnly();
-			return Result;
+			return base.get_EncouragesOptimisticLockingOnDeletedOnly();
 		}
 
 		public string get_DerivationOcl()
 		{
-			string Result;
-
-
-			Result = base.get_DerivationOcl();
-			return Result;
+			return base.get_DerivationOcl();
 		}
 
 		public int get_LoopbackIndex()
 		{
-			int Result;
-
-
-			Result = base.LoopbackIndex;
-			return Result;
+			return base.LoopbackIndex;
 		}
 
 		public SaveAction get_SaveAction()
 		{
-			SaveAction Result;
-
-
-			Result = base.get_SaveAction();
-			return Result;
+			return base.get_SaveAction();
 		}
 
 	}

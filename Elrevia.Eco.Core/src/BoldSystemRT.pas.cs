@@ -97,9 +97,7 @@ namespace Elrevia.Eco.Internal
 
 		public override Type get_StreamType()
 		{
-			Type result;
-			result = this.fBoxedType;
-			return result;
+			return this.fBoxedType;
 		}
 
 		[System.ComponentModel.BrowsableAttribute(false)]
@@ -118,9 +116,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result;
-				result = this.GetElementFlag(1024);
-				return result;
+				return this.GetElementFlag(1024);
 			}
 		}
 
@@ -129,9 +125,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result;
-				result = this.GetElementFlag(4096);
-				return result;
+				return this.GetElementFlag(4096);
 			}
 		}
 
@@ -173,9 +167,7 @@ namespace Elrevia.Eco.Internal
 		[SpecialName]
 		public AssociationEndKind get_AssociationEndKind()
 		{
-			AssociationEndKind result;
-			result = FAssociationEndKind;
-			return result;
+			return FAssociationEndKind;
 		}
 
 		public IClass get_Class_()
@@ -295,9 +287,7 @@ namespace Elrevia.Eco.Internal
 
 		public ScopeKind get_OwnerScope()
 		{
-			ScopeKind result;
-			result = base.get_OwnerScope();
-			return result;
+			return base.get_OwnerScope();
 		}
 
 		VisibilityKind IFeature.Visibility 
@@ -319,9 +309,7 @@ namespace Elrevia.Eco.Internal
 
 		protected internal ChangeableKind get_Changeability()
 		{
-			ChangeableKind result;
-			result = base.get_Changeability();
-			return result;
+			return base.get_Changeability();
 		}
 
 		public IEcoStructuralFeature get_EcoStructuralFeature()
@@ -389,9 +377,7 @@ namespace Elrevia.Eco.Internal
 
 		public SaveAction get_SaveAction()
 		{
-			SaveAction result;
-			result = base.get_SaveAction();
-			return result;
+			return base.get_SaveAction();
 		}
 
 		public override bool get_CanHaveOldValue()
@@ -461,16 +447,12 @@ namespace Elrevia.Eco.Internal
 
 		public DeleteAction get_DeleteAction()
 		{
-			DeleteAction result;
-			result = FDeleteAction;
-			return result;
+			return FDeleteAction;
 		}
 
 		public AssociationEndDefaultRegionMode get_DefaultRegionMode()
 		{
-			AssociationEndDefaultRegionMode result;
-			result = FDefaultRegionMode;
-			return result;
+			return FDefaultRegionMode;
 		}
 
 		public IAssociationEnd get_MainAssociationEnd()
@@ -689,23 +671,17 @@ namespace Elrevia.Eco.Internal
 
 			public override object CreateInstance(TBoldClassTypeInfo ClassTypeInfo, TMoldRole MoldRole)
 			{
-				TBoldRoleRTInfo result;
-				result = new TBoldRealRoleRTInfo(ClassTypeInfo, MoldRole);
-				return result;
+				return new TBoldRealRoleRTInfo(ClassTypeInfo, MoldRole);
 			}
 
 			public override object CreateInstance(TBoldClassTypeInfo ClassTypeInfo, TMoldRole MoldRole, short InnerLinkDummy)
 			{
-				TBoldRoleRTInfo result;
-				result = new TBoldRealRoleRTInfo(ClassTypeInfo, MoldRole, InnerLinkDummy);
-				return result;
+				return new TBoldRealRoleRTInfo(ClassTypeInfo, MoldRole, InnerLinkDummy);
 			}
 
 			public override object CreateInstance(TBoldClassTypeInfo ClassTypeInfo, TMoldMember moldMember, ChangeableKind Changeability)
 			{
-				TBoldRoleRTInfo result;
-				result = new TBoldRealRoleRTInfo(ClassTypeInfo, moldMember, Changeability);
-				return result;
+				return new TBoldRealRoleRTInfo(ClassTypeInfo, moldMember, Changeability);
 			}
 		} /*class TBoldRealRoleRTInfo.RealRoleFactory*/
 
@@ -750,23 +726,17 @@ namespace Elrevia.Eco.Internal
 
 			public override object CreateInstance(TBoldClassTypeInfo ClassTypeInfo, TMoldRole MoldRole)
 			{
-				TBoldRoleRTInfo result;
-				result = new TBoldLinkRoleRTInfo(ClassTypeInfo, MoldRole);
-				return result;
+				return new TBoldLinkRoleRTInfo(ClassTypeInfo, MoldRole);
 			}
 
 			public override object CreateInstance(TBoldClassTypeInfo ClassTypeInfo, TMoldRole MoldRole, short InnerLinkDummy)
 			{
-				TBoldRoleRTInfo result;
-				result = new TBoldLinkRoleRTInfo(ClassTypeInfo, MoldRole, InnerLinkDummy);
-				return result;
+				return new TBoldLinkRoleRTInfo(ClassTypeInfo, MoldRole, InnerLinkDummy);
 			}
 
 			public override object CreateInstance(TBoldClassTypeInfo ClassTypeInfo, TMoldMember moldMember, ChangeableKind Changeability)
 			{
-				TBoldRoleRTInfo result;
-				result = new TBoldLinkRoleRTInfo(ClassTypeInfo, moldMember, Changeability);
-				return result;
+				return new TBoldLinkRoleRTInfo(ClassTypeInfo, moldMember, Changeability);
 			}
 		} /*class TBoldLinkRoleRTInfo.LinkRoleFactory*/
 
@@ -811,23 +781,17 @@ namespace Elrevia.Eco.Internal
 
 			public override object CreateInstance(TBoldClassTypeInfo ClassTypeInfo, TMoldRole MoldRole)
 			{
-				TBoldRoleRTInfo result;
-				result = new TBoldInnerLinkRoleRTInfo(ClassTypeInfo, MoldRole);
-				return result;
+				return new TBoldInnerLinkRoleRTInfo(ClassTypeInfo, MoldRole);
 			}
 
 			public override object CreateInstance(TBoldClassTypeInfo ClassTypeInfo, TMoldRole MoldRole, short InnerLinkDummy)
 			{
-				TBoldRoleRTInfo result;
-				result = new TBoldInnerLinkRoleRTInfo(ClassTypeInfo, MoldRole, InnerLinkDummy);
-				return result;
+				return new TBoldInnerLinkRoleRTInfo(ClassTypeInfo, MoldRole, InnerLinkDummy);
 			}
 
 			public override object CreateInstance(TBoldClassTypeInfo ClassTypeInfo, TMoldMember moldMember, ChangeableKind Changeability)
 			{
-				TBoldRoleRTInfo result;
-				result = new TBoldInnerLinkRoleRTInfo(ClassTypeInfo, moldMember, Changeability);
-				return result;
+				return new TBoldInnerLinkRoleRTInfo(ClassTypeInfo, moldMember, Changeability);
 			}
 		} /*class TBoldInnerLinkRoleRTInfo.InnerLinkRoleFactory*/
 

@@ -149,16 +149,12 @@ namespace Elrevia.Eco.Internal
 
         public MemberFrontsidePolicy GetMemberPolicy(int member)
         {
-            MemberFrontsidePolicy result;
-            result = memberPolicies[member];
-            return result;
+            return memberPolicies[member];
         }
 
         public ICache GetCache()
         {
-            ICache result;
-            result = Owner.Cache;
-            return result;
+            return Owner.Cache;
         }
 
         public int GetMemberIndexByLoopbackIndex(int loopbackIndex)
@@ -210,9 +206,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                DefaultFrontsidePolicy result;
-                result = ownerPolicy;
-                return result;
+                return ownerPolicy;
             }
         }
 

@@ -104,9 +104,7 @@ namespace Elrevia.Eco.Internal
             // Building the .NET object runs CreateContent through its constructor, and the object
             // is then reached again through its loopback.
             object obj = c2.Invoke(new object[] { ServiceProvider });
-            IObject result2;
-            result2 = ((IObjectProvider)(ILoopBack)obj).AsIObject();
-            return result2;
+            return ((IObjectProvider)(ILoopBack)obj).AsIObject();
         }
 
         public IObject CreateNewObject(System.Type t)
@@ -120,18 +118,14 @@ namespace Elrevia.Eco.Internal
 
         public IObject CreateNewObject(string className)
         {
-            IObject result;
-            result = CreateNewObject((IClass)TypeSystem.GetClassifierByName(className));
-            return result;
+            return CreateNewObject((IClass)TypeSystem.GetClassifierByName(className));
         }
 
         public IObjectRepresentationProvider ObjectRepresentationProvider
         {
             get
             {
-                IObjectRepresentationProvider result;
-                result = this;
-                return result;
+                return this;
             }
         }
 
@@ -139,9 +133,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                IObjectFactoryService result;
-                result = this;
-                return result;
+                return this;
             }
         }
 
@@ -149,9 +141,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                object result;
-                result = this;
-                return result;
+                return this;
             }
         }
 
@@ -181,9 +171,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                ICache result;
-                result = cache;
-                return result;
+                return cache;
             }
 
             // The handlers are unhooked from the old cache before the new one is hooked up.
@@ -209,9 +197,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                IEcoTypeSystem result;
-                result = typeSystem;
-                return result;
+                return typeSystem;
             }
 
             // Assigning the type system rebuilds every class policy, so policies never outlive the
@@ -273,9 +259,7 @@ namespace Elrevia.Eco.Internal
 
         public ClassFrontsidePolicy GetClassPolicy(IClass class_)
         {
-            ClassFrontsidePolicy result;
-            result = classPolicies[class_.EcoClass.InternalIndex];
-            return result;
+            return classPolicies[class_.EcoClass.InternalIndex];
         }
 
         public DefaultFrontsideLocator GetLocatorFromFrontendObject(object obj)
@@ -301,9 +285,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                IDerivedMemberManager result;
-                result = derivedMemberManager;
-                return result;
+                return derivedMemberManager;
             }
         }
 
@@ -311,9 +293,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                Elrevia.Eco.Services.IUndoService result;
-                result = undoService;
-                return result;
+                return undoService;
             }
 
             set
@@ -326,9 +306,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                Elrevia.Eco.ObjectRepresentation.IEcoServiceProvider result;
-                result = serviceProvider;
-                return result;
+                return serviceProvider;
             }
 
             set
@@ -341,9 +319,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                Elrevia.Eco.Framework.IPersistenceHandler result;
-                result = persistenceHandler;
-                return result;
+                return persistenceHandler;
             }
 
             set
@@ -356,9 +332,7 @@ namespace Elrevia.Eco.Internal
         {
             get
             {
-                bool result;
-                result = enforceStringLength;
-                return result;
+                return enforceStringLength;
             }
 
             set

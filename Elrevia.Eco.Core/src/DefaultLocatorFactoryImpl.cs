@@ -18,17 +18,13 @@ namespace Elrevia.Eco.Internal
 		
 		public override IDefaultCacheLocatorInternal CreateLocator()
 		{
-			IDefaultCacheLocatorInternal Result;
-			Result = new TLocatorImpl(locatorOwner);
-			return Result;
+			return new TLocatorImpl(locatorOwner);
 		}
 		
 		[System.Runtime.CompilerServices.SpecialName]
 		public object get_LocatorOwner()
 		{
-			object Result;
-			Result = locatorOwner;
-			return Result;
+			return locatorOwner;
 		}
 		
 		[System.Runtime.CompilerServices.SpecialName]
@@ -39,9 +35,7 @@ namespace Elrevia.Eco.Internal
 		
 		public AbstractDefaultCacheLocatorFactory get_Factory()
 		{
-			AbstractDefaultCacheLocatorFactory Result;
-			Result = this;
-			return Result;
+			return this;
 		}
 		
 		static DefaultLocatorFactoryImpl()

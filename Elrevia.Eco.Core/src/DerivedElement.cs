@@ -100,16 +100,12 @@ public class DerivedElement : AbstractDeriver, IElement
 
         public bool get_IsProperty()
         {
-            bool result;
-            result = false;
-            return result;
+            return false;
         }
 
         public bool get_ReadOnly()
         {
-            bool result;
-            result = true;
-            return result;
+            return true;
         }
 
         public object get_AsObject()
@@ -187,9 +183,7 @@ public class DerivedElement : AbstractDeriver, IElement
         {
             get
             {
-                IElement result;
-                result = rootElement;
-                return result;
+                return rootElement;
             }
 
         }
@@ -197,9 +191,7 @@ public class DerivedElement : AbstractDeriver, IElement
         {
             get
             {
-                string result;
-                result = oclExpression;
-                return result;
+                return oclExpression;
             }
 
         }

@@ -27,16 +27,12 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public IQualifier get_Item(int Index)
 		{
-			IQualifier result;
-			result = new Qualifier2(this.qualifiers[Index], this.owningRole);
-			return result;
+			return new Qualifier2(this.qualifiers[Index], this.owningRole);
 		}
 
 		public int get_Count()
 		{
-			int result;
-			result = this.qualifiers.Count;
-			return result;
+			return this.qualifiers.Count;
 		}
 
 		#endregion
@@ -68,35 +64,27 @@ namespace Elrevia.Eco.Internal
 		[return: TAliasType(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{
-			ClassReference result;
-			result = TObjectHelper.ClassType(this);
-			return result;
+			return TObjectHelper.ClassType(this);
 		}
 
 		[TMethod(4u)]
 		public static string ClassName(QualifierCollectionFactory Self)
 		{
-			string result;
-			result = TObjectHelper.ClassName(Self);
-			return result;
+			return TObjectHelper.ClassName(Self);
 		}
 
 		[TMethod(4u)]
 		public static bool ClassNameIs(QualifierCollectionFactory Self,
 			[System.Runtime.InteropServices.In] string Name)
 		{
-			bool result;
-			result = TObjectHelper.ClassNameIs(Self, Name);
-			return result;
+			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 
 		[TMethod(4u)]
 		[return: TAliasType(typeof(ClassReference))]
 		public static ClassReference ClassParent(QualifierCollectionFactory Self)
 		{
-			ClassReference result;
-			result = TObjectHelper.ClassParent(Self);
-			return result;
+			return TObjectHelper.ClassParent(Self);
 		}
 
 		[TMethod(4u)]
@@ -110,9 +98,7 @@ namespace Elrevia.Eco.Internal
 		[TMethod(4u)]
 		public static bool InheritsFrom(QualifierCollectionFactory Self, ClassReference AClass)
 		{
-			bool result;
-			result = TObjectHelper.InheritsFrom(Self, AClass);
-			return result;
+			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 
 		[TMethod(4u)]
@@ -120,18 +106,14 @@ namespace Elrevia.Eco.Internal
 			 QualifierCollectionFactory Self,
 			[System.Runtime.InteropServices.In] string AName)
 		{
-			System.Reflection.MemberInfo result;
-			result = TObjectHelper.MethodAddress(Self, AName);
-			return result;
+			return TObjectHelper.MethodAddress(Self, AName);
 		}
 
 		[TMethod(4u)]
 		public static string MethodName(
 			 QualifierCollectionFactory Self, System.Reflection.MemberInfo ACode)
 		{
-			string result;
-			result = TObjectHelper.MethodName(Self, ACode);
-			return result;
+			return TObjectHelper.MethodName(Self, ACode);
 		}
 
 		public object FieldAddress([System.Runtime.InteropServices.In] string AName)

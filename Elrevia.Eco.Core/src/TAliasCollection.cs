@@ -24,9 +24,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TAliasDefinition result;
-				result = (TAliasDefinition)GetByName(Name);
-				return result;
+				return (TAliasDefinition)GetByName(Name);
 			}
 		}
 		public void Add(TAliasDefinition value)

@@ -126,9 +126,7 @@ namespace Elrevia.Eco.Internal {
         }
 
         public override object GetCurrentValue_cache(Elrevia.Eco.Internal.TBoldObject OwningObject) {
-            object result;
-            result = GetLocator(OwningObject);
-            return result;
+            return GetLocator(OwningObject);
         }
 
         /// <summary>
@@ -142,9 +140,7 @@ namespace Elrevia.Eco.Internal {
         }
 
         public virtual int GetOrderNo_fcache(Elrevia.Eco.Internal.TBoldObject OwningObject) {
-            int result;
-            result = -1;
-            return result;
+            return -1;
         }
 
         public TBoldAbstractObjectReferenceController(ClassCachePolicy Owner, Elrevia.Eco.UmlRt.IAssociationEnd AssociationEnd) : base(Owner, AssociationEnd) {

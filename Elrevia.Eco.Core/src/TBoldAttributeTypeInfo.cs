@@ -37,9 +37,7 @@ namespace Elrevia.Eco.Internal
 		public abstract ClassifierType get_ClassifierType();
 		public System.Type get_ObjectType()
 		{
-			System.Type result;
-			result = this.contentType;
-			return result;
+			return this.contentType;
 		}
 
 		/// <summary>
@@ -48,23 +46,17 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public IClassifierCollection get_SubTypes()
 		{
-			IClassifierCollection result;
-			result = new TBoldAttributeTypeInfoList();
-			return result;
+			return new TBoldAttributeTypeInfoList();
 		}
 
 		public IClassifierCollection get_SuperTypes()
 		{
-			IClassifierCollection result;
-			result = new TBoldAttributeTypeInfoList();
-			return result;
+			return new TBoldAttributeTypeInfoList();
 		}
 
 		public bool IsA(IClassifier aType)
 		{
-			bool result;
-			result = this.IsSame(aType);
-			return result;
+			return this.IsSame(aType);
 		}
 
 		/// <summary>
@@ -125,30 +117,22 @@ namespace Elrevia.Eco.Internal
 
 		public object get_DefaultContent()
 		{
-			object result;
-			result = this.defaultContent;
-			return result;
+			return this.defaultContent;
 		}
 
 		public IFeatureCollection get_Features()
 		{
-			IFeatureCollection result;
-			result = new TBoldFeatureRTInfoList();
-			return result;
+			return new TBoldFeatureRTInfoList();
 		}
 
 		public IEcoClassifier get_EcoClassifier()
 		{
-			IEcoClassifier result;
-			result = this;
-			return result;
+			return this;
 		}
 
 		public IEcoSimpleType get_EcoSimpleType()
 		{
-			IEcoSimpleType result;
-			result = this;
-			return result;
+			return this;
 		}
 
 		/// <summary>
@@ -156,23 +140,17 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public bool get_IsAbstract()
 		{
-			bool result;
-			result = false;
-			return result;
+			return false;
 		}
 
 		public IEcoTypeSystem get_TypeSystem()
 		{
-			IEcoTypeSystem result;
-			result = this.SystemTypeInfo;
-			return result;
+			return this.SystemTypeInfo;
 		}
 
 		public ICollectionType get_CollectionType()
 		{
-			ICollectionType result;
-			result = this.collectionType;
-			return result;
+			return this.collectionType;
 		}
 
 		#endregion

@@ -19,23 +19,17 @@ namespace Elrevia.Eco.Internal
 
 		public IClassifier get_Item(int Index)
 		{
-			IClassifier result;
-			result = (TBoldAttributeTypeInfo)this.BaseGetItem(Index);
-			return result;
+			return (TBoldAttributeTypeInfo)this.BaseGetItem(Index);
 		}
 
 		public IClassifier GetItemByName(System.String Name)
 		{
-			IClassifier result;
-			result = (TBoldAttributeTypeInfo)this.BaseGetItemByExpressionName(Name);
-			return result;
+			return (TBoldAttributeTypeInfo)this.BaseGetItemByExpressionName(Name);
 		}
 
 		public int get_Count()
 		{
-			int result;
-			result = base.Count;
-			return result;
+			return base.Count;
 		}
 
 		#endregion
@@ -48,9 +42,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public TBoldAttributeTypeInfo GetAttributeTypeInfoByName(System.String Name)
 		{
-			TBoldAttributeTypeInfo result;
-			result = this.BaseGetItemByExpressionName(Name) as TBoldAttributeTypeInfo;
-			return result;
+			return this.BaseGetItemByExpressionName(Name) as TBoldAttributeTypeInfo;
 		}
 
 		#endregion Methods

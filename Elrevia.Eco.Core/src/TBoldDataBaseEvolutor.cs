@@ -183,26 +183,18 @@ namespace Elrevia.Eco.Internal
 		}
 		public FormerNamesHandler GetFormerNamesHandler()  
 		{
-			FormerNamesHandler getGetFormerNamesHandler;
-			getGetFormerNamesHandler = formerNamesHandler;
-			return getGetFormerNamesHandler;
+			return formerNamesHandler;
 		}
 		public IDatabase Database { get {
-			IDatabase getDatabase;
-			getDatabase = database;
-			return getDatabase;
+			return database;
 		} }
 		internal ORMappingDefinition GetNewMappingDefinition()  
 		{
-			ORMappingDefinition getNewMapping;
-			getNewMapping = newMappingDefinition;
-			return getNewMapping;
+			return newMappingDefinition;
 		}
 		internal TBoldSQLSystemDescription GetPSSystemDescription()  
 		{
-			TBoldSQLSystemDescription getNewPSDescription;
-			getNewPSDescription = PMapper.PSSystemDescription;
-			return getNewPSDescription;
+			return PMapper.PSSystemDescription;
 		}
 		internal bool HasMatchingAlias(ClassDefinition ClsDef, AliasDefinition Als)  
 		{
@@ -617,64 +609,40 @@ namespace Elrevia.Eco.Internal
 			ForEachMappedFeaturePair(new TBoldMemberMappingPairAction(RebuildAttributeColumns), true, null);
 		}
 		protected internal ORMappingDefinition OldMapping { get {
-			ORMappingDefinition getOldMapping;
-			getOldMapping = oldMappingDefinition;
-			return getOldMapping;
+			return oldMappingDefinition;
 		} }
 		protected internal ORMappingDefinition NewMapping { get {
-			ORMappingDefinition getNewMapping;
-			getNewMapping = GetNewMappingDefinition();
-			return getNewMapping;
+			return GetNewMappingDefinition();
 		} }
 		protected internal StringCollection Errors { get {
-			StringCollection getErrors;
-			getErrors = errorMessages;
-			return getErrors;
+			return errorMessages;
 		} }
 		protected internal Hashtable OldTables { get {
-			Hashtable getOldTables;
-			getOldTables = oldTableMap;
-			return getOldTables;
+			return oldTableMap;
 		} }
 		protected internal Hashtable NewTables { get {
-			Hashtable getNewTables;
-			getNewTables = newTableMap;
-			return getNewTables;
+			return newTableMap;
 		} }
 		protected internal Hashtable NewColumns { get {
-			Hashtable getNewColumns;
-			getNewColumns = newColumnMap;
-			return getNewColumns;
+			return newColumnMap;
 		} }
 		protected internal Hashtable OldColumns { get {
-			Hashtable getOldColumns;
-			getOldColumns = oldColumnMap;
-			return getOldColumns;
+			return oldColumnMap;
 		} }
 		protected internal TBoldSQLSystemDescription NewPSDescription { get {
-			TBoldSQLSystemDescription getNewPSDescription;
-			getNewPSDescription = GetPSSystemDescription();
-			return getNewPSDescription;
+			return GetPSSystemDescription();
 		} }
 		protected internal SqlDatabaseConfig SqlConfig { get {
-			SqlDatabaseConfig getSqlConfig;
-			getSqlConfig = sqlDatabaseConfig;
-			return getSqlConfig;
+			return sqlDatabaseConfig;
 		} }
 		protected internal TBoldSystemPersistenceMapper PMapper { get {
-			TBoldSystemPersistenceMapper getPMapper;
-			getPMapper = persistenceMapper;
-			return getPMapper;
+			return persistenceMapper;
 		} }
 		protected internal TBoldDataBaseEvolutorScript Script { get {
-			TBoldDataBaseEvolutorScript getScript;
-			getScript = evolutionScript;
-			return getScript;
+			return evolutionScript;
 		} }
 		protected internal TBoldDataBaseEvolutorScript PreScript { get {
-			TBoldDataBaseEvolutorScript getPreScript;
-			getPreScript = preEvolutionScript;
-			return getPreScript;
+			return preEvolutionScript;
 		} }
 		public TBoldDataBaseEvolutor(IDatabase Database, SqlDatabaseConfig SqlConfig, TBoldSystemPersistenceMapper PersistenceMapper, IORMappingProvider OldMappingProvider, IORMappingProvider NewMappingProvider, FormerNamesHandler FormerNames)  
 		{
@@ -713,65 +681,47 @@ namespace Elrevia.Eco.Internal
 		[return: TAliasType(typeof(ClassReference))]
 		public ClassReference ClassType()  
 		{
-			ClassReference getClassType;
-			getClassType = TObjectHelper.ClassType(this);
-			return getClassType;
+			return TObjectHelper.ClassType(this);
 		}
 		[TMethod(4u)]
 		public static string ClassName(BoldDataBaseEvolutorFactory Self)  
 		{
-			string getClassName;
-			getClassName = TObjectHelper.ClassName((ClassReference)Self);
-			return getClassName;
+			return TObjectHelper.ClassName((ClassReference)Self);
 		}
 		[TMethod(4u)]
 		public static bool ClassNameIs(BoldDataBaseEvolutorFactory Self, [In] string Name)  
 		{
-			bool getClassNameIs;
-			getClassNameIs = TObjectHelper.ClassNameIs((ClassReference)Self, Name);
-			return getClassNameIs;
+			return TObjectHelper.ClassNameIs((ClassReference)Self, Name);
 		}
 		[TMethod(4u)]
 		[return: TAliasType(typeof(ClassReference))]
 		public static ClassReference ClassParent(BoldDataBaseEvolutorFactory Self)  
 		{
-			ClassReference getClassParent;
-			getClassParent = TObjectHelper.ClassParent((ClassReference)Self);
-			return getClassParent;
+			return TObjectHelper.ClassParent((ClassReference)Self);
 		}
 		[TMethod(4u)]
 		public static Type ClassInfo(BoldDataBaseEvolutorFactory Self)  
 		{
-			Type getClassInfo;
-			getClassInfo = TObjectHelper.ClassInfo((ClassReference)Self);
-			return getClassInfo;
+			return TObjectHelper.ClassInfo((ClassReference)Self);
 		}
 		[TMethod(4u)]
 		public static bool InheritsFrom(BoldDataBaseEvolutorFactory Self, ClassReference AClass)  
 		{
-			bool getInheritsFrom;
-			getInheritsFrom = TObjectHelper.InheritsFrom((ClassReference)Self, AClass);
-			return getInheritsFrom;
+			return TObjectHelper.InheritsFrom((ClassReference)Self, AClass);
 		}
 		[TMethod(4u)]
 		public static MemberInfo MethodAddress(BoldDataBaseEvolutorFactory Self, [In] string AName)  
 		{
-			MemberInfo getMethodAddress;
-			getMethodAddress = TObjectHelper.MethodAddress((ClassReference)Self, AName);
-			return getMethodAddress;
+			return TObjectHelper.MethodAddress((ClassReference)Self, AName);
 		}
 		[TMethod(4u)]
 		public static string MethodName(BoldDataBaseEvolutorFactory Self, MemberInfo ACode)  
 		{
-			string getMethodName;
-			getMethodName = TObjectHelper.MethodName((ClassReference)Self, ACode);
-			return getMethodName;
+			return TObjectHelper.MethodName((ClassReference)Self, ACode);
 		}
 		public object FieldAddress([In] string AName)  
 		{
-			object getFieldAddress;
-			getFieldAddress = TObjectHelper.FieldAddress(this, AName);
-			return getFieldAddress;
+			return TObjectHelper.FieldAddress(this, AName);
 		}
 		public void Dispatch(ref Object Message)  
 		{

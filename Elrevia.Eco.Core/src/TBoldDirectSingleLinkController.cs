@@ -134,9 +134,7 @@ namespace Elrevia.Eco.Internal {
         }
 
         public override Elrevia.Eco.Internal.CoreGate.IDefaultCacheLocatorInternal GetLocator(Elrevia.Eco.Internal.TBoldObject OwningObject) {
-            Elrevia.Eco.Internal.CoreGate.IDefaultCacheLocatorInternal result;
-            result = GetfLocator(OwningObject);
-            return result;
+            return GetfLocator(OwningObject);
         }
 
         /// <summary>
@@ -224,9 +222,7 @@ namespace Elrevia.Eco.Internal {
         }
 
         public override int GetOrderNo_fcache(Elrevia.Eco.Internal.TBoldObject OwningObject) {
-            int result;
-            result = GetfOrderNo(OwningObject);
-            return result;
+            return GetfOrderNo(OwningObject);
         }
 
         public override void SetOrderNo_cache(int NewOrderNo, Elrevia.Eco.Internal.TBoldObject OwningObject) {

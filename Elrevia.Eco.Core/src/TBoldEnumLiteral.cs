@@ -22,26 +22,20 @@ namespace Elrevia.Eco.Internal
 
 		public IEcoEnumerationLiteral get_EcoEnumerationLiteral()
 		{
-			IEcoEnumerationLiteral result;
-			result = this;
-			return result;
+			return this;
 		}
 
 		int Elrevia.Eco.UmlRt.IEcoEnumerationLiteral.IntegerValue
 		{
 			get
 			{
-				int result;
-				result = this.intValue;
-				return result;
+				return this.intValue;
 			}
 		}
 
 		public object get_EnumValue()
 		{
-			object result;
-			result = this.enumValue;
-			return result;
+			return this.enumValue;
 		}
 
 		#endregion

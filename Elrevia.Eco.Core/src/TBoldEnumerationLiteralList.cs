@@ -29,9 +29,7 @@ namespace Elrevia.Eco.Internal
 
 		public IEnumerationLiteral get_Item(int Index)
 		{
-			IEnumerationLiteral result;
-			result = this.enumLiterals[Index];
-			return result;
+			return this.enumLiterals[Index];
 		}
 
 		#endregion
@@ -72,35 +70,27 @@ namespace Elrevia.Eco.Internal
 		[return: TAliasType(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{
-			ClassReference result;
-			result = TObjectHelper.ClassType(this);
-			return result;
+			return TObjectHelper.ClassType(this);
 		}
 
 		[TMethod(4u)]
 		public static string ClassName(EnumLiteralListSelf Self)
 		{
-			string result;
-			result = TObjectHelper.ClassName(Self);
-			return result;
+			return TObjectHelper.ClassName(Self);
 		}
 
 		[TMethod(4u)]
 		public static bool ClassNameIs(EnumLiteralListSelf Self,
 			[System.Runtime.InteropServices.In] string Name)
 		{
-			bool result;
-			result = TObjectHelper.ClassNameIs(Self, Name);
-			return result;
+			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 
 		[TMethod(4u)]
 		[return: TAliasType(typeof(ClassReference))]
 		public static ClassReference ClassParent(EnumLiteralListSelf Self)
 		{
-			ClassReference result;
-			result = TObjectHelper.ClassParent(Self);
-			return result;
+			return TObjectHelper.ClassParent(Self);
 		}
 
 		[TMethod(4u)]
@@ -114,9 +104,7 @@ namespace Elrevia.Eco.Internal
 		[TMethod(4u)]
 		public static bool InheritsFrom(EnumLiteralListSelf Self, ClassReference AClass)
 		{
-			bool result;
-			result = TObjectHelper.InheritsFrom(Self, AClass);
-			return result;
+			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 
 		[TMethod(4u)]
@@ -124,18 +112,14 @@ namespace Elrevia.Eco.Internal
 			 EnumLiteralListSelf Self,
 			[System.Runtime.InteropServices.In] string AName)
 		{
-			System.Reflection.MemberInfo result;
-			result = TObjectHelper.MethodAddress(Self, AName);
-			return result;
+			return TObjectHelper.MethodAddress(Self, AName);
 		}
 
 		[TMethod(4u)]
 		public static string MethodName(
 			 EnumLiteralListSelf Self, System.Reflection.MemberInfo ACode)
 		{
-			string result;
-			result = TObjectHelper.MethodName(Self, ACode);
-			return result;
+			return TObjectHelper.MethodName(Self, ACode);
 		}
 
 		public object FieldAddress([System.Runtime.InteropServices.In] string AName)

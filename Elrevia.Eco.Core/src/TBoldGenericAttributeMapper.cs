@@ -25,16 +25,12 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		protected internal override int GetColumnSize(int ColumnIndex)
 		{
-			int result;
-			result = columnLength;
-			return result;
+			return columnLength;
 		}
 
 		protected internal override string GetColumnTypeAsSQL(int ColumnIndex)
 		{
-			string result;
-			result = attributeMapping.ColumnTypes(columnLength)[ColumnIndex];
-			return result;
+			return attributeMapping.ColumnTypes(columnLength)[ColumnIndex];
 		}
 
 		/// <summary>
@@ -103,9 +99,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		protected internal override string MapDefaultDbValue(string modeledValue)
 		{
-			string result;
-			result = attributeMapping.DefaultDbValues(modeledValue, SystemPersistenceMapper.SQLDataBaseConfig)[0];
-			return result;
+			return attributeMapping.DefaultDbValues(modeledValue, SystemPersistenceMapper.SQLDataBaseConfig)[0];
 		}
 
 		/// <summary>

@@ -54,73 +54,55 @@ namespace Elrevia.Eco.Internal
 		[return: TAliasTypeAttribute(typeof(ClassReference))]
 		public ClassReference ClassType()
 		{
-			ClassReference Result;
-			Result = TObjectHelper.ClassType(this);
-			return Result;
+			return TObjectHelper.ClassType(this);
 		}
 		
 		[TMethodAttribute(4u)]
 		public static string ClassName(MemberCreator Self)
 		{
-			string Result;
-			Result = TObjectHelper.ClassName((ClassReference)(Self));
-			return Result;
+			return TObjectHelper.ClassName((ClassReference)(Self));
 		}
 		
 		[TMethodAttribute(4u)]
 		public static bool ClassNameIs(MemberCreator Self, [In()] string Name)
 		{
-			bool Result;
-			Result = TObjectHelper.ClassNameIs((ClassReference)(Self), Name);
-			return Result;
+			return TObjectHelper.ClassNameIs((ClassReference)(Self), Name);
 		}
 
 		[TMethodAttribute(4u)]
 		[return: TAliasTypeAttribute(typeof(ClassReference))]
 		public static ClassReference ClassParent(MemberCreator Self)
 		{
-			ClassReference Result;
-			Result = TObjectHelper.ClassParent((ClassReference)(Self));
-			return Result;
+			return TObjectHelper.ClassParent((ClassReference)(Self));
 		}
 		
 		[TMethodAttribute(4u)]
 		public static Type ClassInfo(MemberCreator Self)
 		{
-			Type Result;
-			Result = TObjectHelper.ClassInfo((ClassReference)(Self));
-			return Result;
+			return TObjectHelper.ClassInfo((ClassReference)(Self));
 		}
 		
 		[TMethodAttribute(4u)]
 		public static bool InheritsFrom(MemberCreator Self, ClassReference AClass)
 		{
-			bool Result;
-			Result = TObjectHelper.InheritsFrom((ClassReference)(Self), AClass);
-			return Result;
+			return TObjectHelper.InheritsFrom((ClassReference)(Self), AClass);
 		}
 		
 		[TMethodAttribute(4u)]
 		public static MemberInfo MethodAddress(MemberCreator Self, [In()] string AName)
 		{
-			MemberInfo Result;
-			Result = TObjectHelper.MethodAddress((ClassReference)(Self), AName);
-			return Result;
+			return TObjectHelper.MethodAddress((ClassReference)(Self), AName);
 		}
 		
 		[TMethodAttribute(4u)]
 		public static string MethodName(MemberCreator Self, MemberInfo ACode)
 		{
-			string Result;
-			Result = TObjectHelper.MethodName((ClassReference)(Self), ACode);
-			return Result;
+			return TObjectHelper.MethodName((ClassReference)(Self), ACode);
 		}
 		
 		public object FieldAddress([In()] string AName)
 		{
-			object Result;
-			Result = TObjectHelper.FieldAddress(this, AName);
-			return Result;
+			return TObjectHelper.FieldAddress(this, AName);
 		}
 		
 		public void Dispatch(ref object Message)

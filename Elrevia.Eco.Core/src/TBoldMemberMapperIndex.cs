@@ -18,9 +18,7 @@ namespace Elrevia.Eco.Internal
 	{
 		protected internal override string ItemAsKeyString(object Item)
 		{
-			string result;
-			result = (Item as TBoldMemberPersistenceMapper).ExpressionName;
-			return result;
+			return (Item as TBoldMemberPersistenceMapper).ExpressionName;
 		}
 		static TBoldMemberMapperIndex()
 		{

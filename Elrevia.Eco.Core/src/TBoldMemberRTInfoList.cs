@@ -19,9 +19,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				IStructuralFeature result;
-				result = (IStructuralFeature)BaseGetItem(Index);
-				return result;
+				return (IStructuralFeature)BaseGetItem(Index);
 			}
 		}
 
@@ -30,9 +28,7 @@ namespace Elrevia.Eco.Internal
 		/// </summary>
 		public new IStructuralFeature GetItemByName(string Name)
 		{
-			IStructuralFeature result;
-			result = (IStructuralFeature)BaseGetItemByExpressionName(Name);
-			return result;
+			return (IStructuralFeature)BaseGetItemByExpressionName(Name);
 		}
 
 		public TBoldMemberRTInfoList()

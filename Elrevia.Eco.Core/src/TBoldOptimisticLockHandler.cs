@@ -36,9 +36,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TBoldRegionFactory Result;
-				Result = GetRegionFactory();
-				return Result;
+				return GetRegionFactory();
 			}
 		}
 
@@ -406,9 +404,7 @@ namespace Elrevia.Eco.Internal
 
 		internal TBoldRegionFactory GetRegionFactory()
 		{
-			TBoldRegionFactory Result;
-			Result = (TBoldRegionFactory)(BoldSystem.RegionFactory);
-			return Result;
+			return (TBoldRegionFactory)(BoldSystem.RegionFactory);
 		}
 
 		/// <summary>

@@ -16,9 +16,7 @@ namespace Elrevia.Eco.Internal
 		
 		internal TBoldRegion GetFirstRegion()
 		{
-			TBoldRegion region;
-			region = (TBoldRegion)(((TBoldIntegerIndex)(this.get_Indexes(BoldLockRegions.OrderedRegionIndex)))[0]);
-			return region;
+			return (TBoldRegion)(((TBoldIntegerIndex)(this.get_Indexes(BoldLockRegions.OrderedRegionIndex)))[0]);
 		}
 		
 		public TBoldOrderedRegionLookup(IEcoTypeSystem typeSystem) : 
@@ -32,9 +30,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TBoldRegion region;
-				region = this.GetFirstRegion();
-				return region;
+				return this.GetFirstRegion();
 			}
 		}
 		

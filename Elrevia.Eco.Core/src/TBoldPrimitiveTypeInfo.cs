@@ -24,9 +24,7 @@ namespace Elrevia.Eco.Internal
 
 		public IEcoPrimitiveType get_EcoPrimitiveType()
 		{
-			IEcoPrimitiveType result;
-			result = this;
-			return result;
+			return this;
 		}
 
 		#endregion

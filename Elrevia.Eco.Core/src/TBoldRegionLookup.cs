@@ -33,9 +33,7 @@ namespace Elrevia.Eco.Internal
 
 		public TBoldRegion FindByID(string RegionId)
 		{
-			TBoldRegion Result;
-			Result = (TBoldRegion)(((DefaultStringHashIndex)(this.get_Indexes(BoldLockRegions.RegionIdIndex))).FindByString(RegionId));
-			return Result;
+			return (TBoldRegion)(((DefaultStringHashIndex)(this.get_Indexes(BoldLockRegions.RegionIdIndex))).FindByString(RegionId));
 		}
 
 		public void AddRegionLookup(TBoldRegionLookup Regions)

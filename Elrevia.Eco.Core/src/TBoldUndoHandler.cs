@@ -57,18 +57,12 @@ public sealed class TBoldUndoHandler : TBoldAbstractUndoHandler, IUndoService
   public bool CanUndoBlock(string BlockName)
   {
 
-    bool result;
-
-    result = UndoBlocks.CanMoveToTop(UndoBlocks.IndexOfExisting(BlockName));
-    return result;
+    return UndoBlocks.CanMoveToTop(UndoBlocks.IndexOfExisting(BlockName));
   }
 
   public bool CanRedoBlock(string BlockName)
   {
-    bool result;
-
-    result = RedoBlocks.CanMoveToTop(RedoBlocks.IndexOfExisting(BlockName));
-    return result;
+    return RedoBlocks.CanMoveToTop(RedoBlocks.IndexOfExisting(BlockName));
   }
 
   /// <summary>
@@ -342,9 +336,7 @@ public sealed class TBoldUndoHandler : TBoldAbstractUndoHandler, IUndoService
   {
     get
     {
-      TBoldUndoBlockList result;
-      result = undoBlockList;
-      return result;
+      return undoBlockList;
     }
   }
   [Browsable(false)]
@@ -352,9 +344,7 @@ public sealed class TBoldUndoHandler : TBoldAbstractUndoHandler, IUndoService
   {
     get
     {
-      TBoldUndoBlockList result;
-      result = redoBlockList;
-      return result;
+      return redoBlockList;
     }
   }
   [Browsable(false)]
@@ -362,9 +352,7 @@ public sealed class TBoldUndoHandler : TBoldAbstractUndoHandler, IUndoService
   {
     get
     {
-      TBoldUndoState result;
-      result = currentUndoState;
-      return result;
+      return currentUndoState;
     }
 
     set
@@ -445,9 +433,7 @@ public sealed class TBoldUndoHandler : TBoldAbstractUndoHandler, IUndoService
 
       get
       {
-         IEcoTypeSystem result;
-         result = ecoTypeSystem;
-         return result;
+         return ecoTypeSystem;
       }
 
       set
@@ -860,9 +846,7 @@ public sealed class TBoldUndoHandler : TBoldAbstractUndoHandler, IUndoService
 
         public override Elrevia.Eco.Cache.Locator[] GetAllLocators()
         {
-            Elrevia.Eco.Cache.Locator[] result;
-            result = base.GetAllLocators();
-            return result;
+            return base.GetAllLocators();
         }
 
         public void SetObjectId(Elrevia.Eco.Cache.Locator locator, Elrevia.Eco.DataRepresentation.ObjectId newId)
@@ -908,30 +892,22 @@ public sealed class TBoldUndoHandler : TBoldAbstractUndoHandler, IUndoService
 
         public override Elrevia.Eco.Cache.Locator GetEnsuredLocatorById(Elrevia.Eco.DataRepresentation.ObjectId objectId)
         {
-            Elrevia.Eco.Cache.Locator result;
-            result = base.GetEnsuredLocatorById(objectId);
-            return result;
+            return base.GetEnsuredLocatorById(objectId);
         }
 
         public override Elrevia.Eco.Cache.Locator GetLocatorById(Elrevia.Eco.DataRepresentation.ObjectId objectId)
         {
-            Elrevia.Eco.Cache.Locator result;
-            result = base.GetLocatorById(objectId);
-            return result;
+            return base.GetLocatorById(objectId);
         }
 
         public override Elrevia.Eco.DataRepresentation.ObjectId GetIdByLocator(Elrevia.Eco.Cache.Locator locator)
         {
-            Elrevia.Eco.DataRepresentation.ObjectId result;
-            result = base.GetIdByLocator(locator);
-            return result;
+            return base.GetIdByLocator(locator);
         }
 
         public override Elrevia.Eco.Cache.Locator CreateNewObject(Elrevia.Eco.UmlRt.IClass class_)
         {
-            Elrevia.Eco.Cache.Locator result;
-            result = base.CreateNewObject(class_);
-            return result;
+            return base.CreateNewObject(class_);
         }
 
         public override void DestroyObject(Elrevia.Eco.Cache.Locator locator)
@@ -941,72 +917,52 @@ public sealed class TBoldUndoHandler : TBoldAbstractUndoHandler, IUndoService
 
         public override Elrevia.Eco.UmlRt.IClass GetUmlClass(Elrevia.Eco.Cache.Locator locator)
         {
-            Elrevia.Eco.UmlRt.IClass result;
-            result = base.GetUmlClass(locator);
-            return result;
+            return base.GetUmlClass(locator);
         }
 
         public override Elrevia.Eco.Cache.ExistenceState GetExistenceState(Elrevia.Eco.Cache.Locator locator)
         {
-            Elrevia.Eco.Cache.ExistenceState result;
-            result = base.GetExistenceState(locator);
-            return result;
+            return base.GetExistenceState(locator);
         }
 
         public override Elrevia.Eco.Cache.PersistenceState GetPersistenceState(Elrevia.Eco.Cache.Locator locator)
         {
-            Elrevia.Eco.Cache.PersistenceState result;
-            result = base.GetPersistenceState(locator);
-            return result;
+            return base.GetPersistenceState(locator);
         }
 
         public override bool IsPersistent(Elrevia.Eco.Cache.Locator locator)
         {
-            bool result;
-            result = base.IsPersistent(locator);
-            return result;
+            return base.IsPersistent(locator);
         }
 
         public override bool Contains(Elrevia.Eco.Cache.Locator locator)
         {
-            bool result;
-            result = base.Contains(locator);
-            return result;
+            return base.Contains(locator);
         }
 
         public override int GetTimestamp(Elrevia.Eco.Cache.Locator locator)
         {
-            int result;
-            result = base.GetTimestamp(locator);
-            return result;
+            return base.GetTimestamp(locator);
         }
 
         public override int GetCurrentOrderNo(Elrevia.Eco.Cache.Locator locator, int memberIndex)
         {
-            int result;
-            result = base.GetCurrentOrderNo(locator, memberIndex);
-            return result;
+            return base.GetCurrentOrderNo(locator, memberIndex);
         }
 
         public override Elrevia.Eco.Cache.PersistenceState GetMemberPersistenceState(Elrevia.Eco.Cache.Locator locator, int memberIndex)
         {
-            Elrevia.Eco.Cache.PersistenceState result;
-            result = base.GetMemberPersistenceState(locator, memberIndex);
-            return result;
+            return base.GetMemberPersistenceState(locator, memberIndex);
         }
 
         public override System.Object GetCurrentValue(Elrevia.Eco.Cache.Locator locator, int memberIndex)
         {
-            System.Object result;
-            result = base.GetCurrentValue(locator, memberIndex);
-            return result;
+            return base.GetCurrentValue(locator, memberIndex);
         }
 
         public override System.Object GetFetchedValue(Elrevia.Eco.Cache.Locator locator, int index)
         {
-            System.Object result;
-            result = base.GetFetchedValue(locator, index);
-            return result;
+            return base.GetFetchedValue(locator, index);
         }
    }
 

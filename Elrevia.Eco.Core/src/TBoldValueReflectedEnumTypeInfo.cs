@@ -18,9 +18,7 @@ namespace Elrevia.Eco.Internal
 
 		public override IEnumerationLiteralCollection get_Literals()
 		{
-			IEnumerationLiteralCollection result;
-			result = reflectedLiterals;
-			return result;
+			return reflectedLiterals;
 		}
 
 		#endregion

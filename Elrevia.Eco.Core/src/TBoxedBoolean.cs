@@ -11,23 +11,17 @@ namespace Elrevia.Eco.Internal
   {
     public static object Box(bool Value)
     {
-      object result;
-      result = Value;
-      return result;
+      return Value;
     }
 
     public static bool UnBox(object Boxed)
     {
-      bool result;
-      result = (bool) Boxed;
-      return result;
+      return (bool) Boxed;
     }
 
     public static Type MetaType()
     {
-      Type result;
-      result = typeof(bool);
-      return result;
+      return typeof(bool);
     }
   }
 

@@ -11,16 +11,12 @@ namespace Elrevia.Eco.Internal
   {
     public static object Box(char Value)
     {
-      object result;
-      result = Value;
-      return result;
+      return Value;
     }
 
     public static Type MetaType()
     {
-      Type result;
-      result = typeof(char);
-      return result;
+      return typeof(char);
     }
   }
 

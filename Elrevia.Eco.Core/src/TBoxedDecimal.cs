@@ -11,16 +11,12 @@ namespace Elrevia.Eco.Internal
   {
     public static object Box(decimal Value)
     {
-      object result;
-      result = Value;
-      return result;
+      return Value;
     }
 
     public static Type MetaType()
     {
-      Type result;
-      result = typeof(decimal);
-      return result;
+      return typeof(decimal);
     }
   }
 

@@ -11,23 +11,17 @@ namespace Elrevia.Eco.Internal
   {
     public static object Box(double Value)
     {
-      object result;
-      result = Value;
-      return result;
+      return Value;
     }
 
     public static double UnBox(object Boxed)
     {
-      double result;
-      result = (double) Boxed;
-      return result;
+      return (double) Boxed;
     }
 
     public static Type MetaType()
     {
-      Type result;
-      result = typeof(double);
-      return result;
+      return typeof(double);
     }
   }
 

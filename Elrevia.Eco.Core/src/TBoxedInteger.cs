@@ -11,23 +11,17 @@ namespace Elrevia.Eco.Internal
   {
     public static object Box(int Value)
     {
-      object result;
-      result = Value;
-      return result;
+      return Value;
     }
 
     public static int UnBox(object Boxed)
     {
-      int result;
-      result = (int) Boxed;
-      return result;
+      return (int) Boxed;
     }
 
     public static Type MetaType()
     {
-      Type result;
-      result = typeof(int);
-      return result;
+      return typeof(int);
     }
   }
 

@@ -11,16 +11,12 @@ namespace Elrevia.Eco.Internal
   {
     public static object Box(TimeSpan Value)
     {
-      object result;
-      result = Value;
-      return result;
+      return Value;
     }
 
     public static TimeSpan UnBox(object Boxed)
     {
-      TimeSpan result;
-      result = (TimeSpan) Boxed;
-      return result;
+      return (TimeSpan) Boxed;
     }
   }
 

@@ -23,9 +23,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				bool result;
-				result = Count == 0;
-				return result;
+				return Count == 0;
 			}
 		}
 		public TInexactIdList() : base()
@@ -83,9 +81,7 @@ namespace Elrevia.Eco.Internal
 		}
 		public TInexactId Any()
 		{
-			TInexactId result;
-			result = firstId;
-			return result;
+			return firstId;
 		}
 		public TInexactId FindId(TInexactId Id)
 		{

@@ -21,9 +21,7 @@ namespace Elrevia.Eco.Internal
 		
 		public object get_System()
 		{
-			object Result;
-			Result = systemRef;
-			return Result;
+			return systemRef;
 		}
 		
 		public void set_System(object value)
@@ -33,9 +31,7 @@ namespace Elrevia.Eco.Internal
 		
 		public object get_Object_()
 		{
-			object Result;
-			Result = objectRef;
-			return Result;
+			return objectRef;
 		}
 		
 		public void set_Object_(object value)
@@ -45,9 +41,7 @@ namespace Elrevia.Eco.Internal
 		
 		public object get_ObjectId()
 		{
-			object Result;
-			Result = objectIdRef;
-			return Result;
+			return objectIdRef;
 		}
 		
 		public void set_ObjectId(object value)

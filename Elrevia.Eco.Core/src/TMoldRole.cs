@@ -422,9 +422,7 @@ namespace Elrevia.Eco.Internal
 
 		protected override string GetUMLClassName()
 		{
-			string result;
-			result = "AssociationEnd";
-			return result;
+			return "AssociationEnd";
 		}
 
 		/// <summary>

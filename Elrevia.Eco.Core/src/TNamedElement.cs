@@ -52,10 +52,7 @@ namespace Elrevia.Eco.Internal
   	]
   	public ClassReference ClassType()
   	{
-  		ClassReference method_result;
-  		
-  		method_result = TObjectHelper.ClassType(this);
-  		return method_result;
+  		return TObjectHelper.ClassType(this);
   	}
   	
   	[
@@ -63,20 +60,14 @@ namespace Elrevia.Eco.Internal
   	]
   	public static string ClassName(TNamedElement.NamedElementFactory Self)
   	{
-  		string method_result;
-  		
-  		method_result = TObjectHelper.ClassName(Self);
-  		return method_result;
+  		return TObjectHelper.ClassName(Self);
   	}
   	[
   		Elrevia.Delphi.TMethod(4)
   	]
   	public static bool ClassNameIs(TNamedElement.NamedElementFactory Self, [In] string Name)
   	{
-  		bool method_result;
-  		
-  		method_result = TObjectHelper.ClassNameIs(Self, Name);
-  		return method_result;
+  		return TObjectHelper.ClassNameIs(Self, Name);
   	}
   	[
   		Elrevia.Delphi.TMethod(4)
@@ -86,60 +77,42 @@ namespace Elrevia.Eco.Internal
   	]
   	public static ClassReference ClassParent(TNamedElement.NamedElementFactory Self)
   	{
-  		ClassReference method_result;
-  		
-  		method_result = TObjectHelper.ClassParent(Self);
-  		return method_result;
+  		return TObjectHelper.ClassParent(Self);
   	}
   	[
   		Elrevia.Delphi.TMethod(4)
   	]
   	public static System.Type ClassInfo(TNamedElement.NamedElementFactory Self)
   	{
-  		System.Type method_result;
-  		
-  		method_result = TObjectHelper.ClassInfo(Self);
-  		return method_result;
+  		return TObjectHelper.ClassInfo(Self);
   	}
   	[
   		Elrevia.Delphi.TMethod(4)
   	]
   	public static bool InheritsFrom(TNamedElement.NamedElementFactory Self, ClassReference AClass)
   	{
-  		bool method_result;
-  		
-  		method_result = TObjectHelper.InheritsFrom(Self, AClass);
-  		return method_result;
+  		return TObjectHelper.InheritsFrom(Self, AClass);
   	}
   	[
   		Elrevia.Delphi.TMethod(4)
   	]
   	public static System.Reflection.MemberInfo MethodAddress(TNamedElement.NamedElementFactory Self, [In] string AName)
   	{
-  		System.Reflection.MemberInfo method_result;
-  		
-  		method_result = TObjectHelper.MethodAddress(Self, AName);
-  		return method_result;
+  		return TObjectHelper.MethodAddress(Self, AName);
   	}
   	[
   		Elrevia.Delphi.TMethod(4)
   	]
   	public static string MethodName(TNamedElement.NamedElementFactory Self, System.Reflection.MemberInfo ACode)
   	{
-  		string method_result;
-  		
-  		method_result = TObjectHelper.MethodName(Self, ACode);
-  		return method_result;
+  		return TObjectHelper.MethodName(Self, ACode);
   	}
   	/// <summary>
   	/// Resolves a field by name through the runtime helper; the result depends on that helper.
   	/// </summary>
   	public object FieldAddress([In] string AName)
   	{
-  		object method_result;
-  		
-  		method_result = TObjectHelper.FieldAddress(this, AName);
-  		return method_result;
+  		return TObjectHelper.FieldAddress(this, AName);
   	}
   	/// <summary>
   	/// Message is passed by reference, so a handler may replace it.

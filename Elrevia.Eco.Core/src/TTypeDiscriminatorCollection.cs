@@ -24,9 +24,7 @@ namespace Elrevia.Eco.Internal
 		{
 			get
 			{
-				TTypeDiscriminator result;
-				result = (TTypeDiscriminator)GetByName(Name);
-				return result;
+				return (TTypeDiscriminator)GetByName(Name);
 			}
 		}
 		public void Add(TTypeDiscriminator value)

@@ -27,9 +27,7 @@ namespace Elrevia.Eco
 		{
 			get
 			{
-				Elrevia.Eco.UmlCodeAttributes.UmlElementAttribute Result;
-				Result = umlElementAttribute;
-				return Result;
+				return umlElementAttribute;
 			}
 		}
 
@@ -38,9 +36,7 @@ namespace Elrevia.Eco
 		{
 			get
 			{
-				System.Collections.ArrayList Result;
-				Result = metaAttributeList;
-				return Result;
+				return metaAttributeList;
 			}
 		}
 
@@ -49,9 +45,7 @@ namespace Elrevia.Eco
 		{
 			get
 			{
-				System.Collections.ArrayList Result;
-				Result = taggedValueList;
-				return Result;
+				return taggedValueList;
 			}
 		}
 

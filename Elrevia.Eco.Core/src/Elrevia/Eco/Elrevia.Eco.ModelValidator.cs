@@ -521,9 +521,7 @@ namespace Elrevia.Eco
 		}
 		internal StringCollection GetReservedWords()
 		{
-			StringCollection Result;
-			Result = this.GetTrimmedNames();
-			return Result;
+			return this.GetTrimmedNames();
 		}
 		/// <summary>
 		/// Violations are cleared first, so every run reports afresh. The model-level checks run

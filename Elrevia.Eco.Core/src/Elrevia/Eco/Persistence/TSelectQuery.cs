@@ -376,9 +376,7 @@ namespace Elrevia.Eco.Persistence
 		{
 			get
 			{
-				Elrevia.Eco.Internal.TColumnReferenceCollection result;
-				result = columns;
-				return result;
+				return columns;
 			}
 		}
 		[Browsable(false)]
@@ -386,9 +384,7 @@ namespace Elrevia.Eco.Persistence
 		{
 			get
 			{
-				System.Collections.Specialized.StringCollection result;
-				result = orderBy;
-				return result;
+				return orderBy;
 			}
 		}
 		[Browsable(false)]
@@ -396,9 +392,7 @@ namespace Elrevia.Eco.Persistence
 		{
 			get
 			{
-				System.Collections.Specialized.StringCollection result;
-				result = fWhereClause;
-				return result;
+				return fWhereClause;
 			}
 		}
 		[Browsable(false)]
@@ -406,9 +400,7 @@ namespace Elrevia.Eco.Persistence
 		{
 			get
 			{
-				int result;
-				result = timeStampCondition;
-				return result;
+				return timeStampCondition;
 			}
 		}
 		[Browsable(false)]
@@ -416,9 +408,7 @@ namespace Elrevia.Eco.Persistence
 		{
 			get
 			{
-				Elrevia.Eco.Internal.TAliasDefinition result;
-				result = timeStampStartAlias;
-				return result;
+				return timeStampStartAlias;
 			}
 		}
 		[Browsable(false)]
@@ -426,9 +416,7 @@ namespace Elrevia.Eco.Persistence
 		{
 			get
 			{
-				Elrevia.Eco.Internal.TAliasDefinition result;
-				result = timeStampStopAlias;
-				return result;
+				return timeStampStopAlias;
 			}
 		}
 		[Browsable(false)]
@@ -436,9 +424,7 @@ namespace Elrevia.Eco.Persistence
 		{
 			get
 			{
-				Elrevia.Eco.Internal.TAliasCollection result;
-				result = fAliases;
-				return result;
+				return fAliases;
 			}
 		}
 		[Browsable(false)]
@@ -446,9 +432,7 @@ namespace Elrevia.Eco.Persistence
 		{
 			get
 			{
-				Elrevia.Eco.Internal.TAliasDefinition result;
-				result = fPrimaryAlias;
-				return result;
+				return fPrimaryAlias;
 			}
 		}
 		[Browsable(false)]
@@ -456,9 +440,7 @@ namespace Elrevia.Eco.Persistence
 		{
 			get
 			{
-				Elrevia.Eco.Internal.TKeyImplementation result;
-				result = fPrimaryKeyImplementation;
-				return result;
+				return fPrimaryKeyImplementation;
 			}
 		}
 		[Browsable(false)]
@@ -466,9 +448,7 @@ namespace Elrevia.Eco.Persistence
 		{
 			get
 			{
-				Elrevia.Eco.Internal.TTypeDiscriminatorCollection result;
-				result = fTypeDiscriminators;
-				return result;
+				return fTypeDiscriminators;
 			}
 		}
 		[Browsable(false)]
@@ -476,9 +456,7 @@ namespace Elrevia.Eco.Persistence
 		{
 			get
 			{
-				Elrevia.Eco.Internal.TTypeDiscriminatorImplementationCollection result;
-				result = fTypeDiscriminatorImplementations;
-				return result;
+				return fTypeDiscriminatorImplementations;
 			}
 		}
 		[Browsable(false)]
@@ -486,9 +464,7 @@ namespace Elrevia.Eco.Persistence
 		{
 			get
 			{
-				Elrevia.Eco.Persistence.Configuration.SqlDatabaseConfig result;
-				result = config;
-				return result;
+				return config;
 			}
 		}
 		static TSelectQuery()
