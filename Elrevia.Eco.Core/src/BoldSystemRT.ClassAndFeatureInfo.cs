@@ -148,7 +148,7 @@ if (featureCollection == null)
 NewList = new TBoldFeatureRTInfoList();
 // Copies only the own members, from FirstOwnMemberIndex to the end of AllMembers. When the class
 // declares no members of its own the result is an empty list.
-for (int i = FirstOwnMemberIndex, _stop1 = AllMembers.Count - 1; i <= _stop1; i++)
+for (int i = FirstOwnMemberIndex, last = AllMembers.Count - 1; i <= last; i++)
   NewList.Add(AllMembers[i]);
       featureCollection = NewList;
     }
@@ -196,7 +196,7 @@ NewList = new TBoldClassTypeInfoList();
 // Only classes after this one in TopSortedClasses are scanned. Initialize appends each class after
 // resolving its superclass, so a subclass always sits at a higher index than its superclass. Only
 // direct subclasses are collected, meaning those whose SuperClassTypeInfo is exactly this object.
-for (int i = TopSortedIndex + 1, _stop1 = SystemTypeInfo.TopSortedClasses.Count - 1; i <= _stop1; i++)
+for (int i = TopSortedIndex + 1, last = SystemTypeInfo.TopSortedClasses.Count - 1; i <= last; i++)
   if (object.Equals(SystemTypeInfo.TopSortedClasses[i].SuperClassTypeInfo, this))
     NewList.Add(SystemTypeInfo.TopSortedClasses[i]);
       subTypeCollection = NewList;
@@ -463,7 +463,7 @@ if (!SkipMembers)
   internalIndexes = new int[MoldClass.AllBoldMembers.Count + 3];
   for (int i = 0; i < internalIndexes.Length; i++)
     internalIndexes[i] = -1;
-  for (int i = 0, _stop1 = MoldClass.AllBoldMembers.Count - 1; i <= _stop1; i++)
+  for (int i = 0, last = MoldClass.AllBoldMembers.Count - 1; i <= last; i++)
   {
     if (MoldClass.AllBoldMembers[i] is TMoldAttribute)
       new TBoldAttributeRTInfo(this, (TMoldAttribute)(MoldClass.AllBoldMembers[i]));
@@ -519,7 +519,7 @@ if (!SkipMembers)
 			IAssociationEnd AssociationEnd;
 int Upper;
 int Lower;
-for (int i = FirstOwnMemberIndex, _stop1 = AllMembers.Count - 1; i <= _stop1; i++)
+for (int i = FirstOwnMemberIndex, last = AllMembers.Count - 1; i <= last; i++)
 {
   if (AllMembers[i] is IAssociationEnd)
   {

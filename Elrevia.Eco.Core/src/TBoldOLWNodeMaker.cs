@@ -87,11 +87,11 @@ public class TBoldOLWNodeMaker : TBoldOclVisitor
             if (N.GetType().Equals(typeof(TBoldOclOperation)))
             {
                 int i;
-                int FLocal1;
+                int lastArg;
                 TBoldOLWOperation Op;
                 Op = new TBoldOLWOperation(N.Position, N.OperationName);
-                FLocal1 = N.Args.Count() - 1;
-                for (i = 0; i <= FLocal1; i++)
+                lastArg = N.Args.Count() - 1;
+                for (i = 0; i <= lastArg; i++)
                 {
                     N.Args[i].AcceptVisitor(this);
                     Op.Args.Add(RootNode);
@@ -133,9 +133,9 @@ public class TBoldOLWNodeMaker : TBoldOclVisitor
                         IEnumerationLiteralCollection Literals;
                         Literals = ((IEnumerationType)(Typ.UMLType)).Literals;
                         Found = false;
-                        int FLocal4;
-                        FLocal4 = Literals.Count - 1;
-                        for (j = 0; j <= FLocal4; j++)
+                        int lastLiteral;
+                        lastLiteral = Literals.Count - 1;
+                        for (j = 0; j <= lastLiteral; j++)
                         {
                             // Names are matched case-insensitively, and the first match wins.
                             if (Units.BoldUtils.AnsiSameText(((IModelElement)Literals[j]).Name, EnumName))
@@ -154,14 +154,14 @@ public class TBoldOLWNodeMaker : TBoldOclVisitor
         public override void VisitTBoldOclIteration(TBoldOclIteration N)
         {
             int i;
-            int FLocal0;
+            int lastArg;
             TBoldOLWIteration Op;
             // The loop variable is visited first so that RootNode holds its binding when the
             // iteration node is built. Argument references can then find that binding.
             N.LoopVar.AcceptVisitor(this);
             Op = new TBoldOLWIteration(N.Position, N.OperationName, (TBoldOLWVariableBinding)RootNode);
-            FLocal0 = N.Args.Count() - 1;
-            for (i = 0; i <= FLocal0; i++)
+            lastArg = N.Args.Count() - 1;
+            for (i = 0; i <= lastArg; i++)
             {
                 N.Args[i].AcceptVisitor(this);
                 Op.Args.Add(RootNode);
@@ -183,9 +183,9 @@ public class TBoldOLWNodeMaker : TBoldOclVisitor
             if (N.Qualifier != null)
             {
                 int i;
-                int FLocal4;
-                FLocal4 = N.Qualifier.Count() - 1;
-                for (i = 0; i <= FLocal4; i++)
+                int lastQualifier;
+                lastQualifier = N.Qualifier.Count() - 1;
+                for (i = 0; i <= lastQualifier; i++)
                 {
                     N.Qualifier[i].AcceptVisitor(this);
                     Member.Qualifier.Add(RootNode);
