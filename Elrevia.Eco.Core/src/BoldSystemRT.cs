@@ -17,22 +17,22 @@ namespace Elrevia.Eco.Internal {
         bool isSingle;
         public int Lower {
             get {
-                return @lower;
+                return lower;
             }
         }
         public int Upper {
             get {
-                return @upper;
+                return upper;
             }
         }
         public bool IsUnbounded {
             get {
-                return @isUnbounded;
+                return isUnbounded;
             }
         }
         public bool IsSingle {
             get {
-                return @isSingle;
+                return isSingle;
             }
         }
         public string Multiplicity {
@@ -46,14 +46,14 @@ namespace Elrevia.Eco.Internal {
         /// </summary>
         public TBoldMultiplicityAdapter(string multiplicity) {
             this.multiplicity = multiplicity;
-            @lower = Elrevia.Eco.Internal.Units.BoldUtils.GetLowerLimitForMultiplicity(multiplicity);
-            @upper = Elrevia.Eco.Internal.Units.BoldUtils.GetUpperLimitForMultiplicity(multiplicity);
+            lower = Elrevia.Eco.Internal.Units.BoldUtils.GetLowerLimitForMultiplicity(multiplicity);
+            upper = Elrevia.Eco.Internal.Units.BoldUtils.GetUpperLimitForMultiplicity(multiplicity);
             // An upper limit of int.MaxValue is the marker for an unbounded multiplicity such as
             // "0..*".
-            @isUnbounded = (@upper == int.MaxValue);
+            isUnbounded = (upper == int.MaxValue);
             // Single means the upper limit is exactly 1, so "0..1" and "1..1" are both single
             // whatever the lower limit.
-            @isSingle = (@upper == 1);
+            isSingle = (upper == 1);
         }
         public void Free() {
             Elrevia.Delphi.TObjectHelper.Free(this);
@@ -114,14 +114,14 @@ namespace Elrevia.Eco.Internal {
                     result = TBoldConstraintRTInfoList.Empty;
                 }
                 else {
-                    result = @constraints;
+                    result = constraints;
                 }
                 return result;
             }
         }
         public Elrevia.Eco.UmlRt.ITaggedValueCollection TaggedValues {
             get {
-                return @taggedValues;
+                return taggedValues;
             }
         }
         public bool IsSame(Elrevia.Eco.UmlRt.IModelElement Value) {
@@ -138,7 +138,7 @@ namespace Elrevia.Eco.Internal {
         }
         public string Name {
             get {
-                return @name;
+                return name;
             }
         }
         protected void InitFromMoldElement(TMoldElement MoldElement, TBoldSystemTypeInfo SystemTypeInfo) {
@@ -156,10 +156,10 @@ namespace Elrevia.Eco.Internal {
             }
             // Tagged values come straight from the mold element and replace the empty default set
             // in the constructor.
-            @taggedValues = MoldElement.GetTaggedValues();
-            if (MoldElement.@Constraints.@Count > 0) {
+            taggedValues = MoldElement.GetTaggedValues();
+            if (MoldElement.Constraints.Count > 0) {
                 separators[0] = '=';
-                last = MoldElement.@Constraints.@Count - 1;
+                last = MoldElement.Constraints.Count - 1;
                 for (i = 0; i <= last; i++) {
                     // Each constraint line has its surrounding double quotes trimmed and is split
                     // at the first '=' only, so "name=expr" gives name "name" and expression
@@ -184,17 +184,17 @@ namespace Elrevia.Eco.Internal {
             }
         }
         protected TModelElementImpl(string ExpressionName) : base() {
-            @name = ExpressionName;
-            @constraints = null;
-            @taggedValues = Elrevia.Eco.UmlRt.Impl.TaggedValueCollectionImpl.Empty;
+            name = ExpressionName;
+            constraints = null;
+            taggedValues = Elrevia.Eco.UmlRt.Impl.TaggedValueCollectionImpl.Empty;
         }
         public void AddConstraint(TBoldConstraintRTInfo Constraint) {
             // Creates the list on first use; the list is never handed out by Constraints while it
             // is still null.
-            if (@constraints == null) {
-                @constraints = new TBoldConstraintRTInfoList();
+            if (constraints == null) {
+                constraints = new TBoldConstraintRTInfoList();
             }
-            @constraints.Add(Constraint);
+            constraints.Add(Constraint);
         }
         [System.ComponentModel.Browsable(false)]public string ExpressionName {
             get {
@@ -260,23 +260,23 @@ namespace Elrevia.Eco.Internal {
         }
         public int Count {
             get {
-                return @items.Count;
+                return items.Count;
             }
         }
         /// <summary>
         /// Out-of-range indexes throw from ArrayList, unlike name lookup which returns null.
         /// </summary>
         protected internal object BaseGetItem(int index) {
-            return @items[index];
+            return items[index];
         }
         protected internal object BaseGetItemByExpressionName(string ExpressionName) {
-            return @itemsByName[ExpressionName];
+            return itemsByName[ExpressionName];
         }
         public TBoldMetaElementList() : base() {
-            @items = new System.Collections.ArrayList();
+            items = new System.Collections.ArrayList();
             // The name table uses invariant-culture case-insensitive hashing and comparison, so
             // "Name" and "NAME" find the same element regardless of the current culture.
-            @itemsByName = new System.Collections.Hashtable(System.Collections.CaseInsensitiveHashCodeProvider.DefaultInvariant, System.Collections.CaseInsensitiveComparer.DefaultInvariant);
+            itemsByName = new System.Collections.Hashtable(System.Collections.CaseInsensitiveHashCodeProvider.DefaultInvariant, System.Collections.CaseInsensitiveComparer.DefaultInvariant);
         }
         /// <summary>
         /// Items keep their order of addition for index access. When two items share a name,
@@ -284,8 +284,8 @@ namespace Elrevia.Eco.Internal {
         /// added.
         /// </summary>
         public void Add(Elrevia.Eco.UmlRt.IModelElement Item) {
-            @items.Add(Item);
-            @itemsByName[Item.Name] = Item;
+            items.Add(Item);
+            itemsByName[Item.Name] = Item;
         }
         public void Free() {
             Elrevia.Delphi.TObjectHelper.Free(this);

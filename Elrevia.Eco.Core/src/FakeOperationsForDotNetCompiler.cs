@@ -35,29 +35,29 @@ namespace Elrevia.Eco.Internal
       object[] values = new object[]{};
       // A class gives a reference to the extent's list. An enumeration gives an owned constant
       // collection of its literal values. Any other classifier type sets nothing on the result.
-      if (@Params.Values[0].ClassifierValue.ClassifierType == ClassifierType.Class)
+      if (Params.Values[0].ClassifierValue.ClassifierType == ClassifierType.Class)
       {
-        iClass = (Elrevia.Eco.UmlRt.IClass)@Params.Values[0].ClassifierValue;
+        iClass = (Elrevia.Eco.UmlRt.IClass)Params.Values[0].ClassifierValue;
         // Without an extent service no instances can be listed, so this raises a runtime OCL error
         // instead of returning an empty list.
         if (Support.ExtentService != null)
-          Params.Result.@SetReferenceElement((IElement)@Support.ExtentService.AllInstances(iClass));
+          Params.Result.SetReferenceElement((IElement)Support.ExtentService.AllInstances(iClass));
         else
           throw new EBoldOclRunTimeError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BoldOclError), "Elrevia.Eco.Internal.BoldOclError:boertCantGetAllInstances"));
       }
       else
-        if (@Params.Values[0].ClassifierValue.ClassifierType == ClassifierType.Enumeration)
+        if (Params.Values[0].ClassifierValue.ClassifierType == ClassifierType.Enumeration)
         {
-          iClassifier = @Params.Values[0].ClassifierValue;
-          IOclType iOclType = @Support.GetOclTypeFor(iClassifier);
+          iClassifier = Params.Values[0].ClassifierValue;
+          IOclType iOclType = Support.GetOclTypeFor(iClassifier);
           iEnumerationLiteralCollection = ((IEnumerationType)iClassifier).Literals;
           values = new object[iEnumerationLiteralCollection.Count];
           i = 0;
           // Keeps the literal order, so values[i] is the enum value of literal i.
           for (int last = iEnumerationLiteralCollection.Count - 1; i <= last; i++)
-            values[i] = (@iEnumerationLiteralCollection[i].@EcoEnumerationLiteral.EnumValue);
-          IElementCollection iElementCollection = (IElementCollection)@Support.CreateNewConstant(@iOclType.CollectionType, values);
-          Params.Result.@SetOwnedElement((IElement)iElementCollection);
+            values[i] = (iEnumerationLiteralCollection[i].EcoEnumerationLiteral.EnumValue);
+          IElementCollection iElementCollection = (IElementCollection)Support.CreateNewConstant(iOclType.CollectionType, values);
+          Params.Result.SetOwnedElement((IElement)iElementCollection);
         }
     }
 	
@@ -78,11 +78,11 @@ namespace Elrevia.Eco.Internal
     }
     public override void Evaluate(IOclOperationParameters Params)
     {
-      Elrevia.Eco.UmlRt.IClass iClass = (Elrevia.Eco.UmlRt.IClass)@Params.Values[0].ClassifierValue;
+      Elrevia.Eco.UmlRt.IClass iClass = (Elrevia.Eco.UmlRt.IClass)Params.Values[0].ClassifierValue;
       if (Support.ExtentService != null)
       {
-        IObjectList iObjectList = @Support.ExtentService.AllLoadedInstances(iClass);
-        Params.Result.@SetReferenceElement((IElement)iObjectList);
+        IObjectList iObjectList = Support.ExtentService.AllLoadedInstances(iClass);
+        Params.Result.SetReferenceElement((IElement)iObjectList);
       }
       else
         throw new EBoldOclRunTimeError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BoldOclError), "Elrevia.Eco.Internal.BoldOclError:boertCantGetAllLoadedObjects"));
@@ -103,7 +103,7 @@ namespace Elrevia.Eco.Internal
     {
       // The result's OCL type is deduced from argument 0, so the new variable is an empty
       // collection of that type.
-      Params.Result.@SetOwnedElement(@Support.CreateNewVariable(Params.Result.@OclType));
+      Params.Result.SetOwnedElement(Support.CreateNewVariable(Params.Result.OclType));
     }
 	
 	static EmptyListOperation()
@@ -120,10 +120,10 @@ namespace Elrevia.Eco.Internal
     public override void Evaluate(IOclOperationParameters Params)
     {
       // An absent element gives a null reference, not a type.
-      if (@Params.Values[0].@Element != null)
-        @Params.Result.@SetReferenceClassifier(@Params.Values[0].@Element.@UmlType);
+      if (Params.Values[0].Element != null)
+        Params.Result.SetReferenceClassifier(Params.Values[0].Element.UmlType);
       else
-        @Params.Result.@SetReferenceElement(null);
+        Params.Result.SetReferenceElement(null);
     }
 	
 	static OclOperation47()
@@ -141,11 +141,11 @@ namespace Elrevia.Eco.Internal
     {
       // Argument 1 must resolve to a type before the element is looked at, even when the element
       // is null.
-      if (@Support.GetAsType(Params.Values[1]) == null)
+      if (Support.GetAsType(Params.Values[1]) == null)
         throw new EBoldOclRunTimeError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BoldOclError), "Elrevia.Eco.Internal.BoldOclError:boeArgrtIsNottype"),(new object[]{((byte)(0)), "->oclIsKindOf"}), default(BoldOclExceptionKind));
       
       // A null element gives false. IsA also accepts subtypes, so a subclass instance passes.
-      @Support.MakeNewBoolean(Params.Result, (@Params.Values[0].@Element != null) && (@Params.Values[0].@Element.@UmlType.@EcoClassifier.IsA(@Support.GetAsType(Params.Values[1]))));;
+      Support.MakeNewBoolean(Params.Result, (Params.Values[0].Element != null) && (Params.Values[0].Element.UmlType.EcoClassifier.IsA(Support.GetAsType(Params.Values[1]))));;
     }
 	
 	static OclIsKindOfOperation()
@@ -161,11 +161,11 @@ namespace Elrevia.Eco.Internal
     }
     public override void Evaluate(IOclOperationParameters Params)
     {
-      if (@Support.GetAsType(Params.Values[1]) == null)
+      if (Support.GetAsType(Params.Values[1]) == null)
         throw new EBoldOclRunTimeError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BoldOclError), "Elrevia.Eco.Internal.BoldOclError:boeArgrtIsNottype"),(new object[]{((byte)(0)), "->oclIsTypeOf"}), default(BoldOclExceptionKind));
       
       // Requires the exact type. A subclass instance gives false, and so does a null element.
-      @Support.MakeNewBoolean(Params.Result, (@Params.Values[0].@Element != null) && (@Params.Values[0].@Element.@UmlType == @Support.GetAsType(Params.Values[1])));;
+      Support.MakeNewBoolean(Params.Result, (Params.Values[0].Element != null) && (Params.Values[0].Element.UmlType == Support.GetAsType(Params.Values[1])));;
     }
 	
 	static OclIsTypeOfOperation()
@@ -181,13 +181,13 @@ namespace Elrevia.Eco.Internal
     }
     public override void Evaluate(IOclOperationParameters Params)
     {
-      if (@Support.GetAsType(Params.Values[1]) == null)
+      if (Support.GetAsType(Params.Values[1]) == null)
         throw new EBoldOclRunTimeError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BoldOclError), "Elrevia.Eco.Internal.BoldOclError:boeArgrtIsNottype"),(new object[]{((byte)(0)), "->oclAsType"}), default(BoldOclExceptionKind));
       
       // A null element passes through as null. A non-conforming element throws an invalid cast
       // that names the actual and requested types.
-      if ((@Params.Values[0].@Element == null) || (@Params.Values[0].@Element.@UmlType.@EcoClassifier.IsA(@Support.GetAsType(Params.Values[1]))))
-        @Params.Result.@SetReferenceElement(@Params.Values[0].@Element);
+      if ((Params.Values[0].Element == null) || (Params.Values[0].Element.UmlType.EcoClassifier.IsA(Support.GetAsType(Params.Values[1]))))
+        Params.Result.SetReferenceElement(Params.Values[0].Element);
       else
         throw new EBoldOclRunTimeError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BoldOclError), "Elrevia.Eco.Internal.BoldOclError:borteInvalidCast"),(new object[]{((byte)(0)), ((IModelElement)(@Params.Values[0].@Element.@UmlType)).Name, ((IModelElement)(@Params.Values[1].ClassifierValue)).Name}), default(BoldOclExceptionKind));
     }
@@ -205,14 +205,14 @@ namespace Elrevia.Eco.Internal
     }
     public override void Evaluate(IOclOperationParameters Params)
     {
-      if (@Support.GetAsType(Params.Values[1]) == null)
+      if (Support.GetAsType(Params.Values[1]) == null)
         throw new EBoldOclRunTimeError(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BoldOclError), "Elrevia.Eco.Internal.BoldOclError:boeArgrtIsNottype"),(new object[]{((byte)(0)), ".safeCast"}), default(BoldOclExceptionKind));
       
       // Unlike oclAsType, a non-conforming element gives null instead of throwing.
-      if ((@Params.Values[0].@Element == null) || (@Params.Values[0].@Element.@UmlType.@EcoClassifier.ConformsTo(@Support.GetAsType(Params.Values[1]))))
-        @Params.Result.@SetReferenceElement(@Params.Values[0].@Element);
+      if ((Params.Values[0].Element == null) || (Params.Values[0].Element.UmlType.EcoClassifier.ConformsTo(Support.GetAsType(Params.Values[1]))))
+        Params.Result.SetReferenceElement(Params.Values[0].Element);
       else
-        @Params.Result.@SetReferenceElement(null);
+        Params.Result.SetReferenceElement(null);
     }
 	
 	static CollectionOclOperation()
@@ -230,18 +230,18 @@ namespace Elrevia.Eco.Internal
     public override void Evaluate(IOclOperationParameters Params)
     {
       ConstraintScanState state;
-      state.@Params = @Params;
+      state.Params = Params;
       ArrayList arrayList = new ArrayList();
       // Only a value whose content type is peObject collects constraints. Any other content type
       // yields an empty list rather than an error.
-      if (state.@Params.Values[0].@Element.@ContentType != ContentType.Primitive)
+      if (state.Params.Values[0].Element.ContentType != ContentType.Primitive)
       {
-        if (state.@Params.Values[0].@Element.@ContentType == ContentType.Object)
-          TBOS_Constraints.CollectConstraints(ref state, arrayList, (Elrevia.Eco.UmlRt.IClass)state.@Params.Values[0].@Element.@UmlType, @Support.@OclService);
+        if (state.Params.Values[0].Element.ContentType == ContentType.Object)
+          TBOS_Constraints.CollectConstraints(ref state, arrayList, (Elrevia.Eco.UmlRt.IClass)state.Params.Values[0].Element.UmlType, Support.OclService);
       }
       // The list is owned by the result and typed as a Boolean collection, since each check
       // evaluates to a Boolean.
-      state.@Params.Result.@SetOwnedElement(new ElementCollectionConst(arrayList, @Support.@BooleanType.@UMLType.@CollectionType, @Support.@VariableFactory));
+      state.Params.Result.SetOwnedElement(new ElementCollectionConst(arrayList, Support.BooleanType.UMLType.CollectionType, Support.VariableFactory));
     }
     /// <summary>
     /// Adds the class's own constraints first, then recurses depth-first through each supertype in
@@ -252,7 +252,7 @@ namespace Elrevia.Eco.Internal
       int i;
       int lastConstraint = ((IModelElement)iClass).Constraints.Count - 1;
       for (i = 0; i <= lastConstraint; i++)
-        checks.Add(new ConstraintCheckElement((IObject)state.@Params.Values[0].@Element, evaluator, ((IModelElement)iClass).Constraints[i]));
+        checks.Add(new ConstraintCheckElement((IObject)state.Params.Values[0].Element, evaluator, ((IModelElement)iClass).Constraints[i]));
       int lastSuperType = ((IClassifier)iClass).SuperTypes.Count - 1;
       for (i = 0; i <= lastSuperType; i++)
         TBOS_Constraints.CollectConstraints(ref state, checks, (Elrevia.Eco.UmlRt.IClass)((IClassifier)iClass).SuperTypes[i], evaluator);
@@ -270,7 +270,7 @@ namespace Elrevia.Eco.Internal
   public class ConstraintCheckElement : DerivedElement, IConstraintCheck, IElement
   {
     private IConstraint constraint;
-    public ContentType @ContentType
+    public ContentType ContentType
     {
       get
       {
@@ -279,7 +279,7 @@ namespace Elrevia.Eco.Internal
         }
       }
     }
-    public IConstraint @Constraint
+    public IConstraint Constraint
     {
       get
       {
@@ -288,13 +288,13 @@ namespace Elrevia.Eco.Internal
         }
       }
     }
-    public IObject @Subject
+    public IObject Subject
     {
       get
       {
         {
           // Null when Root is not an IObject.
-          return this.@Root as IObject;
+          return this.Root as IObject;
         }
       }
     }
@@ -312,7 +312,7 @@ namespace Elrevia.Eco.Internal
     protected override void DoDeriveAndSubscribe(bool subscribe)
     {
       base.DoDeriveAndSubscribe(subscribe);
-      object obj = ((IElement)this).@AsObject;
+      object obj = ((IElement)this).AsObject;
       if (!(obj is bool))
       {
         throw new EcoException("Invalid constraint for class %s: %s", (new object[]{((IModelElement)(this.@Root.@UmlType)).Name, this.@Expression}), default(ExceptionOptions));
@@ -321,7 +321,7 @@ namespace Elrevia.Eco.Internal
     /// <summary>
     /// The constraint's body text becomes the expression the base evaluates against the subject.
     /// </summary>
-    public ConstraintCheckElement(IObject subject, IOclService evaluator, IConstraint constraint):base(subject, evaluator, constraint.@Body.@Body)
+    public ConstraintCheckElement(IObject subject, IOclService evaluator, IConstraint constraint):base(subject, evaluator, constraint.Body.Body)
     {
       this.constraint = constraint;
     }
@@ -380,7 +380,7 @@ namespace Elrevia.Eco.Internal
     public void CopyTo(Array array, int index)
     {
       int i;
-      int count = @Count;
+      int count = Count;
       for (i = 0; i <= count - 1; i++)
         array.SetValue(this[i], index + i);
     }
@@ -442,9 +442,9 @@ namespace Elrevia.Eco.Internal
       {
         IElementCollection iElementCollection = ((IElementCollection)(this.variableFactory.CreateVariable((IClassifier)(this.collectionType))));
         int i;
-        int last = @Count - 1;
+        int last = Count - 1;
         for (i = 0; i <= last; i++)
-          iElementCollection.Add(this.variableFactory.CreateConstant(this[i].@UmlType, this[i].@AsObject));
+          iElementCollection.Add(this.variableFactory.CreateConstant(this[i].UmlType, this[i].AsObject));
         result = iElementCollection;
       }
       return result;
@@ -459,11 +459,11 @@ namespace Elrevia.Eco.Internal
       if (element is IElementCollection)
       {
         IElementCollection iElementCollection = element as IElementCollection;
-        if (@Count == iElementCollection.Count)
+        if (Count == iElementCollection.Count)
         {
           bool equal = true;
-          for (int i = 0; equal && i < @Count; i++)
-            equal = this[i].@IsEqual(iElementCollection[i]);
+          for (int i = 0; equal && i < Count; i++)
+            equal = this[i].IsEqual(iElementCollection[i]);
           result = equal;
           return result;
         }
@@ -482,9 +482,9 @@ namespace Elrevia.Eco.Internal
       int i;
       int hash = 0;
       int first = 0;
-      int last = @Count - 1;
+      int last = Count - 1;
       for (i = first; i <= last; i++)
-        hash = hash ^ (this[i].@GetIsEqualHashCode());
+        hash = hash ^ (this[i].GetIsEqualHashCode());
       return hash;
     }
     public void Assign(IElement element)
@@ -493,7 +493,7 @@ namespace Elrevia.Eco.Internal
     public void SubscribeToValue(ISubscriber subscriber)
     {
     }
-    public ContentType @ContentType
+    public ContentType ContentType
     {
       get
       {
@@ -554,11 +554,11 @@ namespace Elrevia.Eco.Internal
       {
         object result = null;
         object[] values = new object[]{};
-        values = new object[@Count];
+        values = new object[Count];
         int i;
-        int last = @Count - 1;
+        int last = Count - 1;
         for (i = 0; i <= last; i++)
-          values[i] = (this[i].@AsObject);
+          values[i] = (this[i].AsObject);
         result = values;
         return result;
       }
@@ -581,7 +581,7 @@ namespace Elrevia.Eco.Internal
       {
         {
           // Always false, because ReadOnly is always true.
-          return  !@ReadOnly;
+          return  !ReadOnly;
         }
       }
     }

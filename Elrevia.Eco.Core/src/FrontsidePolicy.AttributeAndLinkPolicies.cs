@@ -63,7 +63,7 @@ namespace Elrevia.Eco.Internal {
 			var oppositeEndPolicy = default(MemberFrontsidePolicy);
 			oppositeEndPolicy = GetOppositeEndPolicy();
 		  Elrevia.Eco.Cache.Locator C_locator = null;
-		  Elrevia.Eco.Cache.ICache @cache = GetCache();
+		  Elrevia.Eco.Cache.ICache cache = GetCache();
 		  EnsureContentsCurrent(locator);
 		  Owner.Owner.UndoService.StartTransaction();
 		  try {
@@ -71,7 +71,7 @@ namespace Elrevia.Eco.Internal {
 		    if (!(StartModify(locator))) {
 		      ThrowException("Clear");
 		    }
-		    IList AContents = (IList)@cache.GetCurrentValue(locator, MemberIndex);
+		    IList AContents = (IList)cache.GetCurrentValue(locator, MemberIndex);
 		    // Clearing an item's opposite end removes it from AContents, so the list shrinks on
 		    // every pass. Taking the last item each time avoids shifting the remaining positions.
 		    // An empty list skips the loop, and only the owner's StartModify/EndModify run.
@@ -81,7 +81,7 @@ namespace Elrevia.Eco.Internal {
 		      if (!(oppositeEndPolicy.StartModify(C_locator))) {
 		        ThrowException("Clear");
 		      }
-		      @cache.SetCurrentValue(C_locator, OppositeEndIndex, null);
+		      cache.SetCurrentValue(C_locator, OppositeEndIndex, null);
 		      oppositeEndPolicy.EndModify(C_locator);
 		    }
 		    EndModify(locator);
@@ -105,23 +105,23 @@ namespace Elrevia.Eco.Internal {
 		  {
 			var oppositeEndPolicy = default(MemberFrontsidePolicy);
 			oppositeEndPolicy = GetOppositeEndPolicy();
-			  Elrevia.Eco.Cache.ICache @cache = (Elrevia.Eco.Cache.ICache)GetCache();
+			  Elrevia.Eco.Cache.ICache cache = (Elrevia.Eco.Cache.ICache)GetCache();
 			EnsureContentsCurrent(locator);
-			if (!(object.Equals(locator, @cache.GetCurrentValue(c_locator, OppositeEndIndex)))) {
+			if (!(object.Equals(locator, cache.GetCurrentValue(c_locator, OppositeEndIndex)))) {
 			  if (!(StartModify(locator))) {
 			    ThrowException("Insert");
 			  }
 			  if (!(oppositeEndPolicy.StartModify(c_locator))) {
 			    ThrowException("Insert");
 			  }
-			  @cache.SetCurrentValue(c_locator, OppositeEndIndex, locator);
+			  cache.SetCurrentValue(c_locator, OppositeEndIndex, locator);
 			  oppositeEndPolicy.EndModify(c_locator);
 			  EndModify(locator);
 			}
 			// Works on a copy so the cached list is not changed while it is being reordered.
 			// Remove before Insert keeps the item in the list only once, whether or not it was
 			// there before.
-			tmpNewContents = new ArrayList((IList)@cache.GetCurrentValue(locator, MemberIndex));
+			tmpNewContents = new ArrayList((IList)cache.GetCurrentValue(locator, MemberIndex));
 			tmpNewContents.Remove(c_locator);
 			tmpNewContents.Insert(index, c_locator);
 			// Renumbers items 0..Count-1 in the new order and writes only those whose number
@@ -129,9 +129,9 @@ namespace Elrevia.Eco.Internal {
 			// B=2 and all three are written.
 			for (tmpi = 0; tmpi <= tmpNewContents.Count-1; tmpi++) {
 			  c1 = ((Elrevia.Eco.Cache.Locator)(tmpNewContents[tmpi]));
-			  if (@cache.GetCurrentOrderNo(c1, OppositeEndIndex) != tmpi) {
+			  if (cache.GetCurrentOrderNo(c1, OppositeEndIndex) != tmpi) {
 			    oppositeEndPolicy.StartModify(c1);
-			    @cache.SetCurrentOrderNo(c1, OppositeEndIndex, tmpi);
+			    cache.SetCurrentOrderNo(c1, OppositeEndIndex, tmpi);
 			    oppositeEndPolicy.EndModify(c1);
 			  }
 			}
@@ -146,16 +146,16 @@ namespace Elrevia.Eco.Internal {
 			var oppositeEndPolicy = default(MemberFrontsidePolicy);
 		  c_locator = Owner.Owner.GetLocatorFromFrontendObject(value);
 		  oppositeEndPolicy = GetOppositeEndPolicy();
-		  Elrevia.Eco.Cache.ICache @cache = (Elrevia.Eco.Cache.ICache)GetCache();
+		  Elrevia.Eco.Cache.ICache cache = (Elrevia.Eco.Cache.ICache)GetCache();
 		  EnsureContentsCurrent(locator);
-		  if (object.Equals(locator, @cache.GetCurrentValue(c_locator, OppositeEndIndex))) {
+		  if (object.Equals(locator, cache.GetCurrentValue(c_locator, OppositeEndIndex))) {
 		    if (!(StartModify(locator))) {
 		      ThrowException("Remove");
 		    }
 		    if (!(oppositeEndPolicy.StartModify(c_locator))) {
 		      ThrowException("Remove");
 		    }
-		    @cache.SetCurrentValue(c_locator, OppositeEndIndex, null);
+		    cache.SetCurrentValue(c_locator, OppositeEndIndex, null);
 		    oppositeEndPolicy.EndModify(c_locator);
 		    EndModify(locator);
 		  }
@@ -164,9 +164,9 @@ namespace Elrevia.Eco.Internal {
 			var oppositeEndPolicy = default(MemberFrontsidePolicy);
 		  Elrevia.Eco.Cache.Locator C_locator = null;
 		  oppositeEndPolicy = GetOppositeEndPolicy();
-		  Elrevia.Eco.Cache.ICache @cache = (Elrevia.Eco.Cache.ICache)GetCache();
+		  Elrevia.Eco.Cache.ICache cache = (Elrevia.Eco.Cache.ICache)GetCache();
 		  EnsureContentsCurrent(locator);
-		  IList AContents = (IList)@cache.GetCurrentValue(locator, MemberIndex);
+		  IList AContents = (IList)cache.GetCurrentValue(locator, MemberIndex);
 		  // An index outside the list throws here, before any modification has started.
 		  C_locator = ((Elrevia.Eco.Cache.Locator)(AContents[index]));
 		  if (!(StartModify(locator))) {
@@ -175,7 +175,7 @@ namespace Elrevia.Eco.Internal {
 		  if (!(oppositeEndPolicy.StartModify(C_locator))) {
 		    ThrowException("RemoveAt");
 		  }
-		  @cache.SetCurrentValue(C_locator, OppositeEndIndex, null);
+		  cache.SetCurrentValue(C_locator, OppositeEndIndex, null);
 		  oppositeEndPolicy.EndModify(C_locator);
 		  EndModify(locator);
 		}
@@ -190,9 +190,9 @@ namespace Elrevia.Eco.Internal {
 		  Owner.Owner.EnsureSameEcoSpace(locator, c_locator);
 		  var oppositeEndPolicy = default(MemberFrontsidePolicy);
 		  oppositeEndPolicy = GetOppositeEndPolicy();
-		      Elrevia.Eco.Cache.ICache @cache = (Elrevia.Eco.Cache.ICache)GetCache();
+		      Elrevia.Eco.Cache.ICache cache = (Elrevia.Eco.Cache.ICache)GetCache();
 		  EnsureContentsCurrent(locator);
-		  IList AContents = (IList)@cache.GetCurrentValue(locator, MemberIndex);
+		  IList AContents = (IList)cache.GetCurrentValue(locator, MemberIndex);
 		  oldOppositeLocator = ((Elrevia.Eco.Cache.Locator)(AContents[index]));
 		  // Setting the same object that is already at index changes nothing.
 		  if (!(object.Equals(oldOppositeLocator, c_locator))) {
@@ -202,26 +202,26 @@ namespace Elrevia.Eco.Internal {
 		    if (!(oppositeEndPolicy.StartModify(oldOppositeLocator))) {
 		      ThrowException("SetItem");
 		    }
-		    @cache.SetCurrentValue(oldOppositeLocator, OppositeEndIndex, null);
+		    cache.SetCurrentValue(oldOppositeLocator, OppositeEndIndex, null);
 		    oppositeEndPolicy.EndModify(oldOppositeLocator);
 		    // The new object may already be in this list at another position. In that case its
 		    // link is kept and only its position moves below.
-		    if (!(object.Equals(locator, @cache.GetCurrentValue(c_locator, OppositeEndIndex)))) {
+		    if (!(object.Equals(locator, cache.GetCurrentValue(c_locator, OppositeEndIndex)))) {
 		      if (!(oppositeEndPolicy.StartModify(c_locator))) {
 		        ThrowException("SetItem");
 		      }
-		      @cache.SetCurrentValue(c_locator, OppositeEndIndex, locator);
+		      cache.SetCurrentValue(c_locator, OppositeEndIndex, locator);
 		      oppositeEndPolicy.EndModify(c_locator);
 		    }
 		    EndModify(locator);
-		    AContents = new ArrayList((IList)@cache.GetCurrentValue(locator, MemberIndex));
+		    AContents = new ArrayList((IList)cache.GetCurrentValue(locator, MemberIndex));
 		    AContents.Remove(c_locator);
 		    AContents.Insert(index, c_locator);
 		    for (int i = 0; i <= AContents.Count - 1; i++) {
 		        var aLocator = (Elrevia.Eco.Cache.Locator)AContents[i];
-		        if (@cache.GetCurrentOrderNo(aLocator, OppositeEndIndex) != i) {
+		        if (cache.GetCurrentOrderNo(aLocator, OppositeEndIndex) != i) {
 		          oppositeEndPolicy.StartModify(aLocator);
-		          @cache.SetCurrentOrderNo(aLocator, OppositeEndIndex, i);
+		          cache.SetCurrentOrderNo(aLocator, OppositeEndIndex, i);
 		          oppositeEndPolicy.EndModify(aLocator);
 		        }
 		    }

@@ -11,13 +11,13 @@ namespace Elrevia.Eco.Internal {
             // The value is shifted into place but not masked, so it must fit in the masked bits;
             // for example a mask of 0x30 with shift 4 takes values 0 to 3, and value 2 sets bit 5.
             // Bits of value outside the mask would be ORed into neighbouring flags.
-            @flags = ((@flags &  ~ Mask) | (value << (int) shift));
+            flags = ((flags &  ~ Mask) | (value << (int) shift));
         }
         protected internal uint GetInternalState(uint Mask, uint shift) {
             uint result;
             // Returns only the masked bits moved down to bit 0; with mask 0x30, shift 4 and flags
             // 0x20 the result is 2.
-            result = ((@flags & Mask) >> (int) shift);
+            result = ((flags & Mask) >> (int) shift);
             return result;
         }
         /// <summary>
@@ -26,16 +26,16 @@ namespace Elrevia.Eco.Internal {
         /// </summary>
         public void SetElementFlag(int Flag, bool Value) {
             if (Value) {
-                @flags |= (uint) Flag;
+                flags |= (uint) Flag;
             }
             else {
-                @flags &= (uint) ~ Flag;
+                flags &= (uint) ~ Flag;
             }
         }
         public bool GetElementFlag(int Flag) {
             bool result;
             // True if any bit of Flag is set, not only when all of them are.
-            result = ((Flag & @flags) != 0);
+            result = ((Flag & flags) != 0);
             return result;
         }
         public void Free() {
