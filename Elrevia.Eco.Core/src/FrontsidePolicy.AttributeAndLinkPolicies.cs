@@ -24,34 +24,34 @@ namespace Elrevia.Eco.Internal {
 		/// </summary>
 		public override int Add(Elrevia.Eco.Cache.Locator locator, object value) {
 			var result = new int();
-			var c_locator = default(Elrevia.Eco.Cache.Locator);
+			var valueLocator = default(Elrevia.Eco.Cache.Locator);
 			var cache = default(Elrevia.Eco.Cache.ICache);
-			c_locator = Owner.Owner.GetLocatorFromFrontendObject(value);
+			valueLocator = Owner.Owner.GetLocatorFromFrontendObject(value);
 			{
 				var oppositeEndPolicy = default(MemberFrontsidePolicy);
 				oppositeEndPolicy = GetOppositeEndPolicy();
-			    Owner.Owner.EnsureSameEcoSpace(locator, c_locator);
+			    Owner.Owner.EnsureSameEcoSpace(locator, valueLocator);
 			    cache = (Elrevia.Eco.Cache.ICache)GetCache();
 			    EnsureContentsCurrent(locator);
 			    // Only link when not already linked. This keeps a repeated Add from starting a
 			    // modification or raising a changed event.
-			    if (!(object.Equals(locator, cache.GetCurrentValue(c_locator, OppositeEndIndex)))) {
+			    if (!(object.Equals(locator, cache.GetCurrentValue(valueLocator, OppositeEndIndex)))) {
 			      if (!(StartModify(locator))) {
 			        ThrowException("MultiLink.Add");
 			      }
-			      if (!(oppositeEndPolicy.StartModify(c_locator))) {
+			      if (!(oppositeEndPolicy.StartModify(valueLocator))) {
 			        ThrowException("MultiLink.Add");
 			      }
 			      // This one write both adds the object to this list and moves it away from any
 			      // object it was linked to before.
-			      cache.SetCurrentValue(c_locator, OppositeEndIndex, locator);
-			      oppositeEndPolicy.EndModify(c_locator);
+			      cache.SetCurrentValue(valueLocator, OppositeEndIndex, locator);
+			      oppositeEndPolicy.EndModify(valueLocator);
 			      EndModify(locator);
 			    }
 			    // The list is read after the link is made, so the index shows where the cache
 			    // placed the new item.
 			    IList AContents = (IList)cache.GetCurrentValue(locator, MemberIndex);
-			    result  = AContents.IndexOf(c_locator);
+			    result  = AContents.IndexOf(valueLocator);
 			}
 			return result;
 		}
@@ -96,34 +96,34 @@ namespace Elrevia.Eco.Internal {
 		/// as an order number on each item's opposite end.
 		/// </summary>
 		public override void Insert(Elrevia.Eco.Cache.Locator locator, int index, object value) {
-			var c_locator = default(Elrevia.Eco.Cache.Locator);
+			var valueLocator = default(Elrevia.Eco.Cache.Locator);
 		  Elrevia.Eco.Cache.Locator c1 = null;
 		  IList tmpNewContents = null;
 		  int tmpi = 0;
-		  c_locator = Owner.Owner.GetLocatorFromFrontendObject(value);
-		  Owner.Owner.EnsureSameEcoSpace(locator, c_locator);
+		  valueLocator = Owner.Owner.GetLocatorFromFrontendObject(value);
+		  Owner.Owner.EnsureSameEcoSpace(locator, valueLocator);
 		  {
 			var oppositeEndPolicy = default(MemberFrontsidePolicy);
 			oppositeEndPolicy = GetOppositeEndPolicy();
 			  Elrevia.Eco.Cache.ICache cache = (Elrevia.Eco.Cache.ICache)GetCache();
 			EnsureContentsCurrent(locator);
-			if (!(object.Equals(locator, cache.GetCurrentValue(c_locator, OppositeEndIndex)))) {
+			if (!(object.Equals(locator, cache.GetCurrentValue(valueLocator, OppositeEndIndex)))) {
 			  if (!(StartModify(locator))) {
 			    ThrowException("Insert");
 			  }
-			  if (!(oppositeEndPolicy.StartModify(c_locator))) {
+			  if (!(oppositeEndPolicy.StartModify(valueLocator))) {
 			    ThrowException("Insert");
 			  }
-			  cache.SetCurrentValue(c_locator, OppositeEndIndex, locator);
-			  oppositeEndPolicy.EndModify(c_locator);
+			  cache.SetCurrentValue(valueLocator, OppositeEndIndex, locator);
+			  oppositeEndPolicy.EndModify(valueLocator);
 			  EndModify(locator);
 			}
 			// Works on a copy so the cached list is not changed while it is being reordered.
 			// Remove before Insert keeps the item in the list only once, whether or not it was
 			// there before.
 			tmpNewContents = new ArrayList((IList)cache.GetCurrentValue(locator, MemberIndex));
-			tmpNewContents.Remove(c_locator);
-			tmpNewContents.Insert(index, c_locator);
+			tmpNewContents.Remove(valueLocator);
+			tmpNewContents.Insert(index, valueLocator);
 			// Renumbers items 0..Count-1 in the new order and writes only those whose number
 			// changed. For example, inserting C at 0 into [A, B, C] gives [C, A, B], so C=0, A=1,
 			// B=2 and all three are written.
@@ -142,21 +142,21 @@ namespace Elrevia.Eco.Internal {
 		/// elsewhere, or not linked at all, is left alone.
 		/// </summary>
 		public override void Remove(Elrevia.Eco.Cache.Locator locator, object value) {
-			var c_locator = default(Elrevia.Eco.Cache.Locator);
+			var valueLocator = default(Elrevia.Eco.Cache.Locator);
 			var oppositeEndPolicy = default(MemberFrontsidePolicy);
-		  c_locator = Owner.Owner.GetLocatorFromFrontendObject(value);
+		  valueLocator = Owner.Owner.GetLocatorFromFrontendObject(value);
 		  oppositeEndPolicy = GetOppositeEndPolicy();
 		  Elrevia.Eco.Cache.ICache cache = (Elrevia.Eco.Cache.ICache)GetCache();
 		  EnsureContentsCurrent(locator);
-		  if (object.Equals(locator, cache.GetCurrentValue(c_locator, OppositeEndIndex))) {
+		  if (object.Equals(locator, cache.GetCurrentValue(valueLocator, OppositeEndIndex))) {
 		    if (!(StartModify(locator))) {
 		      ThrowException("Remove");
 		    }
-		    if (!(oppositeEndPolicy.StartModify(c_locator))) {
+		    if (!(oppositeEndPolicy.StartModify(valueLocator))) {
 		      ThrowException("Remove");
 		    }
-		    cache.SetCurrentValue(c_locator, OppositeEndIndex, null);
-		    oppositeEndPolicy.EndModify(c_locator);
+		    cache.SetCurrentValue(valueLocator, OppositeEndIndex, null);
+		    oppositeEndPolicy.EndModify(valueLocator);
 		    EndModify(locator);
 		  }
 		}
@@ -184,10 +184,10 @@ namespace Elrevia.Eco.Internal {
 		/// pointed here, and the order numbers are rewritten so the new item sits at index.
 		/// </summary>
 		public override void SetItem(Elrevia.Eco.Cache.Locator locator, int index, object value) {
-			var c_locator = default(Elrevia.Eco.Cache.Locator);
+			var valueLocator = default(Elrevia.Eco.Cache.Locator);
 		  var oldOppositeLocator = default(Elrevia.Eco.Cache.Locator);
-		  c_locator = Owner.Owner.GetLocatorFromFrontendObject(value);
-		  Owner.Owner.EnsureSameEcoSpace(locator, c_locator);
+		  valueLocator = Owner.Owner.GetLocatorFromFrontendObject(value);
+		  Owner.Owner.EnsureSameEcoSpace(locator, valueLocator);
 		  var oppositeEndPolicy = default(MemberFrontsidePolicy);
 		  oppositeEndPolicy = GetOppositeEndPolicy();
 		      Elrevia.Eco.Cache.ICache cache = (Elrevia.Eco.Cache.ICache)GetCache();
@@ -195,7 +195,7 @@ namespace Elrevia.Eco.Internal {
 		  IList AContents = (IList)cache.GetCurrentValue(locator, MemberIndex);
 		  oldOppositeLocator = ((Elrevia.Eco.Cache.Locator)(AContents[index]));
 		  // Setting the same object that is already at index changes nothing.
-		  if (!(object.Equals(oldOppositeLocator, c_locator))) {
+		  if (!(object.Equals(oldOppositeLocator, valueLocator))) {
 		    if (!(StartModify(locator))) {
 		      ThrowException("SetItem");
 		    }
@@ -206,17 +206,17 @@ namespace Elrevia.Eco.Internal {
 		    oppositeEndPolicy.EndModify(oldOppositeLocator);
 		    // The new object may already be in this list at another position. In that case its
 		    // link is kept and only its position moves below.
-		    if (!(object.Equals(locator, cache.GetCurrentValue(c_locator, OppositeEndIndex)))) {
-		      if (!(oppositeEndPolicy.StartModify(c_locator))) {
+		    if (!(object.Equals(locator, cache.GetCurrentValue(valueLocator, OppositeEndIndex)))) {
+		      if (!(oppositeEndPolicy.StartModify(valueLocator))) {
 		        ThrowException("SetItem");
 		      }
-		      cache.SetCurrentValue(c_locator, OppositeEndIndex, locator);
-		      oppositeEndPolicy.EndModify(c_locator);
+		      cache.SetCurrentValue(valueLocator, OppositeEndIndex, locator);
+		      oppositeEndPolicy.EndModify(valueLocator);
 		    }
 		    EndModify(locator);
 		    AContents = new ArrayList((IList)cache.GetCurrentValue(locator, MemberIndex));
-		    AContents.Remove(c_locator);
-		    AContents.Insert(index, c_locator);
+		    AContents.Remove(valueLocator);
+		    AContents.Insert(index, valueLocator);
 		    for (int i = 0; i <= AContents.Count - 1; i++) {
 		        var aLocator = (Elrevia.Eco.Cache.Locator)AContents[i];
 		        if (cache.GetCurrentOrderNo(aLocator, OppositeEndIndex) != i) {
@@ -273,8 +273,8 @@ namespace Elrevia.Eco.Internal {
 		/// is created that joins locator and the new value. A null value only removes the link.
 		/// </summary>
 		public override void ApplyMemberValue(Locator locator, object value) {
-			var c_locator = default(Elrevia.Eco.Cache.Locator);
-			c_locator = Owner.Owner.GetLocatorFromFrontendObject(value);
+			var valueLocator = default(Elrevia.Eco.Cache.Locator);
+			valueLocator = Owner.Owner.GetLocatorFromFrontendObject(value);
 			var selectlocator = default(Elrevia.Eco.Cache.Locator);
 			var oppositePolicy = default(MemberFrontsidePolicy);
 			oppositePolicy = (MemberFrontsidePolicy)GetOppositeEndPolicy();
@@ -283,8 +283,8 @@ namespace Elrevia.Eco.Internal {
 			cache = (Elrevia.Eco.Cache.ICache)GetCache();
 			EnsureContentsCurrent(locator);
 			selectlocator = (Elrevia.Eco.Cache.Locator)cache.GetCurrentValue(locator, MemberIndex);
-			Owner.Owner.EnsureSameEcoSpace(locator, c_locator);
-			if (!(object.Equals(c_locator, selectlocator))) {
+			Owner.Owner.EnsureSameEcoSpace(locator, valueLocator);
+			if (!(object.Equals(valueLocator, selectlocator))) {
 				if (!(StartModify(locator))) {
 				  ThrowException("ApplyMemberValue");
 				}
@@ -296,15 +296,15 @@ namespace Elrevia.Eco.Internal {
 					((DefaultFrontsideLocator)(object)assoclocator).Delete();
 					oppositePolicy.EndModify(selectlocator);
 				}
-				if ((object)c_locator != null) {
+				if ((object)valueLocator != null) {
 					// A single-valued opposite end can hold only one link. Clearing its current
 					// link first keeps it from ending up with two link objects.
 					if (oppositePolicy is Elrevia.Eco.Internal.SingleLinkFrontsidePolicy) {
-						oppositePolicy.ApplyMemberValue(c_locator, null);
+						oppositePolicy.ApplyMemberValue(valueLocator, null);
 					}
-					oppositePolicy.StartModify(c_locator);
-					GetAssociationClassPolicy().CreateNewLinkObject(locator, AssociationClassEndPointingHere, c_locator, AssociationClassEndPointingAway);
-					oppositePolicy.EndModify(c_locator);
+					oppositePolicy.StartModify(valueLocator);
+					GetAssociationClassPolicy().CreateNewLinkObject(locator, AssociationClassEndPointingHere, valueLocator, AssociationClassEndPointingAway);
+					oppositePolicy.EndModify(valueLocator);
 				}
 				EndModify(locator);
 			}
