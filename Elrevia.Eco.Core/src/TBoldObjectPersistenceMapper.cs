@@ -99,12 +99,11 @@ namespace Elrevia.Eco.Internal
 			Elrevia.Eco.DataRepresentation.ObjectContents ObjContents = ValueSpace.GetObjectContents(Id);
 			if (ObjContents != null)
 			{
-				int temp0 = 0;
-				int temp1 = MemberList.Count - 1;
-				int I = temp0;
-				if (temp1 >= I)
+				int stop = MemberList.Count - 1;
+				int I = 0;
+				if (stop >= I)
 				{
-					temp1++;
+					stop++;
 					do
 					{
 						// The comparison goes on after the first mismatch, because each member
@@ -113,7 +112,7 @@ namespace Elrevia.Eco.Internal
 						Result = (Result && MemberList[I].CompareFieldsForMember(ObjContents, DataSet, ValueSpace, TranslationList));
 						I++;
 					}
-					while (I != temp1);
+					while (I != stop);
 				}
 			}
 			return Result;
@@ -141,14 +140,13 @@ namespace Elrevia.Eco.Internal
 		
 		private void FetchEmbeddedSingleLinks(Elrevia.Eco.Persistence.Connection.IDatabase Database, Elrevia.Eco.DataRepresentation.ObjectIdCollection IdList, Elrevia.Eco.DataRepresentation.Datablock ValueSpace)
 		{
-			int i, temp3;
+			int i, stop;
 			ArrayList arrayList = new ArrayList();
-			int temp2 = 0;
-			temp3 = MemberPersistenceMappers.Count - 1;
-			i = temp2;
-			if (temp3 >= i)
+			stop = MemberPersistenceMappers.Count - 1;
+			i = 0;
+			if (stop >= i)
 			{
-				temp3++;
+				stop++;
 				do 
 				{
 					// Embedded single links are collected by their member indexes and fetched
@@ -157,7 +155,7 @@ namespace Elrevia.Eco.Internal
 						arrayList.Add(MemberPersistenceMappers[i].MemberIndex);
 					i++;
 				}
-				while (i != temp3);
+				while (i != stop);
 			}
 			int[] memberIndices;
 			if (arrayList.Count > 0)
@@ -171,7 +169,7 @@ namespace Elrevia.Eco.Internal
 		private void CreateMemberMappers(TMoldClass MoldClass, Elrevia.Eco.UmlRt.IClass UmlClass, Elrevia.Eco.Persistence.ORMapping.ClassDefinition ClassDef)
 		{
 			memberMapperIndexes = ResizeArray(memberMapperIndexes, MoldClass.AllBoldMembers.Count);
-			int i, temp5;
+			int i, stop;
 			bool isLinkObject;
 			TMoldMember member;
 			Elrevia.Eco.Persistence.ORMapping.AttributeDefinition amd;
@@ -181,12 +179,11 @@ namespace Elrevia.Eco.Internal
 			Elrevia.Eco.Persistence.ORMapping.SingleLinkDefinition ald;
 			TMoldRole roleThis;
 			Elrevia.Eco.UmlRt.IStructuralFeature assumedUmlFeature;
-			int temp4 = 0;
-			temp5 = MoldClass.AllBoldMembers.Count - 1;
-			i = temp4;
-			if (temp5 >= i)
+			stop = MoldClass.AllBoldMembers.Count - 1;
+			i = 0;
+			if (stop >= i)
 			{
-				temp5++;
+				stop++;
 				do 
 				{
 					member = MoldClass.AllBoldMembers[i];
@@ -304,7 +301,7 @@ namespace Elrevia.Eco.Internal
 						memberMapperIndexes[i] = - 1;
 					i++;
 				}
-				while (i != temp5);
+				while (i != stop);
 			}
 		}
 		
@@ -314,7 +311,7 @@ namespace Elrevia.Eco.Internal
 			// secondary key values, so the mapping is rejected before anything is written.
 			if (SystemPersistenceMapper.HasSecondaryKeyLinks)
 				throw new Elrevia.Eco.Exceptions.InvalidMappingException(LoadResString("sInvalidMapping_TemporalDbWithSecondaryKeyIndices"));
-			int i, temp7;
+			int i, memberStop;
 			TBoldMemberPersistenceMapper mm;
 			TBoldMemberPersistenceMapperList initializedMembers;
 			foreach (Elrevia.Eco.DataRepresentation.ObjectId id in IdList)
@@ -322,12 +319,11 @@ namespace Elrevia.Eco.Internal
 				Elrevia.Eco.DataRepresentation.ObjectContents contents = NewValues.GetObjectContents(id);
 
 				initializedMembers = new TBoldMemberPersistenceMapperList();
-				int temp6 = 0;
-				temp7 = MemberPersistenceMappers.Count - 1;
-				i = temp6;
-				if (temp7 >= i)
+				memberStop = MemberPersistenceMappers.Count - 1;
+				i = 0;
+				if (memberStop >= i)
 				{
-					temp7++;
+					memberStop++;
 					do 
 					{
 						mm = MemberPersistenceMappers[i];
@@ -338,24 +334,23 @@ namespace Elrevia.Eco.Internal
 							initializedMembers.Add(mm);
 						i++;
 					}
-					while (i != temp7);
+					while (i != memberStop);
 				}
 				if (initializedMembers.Count != 0)
 				{
 					int[] memberIndices = new int[initializedMembers.Count];
 					Elrevia.Eco.DataRepresentation.ObjectIdCollection idList;
-					int temp8 = 0;
-					int temp9 = initializedMembers.Count - 1;
-					i = temp8;
-					if (temp9 >= i)
+					int initializedMemberStop = initializedMembers.Count - 1;
+					i = 0;
+					if (initializedMemberStop >= i)
 					{
-						temp9++;
+						initializedMemberStop++;
 						do 
 						{
 							memberIndices[i] = initializedMembers[i].MemberIndex;
 							i++;
 						}
-						while (i != temp9);
+						while (i != initializedMemberStop);
 					}
 					// Each id is fetched on its own because each object can have a different set
 					// of unassigned members.
@@ -408,7 +403,7 @@ namespace Elrevia.Eco.Internal
 		
 		private string BuildDiscriminatorValueList(TTypeDiscriminatorImplementation Td)
 		{
-			int i, temp10;
+			int i, stop;
 			System.Text.StringBuilder sb = new System.Text.StringBuilder();
 			TTypeCondition tc = Td.Discriminator.DiscriminatorValuesByClassId(this.TopSortedIndex);
 			if (tc != null)
@@ -421,12 +416,11 @@ namespace Elrevia.Eco.Internal
 				if (Td.Discriminator.IsStringType)
 					sb.Append('\'');
 			}
-			int temp11 = 0;
-			temp10 = this.DirectSubClasses.Count - 1;
-			i = temp11;
-			if (temp10 >= i)
+			stop = this.DirectSubClasses.Count - 1;
+			i = 0;
+			if (stop >= i)
 			{
-				temp10++;
+				stop++;
 				do 
 				{
 					string s = DirectSubClasses[i].BuildDiscriminatorValueList(Td);
@@ -438,14 +432,14 @@ namespace Elrevia.Eco.Internal
 					sb.Append(s);
 					i++;
 				}
-				while (i != temp10);
+				while (i != stop);
 			}
 			return sb.ToString();
 		}
 		
 		internal void ReadObjectIds(Elrevia.Eco.Persistence.Connection.IDatabase Database, Elrevia.Eco.DataRepresentation.ObjectIdList IdList, Elrevia.Eco.Persistence.Connection.IQuery Query, int TimeStamp, int Count, int Skip, TTypeDiscriminatorImplementationCollection typeDiscriminatorImplementations)
 		{
-			int i, temp13;
+			int i, stop;
 			Elrevia.Eco.Persistence.Connection.IField[] fields = null;
 			
 			// Used to keep track of inexacts
@@ -490,12 +484,11 @@ namespace Elrevia.Eco.Internal
 					
 					fields = ResizeArray(fields, IdKey.KeyColumnCount);
 					
-					int temp12 = 0;
-					temp13 = IdKey.KeyColumnCount - 1;
-					i = temp12;
-					if (temp13 >= i)
+					stop = IdKey.KeyColumnCount - 1;
+					i = 0;
+					if (stop >= i)
 					{
-						temp13++;
+						stop++;
 						do 
 						{
 							// The first IdKey.KeyColumnCount fields of each row are taken as the
@@ -504,7 +497,7 @@ namespace Elrevia.Eco.Internal
 							fields[i] = Query[i];
 							i++;
 						}
-						while (i != temp13);
+						while (i != stop);
 					}
 					
 					Id = IdMapper.IdFromFields(fields, IdKey.KeyMappers, fieldClassId, ts);
@@ -548,12 +541,11 @@ namespace Elrevia.Eco.Internal
 			try
 			{
 				// ------------- By extent id -------------
-				int temp15 = 0;
-				int temp16 = search.ExtendingMappers.Count - 1;
-				i = temp15;
-				if (temp16 >= i)
+				int stop = search.ExtendingMappers.Count - 1;
+				i = 0;
+				if (stop >= i)
 				{
-					temp16++;
+					stop++;
 					do // for all classes stored in a table of their own
 					{
 						if (!(remaining.IsEmpty))
@@ -592,7 +584,7 @@ namespace Elrevia.Eco.Internal
 						}
 						i++;
 					}
-					while (i != temp16);
+					while (i != stop);
 				}
 			}
 			finally
@@ -722,18 +714,17 @@ namespace Elrevia.Eco.Internal
 						if ((newClassId > this.TopSortedIndex) || isExact || (!idOrSecondaryKeyDef.IsId))
 						{
 							fields = ResizeArray(fields, IdKey.KeyColumnCount);
-							int temp17 = 0;
-							int temp18 = tsq.PrimaryKeyImplementation.KeyColumns.Count - 1;
-							i = temp17;
-							if (temp18 >= i)
+							int stop = tsq.PrimaryKeyImplementation.KeyColumns.Count - 1;
+							i = 0;
+							if (stop >= i)
 							{
-								temp18++;
+								stop++;
 								do 
 								{
 									fields[i] = query.FieldByName(tsq.PrimaryKeyImplementation.KeyColumns[i].Column.UnquotedName);
 									i++;
 								}
-								while (i != temp18);
+								while (i != stop);
 							}
 							transId = new TInexactId(IdMapper.IdFromFields(fields, IdKey.KeyMappers, newClassId, TimeStamp), IdKey, SystemPersistenceMapper);
 							if (!idOrSecondaryKeyDef.IsId)
@@ -813,12 +804,11 @@ namespace Elrevia.Eco.Internal
 				{
 					// KeyDefinitions, Class KeyDefinition
 					TKeyDefinition td = new TKeyDefinition(kd.Name);
-					int temp19 = 0;
-					int temp20 = kd.Signature.Count - 1;
-					i = temp19;
-					if (temp20 >= i)
+					int signatureStop = kd.Signature.Count - 1;
+					i = 0;
+					if (signatureStop >= i)
 					{
-						temp20++;
+						signatureStop++;
 						do 
 						{
 							if (string.IsNullOrEmpty(kd.Signature[i]))
@@ -828,7 +818,7 @@ namespace Elrevia.Eco.Internal
 							td.KeyMappers.Add(SystemPersistenceMapper.SingleColumnAttributeMapperForName(kd.Signature[i], true));
 							i++;
 						}
-						while (i != temp20);
+						while (i != signatureStop);
 					}
 					KeyDefinitions.Add(td);
 					if (kd.IsId)
@@ -1061,12 +1051,11 @@ namespace Elrevia.Eco.Internal
 						tki = new TKeyImplementation(ki.Name, tkd, tad, ki.AutoInc);
 						if (ki.AutoInc)
 							tkd.AutoIncImpl = tki;
-						int temp21 = 0;
-						int temp22 = ki.KeyColumns.Count - 1;
-						i = temp21;
-						if (temp22 >= i)
+						int keyColumnStop = ki.KeyColumns.Count - 1;
+						i = 0;
+						if (keyColumnStop >= i)
 						{
-							temp22++;
+							keyColumnStop++;
 							do 
 							{
 								string attrType;
@@ -1086,14 +1075,13 @@ namespace Elrevia.Eco.Internal
 								discriminatorColumns = discriminatorColumns + columnDef.UnquotedName;
 								i++;
 							}
-							while (i != temp22);
+							while (i != keyColumnStop);
 						}
-						int temp23 = 0;
-						int temp24 = ki.DiscriminatorColumns.Count - 1;
-						i = temp23;
-						if (temp24 >= i)
+						int discriminatorColumnStop = ki.DiscriminatorColumns.Count - 1;
+						i = 0;
+						if (discriminatorColumnStop >= i)
 						{
-							temp24++;
+							discriminatorColumnStop++;
 							do 
 							{
 								foreach (TTypeDiscriminatorImplementation tmptdi in tad.Discriminators)
@@ -1106,7 +1094,7 @@ namespace Elrevia.Eco.Internal
 								}
 								i++;
 							}
-							while (i != temp24);
+							while (i != discriminatorColumnStop);
 						}
 						
 						// ------ ConstantColumns -------
@@ -1178,7 +1166,7 @@ namespace Elrevia.Eco.Internal
 			Elrevia.Eco.Persistence.Connection.IField[] fields = null;
 			if (!(IdList.IsEmpty))
 			{
-				int i, temp26;
+				int i, customMemberStop;
 				Elrevia.Eco.DataRepresentation.ObjectId Id, foundId;
 				
 				TInexactIdList requiresExactification = new TInexactIdList();
@@ -1207,30 +1195,28 @@ namespace Elrevia.Eco.Internal
 						// checks existence only.
 						if ((FetchMode != 2) || (((MemberIdList != null?MemberIdList.Length:0) > 0)))
 						{
-							int temp25 = 0;
-							int temp27 = DefaultFetchMemberList.Count - 1;
-							i = temp25;
-							if (temp27 >= i)
+							int defaultMemberStop = DefaultFetchMemberList.Count - 1;
+							i = 0;
+							if (defaultMemberStop >= i)
 							{
-								temp27++;
+								defaultMemberStop++;
 								do 
 								{
-									int temp28 = 0;
-									int temp29 = DefaultFetchMemberList[i].ColumnReferences.Count - 1;
-									int J = temp28;
-									if (temp29 >= J)
+									int columnRefStop = DefaultFetchMemberList[i].ColumnReferences.Count - 1;
+									int J = 0;
+									if (columnRefStop >= J)
 									{
-										temp29++;
+										columnRefStop++;
 										do 
 										{
 											selectQuery.Columns.Add(DefaultFetchMemberList[i].ColumnReferences[J]);
 											J++;
 										}
-										while (J != temp29);
+										while (J != columnRefStop);
 									}
 									i++;
 								}
-								while (i != temp27);
+								while (i != defaultMemberStop);
 							}
 						}
 						if (Versioned)
@@ -1248,18 +1234,17 @@ namespace Elrevia.Eco.Internal
 								++fetchRows;
 								
 								fields = ResizeArray(fields, IdKey.KeyColumnCount);
-								int temp31 = 0;
-								int temp32 = IdKey.KeyColumnCount - 1;
-								i = temp31;
-								if (temp32 >= i)
+								int keyColumnStop = IdKey.KeyColumnCount - 1;
+								i = 0;
+								if (keyColumnStop >= i)
 								{
-									temp32++;
+									keyColumnStop++;
 									do 
 									{
 										fields[i] = Query[i];
 										i++;
 									}
-									while (i != temp32);
+									while (i != keyColumnStop);
 								}
 								Id = IdMapper.IdFromFields(fields, IdKey.KeyMappers, TopSortedIndex, TimeStamp);
 								// The row is matched to the requested id from the work list, so
@@ -1337,19 +1322,18 @@ namespace Elrevia.Eco.Internal
 							}
 						}
 					}
-					int temp33 = 0;
 					{
-						temp26 = CustomFetchMemberList.Count - 1;
-						i = temp33;
-						if (temp26 >= i)
+						customMemberStop = CustomFetchMemberList.Count - 1;
+						i = 0;
+						if (customMemberStop >= i)
 						{
-							temp26++;
+							customMemberStop++;
 							do 
 							{
 								CustomFetchMemberList[i].PMFetch(Database, IdList, OutValueSpace, FetchMode, TranslationList, OldValues);
 								i++;
 							}
-							while (i != temp26);
+							while (i != customMemberStop);
 						}
 						if (requiresExactification.Count != 0)
 						{
@@ -1400,12 +1384,11 @@ namespace Elrevia.Eco.Internal
 			int i;
 			if (Condition.MemberIds != null)
 			{
-				int temp34 = 0;
-				int temp35 = (Condition.MemberIds != null?Condition.MemberIds.Length:0) - 1;
-				i = temp34;
-				if (temp35 >= i)
+				int stop = (Condition.MemberIds != null?Condition.MemberIds.Length:0) - 1;
+				i = 0;
+				if (stop >= i)
 				{
-					temp35++;
+					stop++;
 					do 
 					{
 						// Change points are gathered by each member mapper the condition asks for,
@@ -1413,7 +1396,7 @@ namespace Elrevia.Eco.Internal
 						MemberPersistenceMappers[this[Condition.MemberIds[i] ]].GetChangePoints(Database, IdList, IdsWithFormerEquivalents, Condition, NameSpace);
 						i++;
 					}
-					while (i != temp35);
+					while (i != stop);
 				}
 			}
 		}
@@ -1426,18 +1409,17 @@ namespace Elrevia.Eco.Internal
 			if (this.HasAbstractMembers || (Aliases.Count == 0))
 			{
 				int i;
-				int temp36 = 0;
-				int temp37 = DirectSubClasses.Count - 1;
-				i = temp36;
-				if (temp37 >= i)
+				int stop = DirectSubClasses.Count - 1;
+				i = 0;
+				if (stop >= i)
 				{
-					temp37++;
+					stop++;
 					do 
 					{
 						DirectSubClasses[i].FetchByCondition(Database, IdList, Condition, Count, Skip);
 						i++;
 					}
-					while (i != temp37);
+					while (i != stop);
 				}
 			}
 			else if ((Condition == null) || ((Condition is Elrevia.Eco.Persistence.AllInstancesCondition)))
@@ -1484,7 +1466,7 @@ namespace Elrevia.Eco.Internal
 			}
 			else
 			{
-				throw new EcoException(LoadResString("sUnknownConditionType"), new System.Object[]{((System.Object)Condition).GetType().Name}, ExceptionOptions.Default);
+				throw new EcoException(LoadResString("sUnknownConditionType"), new System.Object[]{Condition.GetType().Name}, ExceptionOptions.Default);
 			}
 		}
 		
@@ -1600,37 +1582,35 @@ namespace Elrevia.Eco.Internal
 			builder.CustomFetchMemberList = CustomFetchMemberList;
 			builder.DefaultFetchMemberList = DefaultFetchMemberList;
 			builder.MemberIdList = MemberIdList;
-			int i, temp42;
+			int i, mapperStop;
 			if ((builder.MemberIdList != null?builder.MemberIdList.Length:0) > 0)
 			{
-				int temp39 = 0;
-				int temp40 = (builder.MemberIdList != null?builder.MemberIdList.Length:0) - 1;
-				i = temp39;
-				if (temp40 >= i)
+				int memberIdStop = (builder.MemberIdList != null?builder.MemberIdList.Length:0) - 1;
+				i = 0;
+				if (memberIdStop >= i)
 				{
-					temp40++;
+					memberIdStop++;
 					do 
 					{
 						AddToFetchListsIfNeeded(ref builder, MemberPersistenceMappers[this[builder.MemberIdList[i] ]]);
 						i++;
 					}
-					while (i != temp40);
+					while (i != memberIdStop);
 				}
 			}
 			else
 			{
-				int temp43 = 0;
-				temp42 = MemberPersistenceMappers.Count - 1;
-				i = temp43;
-				if (temp42 >= i)
+				mapperStop = MemberPersistenceMappers.Count - 1;
+				i = 0;
+				if (mapperStop >= i)
 				{
-					temp42++;
+					mapperStop++;
 					do 
 					{
 						AddToFetchListsIfNeeded(ref builder, MemberPersistenceMappers[i]);
 						i++;
 					}
-					while (i != temp42);
+					while (i != mapperStop);
 				}
 			}
 		}
@@ -1671,20 +1651,19 @@ namespace Elrevia.Eco.Internal
 					}
 				}
 			}
-			int i, temp45;
-			int temp44 = 0;
-			temp45 = MemberPersistenceMappers.Count - 1;
-			i = temp44;
-			if (temp45 >= i)
+			int i, stop;
+			stop = MemberPersistenceMappers.Count - 1;
+			i = 0;
+			if (stop >= i)
 			{
-				temp45++;
+				stop++;
 				do 
 				{
 					if (MemberPersistenceMappers[i] != null)
 						MemberPersistenceMappers[i].CreatePersistentStorage(Database);
 					i++;
 				}
-				while (i != temp45);
+				while (i != stop);
 			}
 		}
 		
@@ -1697,20 +1676,19 @@ namespace Elrevia.Eco.Internal
 					IdMapper.InitializeDatabaseScript(Script);
 				}
 			}
-			int i, temp47;
-			int temp46 = 0;
-			temp47 = MemberPersistenceMappers.Count - 1;
-			i = temp46;
-			if (temp47 >= i)
+			int i, stop;
+			stop = MemberPersistenceMappers.Count - 1;
+			i = 0;
+			if (stop >= i)
 			{
-				temp47++;
+				stop++;
 				do 
 				{
 					if (MemberPersistenceMappers[i] != null)
 						MemberPersistenceMappers[i].GenerateDatabaseScript(Script);
 					i++;
 				}
-				while (i != temp47);
+				while (i != stop);
 			}
 
 		}
@@ -1757,13 +1735,12 @@ namespace Elrevia.Eco.Internal
 			{
 				context.Database.ReleaseExecQuery(execQuery);
 			}
-			int temp48 = 0;
 			{
-				int temp49 = MemberPersistenceMappers.Count - 1;
-				i = temp48;
-				if (temp49 >= i)
+				int stop = MemberPersistenceMappers.Count - 1;
+				i = 0;
+				if (stop >= i)
 				{
-					temp49++;
+					stop++;
 					do 
 					{
 						mapper = MemberPersistenceMappers[i];
@@ -1775,7 +1752,7 @@ namespace Elrevia.Eco.Internal
 						}
 						i++;
 					}
-					while (i != temp49);
+					while (i != stop);
 				}
 			}
 		}
@@ -1797,15 +1774,14 @@ namespace Elrevia.Eco.Internal
 				int i;
 				TAliasDefinition tad;
 				Elrevia.Eco.DataRepresentation.ObjectIdCollection idsToProcess;
-				int temp50 = 0;
 				TBoldMemberPersistenceMapper mapper;
 				Elrevia.Eco.DataRepresentation.ObjectIdCollection rest;
 				Elrevia.Eco.Persistence.Connection.IExecQuery execQuery;
-				int temp51 = MemberPersistenceMappers.Count - 1;
-				i = temp50;
-				if (temp51 >= i)
+				int stop = MemberPersistenceMappers.Count - 1;
+				i = 0;
+				if (stop >= i)
 				{
-					temp51++;
+					stop++;
 					do 
 					{
 						mapper = MemberPersistenceMappers[i];
@@ -1813,7 +1789,7 @@ namespace Elrevia.Eco.Internal
 							mapper.PMDelete(Database, IdList, ValueSpace, TranslationList);
 						i++;
 					}
-					while (i != temp51);
+					while (i != stop);
 				}
 				
 				// Deletion works on a copy, so IdList stays whole for the null translations at the
@@ -1931,7 +1907,7 @@ namespace Elrevia.Eco.Internal
 				Elrevia.Eco.DataRepresentation.ObjectContents changedValues;
 				System.Collections.Specialized.StringCollection whereString = new System.Collections.Specialized.StringCollection();
 				
-				int temp58;
+				int memberStop;
 				TBoldMemberPersistenceMapper mpm;
 				try
 				{
@@ -1948,12 +1924,11 @@ namespace Elrevia.Eco.Internal
 								initializedMembers = new TBoldMemberPersistenceMapperList();
 								initializedMembers.OwnsEntries = false;
 								
-								int temp53 = 0;
-								int temp54 = MemberPersistenceMappers.Count - 1;
-								i = temp53;
-								if (temp54 >= i)
+								int aliasMemberStop = MemberPersistenceMappers.Count - 1;
+								i = 0;
+								if (aliasMemberStop >= i)
 								{
-									temp54++;
+									aliasMemberStop++;
 									do 
 									{
 										mapper = MemberPersistenceMappers[i];
@@ -1978,36 +1953,34 @@ namespace Elrevia.Eco.Internal
 										}
 										i++;
 									}
-									while (i != temp54);
+									while (i != aliasMemberStop);
 								}
 								if (initializedMembers.Count > 0)
 								{
 									colString = new System.Collections.Specialized.StringCollection();
 									
-									int temp55 = 0;
-									int temp56 = initializedMembers.Count - 1;
-									i = temp55;
-									if (temp56 >= i)
+									int initializedMemberStop = initializedMembers.Count - 1;
+									i = 0;
+									if (initializedMemberStop >= i)
 									{
-										temp56++;
+										initializedMemberStop++;
 										do 
 										{
-											int temp57 = 0;
-											int temp59 = initializedMembers[i].ColumnReferences.Count - 1;
-											updateRowCount = temp57;
-											if (temp59 >= updateRowCount)
+											int columnRefStop = initializedMembers[i].ColumnReferences.Count - 1;
+											updateRowCount = 0;
+											if (columnRefStop >= updateRowCount)
 											{
-												temp59++;
+												columnRefStop++;
 												do 
 												{
 													colString.Add(BoldUtils.Format("%s = :%s", new System.Object[]{initializedMembers[i].ColumnReferences[updateRowCount].Column.SQLName, initializedMembers[i].ColumnReferences[updateRowCount].Column.UnquotedName}));
 													updateRowCount++;
 												}
-												while (updateRowCount != temp59);
+												while (updateRowCount != columnRefStop);
 											}
 											i++;
 										}
-										while (i != temp56);
+										while (i != initializedMemberStop);
 									}
 									execQuery.ClearParams();
 									whereString.Clear();
@@ -2072,14 +2045,13 @@ namespace Elrevia.Eco.Internal
 				}
 				
 				//Update anything that exists outside the alias
-				int temp60 = 0;
 				{
-					temp58 = MemberPersistenceMappers.Count - 1;
-					i = temp60;
+					memberStop = MemberPersistenceMappers.Count - 1;
+					i = 0;
 					{
-						if (temp58 >= i)
+						if (memberStop >= i)
 						{
-							temp58++;
+							memberStop++;
 							do 
 							{
 								mpm = MemberPersistenceMappers[i];
@@ -2089,7 +2061,7 @@ namespace Elrevia.Eco.Internal
 								}
 								i++;
 							}
-							while (i != temp58);
+							while (i != memberStop);
 						}
 					}
 				}
@@ -2099,36 +2071,34 @@ namespace Elrevia.Eco.Internal
 		public void ValuesFromFieldsByMemberList(Elrevia.Eco.DataRepresentation.ObjectContents ObjContents, TInexactIdList RequiresExactification, Elrevia.Eco.Persistence.Connection.IDataSet DataSet, TBoldMemberPersistenceMapperList MemberList)
 		{
 			int i;
-			int temp61 = 0;
-			int temp62 = MemberList.Count - 1;
-			i = temp61;
-			if (temp62 >= i)
+			int stop = MemberList.Count - 1;
+			i = 0;
+			if (stop >= i)
 			{
-				temp62++;
+				stop++;
 				do 
 				{
 					MemberList[i].ValueFromQuery(ObjContents, RequiresExactification, DataSet);
 					i++;
 				}
-				while (i != temp62);
+				while (i != stop);
 			}
 		}
 		
 		public void ValuesToParamsByMemberList(Elrevia.Eco.DataRepresentation.ObjectId Id, Elrevia.Eco.DataRepresentation.Datablock ValueSpace, Elrevia.Eco.Persistence.Connection.IExecQuery Query, TBoldMemberPersistenceMapperList memberList, Elrevia.Eco.DataRepresentation.IdTranslationList TranslationList, int CurrentTimeStamp)
 		{
 			int i;
-			int temp63 = 0;
-			int temp64 = memberList.Count - 1;
-			i = temp63;
-			if (temp64 >= i)
+			int stop = memberList.Count - 1;
+			i = 0;
+			if (stop >= i)
 			{
-				temp64++;
+				stop++;
 				do 
 				{
 					memberList[i].ValueToQuery(ValueSpace.GetObjectContents(Id), ValueSpace, Query, TranslationList, CurrentTimeStamp);
 					i++;
 				}
-				while (i != temp64);
+				while (i != stop);
 			}
 		}
 		
@@ -2145,12 +2115,11 @@ namespace Elrevia.Eco.Internal
 				if (MemberIndex < 0)
 				{
 					Result = - 1;
-					int temp65 = 0;
-					int temp66 = MemberPersistenceMappers.Count - 1;
-					int j = temp65;
-					if (temp66 >= j)
+					int stop = MemberPersistenceMappers.Count - 1;
+					int j = 0;
+					if (stop >= j)
 					{
-						temp66++;
+						stop++;
 						do 
 						{
 							if (MemberPersistenceMappers[j].MemberIndex == MemberIndex)
@@ -2160,7 +2129,7 @@ namespace Elrevia.Eco.Internal
 							}
 							j++;
 						}
-						while (j != temp66);
+						while (j != stop);
 					}
 				}
 				else
@@ -2418,18 +2387,17 @@ namespace Elrevia.Eco.Internal
 			else
 			{
 				int i;
-				int temp67 = 0;
-				int temp68 = TheMapper.DirectSubClasses.Count - 1;
-				i = temp67;
-				if (temp68 >= i)
+				int stop = TheMapper.DirectSubClasses.Count - 1;
+				i = 0;
+				if (stop >= i)
 				{
-					temp68++;
+					stop++;
 					do 
 					{
 						CollectExtendingMappers(ref search, Me, TheMapper.DirectSubClasses[i]);
 						i++;
 					}
-					while (i != temp68);
+					while (i != stop);
 				}
 			}
 		}
@@ -2510,7 +2478,7 @@ namespace Elrevia.Eco.Internal
 		private static void InsertAliasRows([In] ref PersistenceContext act, [In] TBoldObjectPersistenceMapper Mapper, TAliasDefinition alias, Elrevia.Eco.Persistence.Connection.IExecQuery q)
 		{
 			System.Collections.Specialized.StringCollection mappedMembers = new System.Collections.Specialized.StringCollection();
-			int i, temp69, temp70, temp71, temp72, temp73;
+			int i, memberStop, iColumn, aliasMemberStop, parStop, iKeyColumn;
 			System.Data.IDataParameter[] dp = null;
 			System.Data.IDataParameter dpar;
 			TBoldMemberPersistenceMapperList AliasMemberPersistenceMappers;
@@ -2519,12 +2487,11 @@ namespace Elrevia.Eco.Internal
 			System.Collections.Specialized.StringCollection parStr;
 			AliasMemberPersistenceMappers = new TBoldMemberPersistenceMapperList();
 			AliasMemberPersistenceMappers.OwnsEntries = false;
-			int temp75 = 0;
-			temp69 = Mapper.MemberPersistenceMappers.Count - 1;
-			i = temp75;
-			if (temp69 >= i)
+			memberStop = Mapper.MemberPersistenceMappers.Count - 1;
+			i = 0;
+			if (memberStop >= i)
 			{
-				temp69++;
+				memberStop++;
 				do 
 				{
 					ta = Mapper.MemberPersistenceMappers[i];
@@ -2536,7 +2503,7 @@ namespace Elrevia.Eco.Internal
 					}
 					i++;
 				}
-				while (i != temp69);
+				while (i != memberStop);
 			}
 			valuesStr = new System.Collections.Specialized.StringCollection();
 			parStr = new System.Collections.Specialized.StringCollection();
@@ -2550,19 +2517,18 @@ namespace Elrevia.Eco.Internal
 				keyImpl = In;
 				if (!(keyImpl.AutoInc) && !(keyImpl.ColumnsCoveredByMember))
 				{
-					int temp77 = 0;
-					int temp78 = keyImpl.KeyColumns.Count - 1;
-					temp70 = temp77;
-					if (temp78 >= temp70)
+					int keyColumnStop = keyImpl.KeyColumns.Count - 1;
+					iColumn = 0;
+					if (keyColumnStop >= iColumn)
 					{
-						temp78++;
+						keyColumnStop++;
 						do 
 						{
-							valuesStr.Add(keyImpl.KeyColumns[temp70].Column.SQLName);
-							parStr.Add(keyImpl.KeyColumns[temp70].Column.UnquotedName);
-							temp70++;
+							valuesStr.Add(keyImpl.KeyColumns[iColumn].Column.SQLName);
+							parStr.Add(keyImpl.KeyColumns[iColumn].Column.UnquotedName);
+							iColumn++;
 						}
-						while (temp70 != temp78);
+						while (iColumn != keyColumnStop);
 					}
 				}
 			}
@@ -2596,32 +2562,30 @@ namespace Elrevia.Eco.Internal
 				
 				TBoldMemberPersistenceMapper mpm;
 				int iColRef;
-				int temp74 = 0;
-				temp71 = AliasMemberPersistenceMappers.Count - 1;
-				i = temp74;
-				if (temp71 >= i)
+				aliasMemberStop = AliasMemberPersistenceMappers.Count - 1;
+				i = 0;
+				if (aliasMemberStop >= i)
 				{
-					temp71++;
+					aliasMemberStop++;
 					do 
 					{
 						mpm = AliasMemberPersistenceMappers[i];
-						int temp79 = 0;
-						int temp80 = mpm.ColumnReferences.Count - 1;
-						iColRef = temp79;
-						if (temp80 >= iColRef)
+						int columnRefStop = mpm.ColumnReferences.Count - 1;
+						iColRef = 0;
+						if (columnRefStop >= iColRef)
 						{
-							temp80++;
+							columnRefStop++;
 							do 
 							{
 								valuesStr.Add(mpm.ColumnReferences[iColRef].Column.SQLName);
 								parStr.Add(mpm.ColumnReferences[iColRef].Column.UnquotedName);
 								iColRef++;
 							}
-							while (iColRef != temp80);
+							while (iColRef != columnRefStop);
 						}
 						i++;
 					}
-					while (i != temp71);
+					while (i != aliasMemberStop);
 				}
 				if (alias.ContainsStartTime)
 				{
@@ -2634,20 +2598,19 @@ namespace Elrevia.Eco.Internal
 					parStr.Add(BoldPMDefs.TIMESTAMPSTOPCOLUMNNAME);
 				}
 				mappedMembers.Add(BoldUtils.Format("INSERT INTO %s (%s) ", new System.Object[]{alias.Table.SQLName, BoldUtils.BoldSeparateStringCollection(valuesStr, ", ", "", "")}));
-				int temp81 = 0;
-				temp72 = parStr.Count - 1;
-				temp70 = temp81;
-				if (temp72 >= temp70)
+				parStop = parStr.Count - 1;
+				iColumn = 0;
+				if (parStop >= iColumn)
 				{
-					temp72++;
+					parStop++;
 					do 
 					{
 						// Each name in the parameter list gets a colon prefix so it becomes a
 						// named parameter. Example: a column named Id becomes :Id.
-						parStr[temp70] = BoldUtils.Format(":%s", new System.Object[]{parStr[temp70]});
-						temp70++;
+						parStr[iColumn] = BoldUtils.Format(":%s", new System.Object[]{parStr[iColumn]});
+						iColumn++;
 					}
-					while (temp70 != temp72);
+					while (iColumn != parStop);
 				}
 				mappedMembers.Add(BoldUtils.Format("VALUES (%s) ", new System.Object[]{BoldUtils.BoldSeparateStringCollection(parStr, ", ", "", "")}));
 				q.AssignSqlText(BoldUtils.StringCollectionToString(mappedMembers));
@@ -2677,7 +2640,7 @@ namespace Elrevia.Eco.Internal
 									// earlier autoinc translation. Any other key takes a value
 									// built from the object's attributes through that key's
 									// mapper.
-									if (alias.HasIdKey() && object.Equals(keyImpl, (System.Object) alias.IdKey))
+									if (alias.HasIdKey() && object.Equals(keyImpl, alias.IdKey))
 									{
 										theIdForTheKeyImpl = act.TranslationList.TranslateToNewId(id);
 										keyMapper = Mapper.IdMapper;
@@ -2689,19 +2652,18 @@ namespace Elrevia.Eco.Internal
 										theIdForTheKeyImpl = keyMapper.NewIdFromAttributes(valueSpace, Mapper.MemberIndexListForKeyDefinition(keyImpl.KeyDefinition), act.TranslationList);
 									}
 									dp = ResizeArray(dp, keyImpl.KeyColumns.Count);
-									int temp82 = 0;
-									int temp83 = keyImpl.KeyColumns.Count - 1;
-									temp73 = temp82;
-									if (temp83 >= temp73)
+									int keyColumnStop = keyImpl.KeyColumns.Count - 1;
+									iKeyColumn = 0;
+									if (keyColumnStop >= iKeyColumn)
 									{
-										temp83++;
+										keyColumnStop++;
 										do 
 										{
-											dpar = q.ParamByName(keyImpl.KeyColumns[temp73].Column.UnquotedName);
-											dp[temp73] = dpar;
-											temp73++;
+											dpar = q.ParamByName(keyImpl.KeyColumns[iKeyColumn].Column.UnquotedName);
+											dp[iKeyColumn] = dpar;
+											iKeyColumn++;
 										}
-										while (temp73 != temp83);
+										while (iKeyColumn != keyColumnStop);
 									}
 									keyMapper.IdToParameters(theIdForTheKeyImpl, dp);
 								}
