@@ -293,15 +293,12 @@ namespace Elrevia.Eco.Persistence.ORMapping
 
 			// An absent Columns attribute splits into one empty string, so Columns.Count is 1, not
 			// 0. For example, with no attribute the list is [""], and with "A, B" it is ["A","B"].
-			string[] columns = GetAttribute(node, "Columns", ',');
-			if (columns.Length == 1 && columns[0].Length == 0 && ImplicitColumnInFeatures)
-				columns[0] = attrDef.Name;
-			attrDef.Columns.AddRange(columns);
+			attrDef.Columns.AddRange(GetAttribute(node, "Columns", ','));
 
-			// Count is 0 only if the column reader returns an empty array.
-			if (attrDef.Columns.Count == 0 && ImplicitColumnInFeatures)
+			// That one empty entry is where the implicit column goes.
+			if (attrDef.Columns.Count == 1 && attrDef.Columns[0].Length == 0 && ImplicitColumnInFeatures)
 			{
-				attrDef.Columns.Add(attrDef.Name);
+				attrDef.Columns[0] = attrDef.Name;
 			}
 
 			attrDef.AttributeMapper = GetAttribute(node, "AttributeMapper");
