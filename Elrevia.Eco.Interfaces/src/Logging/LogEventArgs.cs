@@ -291,7 +291,6 @@ namespace Elrevia.Eco.Logging
 		/// only when this drops back to zero.
 		/// </summary>
 		private static int m_ListenerCount = 0;
-		private static int m_ListenerIndex = -1;
 		private bool m_Closed = false;
 
     /// <summary>
@@ -312,7 +311,7 @@ namespace Elrevia.Eco.Logging
 			// Adds the singleton at most once, however many times listening is started.
 			if (!EcoListenerPresent())
 			{
-				m_ListenerIndex = Trace.Listeners.Add(EcoListener.Singleton);
+				Trace.Listeners.Add(EcoListener.Singleton);
 			}
 			// Incremented on every call, even when the listener was already present, so each start
 			// needs a matching stop.
