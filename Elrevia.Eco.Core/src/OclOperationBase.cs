@@ -376,10 +376,8 @@ namespace Elrevia.Eco.Internal
             {
                 tempObj = (Elrevia.Eco.ObjectRepresentation.IObject)Params.Values[0].Element;
                 tag = this.Support.GetAsString(Params.Values[1]);
-                if (((IModelElement)tempObj.UmlClass).TaggedValues.GetItemByTag(tag) != null)
-                    value = ((IModelElement)tempObj.UmlClass).TaggedValues.GetItemByTag(tag).Value;
-                else
-                    value = "";
+                ITaggedValue taggedValue = ((IModelElement)tempObj.UmlClass).TaggedValues.GetItemByTag(tag);
+                value = taggedValue != null ? taggedValue.Value : "";
             }
             else
                 value = "";
