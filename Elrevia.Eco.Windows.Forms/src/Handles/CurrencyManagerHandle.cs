@@ -43,12 +43,7 @@ namespace Elrevia.Eco.Handles
 			set
 			{
 				bindingContext = value;
-				if (m_currencyManager != null)
-				{
-					m_currencyManager.PositionChanged -= new EventHandler(PositionChanged);
-					m_currencyManager.ItemChanged -= new ItemChangedEventHandler(ItemChanged);
-					m_currencyManager = null;
-				}
+				StopListeningToCurrencyManager();
 				OnBindingContextChanged(); base.ElementChanged();
 			}
 		}
@@ -184,17 +179,22 @@ namespace Elrevia.Eco.Handles
 		// Implementation of the IDisposable interface.
 		void IDisposable.Dispose()
 		{
+			StopListeningToCurrencyManager();
+
+			// Cleanup then continues with the base Dispose.
+			Dispose();
+		}
+
+		private void StopListeningToCurrencyManager()
+		{
 			if (m_currencyManager != null)
 			{
 				// These removals mirror the subscriptions made when the manager was found, so the
-				// manager no longer refers to this handle after Dispose.
+				// manager no longer refers to this handle.
 				m_currencyManager.PositionChanged -= new EventHandler(PositionChanged);
 				m_currencyManager.ItemChanged -= new ItemChangedEventHandler(ItemChanged);
 				m_currencyManager = null;
 			}
-
-			// Cleanup then continues with the base Dispose.
-			Dispose();
 		}
 		
 		/// <summary>
