@@ -894,12 +894,13 @@ namespace Elrevia.Eco.Persistence
 				else
 				{
 					Used.RemoveAt(i);
+					// Only one waiter is woken per return, since one connection has been freed up.
+					if (_WaitersCounter > 0)
+						Monitor.Pulse(this);
 					if (database.InTransaction)
 					{
 						// A connection with an open transaction is discarded, not pooled, and the
-						// caller still gets an exception. A waiter is pulsed, since a slot is freed.
-						if (_WaitersCounter > 0)
-							Monitor.Pulse(this);
+						// caller still gets an exception.
 						owner.ReturnDatabase(database);
 						throw new ArgumentException(ResManager.GetString(typeof(PersistenceMapperDb), "sTransactionNotFinished"));
 					}
@@ -911,9 +912,6 @@ namespace Elrevia.Eco.Persistence
 							owner.ReturnDatabase(database);
 					}
 				}
-				// Only one waiter is woken per return, since one connection has been freed up.
-				if (_WaitersCounter > 0)
-					Monitor.Pulse(this);
 			}
 		}
 
