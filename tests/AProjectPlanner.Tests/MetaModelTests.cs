@@ -1,6 +1,8 @@
+using System.Collections.Specialized;
 using System.Linq;
 using Elrevia.Eco.Handles;
 using Elrevia.Eco.Internal;
+using Elrevia.Eco.Persistence.Configuration;
 using Elrevia.Eco.UmlCodeAttributes;
 using Elrevia.Eco.UmlRt;
 using Xunit;
@@ -43,6 +45,21 @@ namespace AProjectPlanner.Tests
 			Assert.True(owningTask.Multiplicity.IsSingle);
 			Assert.Equal(0, owningTask.Multiplicity.Lower);
 			Assert.Same(Member("Task", "TaskTimes"), owningTask.OppositeEnd);
+		}
+
+		// Validated for a database, a table or column whose name the config lists as a reserved
+		// word is an error; the same model without that word passes.
+		[Fact]
+		public void NamesThatAreReservedWordsFailValidationForSql()
+		{
+			SqlDatabaseConfig config = Example.PlannerSqlEcoSpace.MakePersistenceMapper("").SqlDatabaseConfig;
+			StringCollection errors = new StringCollection();
+			Assert.True(AProjectPlannerEcoSpace.GetTypeSystemService().ValidateModel(errors, config), string.Join(" ", errors.Cast<string>()));
+			config.AddReservedWord("Resource");
+			Assert.False(AProjectPlannerEcoSpace.GetTypeSystemService().ValidateModel(errors, config));
+			// The class's table and TaskTime's column of its Resource end.
+			Assert.Equal(2, errors.Count);
+			Assert.All(errors.Cast<string>(), error => Assert.Contains("Resource", error));
 		}
 
 		// A region names its class's members, and Role.Region makes the objects at that end the

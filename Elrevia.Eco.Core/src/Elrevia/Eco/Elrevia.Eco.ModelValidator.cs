@@ -26,14 +26,15 @@ namespace Elrevia.Eco
 		}
 
 		/// <summary>
-		/// The list is built once and cached in the field. Every later call returns the same
-		/// instance, and IsSqlReservedWord goes through it.
+		/// The list is built once from the config's reserved words and cached in the field. Every
+		/// later call returns the same instance, and IsSqlReservedWord goes through it.
 		/// </summary>
 		internal StringCollection GetTrimmedNames()
 		{
 			if (this.TrimmedNames == null)
 			{
 				this.TrimmedNames = new StringCollection();
+				this.TrimmedNames.AddRange(this.SQLDataBaseConfig.ReservedWords.Split(','));
 				int lcv_1, to_1;
 				int for_limit_1 = this.TrimmedNames.Count - 1;
 				lcv_1 = 0;
