@@ -212,11 +212,10 @@ namespace Elrevia.Eco.Persistence
 			IPersistenceMapper result;
 			lock (this)  
 			{
-				// The count goes up before the provider call. If GetInstance or
-				// GetPersistenceMapper throws, it is not decremented, and MapperProviderType stays
-				// locked.
-				sharerNestingLevel++;
+				// The count goes up only once the provider has handed out a mapper, so a lookup
+				// that throws leaves MapperProviderType free to change.
 				result = PersistenceMapperProvider.GetInstance(MapperProviderType).GetPersistenceMapper(typeSystemService);
+				sharerNestingLevel++;
 			}
 			return result;
 		}

@@ -7,9 +7,22 @@ using Xunit;
 namespace AProjectPlanner.Tests
 {
 	// The XML file store the program keeps its objects in: a commit over a file that someone else
-	// wrote after this mapper read it is refused, so no change is lost unseen.
+	// wrote after this mapper read it is refused, so no change is lost unseen. And the sharer that
+	// hands spaces the mapper of a provider.
 	public class PersistenceTests
 	{
+		// A sharer whose provider type names no provider hands out no mapper, and its provider type
+		// can still be changed after that.
+		[Fact]
+		public void SharerThatFoundNoProviderCanBePointedAtAnother()
+		{
+			PersistenceMapperSharer sharer = new PersistenceMapperSharer();
+			sharer.MapperProviderType = typeof(PersistenceMapperSharer);
+			Assert.Throws<ArgumentException>(() => sharer.GetPersistenceMapper(null));
+			sharer.MapperProviderType = typeof(Example.PlannerMapperProvider);
+			Assert.Same(typeof(Example.PlannerMapperProvider), sharer.MapperProviderType);
+		}
+
 		[Fact]
 		public void XmlStoreRefusesACommitOverAFileWrittenSinceItWasRead()
 		{
