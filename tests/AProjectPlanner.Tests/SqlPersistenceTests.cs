@@ -143,6 +143,30 @@ namespace AProjectPlanner.Tests
 			space.Active = false;
 		}
 
+		// Ids reserved by a save whose id fetch failed go into a later block, and no id is handed
+		// out twice: each project saved after the failure reads back.
+		[Fact]
+		public void SavesAfterAFailedIdFetchGiveEachNewObjectAnIdOfItsOwn()
+		{
+			PlannerSqlEcoSpace.MakePersistenceMapper(connectionString).CreateDataBaseSchema(PlannerSqlEcoSpace.GetTypeSystemService());
+			PlannerSqlEcoSpace space = Space();
+			for (int i = 0; i < 3; i++)
+				new Project(space) { Name = "A" + i };
+			Execute(connectionString, "ALTER TABLE eco_id RENAME TO eco_id_away");
+			Assert.Throws<EcoCantGetNewObjectId>(() => Save(space));
+			Execute(connectionString, "ALTER TABLE eco_id_away RENAME TO eco_id");
+			Save(space);
+			for (int i = 0; i < 4; i++)
+				new Project(space) { Name = "B" + i };
+			Save(space);
+			new Project(space) { Name = "C" };
+			Save(space);
+			space.Active = false;
+			space = Space();
+			Assert.Equal(8, All<Project>(space).Count);
+			space.Active = false;
+		}
+
 		// The condition goes to the database as a query: a fresh space gets only the objects that
 		// meet it.
 		[Fact]

@@ -94,7 +94,7 @@ namespace Elrevia.Eco.Persistence
 
     /// <summary>
     /// Counts ids wanted for the next block; the count is used and reset by the next
-    /// NewIdPreUpdate.
+    /// NewIdPreUpdate that fetches a block.
     /// </summary>
     public void ReserveId()
     {
@@ -125,6 +125,9 @@ namespace Elrevia.Eco.Persistence
           // 10 to 14 are handed out.
           m_NextId = lastId - m_ReservedCount;
           m_LastReservedId = m_NextId + m_ReservedCount - 1;
+          // The block holds every id reserved so far, so the reservation is used up here; ids
+          // reserved while an earlier block still had room are in this one too.
+          m_ReservedCount = 0;
         }
         catch (Exception ex)
         {
@@ -137,9 +140,6 @@ namespace Elrevia.Eco.Persistence
           db.ReleaseExecQuery(exec);
         }
       }
-      // The reservation is cleared even when the current block still had room, so the ids reserved
-      // since the last call don't carry forward.
-      m_ReservedCount = 0;
       ObjectId newId = new DefaultId(m_NextId, oldId.ClassId);
       m_NextId++;
       return newId;
