@@ -703,7 +703,7 @@ namespace Elrevia.Eco.Internal
 				}
 				else if (RootElement != null)
 				{
-					if ((RootElement.ContentType == ContentType.ObjectList) && (((IObject) RootElement).Count == 0))
+					if ((RootElement is IProperty) && (RootElement.ContentType == ContentType.ObjectList) && (((IObjectList) RootElement).Count == 0))
 					{
 						context = ((IProperty) RootElement).StructuralFeature.Type_;
 					}

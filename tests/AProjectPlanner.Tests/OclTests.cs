@@ -98,6 +98,10 @@ namespace AProjectPlanner.Tests
 			Assert.Equal(true, ocl.Evaluate(Element(phase), "SubTasks->notEmpty").AsObject);
 			Assert.Equal(false, ocl.Evaluate(Element(design), "self.SubTasks->notEmpty").AsObject);
 			Assert.Equal(0, ocl.Evaluate(Element(phase), "self.safeCast(Task).TaskTimes->size").AsObject);
+			// An empty list member as the root takes its end's type as the context, an empty list
+			// of no member its own type.
+			Assert.Equal(0, ocl.Evaluate(((IObject)Element(design)).Properties["SubTasks"], "self->size").AsObject);
+			Assert.Equal(0, ocl.Evaluate(ocl.Evaluate("Project.allInstances->select(Name = 'Roof')"), "self->size").AsObject);
 		}
 
 		[Fact]
