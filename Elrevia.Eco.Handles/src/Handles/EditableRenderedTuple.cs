@@ -1,9 +1,11 @@
 using System.ComponentModel;
 using Elrevia.Eco.ObjectRepresentation;
+using Elrevia.Eco.Services;
 namespace Elrevia.Eco.Handles
 {
 	/// <summary>
-	/// Row for editable lists; cancelling an edit deletes the object behind it, undoing an add.
+	/// Row for editable lists; cancelling an edit of a new object deletes it, undoing an add. A
+	/// stored object stays.
 	/// </summary>
 	public sealed class EditableRenderedTuple : AbstractRenderedTuple, System.ComponentModel.IEditableObject
 	{
@@ -20,7 +22,7 @@ namespace Elrevia.Eco.Handles
 		void IEditableObject.CancelEdit()
 		{
 			IObject o = Element as IObject;
-			if(o != null)
+			if(o != null && ((IStateService)o.ServiceProvider.GetEcoService(typeof(IStateService))).IsNew(o))
 				o.Delete();
 		}
 		#endregion
