@@ -561,11 +561,10 @@ namespace Elrevia.Eco.Internal
 				// redundant.
 				if (!NewColumns.ContainsKey(FullColumnName) && NewTables.ContainsKey(TableName))
 				{
-					tempidx = null;
 					// Index definitions are fetched only when the table name changes from the
-					// previous key. Hashtable key order is not grouped by table, though, so a
-					// table can be fetched more than once. When the name repeats, tempidx stays
-					// null and no index drop is emitted for that column.
+					// previous dropped column's. Hashtable key order is not grouped by table,
+					// though, so a table can be fetched more than once. When the name repeats,
+					// the definitions fetched for it are used again.
 					if (firstrun || (CompareStrings(TableName, ThisTableName) != 0)) 
 					{
 						ThisTableName = TableName;

@@ -193,9 +193,10 @@ namespace AProjectPlanner.Tests
 			space.Active = false;
 		}
 
-		// The database is made to look as an older model left it, with the column of TaskTime's
-		// Resource named Booked and that mapping stored in the database; evolution to the model's
-		// mapping moves the values into the Resource column.
+		// The database is made to look as an older model left it, with the columns of TaskTime's
+		// Resource and OwningTask named Booked and Owner and that mapping stored in the database;
+		// evolution to the model's mapping moves the values into the Resource and OwningTask
+		// columns and drops the old columns with their indexes.
 		[Fact]
 		public void EvolutionOfARenamedColumnKeepsItsValues()
 		{
@@ -205,17 +206,18 @@ namespace AProjectPlanner.Tests
 			mapper.CreateDataBaseSchema(typeSystem);
 			PlannerSqlEcoSpace space = Space();
 			Resource ann = new Resource(space) { Name = "Ann" };
-			new TaskTime(space) { Start = DateTime.Today, Stop = DateTime.Today.AddHours(9), Resource = ann };
+			new TaskTime(space) { Start = DateTime.Today, Stop = DateTime.Today.AddHours(9), Resource = ann, OwningTask = new Task(space) { ShortDescription = "Draft" } };
 			Save(space);
 			space.Active = false;
 
 			Execute(connectionString, "ALTER TABLE TaskTime RENAME COLUMN Resource TO Booked");
+			Execute(connectionString, "ALTER TABLE TaskTime RENAME COLUMN OwningTask TO Owner");
 			DefaultORMappingBuilder builder = new DefaultORMappingBuilder();
 			builder.Initialize(typeSystem.TypeSystem, null, mapper.SqlDatabaseConfig);
 			string file = Path.GetTempFileName();
 			try
 			{
-				File.WriteAllText(file, new ORMappingXmlGenerator().GenerateMappingXmlString(builder.Mapping).Replace("Columns=\"Resource\"", "Columns=\"Booked\""));
+				File.WriteAllText(file, new ORMappingXmlGenerator().GenerateMappingXmlString(builder.Mapping).Replace("Columns=\"Resource\"", "Columns=\"Booked\"").Replace("Columns=\"OwningTask\"", "Columns=\"Owner\""));
 				FileMappingProvider oldMapping = new FileMappingProvider();
 				oldMapping.FileName = file;
 				mapper = PlannerSqlEcoSpace.MakePersistenceMapper(connectionString);
@@ -232,11 +234,13 @@ namespace AProjectPlanner.Tests
 			mapper.OldMappingProvider = new DbMappingProvider();
 			IDBEvolutor evolutor = mapper.GetEvolutor(typeSystem);
 			evolutor.CalculateScript();
+			Assert.Subset(new HashSet<string>(evolutor.GenerateDbScript()), new HashSet<string> { "DROP INDEX ix_tasktime_2;", "DROP INDEX ix_tasktime_4;" });
 			evolutor.ExecuteScript();
 			mapper.ReturnEvolutor(evolutor);
 
 			space = Space();
 			Assert.Equal("Ann", All<TaskTime>(space)[0].Resource.Name);
+			Assert.Equal("Draft", All<TaskTime>(space)[0].OwningTask.ShortDescription);
 			space.Active = false;
 		}
 
