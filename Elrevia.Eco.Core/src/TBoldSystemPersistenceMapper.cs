@@ -1256,7 +1256,7 @@ namespace Elrevia.Eco.Internal
                         GenerateNewIds(Database, ValueSpace, acyclicIds, context.TranslationList);
                         // A new object whose translated id matches an object queued for deletion
                         // is turned into an update. The delete of the old row is dropped, and the
-                        // object is moved from the new list to the modified list.
+                        // object is moved from the new list and these ids to the modified list.
                         ReconcileDeletedObjects(ref context, acyclicIds);
                         CreateObjects(Database, acyclicIds, ValueSpace, context.TranslationList, timestamp);
                         // Cyclic groups are peeled in rounds. Each round inserts only the objects
@@ -1782,7 +1782,7 @@ namespace Elrevia.Eco.Internal
         /// </summary>
         static void ReconcileDeletedObjects(ref ObjectIdLists context, ObjectIdCollection ids)
         {
-            foreach (object item in ids)
+            foreach (object item in new ObjectIdCollection(ids))
             {
                 ObjectId id = item as ObjectId;
                 ObjectId newId = context.TranslationList.TranslateToNewId(id);
@@ -1791,6 +1791,7 @@ namespace Elrevia.Eco.Internal
                     context.DeletedObjectIDList.Remove(newId);
                     context.ModifiedObjectIDList.Add(id);
                     context.NewObjectIDList.Remove(id);
+                    ids.Remove(id);
                 }
             }
         }
