@@ -150,8 +150,12 @@ namespace Elrevia.Eco.Persistence
       {
         throw new InvalidOperationException(ResManager.GetString(typeof(PersistenceMapperDb), "sSyncNotActive"));
       }
-      Assimilate();
-      return new SyncVersion(version, id);
+      // Under the same lock as GetChangesSince, which reads and prunes the blocks.
+      lock (this)
+      {
+        Assimilate();
+        return new SyncVersion(version, id);
+      }
     }
 
     internal DBChangeCollection GetChangesSince(SyncVersion syncVersion, SyncVersion[] excludeList, out SyncVersion lastVersion, IEcoTypeSystem typeSystem)
