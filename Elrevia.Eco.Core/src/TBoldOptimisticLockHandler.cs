@@ -289,8 +289,8 @@ namespace Elrevia.Eco.Internal
 		}
 
 		/// <summary>
-		/// An object with n updated members calls AddObjectRegions n more times; duplicates are
-		/// filtered out by region id.
+		/// A new or deleted object adds all its regions, each updated member the regions that hold
+		/// it; duplicates are filtered out by region id.
 		/// </summary>
 		internal void CollectRegionsForObject(TBoldObject obj, TBoldRegionLookup regions)
 		{
@@ -299,7 +299,7 @@ namespace Elrevia.Eco.Internal
 			}
 			for (int i = 0; i < obj.BoldMemberCount; i++) {
 				if (obj.GetMemberPersistenceState(obj.BoldClassTypeInfo.EcoClass.AllStructuralFeatures[i]) == PersistenceState.Modified) {
-					AddObjectRegions(obj, regions);
+					AddMemberRegions(obj, obj.BoldClassTypeInfo.EcoClass.AllStructuralFeatures[i], regions);
 				}
 			}
 		}
