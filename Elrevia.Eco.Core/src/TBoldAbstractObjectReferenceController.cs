@@ -36,7 +36,7 @@ namespace Elrevia.Eco.Internal {
                     OtherObjectId = ((Elrevia.Eco.DataRepresentation.SingleAssociationEnd) OwningObject.GetMemberOldBoxedValue(AssociationEnd)).Id;
                     ObjectContents = OldValues.GetObjectContents(OtherObjectId);
                     if (((ObjectContents != null)) && ObjectContents.IsMemberAssigned(EndInOppositeClassIdx)) {
-                        RemoveFromAssociationEnd(((Elrevia.Eco.Internal.TLocatorHelper.GetBoldObjectId(OwningObject.BoldObjectLocator))), ((Elrevia.Eco.DataRepresentation.AssociationEnd) ObjectContents.GetMember(EndInOppositeClassIdx)));
+                        ObjectContents.SetMember(EndInOppositeClassIdx, RemoveFromAssociationEnd(((Elrevia.Eco.Internal.TLocatorHelper.GetBoldObjectId(OwningObject.BoldObjectLocator))), ((Elrevia.Eco.DataRepresentation.AssociationEnd) ObjectContents.GetMember(EndInOppositeClassIdx))));
                     }
                 }
                 if (OldId != null) {
@@ -53,7 +53,7 @@ namespace Elrevia.Eco.Internal {
                                 Id = TLocatorHelper.GetBoldObjectId(TBoldSingleLinkSupport.GetLocatorx(OwningObject, LegacyAssociationEnd));
                             }
                         }
-                        AddToAssociationEnd(TLocatorHelper.GetBoldObjectId(OwningObject.BoldObjectLocator), Id, ((Elrevia.Eco.DataRepresentation.AssociationEnd) ObjectContents.GetMember(EndInOppositeClassIdx)));
+                        ObjectContents.SetMember(EndInOppositeClassIdx, AddToAssociationEnd(TLocatorHelper.GetBoldObjectId(OwningObject.BoldObjectLocator), Id, ((Elrevia.Eco.DataRepresentation.AssociationEnd) ObjectContents.GetMember(EndInOppositeClassIdx))));
                     }
                 }
             }
@@ -148,9 +148,10 @@ namespace Elrevia.Eco.Internal {
 
         /// <summary>
         /// Multi ends drop the id from their list. Indirect multi ends keep List1 and List2
-        /// parallel by removing at the same index. Unknown content types raise EBoldInternal.
+        /// parallel by removing at the same index. Single ends are replaced by an empty one. The
+        /// end to keep is returned. Unknown content types raise EBoldInternal.
         /// </summary>
-        private static void RemoveFromAssociationEnd(Elrevia.Eco.DataRepresentation.ObjectId IDToRemove, Elrevia.Eco.DataRepresentation.AssociationEnd AssociationEndContents) {
+        private static Elrevia.Eco.DataRepresentation.AssociationEnd RemoveFromAssociationEnd(Elrevia.Eco.DataRepresentation.ObjectId IDToRemove, Elrevia.Eco.DataRepresentation.AssociationEnd AssociationEndContents) {
             if (AssociationEndContents is Elrevia.Eco.DataRepresentation.IndirectMultiAssociationEnd) {
                 int LocalIndex = ((Elrevia.Eco.DataRepresentation.IndirectMultiAssociationEnd) AssociationEndContents).List1.IndexOf(IDToRemove);
                 ((Elrevia.Eco.DataRepresentation.IndirectMultiAssociationEnd) AssociationEndContents).List1.RemoveAt(LocalIndex);
@@ -165,13 +166,15 @@ namespace Elrevia.Eco.Internal {
                 object[] Args = { AssociationEndContents.GetType().Name };
                 throw new EBoldInternal(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sUnknownTypeOfLink"), Args, default(ExceptionOptions));
             }
+            return AssociationEndContents;
         }
 
         /// <summary>
         /// Indirect multi ends append to both lists together: List1 gets the object id and List2
-        /// the link object id, which may be null.
+        /// the link object id, which may be null. Single ends are replaced by one holding the ids.
+        /// The end to keep is returned.
         /// </summary>
-        private static void AddToAssociationEnd(Elrevia.Eco.DataRepresentation.ObjectId IDToAdd, Elrevia.Eco.DataRepresentation.ObjectId RelIdToAdd, Elrevia.Eco.DataRepresentation.AssociationEnd AssociationEndContents) {
+        private static Elrevia.Eco.DataRepresentation.AssociationEnd AddToAssociationEnd(Elrevia.Eco.DataRepresentation.ObjectId IDToAdd, Elrevia.Eco.DataRepresentation.ObjectId RelIdToAdd, Elrevia.Eco.DataRepresentation.AssociationEnd AssociationEndContents) {
             if (AssociationEndContents is Elrevia.Eco.DataRepresentation.IndirectMultiAssociationEnd) {
                 ((Elrevia.Eco.DataRepresentation.IndirectMultiAssociationEnd) AssociationEndContents).List1.Add(IDToAdd);
                 ((Elrevia.Eco.DataRepresentation.IndirectMultiAssociationEnd) AssociationEndContents).List2.Add(RelIdToAdd);
@@ -185,6 +188,7 @@ namespace Elrevia.Eco.Internal {
                 object[] Args = { AssociationEndContents.GetType().Name };
                 throw new EBoldInternal(Elrevia.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Elrevia.Eco.Internal.Units.BORepresentationConst), "Elrevia.Eco.Internal.BORepresentationConst:sUnknownTypeOfLink"), Args, default(ExceptionOptions));
             }
+            return AssociationEndContents;
         }
     }
 }
