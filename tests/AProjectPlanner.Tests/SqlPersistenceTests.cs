@@ -198,7 +198,7 @@ namespace AProjectPlanner.Tests
 		// evolution to the model's mapping moves the values into the Resource and OwningTask
 		// columns and drops the old columns with their indexes.
 		[Fact]
-		public void EvolutionOfARenamedColumnKeepsItsValues()
+		public void EvolutionOfRenamedColumnsKeepsTheirValues()
 		{
 			ITypeSystemService typeSystem = PlannerSqlEcoSpace.GetTypeSystemService();
 			PersistenceMapperDb mapper = PlannerSqlEcoSpace.MakePersistenceMapper(connectionString);
